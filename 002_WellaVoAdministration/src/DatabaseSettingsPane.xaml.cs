@@ -1,0 +1,35 @@
+using WellaVo.Infrastructure;
+using System.ComponentModel.Composition;
+using System.Windows;
+
+namespace WellaVo.Administration
+{
+    /// <summary>
+    /// Interaction logic for DatabaseSettingsPane.xaml
+    /// </summary>
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [Export("DatabaseSettingsPane")]
+    public partial class DatabaseSettingsPane : DocumentPaneBase
+    {        
+
+        #region Constructors
+
+        public DatabaseSettingsPane()
+        {
+            InitializeComponent();
+        }
+
+        #endregion                       
+
+        /// <summary>
+        /// Set by MEF after the constructor; the pane is a shared export, so the same instance and
+        /// view model serve every opening.
+        /// </summary>
+        [Import]
+        public DatabaseSettingsPaneViewModel ViewModel 
+        {
+            get { return DataContext as DatabaseSettingsPaneViewModel; }
+            set { DataContext = value; }
+        }                     
+    }
+}

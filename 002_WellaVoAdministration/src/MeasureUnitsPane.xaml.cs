@@ -1,0 +1,24 @@
+using System.ComponentModel.Composition;
+
+namespace WellaVo.Administration
+{
+    [Export("MeasureUnitsPane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class MeasureUnitsPane
+    {
+        /// <summary>
+        /// Shared export: every import of contract "MeasureUnitsPane" gets this same pane and view
+        /// model.
+        /// </summary>
+        [Import] public MeasureUnitsPaneViewModel ViewModel
+        {
+            get => DataContext as MeasureUnitsPaneViewModel;
+            set => DataContext = value;
+        }
+
+        public MeasureUnitsPane()
+        {
+            InitializeComponent();
+        }
+    }
+}

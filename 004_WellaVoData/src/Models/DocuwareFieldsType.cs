@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace WellaVo.Data.Models
+{
+    /// <summary>
+    /// The first six values match DocumentType, which adds Company, Employee and IncomingInvoice.
+    /// </summary>
+    public enum DocuwareFieldsType
+    {
+        None = 0,
+        Invoice = 1,
+        CreditNote = 2,
+                Offer = 3,
+        Order = 4,
+        Receipt = 5,
+        Company = 6,
+        Employee = 7,
+        IncomingInvoice = 8
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace WellaVo.Data.Models
+{
+    /// <summary>
+    /// Warehouse operations; 0 means none.
+    /// </summary>
+    public enum WarehouseOperationEnum
+    {
+        None = 0,
+        GoodsReceipt = 1,
+        GoodsIssue = 2,
+        StockTake = 3
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+namespace WellaVo.Data.XLocate
+{
+    [Serializable]
+    [GeneratedCode("System.Xml", "4.6.1590.0")]
+    [XmlType(Namespace="http://common.xserver.ptvag.com")]
+    public enum JobStatus
+    {
+        QUEUING,
+        RUNNING,
+        STOPPING,
+        SUCCEEDED,
+        FAILED,
+        DELETED,
+        UNKNOWN,
+    }
+}

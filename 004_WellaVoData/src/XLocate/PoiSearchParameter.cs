@@ -1,0 +1,16 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+namespace WellaVo.Data.XLocate
+{
+    [Serializable]
+    [GeneratedCode("System.Xml", "4.6.1590.0")]
+    [XmlType(Namespace="http://xlocate.xserver.ptvag.com")]
+    public enum PoiSearchParameter
+    {
+        LANGUAGE,
+        MAX_RESULT,
+        COUNTRYCODE_TYPE,
+    }
+}

@@ -1,0 +1,29 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Controls;
+using WellaVo.Infrastructure;
+using Telerik.Windows.Controls.GridView;
+
+namespace WellaVo.Fleet
+{
+    [Export("CarPane"), PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class CarPane : DocumentPaneBase
+    {
+        public CarPane()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// MEF sets this after construction. The pane is shared, so every importer gets the same
+        /// view model as DataContext.
+        /// </summary>
+        [Import]
+        public CarPaneViewModel ViewModel
+        {
+            get { return DataContext as CarPaneViewModel; }
+            set { DataContext = value; }
+        }
+    }
+}

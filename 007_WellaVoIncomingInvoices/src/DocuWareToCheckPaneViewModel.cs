@@ -1,0 +1,19 @@
+using System.ComponentModel.Composition;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.IncomingInvoices
+{
+    [Export]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public class DocuWareToCheckPaneViewModel : DWIncomingInvoiceBasePaneViewModel
+    {
+        #region Constructor
+
+        [ImportingConstructor]
+        public DocuWareToCheckPaneViewModel()
+        {
+            this.SettingName = "ToCheck";
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,18 @@
+using System.ComponentModel.Composition;
+
+namespace WellaVo.IncomingInvoices
+{
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [Export]
+    public class DocuWareToPayPaneViewModel : DWIncomingInvoiceBasePaneViewModel
+    {
+        #region Constructor
+
+        [ImportingConstructor]
+        public DocuWareToPayPaneViewModel()
+        {
+            this.SettingName = "ToPay";
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace WellaVo.Infrastructure
+{
+    public interface IMapPaneViewModel
+    {
+        void SaveQuickView();
+    }
+}

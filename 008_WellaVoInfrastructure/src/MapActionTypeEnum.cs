@@ -1,0 +1,13 @@
+namespace WellaVo.Infrastructure
+{
+    /// <summary>
+    /// Error is 0, so an uninitialized action reads as an error.
+    /// </summary>
+    public enum MapActionTypeEnum
+    {
+        Error = 0,
+        Geocoding = 1,
+        ReverseGeocoding = 2,
+        Route = 3
+    }
+}

@@ -1,0 +1,12 @@
+namespace WellaVo.Infrastructure
+{
+    /// <summary>
+    /// Starts at 1; 0 is not a defined status.
+    /// </summary>
+    public enum StatusValueType
+    {
+        Import = 1,
+        Paid = 2,
+        Deleted = 3
+    }
+}

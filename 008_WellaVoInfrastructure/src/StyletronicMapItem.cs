@@ -1,0 +1,57 @@
+namespace WellaVo.Infrastructure
+{
+    using System;
+    using System.Globalization;
+    using Telerik.Windows.Controls.Map;
+
+    /// <summary>
+    /// Represents an item on the map configuration for a device based on Styletronic provider.
+    /// </summary>
+    public class StyletronicMapItem : MapAssetItem
+    {
+        /// <summary>
+        /// Sets all needed properties on MapAssetItem based on data in the LocationDataInfo source object.
+        /// </summary>
+        protected override void SetBaseProperties()
+        {
+            // Location is only set when both coordinates are present; otherwise the previous
+            // location is kept.
+            if (this.Data.TelematicsLatitude != null && this.Data.TelematicsLongitude != null)
+            {
+                this.Location = new Location((double)this.Data.TelematicsLatitude, (double)this.Data.TelematicsLongitude);
+            }
+
+            this.Speed = this.Data.Speed == null ? (double?)null : (double?)this.Data.Speed;
+            this.Heading = this.Data.Heading == null ? (double?)null : (double?)this.Data.Heading;
+            this.Online = this.Data.Online;
+        }
+
+        /// <summary>
+        /// Sets the EntryTime based on LocationDataInfo.UniversalDeviceTime.
+        /// </summary>
+        protected override void SetEntryTime()
+        {
+            // DST is taken from the local clock now, not at the time of the reading.
+            bool daylightSavingTime = TimeZone.CurrentTimeZone.IsDaylightSavingTime(DateTime.Now);
+
+            if (this.Data.UniversalDeviceTime != null)
+            {
+                DateTime entryTime = ((DateTime)this.Data.UniversalDeviceTime).ToLocalTime();
+
+                if (daylightSavingTime)
+                {
+                    // While local DST is in effect one hour is taken off after the local
+                    // conversion, e.g. 10:00 UTC in UTC+1 with DST shows 11:00, not 12:00.
+                    entryTime = entryTime.AddHours(-1);
+                }
+
+                this.UniversalEntryTime = entryTime;
+                this.EntryTime = entryTime.ToString(CultureInfo.CurrentCulture);
+            }
+            else
+            {
+                this.EntryTime = EmptyData;
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace WellaVo.Infrastructure
+{
+    /// <summary>
+    /// DTCO, FMS and TransAM each have their own service enum.
+    /// </summary>
+    public enum TelematicsEnumServiceEnum
+    {
+        None = 0,
+        TransAM = 1,
+        DTCO = 2,
+        FMS = 3,
+        Styletronic = 4
+    }
+}

@@ -1,0 +1,171 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data.Entity;
+using System.Linq;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace WellaVo.Data.Models {
+    [NotMapped]
+    public class OfferLineVM : OfferLine {
+        private WellaVoDbContext dbContext;
+
+        /// <summary>
+        /// The context is used for price and VAT lookups; a new line starts with a quantity of one.
+        /// </summary>
+        public OfferLineVM(WellaVoDbContext dbContext) {
+            this.dbContext = dbContext;
+            Quantity = 1;
+        }
+
+        public override string Name {
+            get {
+                return base.Name;
+            }
+        }
+
+        public override Item SellItem {
+            get {
+                return base.SellItem;
+            }
+        }
+
+        public override decimal UnitPrice {
+            get {
+                return base.UnitPrice;
+            }
+        }
+
+        public override decimal? VatRate {
+            get {
+                return base.VatRate;
+            }
+        }
+
+        private ObservableCollection<Item> _itemList;
+
+        public ObservableCollection<Item> ItemList {
+            get { return _itemList; }
+            set {
+                if (Equals(_itemList, value)) {
+                    return;
+                }
+                _itemList = value;
+                OnPropertyChanged("ItemList");
+            }
+        }
+
+        public bool IsItemDetailNull {
+            get { return SellItem == null; }
+        }
+
+        private bool _isVatNotNull;
+
+        public bool IsVatNotNull {
+            get { return _isVatNotNull; }
+            set {
+                if (_isVatNotNull == value) {
+                    return;
+                }
+                _isVatNotNull = value;
+                OnPropertyChanged("IsVatNotNull");
+            }
+        }
+
+        /// <summary>
+        /// Fills VAT rate, unit and gross price, name and measure unit from the chosen item while
+        /// calculation is switched off.
+        /// </summary>
+        public void FindUnitPrice(Item value) {
+            PriceListLine priceListLine = FindPrice(value);
+            // Calculation stays off while the price fields change together; finally turns it back
+            // on even if a lookup throws.
+            Calculatable = false;
+
+            try {
+                // Null for no item; throws if the item's VAT rate row is missing.
+                VatRate = FindVatRate(value);
+                // Missing item or price line resets both prices to zero.
+                if (value == null || priceListLine == null) {
+                    UnitPrice = 0m;
+                    GrossPrice = 0m;
+                }
+                else {
+
+                    // Goods on a bottom-up offer take the purchase price, anything else the
+                    // selling price. Offer must be set first.
+                    if (Offer.IsBottomUp && value.CategoryId == EnumConstants.Goods.Id) {
+                        UnitPrice = priceListLine.BuyPrice;
+                        GrossPrice = priceListLine.GrossBuyPrice;
+                    }
+                    else {
+                        UnitPrice = priceListLine.SellPrice;
+                        GrossPrice = priceListLine.GrossSellPrice;
+                    }
+                }
+
+                // Read from SellItem rather than the argument, so SellItem must already hold the
+                // new item.
+                Name = SellItem?.Name;
+                MeasureUnit = SellItem?.MeasureUnit;
+            }
+            finally {
+                Calculatable = true;
+            }
+        }
+
+        /// <summary>
+        /// First throws when the item's VatRateId has no matching row.
+        /// </summary>
+        private decimal? FindVatRate(Item item) {
+            if (item == null) {
+                return null;
+            }
+            dbContext.VatRate.Load();
+            return dbContext.VatRate.Local.ToList().First(x => x.Id == item.VatRateId).Value;
+        }
+
+        /// <summary>
+        /// The first active price list containing the item wins; null when no list has it.
+        /// </summary>
+        private PriceListLine FindPrice(Item item) {
+            if (item == null)
+                return null;
+
+            List<int> ids = dbContext.ActivePriceListsId();
+
+            foreach (var priceList in dbContext.PriceList.Where(x => ids.Contains(x.Id)).ToList())
+            {
+                PriceListLine priceListLine = priceList.Lines.FirstOrDefault(x => x.ItemId == item.Id);
+                if (priceListLine != null)
+                    return priceListLine;
+            }
+            return null;
+        }
+
+        public override decimal Quantity {
+            get {
+                return base.Quantity;
+            }
+        }
+
+        public override decimal Amount {
+            get {
+                return base.Amount;
+            }
+        }
+
+        private decimal _totalAmount;
+
+        public decimal TotalAmount {
+            get { return _totalAmount; }
+            set {
+                if (Equals(_totalAmount, value)) {
+                    return;
+                }
+                _totalAmount = value;
+                OnPropertyChanged("TotalAmount");
+            }
+        }
+
+    }
+}

@@ -1,0 +1,25 @@
+using WellaVo.Infrastructure;
+using WellaVo.MasterData.BaseClasses;
+using WellaVo.MasterData.Constants;
+using System.ComponentModel.Composition;
+
+namespace WellaVo.MasterData
+{
+    /// <summary>
+    /// NonShared gives every caregiver contact dialog a fresh instance rather than reusing one
+    /// across forms.
+    /// </summary>
+    [Export, PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CareGiverContactFormViewModel : CompanyContactExtendedViewModelBase
+    {
+
+		/// <summary>
+		/// The constructor of CareGiverContactFormViewModel
+		/// </summary>
+        public CareGiverContactFormViewModel() 
+			: base()
+		{
+		}
+
+    }
+}

@@ -1,0 +1,65 @@
+using WellaVo.Data.Core;
+using WellaVo.Infrastructure;
+using WellaVo.Infrastructure.Constants;
+using WellaVo.Infrastructure.Converters;
+using WellaVo.Infrastructure.Events;
+using WellaVo.Infrastructure.Helpers;
+using WellaVo.Resources.Constants;
+using WellaVo.Resources.Messages;
+using Stimulsoft.Report;
+using System;
+using System.ComponentModel.Composition;
+using System.Data.Entity;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Mvvm;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Data;
+
+namespace WellaVo.Sales
+{
+    /// <summary>
+    /// Interaction logic for CreditNotePane.xaml
+    /// </summary>
+    [Export("CreditNotePane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class CreditNotePane : DocumentPaneBase
+    {
+        public CreditNotePane()
+        {
+            this.InitializeComponent();
+        }
+
+        [Import]
+        public CreditNotePaneViewModel ViewModel
+        {
+            get
+            {
+                return this.DataContext as CreditNotePaneViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+                // The getter reads DataContext, so this line must follow the assignment above, and
+                // value must not be null.
+                ViewModel.GridView = this.GridView;
+            }
+        }
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The handler is attached only while the pane is active, so reload events refresh only
+            // the grid in front. Each Activated needs a matching Deactivated, or the handler is
+            // added twice and the grid reloads twice.
+            ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+        }
+
+        private void DocumentPaneBase_Deactivated(object sender, EventArgs e)
+        {
+            ViewModel.ReloadGrid.reloadGridEvent -= ViewModel.EventHandler;
+        }
+
+    }
+
+
+}

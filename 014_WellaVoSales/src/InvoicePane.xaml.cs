@@ -1,0 +1,34 @@
+using WellaVo.Infrastructure;
+using System;
+using System.ComponentModel.Composition;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.GridView;
+using Telerik.Windows.Data;
+
+namespace WellaVo.Sales
+{
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [Export("InvoicePane")]
+    public partial class InvoicePane : DocumentPaneBase
+    {
+        public InvoicePane() {
+            InitializeComponent();
+        }
+        [Import]
+        public InvoicePaneViewModel ViewModel {
+            get { return DataContext as InvoicePaneViewModel; }
+            // DataContext is set first because ViewModel reads it back to receive the grid.
+            set { DataContext = value; ViewModel.GridView = GridView; }
+        }
+        
+        private void DocumentPaneBase_Activated(object sender, EventArgs e) {
+            ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+        }
+
+        private void DocumentPaneBase_Deactivated(object sender, EventArgs e) {
+            // Detaching here keeps repeated activations from stacking the handler, so each reload
+            // fires it once.
+            ViewModel.ReloadGrid.reloadGridEvent -= ViewModel.EventHandler;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.ComponentModel.Composition;
+using Telerik.Windows.Controls;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Sales
+{
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [Export("PriceListPane")]
+    public partial class PriceListPane : DocumentPaneBase
+    {
+        public PriceListPane()
+        {
+            InitializeComponent();
+        }
+
+        [Import]
+        public PriceListPaneViewModel ViewModel
+        {
+            get => DataContext as PriceListPaneViewModel;
+            set
+            {
+                // Must come first: the next line reads the view model back through DataContext.
+                DataContext = value;
+                // Import runs after InitializeComponent, so the XAML GridView already exists.
+                ViewModel.GridView = GridView;
+            }
+        }
+    }
+}

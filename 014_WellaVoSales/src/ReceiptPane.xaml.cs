@@ -1,0 +1,35 @@
+using System.ComponentModel.Composition;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Sales
+{
+
+    [Export("ReceiptPane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class ReceiptPane : DocumentPaneBase
+    {
+        public ReceiptPane()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Set after construction, so GridView already exists.
+        /// </summary>
+        [Import]
+        public ReceiptPaneViewModel ViewModel
+        {
+            get
+            {
+                return this.DataContext as ReceiptPaneViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+                // Reads back through DataContext, so it must follow that assignment; null throws
+                // here.
+                this.ViewModel.GridView = this.GridView;
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using WellaVo.Infrastructure;
+using System.ComponentModel.Composition;
+
+namespace WellaVo.Sales
+{
+    [Export("SubscriptionTemplatePane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class SubscriptionTemplatePane : DocumentPaneBase
+    {
+        public SubscriptionTemplatePane()
+        {
+            this.InitializeComponent();
+        }
+        /// <summary>
+        /// MEF sets this after the constructor runs, so bindings only see the view model once
+        /// imports are satisfied.
+        /// </summary>
+        [Import]
+        public SubscriptionTemplatePaneViewModel ViewModel
+        {
+            get
+            {
+                // Null until then, or if something else replaces DataContext.
+                return this.DataContext as SubscriptionTemplatePaneViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+            }
+        }
+    }
+}

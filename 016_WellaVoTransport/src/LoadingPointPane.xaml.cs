@@ -1,0 +1,29 @@
+using System.ComponentModel.Composition;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Transport
+{
+    [Export("LoadingPointPane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class LoadingPointPane : DocumentPaneBase
+    {
+        public LoadingPointPane()
+        {
+            InitializeComponent();
+        }
+
+        [Import]
+        public LoadingPointPaneViewModel ViewModel
+        {
+            get
+            {
+                return this.DataContext as LoadingPointPaneViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+                ViewModel.GridView = this.GridView;
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using WellaVo.Infrastructure;
+using Microsoft.Practices.Prism.Regions;
+using System.ComponentModel.Composition;
+using Telerik.Windows.Controls;
+
+namespace WellaVo.Transport
+{
+    
+    [ViewExport(RegionName = "RibbonRegion"), ViewSortHint("11"), PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class TransportRibbonTab : RadRibbonTab
+    {
+        public TransportRibbonTab()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// MEF sets this import after construction, and assigning it to DataContext makes the XAML
+        /// bindings resolve against the view model.
+        /// </summary>
+        [Import]
+        private TransportRibbonTabViewModel ViewModel
+        {
+            get { return this.DataContext as TransportRibbonTabViewModel; }
+            set { this.DataContext = value; }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.ComponentModel.Composition;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Warehouse;
+
+/// <summary>
+/// Interaction logic for ItemsWarehouseLinkPane.xaml
+/// </summary>
+[PartCreationPolicy(CreationPolicy.Shared)]
+[Export("ItemsWarehouseLinkPane")]
+public partial class ItemsWarehouseLinkPane : DocumentPaneBase
+{
+	/// <summary>
+	/// Initializes a new instance of the ItemsWarehouseLinkPane class.
+	/// </summary>
+	public ItemsWarehouseLinkPane()
+	{
+		InitializeComponent();
+	}
+
+	[Import]
+	public ItemsWarehouseLinkPaneViewModel ViewModel
+	{
+		get { return DataContext as ItemsWarehouseLinkPaneViewModel; }
+		set
+		{
+			// Assign DataContext first, because the getter reads it back. Reversing the order
+			// would pass GridView to a null view model. A null value also throws.
+			DataContext = value;
+			ViewModel.GridView = GridView;
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using WellaVo.Infrastructure;
+using System.ComponentModel.Composition;
+
+namespace WellaVo.Warehouse
+{
+    [Export("WarehouseGoodsIssueNotePane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+
+    public partial class WarehouseGoodsIssueNotePane : DocumentPaneBase
+    {       
+        public WarehouseGoodsIssueNotePane()
+        {
+            this.InitializeComponent();
+        }
+
+        [Import]
+        public WarehouseGoodsIssueNotePaneViewModel ViewModel
+        {
+            get
+            {
+                return this.DataContext as WarehouseGoodsIssueNotePaneViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+                // Must follow the DataContext assignment, because the getter reads the view model
+                // back from it. GridView already exists because MEF sets this import after the
+                // constructor has run.
+                this.ViewModel.GridView = GridView;
+            }
+        }
+    }
+}

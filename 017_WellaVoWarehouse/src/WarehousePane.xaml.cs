@@ -1,0 +1,26 @@
+using System.ComponentModel.Composition;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Warehouse
+{
+    [Export("WarehousePane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class WarehousePane : DocumentPaneBase
+    {
+        public WarehousePane()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Shared export, so one pane instance exists; MEF sets this import after the constructor,
+        /// binding the view model.
+        /// </summary>
+        [Import]
+        public WarehousePaneViewModel ViewModel
+        {
+            get { return DataContext as WarehousePaneViewModel; }
+            set { DataContext = value; }
+        }
+    }
+}
