@@ -1,0 +1,30 @@
+namespace WellaVo.Tests
+{
+    using System;
+    using WellaVo.NumberSeries;
+    using Xunit;
+
+    public class NumberSeriesCalculatorTests
+    {
+        [Fact]
+        public void NextNumberOfAYearPatternCountsOnWithinTheYear()
+        {
+            var year = DateTime.Now.Year.ToString();
+            var calculator = new NumberSeriesCalculator("\"INV\"YYYY####");
+
+            Assert.True(calculator.IsPatternValid());
+            Assert.Equal("INV" + year + "0042", calculator.GetNextNumber("INV" + year + "0041"));
+        }
+
+        [Fact]
+        public void NumbersThatDoNotFitThePatternAreRefused()
+        {
+            var calculator = new NumberSeriesCalculator("\"INV\"YYYY####");
+
+            Assert.False(calculator.Validate("INV20260041X"));
+            Assert.False(calculator.Validate("ABC20260041"));
+            Assert.False(new NumberSeriesCalculator("YYYY").IsPatternValid());
+            Assert.Throws<Exception>(() => calculator.HasReachedSubPartEnd(" "));
+        }
+    }
+}
