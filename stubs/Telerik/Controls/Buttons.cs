@@ -1,0 +1,95 @@
+// Stand-in for Telerik UI for WPF: RadButton, RadToggleButton, RadRadioButton and RadSplitButton,
+// plain WPF buttons; the split button opens its DropDownContent in a popup from its right-hand arrow part.
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadButton : Button
+    {
+    }
+
+    public class RadToggleButton : ToggleButton
+    {
+    }
+
+    public class RadRadioButton : RadioButton
+    {
+    }
+
+    public class RadSplitButton : Button
+    {
+        public static readonly DependencyProperty DropDownContentProperty =
+            DependencyProperty.Register("DropDownContent", typeof(object), typeof(RadSplitButton), new PropertyMetadata(null, OnDropDownContentChanged));
+
+        public static readonly DependencyProperty IsOpenProperty =
+            DependencyProperty.Register("IsOpen", typeof(bool), typeof(RadSplitButton), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnIsOpenChanged));
+
+        private const double ArrowWidth = 16;
+        private readonly Popup popup = new Popup { StaysOpen = false, Placement = PlacementMode.Bottom };
+
+        public RadSplitButton()
+        {
+            this.popup.PlacementTarget = this;
+            this.popup.Closed += (s, e) => this.IsOpen = false;
+            this.Padding = new Thickness(4, 1, ArrowWidth + 4, 1);
+        }
+
+        public object DropDownContent
+        {
+            get { return this.GetValue(DropDownContentProperty); }
+            set { this.SetValue(DropDownContentProperty, value); }
+        }
+
+        public bool IsOpen
+        {
+            get { return (bool)this.GetValue(IsOpenProperty); }
+            set { this.SetValue(IsOpenProperty, value); }
+        }
+
+        protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            if (e.GetPosition(this).X >= this.ActualWidth - ArrowWidth)
+            {
+                this.IsOpen = !this.IsOpen;
+                e.Handled = true;
+                return;
+            }
+            base.OnPreviewMouseLeftButtonDown(e);
+        }
+
+        protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
+        {
+            base.OnRender(drawingContext);
+            var x = this.ActualWidth - ArrowWidth / 2;
+            var y = this.ActualHeight / 2;
+            var arrow = new System.Windows.Media.StreamGeometry();
+            using (var g = arrow.Open())
+            {
+                g.BeginFigure(new Point(x - 4, y - 2), true, true);
+                g.LineTo(new Point(x + 4, y - 2), false, false);
+                g.LineTo(new Point(x, y + 2), false, false);
+            }
+            drawingContext.DrawGeometry(this.Foreground, null, arrow);
+        }
+
+        private static void OnDropDownContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var button = (RadSplitButton)d;
+            button.popup.Child = new Border
+            {
+                Background = SystemColors.ControlBrush,
+                BorderBrush = SystemColors.ActiveBorderBrush,
+                BorderThickness = new Thickness(1),
+                Child = new ContentPresenter { Content = e.NewValue }
+            };
+        }
+
+        private static void OnIsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((RadSplitButton)d).popup.IsOpen = (bool)e.NewValue;
+        }
+    }
+}

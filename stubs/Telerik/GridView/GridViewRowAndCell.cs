@@ -1,0 +1,54 @@
+// Stand-in for Telerik UI for WPF: GridViewRow, the grid's WPF DataGridRow, and GridViewCell, the element
+// each grid column shows in its cells (its value, its column and whether it is being edited).
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls.GridView
+{
+    public class GridViewRow : DataGridRow
+    {
+        public static readonly DependencyProperty IsExpandedProperty =
+            DependencyProperty.Register("IsExpanded", typeof(bool), typeof(GridViewRow), new PropertyMetadata(false, OnIsExpandedChanged));
+
+        public bool IsExpanded
+        {
+            get { return (bool)this.GetValue(IsExpandedProperty); }
+            set { this.SetValue(IsExpandedProperty, value); }
+        }
+
+        private static void OnIsExpandedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var row = (GridViewRow)d;
+            row.DetailsVisibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Collapsed;
+        }
+    }
+
+    public class GridViewCell : ContentControl
+    {
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(object), typeof(GridViewCell), new PropertyMetadata(null));
+
+        internal GridViewCell(GridViewColumn column, bool isInEditMode)
+        {
+            this.Column = column;
+            this.IsInEditMode = isInEditMode;
+            this.Focusable = false;
+            this.VerticalContentAlignment = VerticalAlignment.Center;
+            this.HorizontalContentAlignment = HorizontalAlignment.Stretch;
+        }
+
+        public object Value
+        {
+            get { return this.GetValue(ValueProperty); }
+            set { this.SetValue(ValueProperty, value); }
+        }
+
+        public GridViewColumn Column { get; }
+
+        public bool IsInEditMode { get; }
+    }
+
+    public class GridViewHeaderCell : ContentControl
+    {
+    }
+}

@@ -1,0 +1,371 @@
+// Stand-in for Telerik UI for WPF: RadGridView, a WPF DataGrid with the grid's own editing, row, group
+// and data-loading events, its sort and group descriptors applied to the DataGrid's view, its columns
+// found by UniqueName, grouping shown as expandable groups and hierarchy rows as row details.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Threading;
+using Telerik.Windows.Controls.GridView;
+using Telerik.Windows.Data;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadGridView : DataGrid
+    {
+        public static readonly DependencyProperty ShowGroupPanelProperty =
+            DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(RadGridView), new PropertyMetadata(true));
+
+        public static readonly DependencyProperty HierarchyChildTemplateProperty =
+            DependencyProperty.Register("HierarchyChildTemplate", typeof(DataTemplate), typeof(RadGridView), new PropertyMetadata(null, OnHierarchyChildTemplateChanged));
+
+        private readonly HashSet<object> expandedGroups = new HashSet<object>();
+        private object uneditedValue;
+
+        public RadGridView()
+        {
+            this.Columns = new GridViewColumnCollection(base.Columns);
+            this.Items = new GridViewItemCollection(base.Items);
+            this.SortDescriptors.CollectionChanged += (s, e) => this.ApplySorting();
+            this.GroupDescriptors.CollectionChanged += (s, e) => this.ApplyGrouping();
+            this.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
+            this.GroupStyle.Add(CreateGroupStyle());
+            this.AddHandler(Expander.ExpandedEvent, new RoutedEventHandler(this.OnGroupExpanderChanged));
+            this.AddHandler(Expander.CollapsedEvent, new RoutedEventHandler(this.OnGroupExpanderChanged));
+            base.Columns.CollectionChanged += this.OnColumnsChanged;
+        }
+
+        public new event EventHandler<GridViewBeginningEditRoutedEventArgs> BeginningEdit;
+
+        public new event EventHandler<GridViewPreparingCellForEditEventArgs> PreparingCellForEdit;
+
+        public new event EventHandler<SelectionChangeEventArgs> SelectionChanged;
+
+        public event EventHandler<GridViewCellValidatingEventArgs> CellValidating;
+
+        public event EventHandler<GridViewCellEditEndedEventArgs> CellEditEnded;
+
+        public event EventHandler<GridViewRowEditEndedEventArgs> RowEditEnded;
+
+        public event EventHandler<RowEventArgs> RowActivated;
+
+        public event EventHandler<RowLoadedEventArgs> RowLoaded;
+
+        public event EventHandler<ColumnWidthChangedEventArgs> ColumnWidthChanged;
+
+        public event EventHandler<GroupRowEventArgs> GroupRowIsExpandedChanged;
+
+        public event EventHandler<GridViewDataLoadingEventArgs> DataLoading;
+
+        public event EventHandler<EventArgs> DataLoaded;
+
+        public new GridViewColumnCollection Columns { get; }
+
+        public new GridViewItemCollection Items { get; }
+
+        public ObservableCollection<object> SortDescriptors { get; } = new ObservableCollection<object>();
+
+        public ObservableCollection<object> GroupDescriptors { get; } = new ObservableCollection<object>();
+
+        public Collection<GridViewTableDefinition> ChildTableDefinitions { get; } = new Collection<GridViewTableDefinition>();
+
+        public bool ShowGroupPanel
+        {
+            get { return (bool)this.GetValue(ShowGroupPanelProperty); }
+            set { this.SetValue(ShowGroupPanelProperty, value); }
+        }
+
+        public DataTemplate HierarchyChildTemplate
+        {
+            get { return (DataTemplate)this.GetValue(HierarchyChildTemplateProperty); }
+            set { this.SetValue(HierarchyChildTemplateProperty, value); }
+        }
+
+        public GridViewCellInfo CurrentCellInfo
+        {
+            get { return new GridViewCellInfo(base.CurrentCell.Item, base.CurrentCell.Column as GridViewColumn); }
+            set { base.CurrentCell = new DataGridCellInfo(value.Item, value.Column); }
+        }
+
+        /// <summary>The cell element of the current cell, or null when it is not shown.</summary>
+        public new GridViewCell CurrentCell
+        {
+            get
+            {
+                var info = base.CurrentCell;
+                var row = info.Item == null ? null : this.ItemContainerGenerator.ContainerFromItem(info.Item) as DataGridRow;
+                return row == null ? null : info.Column?.GetCellContent(row) as GridViewCell;
+            }
+        }
+
+        public GridViewRow GetRowForItem(object item)
+        {
+            return item == null ? null : this.ItemContainerGenerator.ContainerFromItem(item) as GridViewRow;
+        }
+
+        public bool CommitRowEdit(GridViewRow row)
+        {
+            return this.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        public void Rebind()
+        {
+            base.Items.Refresh();
+        }
+
+        public void ExpandGroup(IGroup group)
+        {
+            var inner = (group as GridViewGroup)?.Inner;
+            if (inner == null)
+            {
+                return;
+            }
+            this.expandedGroups.Add(inner);
+            foreach (var expander in this.ChildrenOfType<Expander>().Where(x => x.DataContext == inner))
+            {
+                expander.IsExpanded = true;
+            }
+        }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new GridViewRow();
+        }
+
+        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+            this.DataLoading?.Invoke(this, new GridViewDataLoadingEventArgs());
+            base.OnItemsSourceChanged(oldValue, newValue);
+            this.ApplySorting();
+            this.ApplyGrouping();
+            this.Dispatcher.BeginInvoke(new Action(() => this.DataLoaded?.Invoke(this, EventArgs.Empty)), DispatcherPriority.Loaded);
+        }
+
+        protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+        {
+            base.OnBeginningEdit(e);
+            var args = new GridViewBeginningEditRoutedEventArgs(e.Row as GridViewRow, e.Column?.GetCellContent(e.Row) as GridViewCell);
+            this.BeginningEdit?.Invoke(this, args);
+            e.Cancel = e.Cancel || args.Cancel == true;
+        }
+
+        protected override void OnPreparingCellForEdit(DataGridPreparingCellForEditEventArgs e)
+        {
+            base.OnPreparingCellForEdit(e);
+            var editor = (e.EditingElement as GridViewCell)?.Content as FrameworkElement ?? e.EditingElement;
+            this.uneditedValue = (e.EditingElement as GridViewCell)?.Value;
+            this.PreparingCellForEdit?.Invoke(this, new GridViewPreparingCellForEditEventArgs(e.Row as GridViewRow, e.Column as GridViewColumn, editor));
+        }
+
+        protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
+        {
+            base.OnCellEditEnding(e);
+            var cell = e.EditingElement as GridViewCell;
+            var editor = cell?.Content as FrameworkElement ?? e.EditingElement;
+            if (e.EditAction == DataGridEditAction.Commit && !e.Cancel)
+            {
+                var validating = new GridViewCellValidatingEventArgs(cell, editor, ReadEditorValue(editor), this.uneditedValue, e.Row as GridViewRow);
+                this.CellValidating?.Invoke(this, validating);
+                if (!validating.IsValid)
+                {
+                    e.Cancel = true;
+                    editor.ToolTip = validating.ErrorMessage;
+                    return;
+                }
+            }
+            if (!e.Cancel)
+            {
+                var row = e.Row;
+                var column = e.Column;
+                var action = e.EditAction == DataGridEditAction.Commit ? GridViewEditAction.Commit : GridViewEditAction.Cancel;
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    var shown = column.GetCellContent(row) as GridViewCell;
+                    this.CellEditEnded?.Invoke(this, new GridViewCellEditEndedEventArgs(shown ?? cell, editor, action, shown?.Value, this.uneditedValue));
+                }), DispatcherPriority.Background);
+            }
+        }
+
+        protected override void OnRowEditEnding(DataGridRowEditEndingEventArgs e)
+        {
+            base.OnRowEditEnding(e);
+            if (!e.Cancel)
+            {
+                var row = e.Row as GridViewRow;
+                var action = e.EditAction == DataGridEditAction.Commit ? GridViewEditAction.Commit : GridViewEditAction.Cancel;
+                this.Dispatcher.BeginInvoke(new Action(() => this.RowEditEnded?.Invoke(this, new GridViewRowEditEndedEventArgs(row, action))), DispatcherPriority.Background);
+            }
+        }
+
+        protected override void OnLoadingRow(DataGridRowEventArgs e)
+        {
+            base.OnLoadingRow(e);
+            if (e.Row is GridViewRow row)
+            {
+                this.RowLoaded?.Invoke(this, new RowLoadedEventArgs(row, row.Item));
+            }
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            this.SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(e.RemovedItems, e.AddedItems));
+        }
+
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            var row = (e.OriginalSource as DependencyObject)?.ParentOfType<GridViewRow>();
+            if (row != null && !row.IsEditing)
+            {
+                this.RowActivated?.Invoke(this, new RowEventArgs(row));
+            }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            var row = this.GetRowForItem(this.CurrentItem);
+            if (e.Key == Key.Enter && row != null && !row.IsEditing)
+            {
+                this.RowActivated?.Invoke(this, new RowEventArgs(row));
+            }
+            base.OnKeyDown(e);
+        }
+
+        private static object ReadEditorValue(FrameworkElement editor)
+        {
+            switch (editor)
+            {
+                case RadMaskedNumericInput masked:
+                    return masked.Value;
+                case RadNumericUpDown numeric:
+                    return numeric.Value;
+                case TextBox box:
+                    return box.Text;
+                case RadAutoCompleteBox autoComplete:
+                    return autoComplete.SelectedItem;
+                case Selector selector:
+                    return selector.SelectedValuePath == null || selector.SelectedValuePath.Length == 0 ? selector.SelectedItem : selector.SelectedValue;
+                case RangeBase range:
+                    return range.Value;
+                case RadDateTimePicker picker:
+                    return picker.SelectedValue;
+                case DatePicker date:
+                    return date.SelectedDate;
+                default:
+                    return null;
+            }
+        }
+
+        private static string MemberOf(GridViewColumn column)
+        {
+            return column == null ? null : string.IsNullOrEmpty(column.SortMemberPath) ? (column.Binding as Binding)?.Path?.Path : column.SortMemberPath;
+        }
+
+        private static GroupStyle CreateGroupStyle()
+        {
+            var header = new FrameworkElementFactory(typeof(TextBlock));
+            header.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            var expander = new FrameworkElementFactory(typeof(Expander));
+            expander.SetValue(Expander.HeaderTemplateProperty, new DataTemplate { VisualTree = header });
+            expander.SetBinding(HeaderedContentControl.HeaderProperty, new Binding());
+            expander.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            var containerStyle = new Style(typeof(GroupItem));
+            containerStyle.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(typeof(GroupItem)) { VisualTree = expander }));
+            return new GroupStyle { ContainerStyle = containerStyle };
+        }
+
+        private static void OnHierarchyChildTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((RadGridView)d).RowDetailsTemplate = (DataTemplate)e.NewValue;
+        }
+
+        private void OnGroupExpanderChanged(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is Expander expander && expander.DataContext is CollectionViewGroup inner)
+            {
+                if (expander.IsExpanded)
+                {
+                    this.expandedGroups.Add(inner);
+                }
+                else
+                {
+                    this.expandedGroups.Remove(inner);
+                }
+                this.GroupRowIsExpandedChanged?.Invoke(this, new GroupRowEventArgs(new GridViewGroupRow(new GridViewGroup(inner), expander.IsExpanded)));
+                e.Handled = true;
+            }
+        }
+
+        private void OnColumnsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var column in e.NewItems?.OfType<DataGridColumn>() ?? Enumerable.Empty<DataGridColumn>())
+            {
+                DependencyPropertyDescriptor.FromProperty(DataGridColumn.ActualWidthProperty, typeof(DataGridColumn))
+                    .AddValueChanged(column, (s, a) => this.ColumnWidthChanged?.Invoke(this, new ColumnWidthChangedEventArgs(s as GridViewColumn)));
+            }
+        }
+
+        private void ApplySorting()
+        {
+            var sorts = base.Items.SortDescriptions;
+            sorts.Clear();
+            foreach (var column in base.Columns)
+            {
+                column.SortDirection = null;
+            }
+            foreach (var descriptor in this.SortDescriptors)
+            {
+                var column = (descriptor as ColumnSortDescriptor)?.Column;
+                var member = column != null ? MemberOf(column) : (descriptor as SortDescriptor)?.Member;
+                var direction = descriptor is ColumnSortDescriptor c ? c.SortDirection : ((SortDescriptor)descriptor).SortDirection;
+                if (!string.IsNullOrEmpty(member))
+                {
+                    sorts.Add(new SortDescription(member, direction));
+                    if (column != null)
+                    {
+                        column.SortDirection = direction;
+                    }
+                }
+            }
+        }
+
+        private void ApplyGrouping()
+        {
+            var groups = base.Items.GroupDescriptions;
+            groups.Clear();
+            foreach (var descriptor in this.GroupDescriptors)
+            {
+                var member = descriptor is ColumnGroupDescriptor c ? MemberOf(c.Column) : (descriptor as GroupDescriptor)?.Member;
+                if (!string.IsNullOrEmpty(member))
+                {
+                    groups.Add(new PropertyGroupDescription(member));
+                }
+            }
+        }
+    }
+
+    public struct GridViewCellInfo
+    {
+        public GridViewCellInfo(object item, GridViewColumn column)
+        {
+            this.Item = item;
+            this.Column = column;
+        }
+
+        public object Item { get; }
+
+        public GridViewColumn Column { get; }
+    }
+
+    public class GridViewTableDefinition
+    {
+    }
+}

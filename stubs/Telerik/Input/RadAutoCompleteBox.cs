@@ -1,0 +1,152 @@
+// Stand-in for Telerik UI for WPF: RadAutoCompleteBox, an editable WPF ComboBox whose typed SearchText
+// filters its items through its FilteringBehavior (items whose TextSearchPath value contains or starts
+// with the text).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace Telerik.Windows.Controls
+{
+    public enum TextSearchMode
+    {
+        Contains,
+        StartsWith,
+    }
+
+    public enum AutoCompleteSelectionMode
+    {
+        Single,
+        Multiple,
+    }
+
+    public class FilteringBehavior
+    {
+        public virtual IEnumerable<object> FindMatchingItems(string searchText, IList items, IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode)
+        {
+            var escaped = new HashSet<object>(escapedItems ?? Enumerable.Empty<object>());
+            return items.OfType<object>().Where(item => !escaped.Contains(item) && Matches(TextOf(item, textSearchPath), searchText ?? string.Empty, textSearchMode)).ToList();
+        }
+
+        private static bool Matches(string text, string searchText, TextSearchMode mode)
+        {
+            return mode == TextSearchMode.StartsWith
+                ? text.StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)
+                : text.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) >= 0;
+        }
+
+        private static string TextOf(object item, string path)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return item?.ToString() ?? string.Empty;
+            }
+            object value = item;
+            foreach (var part in path.Split('.'))
+            {
+                value = value?.GetType().GetProperty(part)?.GetValue(value);
+            }
+            return value?.ToString() ?? string.Empty;
+        }
+    }
+
+    public class RadAutoCompleteBox : ComboBox
+    {
+        public static readonly DependencyProperty SearchTextProperty =
+            DependencyProperty.Register("SearchText", typeof(string), typeof(RadAutoCompleteBox), new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSearchTextChanged));
+
+        public static readonly DependencyProperty TextSearchPathProperty =
+            DependencyProperty.Register("TextSearchPath", typeof(string), typeof(RadAutoCompleteBox), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty TextSearchModeProperty =
+            DependencyProperty.Register("TextSearchMode", typeof(TextSearchMode), typeof(RadAutoCompleteBox), new PropertyMetadata(TextSearchMode.StartsWith));
+
+        public static readonly DependencyProperty SelectionModeProperty =
+            DependencyProperty.Register("SelectionMode", typeof(AutoCompleteSelectionMode), typeof(RadAutoCompleteBox), new PropertyMetadata(AutoCompleteSelectionMode.Multiple));
+
+        public static readonly DependencyProperty FilteringBehaviorProperty =
+            DependencyProperty.Register("FilteringBehavior", typeof(FilteringBehavior), typeof(RadAutoCompleteBox), new PropertyMetadata(new FilteringBehavior()));
+
+        private HashSet<object> matches;
+
+        public RadAutoCompleteBox()
+        {
+            this.IsEditable = true;
+            this.IsTextSearchEnabled = false;
+            this.StaysOpenOnEdit = true;
+            this.AddHandler(System.Windows.Controls.Primitives.TextBoxBase.TextChangedEvent, new TextChangedEventHandler(this.OnEditorTextChanged));
+        }
+
+        public string SearchText
+        {
+            get { return (string)this.GetValue(SearchTextProperty); }
+            set { this.SetValue(SearchTextProperty, value); }
+        }
+
+        public string TextSearchPath
+        {
+            get { return (string)this.GetValue(TextSearchPathProperty); }
+            set { this.SetValue(TextSearchPathProperty, value); }
+        }
+
+        public TextSearchMode TextSearchMode
+        {
+            get { return (TextSearchMode)this.GetValue(TextSearchModeProperty); }
+            set { this.SetValue(TextSearchModeProperty, value); }
+        }
+
+        public AutoCompleteSelectionMode SelectionMode
+        {
+            get { return (AutoCompleteSelectionMode)this.GetValue(SelectionModeProperty); }
+            set { this.SetValue(SelectionModeProperty, value); }
+        }
+
+        public FilteringBehavior FilteringBehavior
+        {
+            get { return (FilteringBehavior)this.GetValue(FilteringBehaviorProperty); }
+            set { this.SetValue(FilteringBehaviorProperty, value); }
+        }
+
+        /// <summary>Searches the items for the text and opens the drop-down with the matches.</summary>
+        public void Populate(string searchText)
+        {
+            var source = this.ItemsSource != null ? this.ItemsSource.OfType<object>().ToList() : this.Items.OfType<object>().ToList();
+            var escaped = this.SelectedItem != null && this.SelectionMode == AutoCompleteSelectionMode.Multiple ? new[] { this.SelectedItem } : new object[0];
+            this.matches = new HashSet<object>((this.FilteringBehavior ?? new FilteringBehavior()).FindMatchingItems(searchText, source, escaped, this.TextSearchPath ?? this.DisplayMemberPath, this.TextSearchMode));
+            var view = CollectionViewSource.GetDefaultView(this.ItemsSource ?? this.Items);
+            if (view != null && view.CanFilter)
+            {
+                view.Filter = item => this.matches == null || this.matches.Contains(item);
+            }
+            this.IsDropDownOpen = this.IsKeyboardFocusWithin && this.matches.Count > 0;
+        }
+
+        private static void OnSearchTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var box = (RadAutoCompleteBox)d;
+            if (box.Text != (string)e.NewValue && box.SelectedItem == null)
+            {
+                box.Text = (string)e.NewValue;
+            }
+        }
+
+        private void OnEditorTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (this.SelectedItem != null && this.Text == this.GetItemText(this.SelectedItem))
+            {
+                return;
+            }
+            this.SearchText = this.Text;
+            this.Populate(this.Text);
+        }
+
+        private string GetItemText(object item)
+        {
+            var path = this.TextSearchPath ?? this.DisplayMemberPath;
+            return string.IsNullOrEmpty(path) ? item?.ToString() : item?.GetType().GetProperty(path)?.GetValue(item)?.ToString();
+        }
+    }
+}

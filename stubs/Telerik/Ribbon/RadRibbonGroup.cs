@@ -1,0 +1,32 @@
+// Stand-in for Telerik UI for WPF: RadRibbonGroup, a WPF HeaderedItemsControl that shows its buttons
+// in a row above its header.
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Telerik.Windows.Controls
+{
+    public class RadRibbonGroup : HeaderedItemsControl
+    {
+        static RadRibbonGroup()
+        {
+            var items = new FrameworkElementFactory(typeof(ItemsPresenter));
+            var header = new FrameworkElementFactory(typeof(ContentPresenter));
+            header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
+            header.SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Center);
+            var stack = new FrameworkElementFactory(typeof(StackPanel));
+            stack.AppendChild(items);
+            stack.AppendChild(header);
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            border.SetValue(Border.BorderThicknessProperty, new Thickness(0, 0, 1, 0));
+            border.SetValue(Border.PaddingProperty, new Thickness(4, 2, 4, 2));
+            border.AppendChild(stack);
+            var panel = new FrameworkElementFactory(typeof(StackPanel));
+            panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            var style = new Style(typeof(RadRibbonGroup));
+            style.Setters.Add(new Setter(TemplateProperty, new ControlTemplate(typeof(RadRibbonGroup)) { VisualTree = border }));
+            style.Setters.Add(new Setter(ItemsPanelProperty, new ItemsPanelTemplate(panel)));
+            StyleProperty.OverrideMetadata(typeof(RadRibbonGroup), new FrameworkPropertyMetadata(style));
+        }
+    }
+}
