@@ -18,6 +18,7 @@ using Telerik.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
+    [System.Windows.Markup.ContentProperty("Columns")]
     public class RadGridView : DataGrid
     {
         public static readonly DependencyProperty ShowGroupPanelProperty =
