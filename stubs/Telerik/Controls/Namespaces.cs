@@ -28,3 +28,24 @@ namespace Telerik.Windows.Controls.ScheduleView
     {
     }
 }
+
+namespace Telerik.Windows.Controls.TreeListView
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Telerik.Windows.Controls.Input
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Telerik.Windows.Controls.Data.DataForm
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,5 +1,6 @@
 // Stand-in for Telerik UI for WPF: the grid's columns (GridViewColumn, GridViewDataColumn), WPF
-// DataGrid columns bound through DataMemberBinding, and the column collection with lookup by UniqueName.
+// DataGrid columns bound through DataMemberBinding, the column collection with lookup by UniqueName,
+// and GridViewLength, a column width.
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -22,6 +23,13 @@ namespace Telerik.Windows.Controls
 
         public static readonly DependencyProperty CellEditTemplateProperty =
             DependencyProperty.Register("CellEditTemplate", typeof(DataTemplate), typeof(GridViewColumn), new PropertyMetadata(null));
+
+        private static readonly DataTemplate HeaderCellTemplate = CreateHeaderCellTemplate();
+
+        public GridViewColumn()
+        {
+            this.HeaderTemplate = HeaderCellTemplate;
+        }
 
         public string UniqueName
         {
@@ -46,6 +54,9 @@ namespace Telerik.Windows.Controls
             get { return (DataTemplate)this.GetValue(CellEditTemplateProperty); }
             set { this.SetValue(CellEditTemplateProperty, value); }
         }
+
+        /// <summary>The grid that holds the column.</summary>
+        public GridViewDataControl Parent { get; internal set; }
 
         protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
         {
@@ -135,19 +146,30 @@ namespace Telerik.Windows.Controls
             return cell;
         }
 
+        private static DataTemplate CreateHeaderCellTemplate()
+        {
+            var cell = new FrameworkElementFactory(typeof(GridViewHeaderCell));
+            cell.SetBinding(ContentControl.ContentProperty, new Binding());
+            return new DataTemplate { VisualTree = cell };
+        }
+
         private static void OnIsVisibleChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ((GridViewColumn)d).Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 
-    public class GridViewDataColumn : GridViewColumn
+    public class GridViewBoundColumnBase : GridViewColumn
     {
-        public BindingBase DataMemberBinding
+        public Binding DataMemberBinding
         {
-            get { return this.Binding; }
+            get { return this.Binding as Binding; }
             set { this.Binding = value; }
         }
+    }
+
+    public class GridViewDataColumn : GridViewBoundColumnBase
+    {
     }
 
     /// <summary>The grid's columns, as the WPF DataGrid keeps them, also found by UniqueName.</summary>
@@ -201,5 +223,19 @@ namespace Telerik.Windows.Controls
 
             public void RemoveAt(int index) => this.inner.RemoveAt(index);
         }
+    }
+
+    public struct GridViewLength
+    {
+        public GridViewLength(double value)
+        {
+            this.Value = value;
+        }
+
+        public double Value { get; }
+
+        public static implicit operator GridViewLength(double value) => new GridViewLength(value);
+
+        public static implicit operator DataGridLength(GridViewLength length) => new DataGridLength(length.Value);
     }
 }

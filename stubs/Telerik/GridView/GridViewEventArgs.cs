@@ -153,12 +153,15 @@ namespace Telerik.Windows.Controls.GridView
 
     public class ColumnWidthChangedEventArgs : EventArgs
     {
-        public ColumnWidthChangedEventArgs(GridViewColumn column)
+        public ColumnWidthChangedEventArgs(GridViewColumn column, GridViewLength newWidth)
         {
             this.Column = column;
+            this.NewWidth = newWidth;
         }
 
         public GridViewColumn Column { get; }
+
+        public GridViewLength NewWidth { get; }
     }
 
     public class GroupRowEventArgs : EventArgs

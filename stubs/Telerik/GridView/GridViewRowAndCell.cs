@@ -1,11 +1,18 @@
-// Stand-in for Telerik UI for WPF: GridViewRow, the grid's WPF DataGridRow, and GridViewCell, the element
+// Stand-in for Telerik UI for WPF: GridViewRow, the grid's WPF DataGridRow (RadRowItem), and GridViewCell, the element
 // each grid column shows in its cells (its value, its column and whether it is being edited).
 using System.Windows;
 using System.Windows.Controls;
 
+namespace Telerik.Windows.Controls
+{
+    public class RadRowItem : DataGridRow
+    {
+    }
+}
+
 namespace Telerik.Windows.Controls.GridView
 {
-    public class GridViewRow : DataGridRow
+    public class GridViewRow : RadRowItem
     {
         public static readonly DependencyProperty IsExpandedProperty =
             DependencyProperty.Register("IsExpanded", typeof(bool), typeof(GridViewRow), new PropertyMetadata(false, OnIsExpandedChanged));

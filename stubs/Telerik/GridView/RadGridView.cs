@@ -18,8 +18,13 @@ using Telerik.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
+    /// <summary>The base of the grid: a WPF DataGrid.</summary>
+    public class GridViewDataControl : DataGrid
+    {
+    }
+
     [System.Windows.Markup.ContentProperty("Columns")]
-    public class RadGridView : DataGrid
+    public class RadGridView : GridViewDataControl
     {
         public static readonly DependencyProperty ShowGroupPanelProperty =
             DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(RadGridView), new PropertyMetadata(true));
@@ -147,6 +152,21 @@ namespace Telerik.Windows.Controls
             this.ApplySorting();
             this.ApplyGrouping();
             this.Dispatcher.BeginInvoke(new Action(() => this.DataLoaded?.Invoke(this, EventArgs.Empty)), DispatcherPriority.Loaded);
+        }
+
+        protected override void OnAutoGeneratingColumn(DataGridAutoGeneratingColumnEventArgs e)
+        {
+            base.OnAutoGeneratingColumn(e);
+            if (!e.Cancel && !(e.Column is GridViewColumn))
+            {
+                e.Column = new GridViewDataColumn
+                {
+                    Header = e.Column.Header,
+                    UniqueName = e.PropertyName,
+                    IsReadOnly = e.Column.IsReadOnly,
+                    DataMemberBinding = new Binding(e.PropertyName),
+                };
+            }
         }
 
         protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
@@ -307,10 +327,11 @@ namespace Telerik.Windows.Controls
 
         private void OnColumnsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            foreach (var column in e.NewItems?.OfType<DataGridColumn>() ?? Enumerable.Empty<DataGridColumn>())
+            foreach (var column in e.NewItems?.OfType<GridViewColumn>() ?? Enumerable.Empty<GridViewColumn>())
             {
+                column.Parent = this;
                 DependencyPropertyDescriptor.FromProperty(DataGridColumn.ActualWidthProperty, typeof(DataGridColumn))
-                    .AddValueChanged(column, (s, a) => this.ColumnWidthChanged?.Invoke(this, new ColumnWidthChangedEventArgs(s as GridViewColumn)));
+                    .AddValueChanged(column, (s, a) => this.ColumnWidthChanged?.Invoke(this, new ColumnWidthChangedEventArgs(column, column.ActualWidth)));
             }
         }
 

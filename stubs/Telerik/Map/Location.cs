@@ -69,15 +69,15 @@ namespace Telerik.Windows.Controls.Map
     {
         public static readonly ZoomRange Empty = new ZoomRange(0, 0);
 
-        public ZoomRange(int min, int max)
+        public ZoomRange(double min, double max)
         {
             this.Min = min;
             this.Max = max;
         }
 
-        public int Min { get; }
+        public double Min { get; }
 
-        public int Max { get; }
+        public double Max { get; }
 
         public bool IsEmpty => this.Min == 0 && this.Max == 0;
 

@@ -1,6 +1,8 @@
 // Stand-in for Telerik UI for WPF: the map's layers (MapLayer, InformationLayer, VisualizationLayer),
-// WPF ItemsControls that keep their items and place each item's element at its MapLayer.Location;
-// shape data (PolylineData) is kept in the layer but not drawn.
+// WPF ItemsControls that keep their items and place each item's element at its MapLayer.Location,
+// shown only while the map's zoom level lies in its MapLayer.ZoomRange; shape data (PolylineData) is
+// kept in the layer but not drawn, and the visualization layer keeps its cluster generator, which
+// tells whether an item falls in a cluster's region.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,6 +14,9 @@ namespace Telerik.Windows.Controls.Map
     {
         public static readonly DependencyProperty LocationProperty =
             DependencyProperty.RegisterAttached("Location", typeof(Location), typeof(MapLayer), new FrameworkPropertyMetadata(Location.Empty, FrameworkPropertyMetadataOptions.AffectsParentArrange));
+
+        public static readonly DependencyProperty ZoomRangeProperty =
+            DependencyProperty.RegisterAttached("ZoomRange", typeof(ZoomRange), typeof(MapLayer), new FrameworkPropertyMetadata(ZoomRange.Empty, FrameworkPropertyMetadataOptions.AffectsParentArrange));
 
         public MapLayer()
         {
@@ -26,6 +31,22 @@ namespace Telerik.Windows.Controls.Map
         public static void SetLocation(DependencyObject element, Location value)
         {
             element.SetValue(LocationProperty, value);
+        }
+
+        public static ZoomRange GetZoomRange(DependencyObject element)
+        {
+            return (ZoomRange)element.GetValue(ZoomRangeProperty);
+        }
+
+        public static void SetZoomRange(DependencyObject element, ZoomRange value)
+        {
+            element.SetValue(ZoomRangeProperty, value);
+        }
+
+        /// <summary>The location of the item that the information describes.</summary>
+        public Location GetLocationFromInfo(MapObjectInfo info)
+        {
+            return info.Location;
         }
     }
 
@@ -43,10 +64,27 @@ namespace Telerik.Windows.Controls.Map
         public static readonly DependencyProperty ClusterItemTemplateProperty =
             DependencyProperty.Register("ClusterItemTemplate", typeof(DataTemplate), typeof(VisualizationLayer), new PropertyMetadata(null));
 
+        public static readonly DependencyProperty ClusterGeneratorProperty =
+            DependencyProperty.Register("ClusterGenerator", typeof(DefaultClusterGenerator), typeof(VisualizationLayer), new PropertyMetadata(null, OnClusterGeneratorChanged));
+
         public DataTemplate ClusterItemTemplate
         {
             get { return (DataTemplate)this.GetValue(ClusterItemTemplateProperty); }
             set { this.SetValue(ClusterItemTemplateProperty, value); }
+        }
+
+        public DefaultClusterGenerator ClusterGenerator
+        {
+            get { return (DefaultClusterGenerator)this.GetValue(ClusterGeneratorProperty); }
+            set { this.SetValue(ClusterGeneratorProperty, value); }
+        }
+
+        private static void OnClusterGeneratorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is DefaultClusterGenerator generator)
+            {
+                generator.Layer = (VisualizationLayer)d;
+            }
         }
     }
 
@@ -68,7 +106,7 @@ namespace Telerik.Windows.Controls.Map
             foreach (UIElement child in this.InternalChildren)
             {
                 var location = LocationOf(child);
-                if (map == null || location.IsEmpty || location.Latitude == 0 && location.Longitude == 0 && !(child is FrameworkElement))
+                if (map == null || location.IsEmpty || !ZoomRangeOf(child).Contains(map.ZoomLevel))
                 {
                     child.Arrange(new Rect(new Point(-10000, -10000), child.DesiredSize));
                     continue;
@@ -77,6 +115,16 @@ namespace Telerik.Windows.Controls.Map
                 child.Arrange(new Rect(new Point(point.X - child.DesiredSize.Width / 2, point.Y - child.DesiredSize.Height / 2), child.DesiredSize));
             }
             return finalSize;
+        }
+
+        private static ZoomRange ZoomRangeOf(DependencyObject element)
+        {
+            var range = MapLayer.GetZoomRange(element);
+            if (range.IsEmpty && (element is Visual) && VisualTreeHelper.GetChildrenCount(element) > 0)
+            {
+                range = MapLayer.GetZoomRange(VisualTreeHelper.GetChild(element, 0));
+            }
+            return range;
         }
 
         private static Location LocationOf(DependencyObject element)
