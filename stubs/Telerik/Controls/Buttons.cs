@@ -1,4 +1,4 @@
-// Stand-in for Telerik UI for WPF: RadButton, RadToggleButton, RadRadioButton and RadSplitButton,
+// Stand-in for Telerik UI for WPF: RadButton, RadRadioButton and RadSplitButton,
 // plain WPF buttons; the split button opens its DropDownContent in a popup from its right-hand arrow part.
 using System.Windows;
 using System.Windows.Controls;
@@ -8,10 +8,6 @@ using System.Windows.Input;
 namespace Telerik.Windows.Controls
 {
     public class RadButton : Button
-    {
-    }
-
-    public class RadToggleButton : ToggleButton
     {
     }
 

@@ -44,6 +44,10 @@ namespace Telerik.Windows.Controls
         public static readonly RoutedEvent ItemClickEvent =
             EventManager.RegisterRoutedEvent("ItemClick", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RadContextMenu));
 
+        /// <summary>The menu an element opens on a right click.</summary>
+        public static readonly DependencyProperty ContextMenuProperty =
+            DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu), new PropertyMetadata(null, OnContextMenuChanged));
+
         private DependencyObject clickedElement;
 
         public RadContextMenu()
@@ -57,11 +61,21 @@ namespace Telerik.Windows.Controls
             remove { this.RemoveHandler(ItemClickEvent, value); }
         }
 
-        public static void SetContextMenu(UIElement element, RadContextMenu menu)
+        public static RadContextMenu GetContextMenu(DependencyObject element)
         {
-            if (element is FrameworkElement framework)
+            return (RadContextMenu)element.GetValue(ContextMenuProperty);
+        }
+
+        public static void SetContextMenu(DependencyObject element, RadContextMenu menu)
+        {
+            element.SetValue(ContextMenuProperty, menu);
+        }
+
+        private static void OnContextMenuChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is FrameworkElement framework)
             {
-                framework.ContextMenu = menu;
+                framework.ContextMenu = e.NewValue as ContextMenu;
             }
         }
 

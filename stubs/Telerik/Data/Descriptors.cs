@@ -1,8 +1,6 @@
-// Stand-in for Telerik UI for WPF: Telerik.Windows.Data's group interface and member sort and group
-// descriptors.
+// Stand-in for Telerik UI for WPF: Telerik.Windows.Data's group interface.
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 
 namespace Telerik.Windows.Data
 {
@@ -13,19 +11,5 @@ namespace Telerik.Windows.Data
         IEnumerable Items { get; }
 
         IEnumerable<IGroup> Subgroups { get; }
-    }
-
-    public class SortDescriptor
-    {
-        public string Member { get; set; }
-
-        public ListSortDirection SortDirection { get; set; }
-    }
-
-    public class GroupDescriptor
-    {
-        public string Member { get; set; }
-
-        public ListSortDirection? SortDirection { get; set; }
     }
 }

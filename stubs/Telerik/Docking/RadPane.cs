@@ -8,9 +8,6 @@ namespace Telerik.Windows.Controls
 {
     public class RadPane : TabItem
     {
-        public static readonly DependencyProperty TitleProperty =
-            DependencyProperty.Register("Title", typeof(object), typeof(RadPane), new PropertyMetadata(null));
-
         public static readonly DependencyProperty IsHiddenProperty =
             DependencyProperty.Register("IsHidden", typeof(bool), typeof(RadPane), new PropertyMetadata(false, OnIsHiddenChanged));
 
@@ -25,12 +22,6 @@ namespace Telerik.Windows.Controls
         public RadPane()
         {
             this.HeaderTemplate = ClosableHeader;
-        }
-
-        public object Title
-        {
-            get { return this.GetValue(TitleProperty); }
-            set { this.SetValue(TitleProperty, value); }
         }
 
         public bool IsHidden

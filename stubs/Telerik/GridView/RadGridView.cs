@@ -39,8 +39,8 @@ namespace Telerik.Windows.Controls
         {
             this.Columns = new GridViewColumnCollection(base.Columns);
             this.Items = new GridViewItemCollection(base.Items);
-            this.SortDescriptors.CollectionChanged += (s, e) => this.ApplySorting();
-            this.GroupDescriptors.CollectionChanged += (s, e) => this.ApplyGrouping();
+            this.SortDescriptors.CollectionChanged += (s, e) => this.ApplyView();
+            this.GroupDescriptors.CollectionChanged += (s, e) => this.ApplyView();
             this.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
             this.GroupStyle.Add(CreateGroupStyle());
             this.AddHandler(Expander.ExpandedEvent, new RoutedEventHandler(this.OnGroupExpanderChanged));
@@ -149,8 +149,7 @@ namespace Telerik.Windows.Controls
         {
             this.DataLoading?.Invoke(this, new GridViewDataLoadingEventArgs());
             base.OnItemsSourceChanged(oldValue, newValue);
-            this.ApplySorting();
-            this.ApplyGrouping();
+            this.ApplyView();
             this.Dispatcher.BeginInvoke(new Action(() => this.DataLoaded?.Invoke(this, EventArgs.Empty)), DispatcherPriority.Loaded);
         }
 
@@ -167,6 +166,30 @@ namespace Telerik.Windows.Controls
                     DataMemberBinding = new Binding(e.PropertyName),
                 };
             }
+        }
+
+        /// <summary>A click on a column header sorts through the sort descriptors: it replaces them, or
+        /// adds to them while Shift is held, and turns an ascending sort of the column descending.</summary>
+        protected override void OnSorting(DataGridSortingEventArgs e)
+        {
+            e.Handled = true;
+            var column = e.Column as GridViewColumn;
+            if (column == null)
+            {
+                base.OnSorting(e);
+                return;
+            }
+            var existing = this.SortDescriptors.OfType<ColumnSortDescriptor>().FirstOrDefault(d => d.Column == column);
+            var direction = existing != null && existing.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+            if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0)
+            {
+                this.SortDescriptors.Clear();
+            }
+            else if (existing != null)
+            {
+                this.SortDescriptors.Remove(existing);
+            }
+            this.SortDescriptors.Add(new ColumnSortDescriptor { Column = column, SortDirection = direction });
         }
 
         protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
@@ -335,40 +358,37 @@ namespace Telerik.Windows.Controls
             }
         }
 
-        private void ApplySorting()
+        /// <summary>Groups and sorts the DataGrid's view as the group and sort descriptors say; a
+        /// group's sort direction orders its groups ahead of the column sorts.</summary>
+        private void ApplyView()
         {
+            var groups = base.Items.GroupDescriptions;
             var sorts = base.Items.SortDescriptions;
+            groups.Clear();
             sorts.Clear();
             foreach (var column in base.Columns)
             {
                 column.SortDirection = null;
             }
-            foreach (var descriptor in this.SortDescriptors)
+            foreach (var descriptor in this.GroupDescriptors.OfType<ColumnGroupDescriptor>())
             {
-                var column = (descriptor as ColumnSortDescriptor)?.Column;
-                var member = column != null ? MemberOf(column) : (descriptor as SortDescriptor)?.Member;
-                var direction = descriptor is ColumnSortDescriptor c ? c.SortDirection : ((SortDescriptor)descriptor).SortDirection;
-                if (!string.IsNullOrEmpty(member))
-                {
-                    sorts.Add(new SortDescription(member, direction));
-                    if (column != null)
-                    {
-                        column.SortDirection = direction;
-                    }
-                }
-            }
-        }
-
-        private void ApplyGrouping()
-        {
-            var groups = base.Items.GroupDescriptions;
-            groups.Clear();
-            foreach (var descriptor in this.GroupDescriptors)
-            {
-                var member = descriptor is ColumnGroupDescriptor c ? MemberOf(c.Column) : (descriptor as GroupDescriptor)?.Member;
+                var member = MemberOf(descriptor.Column);
                 if (!string.IsNullOrEmpty(member))
                 {
                     groups.Add(new PropertyGroupDescription(member));
+                    if (descriptor.SortDirection.HasValue)
+                    {
+                        sorts.Add(new SortDescription(member, descriptor.SortDirection.Value));
+                    }
+                }
+            }
+            foreach (var descriptor in this.SortDescriptors.OfType<ColumnSortDescriptor>())
+            {
+                var member = MemberOf(descriptor.Column);
+                if (!string.IsNullOrEmpty(member))
+                {
+                    sorts.Add(new SortDescription(member, descriptor.SortDirection));
+                    descriptor.Column.SortDirection = descriptor.SortDirection;
                 }
             }
         }

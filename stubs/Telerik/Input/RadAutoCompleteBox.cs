@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
@@ -116,10 +115,9 @@ namespace Telerik.Windows.Controls
             var source = this.ItemsSource != null ? this.ItemsSource.OfType<object>().ToList() : this.Items.OfType<object>().ToList();
             var escaped = this.SelectedItem != null && this.SelectionMode == AutoCompleteSelectionMode.Multiple ? new[] { this.SelectedItem } : new object[0];
             this.matches = new HashSet<object>((this.FilteringBehavior ?? new FilteringBehavior()).FindMatchingItems(searchText, source, escaped, this.TextSearchPath ?? this.DisplayMemberPath, this.TextSearchMode));
-            var view = CollectionViewSource.GetDefaultView(this.ItemsSource ?? this.Items);
-            if (view != null && view.CanFilter)
+            if (this.Items.CanFilter)
             {
-                view.Filter = item => this.matches == null || this.matches.Contains(item);
+                this.Items.Filter = item => this.matches.Contains(item);
             }
             this.IsDropDownOpen = this.IsKeyboardFocusWithin && this.matches.Count > 0;
         }

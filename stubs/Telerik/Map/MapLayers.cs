@@ -89,7 +89,7 @@ namespace Telerik.Windows.Controls.Map
     }
 
     /// <summary>Places each child at the point of the map where its location (or its element's) lies.</summary>
-    public class MapLayerPanel : Panel
+    internal class MapLayerPanel : Panel
     {
         protected override Size MeasureOverride(Size availableSize)
         {

@@ -24,7 +24,7 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public class RadRibbonToggleButton : RadToggleButton
+    public class RadRibbonToggleButton : System.Windows.Controls.Primitives.ToggleButton
     {
         public static readonly DependencyProperty TextProperty = RibbonButtonText.Register(typeof(RadRibbonToggleButton));
 

@@ -118,7 +118,7 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>Arranges the timeline's items as bars on the time axis, one row each.</summary>
-    public class TimelinePanel : Panel
+    internal class TimelinePanel : Panel
     {
         private const double RowHeight = 22;
 
