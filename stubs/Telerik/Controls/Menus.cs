@@ -1,5 +1,6 @@
-// Stand-in for Telerik UI for WPF: RadMenu, RadMenuItem and RadContextMenu, the WPF menus; the context
-// menu raises ItemClick for a clicked item and tells which element it was opened on.
+// Stand-in for Telerik UI for WPF: RadMenu, RadMenuItem and RadContextMenu, the WPF menus; an item's
+// Click carries RadRoutedEventArgs, and the context menu raises ItemClick for a clicked item and tells
+// which element it was opened on.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -33,6 +34,21 @@ namespace Telerik.Windows.Controls
 
     public class RadMenuItem : MenuItem
     {
+        public static new readonly RoutedEvent ClickEvent =
+            EventManager.RegisterRoutedEvent("Click", RoutingStrategy.Bubble, typeof(RadRoutedEventHandler), typeof(RadMenuItem));
+
+        public new event RadRoutedEventHandler Click
+        {
+            add { this.AddHandler(ClickEvent, value); }
+            remove { this.RemoveHandler(ClickEvent, value); }
+        }
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            this.RaiseEvent(new RadRoutedEventArgs(ClickEvent, this));
+        }
+
         protected override DependencyObject GetContainerForItemOverride()
         {
             return new RadMenuItem();

@@ -195,7 +195,9 @@ namespace Telerik.Windows.Controls
         protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
         {
             base.OnBeginningEdit(e);
-            var args = new GridViewBeginningEditRoutedEventArgs(e.Row as GridViewRow, e.Column?.GetCellContent(e.Row) as GridViewCell);
+            var cell = e.Column?.GetCellContent(e.Row) as GridViewCell;
+            this.uneditedValue = cell?.Value;
+            var args = new GridViewBeginningEditRoutedEventArgs(e.Row as GridViewRow, cell);
             this.BeginningEdit?.Invoke(this, args);
             e.Cancel = e.Cancel || args.Cancel == true;
         }
@@ -204,7 +206,6 @@ namespace Telerik.Windows.Controls
         {
             base.OnPreparingCellForEdit(e);
             var editor = (e.EditingElement as GridViewCell)?.Content as FrameworkElement ?? e.EditingElement;
-            this.uneditedValue = (e.EditingElement as GridViewCell)?.Value;
             this.PreparingCellForEdit?.Invoke(this, new GridViewPreparingCellForEditEventArgs(e.Row as GridViewRow, e.Column as GridViewColumn, editor));
         }
 
@@ -215,6 +216,15 @@ namespace Telerik.Windows.Controls
             var editor = cell?.Content as FrameworkElement ?? e.EditingElement;
             if (e.EditAction == DataGridEditAction.Commit && !e.Cancel)
             {
+                // The edited value reaches the item before the handlers validate it, so they can
+                // check the item as it would be saved.
+                var expression = (editor as TextBox)?.GetBindingExpression(TextBox.TextProperty);
+                expression?.UpdateSource();
+                if (expression != null && expression.HasError)
+                {
+                    e.Cancel = true;
+                    return;
+                }
                 var validating = new GridViewCellValidatingEventArgs(cell, editor, ReadEditorValue(editor), this.uneditedValue, e.Row as GridViewRow);
                 this.CellValidating?.Invoke(this, validating);
                 if (!validating.IsValid)

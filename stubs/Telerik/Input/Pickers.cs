@@ -1,5 +1,5 @@
 // Stand-in for Telerik UI for WPF: RadDatePicker and RadDateTimePicker, WPF DatePickers; the date-time
-// picker's SelectedValue keeps the time of day while the date is picked.
+// picker's SelectedValue keeps its time of day while another date is picked, unless a time is typed.
 using System;
 using System.Globalization;
 using System.Windows;
@@ -57,8 +57,11 @@ namespace Telerik.Windows.Controls
                 return;
             }
             this.updating = true;
-            var time = this.InputMode == InputMode.DatePicker ? TimeSpan.Zero : this.SelectedValue?.TimeOfDay ?? TimeSpan.Zero;
-            this.SelectedValue = this.SelectedDate?.Date + time;
+            var picked = this.SelectedDate;
+            var time = this.InputMode == InputMode.DatePicker ? TimeSpan.Zero
+                : picked?.TimeOfDay > TimeSpan.Zero ? picked.Value.TimeOfDay
+                : this.SelectedValue?.TimeOfDay ?? TimeSpan.Zero;
+            this.SelectedValue = picked?.Date + time;
             this.updating = false;
         }
 
