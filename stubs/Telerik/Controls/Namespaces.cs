@@ -24,7 +24,7 @@ namespace Telerik.Windows.Controls.DateTimePicker
 namespace Telerik.Windows.Controls.ScheduleView
 {
     /// <summary>Keeps the XAML namespace map's ScheduleView entry resolvable in generated code.</summary>
-    internal static class NamespaceMarker
+    internal static class XmlnsDefinitionsAnchor
     {
     }
 }

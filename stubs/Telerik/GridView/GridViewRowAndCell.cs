@@ -1,5 +1,6 @@
 // Stand-in for Telerik UI for WPF: GridViewRow, the grid's WPF DataGridRow (RadRowItem), and GridViewCell, the element
-// each grid column shows in its cells (its value, its column and whether it is being edited).
+// each grid column shows in its cells (its value, its column, whether it is being edited, and the focus
+// of the DataGridCell around it).
 using System.Windows;
 using System.Windows.Controls;
 
@@ -35,6 +36,8 @@ namespace Telerik.Windows.Controls.GridView
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(object), typeof(GridViewCell), new PropertyMetadata(null));
 
+        private DataGridCell focusCell;
+
         internal GridViewCell(GridViewColumn column, bool isInEditMode)
         {
             this.Column = column;
@@ -42,6 +45,8 @@ namespace Telerik.Windows.Controls.GridView
             this.Focusable = false;
             this.VerticalContentAlignment = VerticalAlignment.Center;
             this.HorizontalContentAlignment = HorizontalAlignment.Stretch;
+            this.Loaded += this.OnLoaded;
+            this.Unloaded += this.OnUnloaded;
         }
 
         public object Value
@@ -53,6 +58,34 @@ namespace Telerik.Windows.Controls.GridView
         public GridViewColumn Column { get; }
 
         public bool IsInEditMode { get; }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            this.OnUnloaded(sender, e);
+            this.focusCell = this.ParentOfType<DataGridCell>();
+            if (this.focusCell != null)
+            {
+                this.focusCell.GotFocus += this.OnCellGotFocus;
+            }
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (this.focusCell != null)
+            {
+                this.focusCell.GotFocus -= this.OnCellGotFocus;
+                this.focusCell = null;
+            }
+        }
+
+        /// <summary>The grid focuses the DataGridCell around this element; the cell's focus is this cell's.</summary>
+        private void OnCellGotFocus(object sender, RoutedEventArgs e)
+        {
+            if (ReferenceEquals(e.OriginalSource, sender))
+            {
+                this.RaiseEvent(new RoutedEventArgs(GotFocusEvent, this));
+            }
+        }
     }
 
     public class GridViewHeaderCell : ContentControl
