@@ -2,20 +2,21 @@
 using System;
 using System.Threading;
 using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace Microsoft.Practices.Prism.Commands
 {
     /// <summary>
     /// An ICommand that calls delegates; CanExecuteChanged is raised by RaiseCanExecuteChanged, on the
-    /// synchronization context the command was created on.
+    /// dispatcher of the thread that created the command when it has one.
     /// </summary>
     public abstract class DelegateCommandBase : ICommand
     {
-        private readonly SynchronizationContext synchronizationContext;
+        private readonly Dispatcher dispatcher;
 
         protected DelegateCommandBase()
         {
-            this.synchronizationContext = SynchronizationContext.Current;
+            this.dispatcher = Dispatcher.FromThread(Thread.CurrentThread);
         }
 
         public event EventHandler CanExecuteChanged;
@@ -27,9 +28,9 @@ namespace Microsoft.Practices.Prism.Commands
             {
                 return;
             }
-            if (this.synchronizationContext != null && this.synchronizationContext != SynchronizationContext.Current)
+            if (this.dispatcher != null && !this.dispatcher.CheckAccess())
             {
-                this.synchronizationContext.Post(state => handler(this, EventArgs.Empty), null);
+                this.dispatcher.BeginInvoke(handler, this, EventArgs.Empty);
             }
             else
             {

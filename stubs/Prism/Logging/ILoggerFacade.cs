@@ -1,36 +1,21 @@
-// Stand-in for Prism 5's Microsoft.Practices.Prism.Logging: ILoggerFacade, its Category and Priority,
-// and a logger that writes to System.Diagnostics.Trace.
+// Stand-in for Prism 5's Microsoft.Practices.Prism.Logging: ILoggerFacade and a logger that writes to
+// System.Diagnostics.Trace. The code only names the namespace; the bootstrapper logs its steps here.
+// Prism's Category and Priority enums are left out: no caller passes them, and a Category type here
+// would clash with the model class Category in files that import this namespace.
 using System.Diagnostics;
-using System.Globalization;
 
 namespace Microsoft.Practices.Prism.Logging
 {
-    public enum Category
-    {
-        Debug,
-        Exception,
-        Info,
-        Warn
-    }
-
-    public enum Priority
-    {
-        None,
-        High,
-        Medium,
-        Low
-    }
-
     public interface ILoggerFacade
     {
-        void Log(string message, Category category, Priority priority);
+        void Log(string message);
     }
 
     public class TraceLogger : ILoggerFacade
     {
-        public void Log(string message, Category category, Priority priority)
+        public void Log(string message)
         {
-            Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1}. Priority: {2}.", category, message, priority));
+            Trace.WriteLine(message, "Prism");
         }
     }
 }

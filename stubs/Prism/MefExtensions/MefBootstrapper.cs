@@ -83,11 +83,11 @@ namespace Microsoft.Practices.Prism.MefExtensions
         }
 
         /// <summary>
-        /// Adds this assembly, whose exported parts the framework creates through the container.
+        /// Adds the framework's own parts, which it creates through the container.
         /// </summary>
         protected virtual void ConfigureAggregateCatalog()
         {
-            this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(MefBootstrapper).Assembly));
+            this.AggregateCatalog.Catalogs.Add(new TypeCatalog(typeof(AutoPopulateRegionBehavior)));
         }
 
         protected virtual CompositionContainer CreateContainer()
@@ -175,7 +175,7 @@ namespace Microsoft.Practices.Prism.MefExtensions
 
         private void Log(string message)
         {
-            this.Logger.Log(message, Category.Debug, Priority.Low);
+            this.Logger.Log(message);
         }
     }
 }
