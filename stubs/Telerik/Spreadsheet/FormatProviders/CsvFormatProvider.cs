@@ -37,7 +37,7 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.TextBased.Csv
 
         /// <summary>
         /// Decodes by the byte order mark, else as UTF-8, else (bytes that are no UTF-8) in the
-        /// system's ANSI code page, as spreadsheet programs save CSV.
+        /// culture's ANSI code page, as spreadsheet programs save CSV.
         /// </summary>
         private static string ReadText(Stream input)
         {
@@ -52,7 +52,7 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.TextBased.Csv
                 }
                 catch (DecoderFallbackException)
                 {
-                    return Encoding.Default.GetString(bytes);
+                    return Encoding.GetEncoding(CultureInfo.CurrentCulture.TextInfo.ANSICodePage).GetString(bytes);
                 }
             }
         }
@@ -123,11 +123,17 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.TextBased.Csv
             return rows;
         }
 
+        /// <summary>
+        /// A number in the current culture becomes a number, unless written with leading zeros (an
+        /// identifier or postal code stays text); TRUE and FALSE become booleans; a date in the
+        /// culture's short date form, with or without its time, or as yyyy-MM-dd, becomes a date.
+        /// </summary>
         private static ICellValue ParseField(string field, out CellValueFormat format)
         {
             format = null;
             double number;
-            if (double.TryParse(field, NumberStyles.Float, CultureInfo.CurrentCulture, out number))
+            bool leadingZero = field.Length > 1 && field[0] == '0' && char.IsDigit(field[1]);
+            if (!leadingZero && double.TryParse(field, NumberStyles.Float, CultureInfo.CurrentCulture, out number))
             {
                 return CellValue.FromNumber(number);
             }
@@ -137,17 +143,16 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.TextBased.Csv
                 return CellValue.FromBoolean(string.Equals(field, "TRUE", StringComparison.OrdinalIgnoreCase));
             }
 
-            DateTime date;
-            if (field.IndexOfAny(new[] { '.', '/', '-', ':' }) > 0 && char.IsDigit(field[0])
-                && DateTime.TryParse(field, CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
+            var info = CultureInfo.CurrentCulture.DateTimeFormat;
+            var patterns = new[]
             {
-                var pattern = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
-                if (date.TimeOfDay != TimeSpan.Zero)
-                {
-                    pattern += " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
-                }
-
-                format = new CellValueFormat(pattern.ToLowerInvariant().Replace("tt", "AM/PM"));
+                info.ShortDatePattern, "yyyy-MM-dd", info.ShortDatePattern + " " + info.ShortTimePattern,
+                info.ShortDatePattern + " " + info.LongTimePattern, "yyyy-MM-dd HH:mm", "yyyy-MM-dd HH:mm:ss"
+            };
+            DateTime date;
+            if (DateTime.TryParseExact(field.Trim(), patterns, CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
+            {
+                format = CellValueFormat.CultureDateFormat(date.TimeOfDay != TimeSpan.Zero);
                 return CellValue.FromNumber(date.ToOADate());
             }
 

@@ -18,13 +18,14 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx
     public class XlsxFormatProvider : IWorkbookFormatProvider
     {
         /// <summary>
-        /// The number formats that the file format defines without writing them into the file.
+        /// The number formats that the file format defines without writing them into the file; 14
+        /// and 22, the short date and date-time, follow the current culture.
         /// </summary>
         private static readonly Dictionary<uint, string> BuiltInFormats = new Dictionary<uint, string>
         {
             { 1, "0" }, { 2, "0.00" }, { 3, "#,##0" }, { 4, "#,##0.00" }, { 9, "0%" }, { 10, "0.00%" },
-            { 11, "0.00E+00" }, { 14, "dd.mm.yyyy" }, { 15, "d-mmm-yy" }, { 16, "d-mmm" }, { 17, "mmm-yy" },
-            { 18, "h:mm AM/PM" }, { 19, "h:mm:ss AM/PM" }, { 20, "h:mm" }, { 21, "h:mm:ss" }, { 22, "dd.mm.yyyy h:mm" },
+            { 11, "0.00E+00" }, { 15, "d-mmm-yy" }, { 16, "d-mmm" }, { 17, "mmm-yy" },
+            { 18, "h:mm AM/PM" }, { 19, "h:mm:ss AM/PM" }, { 20, "h:mm" }, { 21, "h:mm:ss" },
             { 37, "#,##0 ;(#,##0)" }, { 38, "#,##0 ;[Red](#,##0)" }, { 39, "#,##0.00;(#,##0.00)" },
             { 40, "#,##0.00;[Red](#,##0.00)" }, { 45, "mm:ss" }, { 46, "[h]:mm:ss" }, { 47, "mm:ss.0" },
             { 48, "##0.0E+0" }, { 49, "@" }
@@ -96,12 +97,14 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx
                 {
                     uint id = cellFormat.NumberFormatId?.Value ?? 0;
                     string code;
-                    if (!custom.TryGetValue(id, out code) && !BuiltInFormats.TryGetValue(id, out code))
+                    if (custom.TryGetValue(id, out code) || BuiltInFormats.TryGetValue(id, out code))
                     {
-                        code = "General";
+                        formats.Add(new CellValueFormat(code));
                     }
-
-                    formats.Add(new CellValueFormat(code));
+                    else
+                    {
+                        formats.Add(id == 14 || id == 22 ? CellValueFormat.CultureDateFormat(id == 22) : CellValueFormat.GeneralFormat);
+                    }
                 }
             }
 

@@ -2,6 +2,7 @@
 // "dd.mm.yyyy"...) and what kind of format it is.
 namespace Telerik.Windows.Documents.Spreadsheet.Model
 {
+    using System.Globalization;
     using Telerik.Windows.Documents.Spreadsheet.Formatting.FormatStrings;
     using Telerik.Windows.Documents.Spreadsheet.Model.Formatting;
 
@@ -18,5 +19,15 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model
         public string FormatString { get; }
 
         public FormatStringInfo FormatStringInfo { get; }
+
+        /// <summary>
+        /// The short date format of the current culture, with its short time when asked.
+        /// </summary>
+        internal static CellValueFormat CultureDateFormat(bool withTime)
+        {
+            var info = CultureInfo.CurrentCulture.DateTimeFormat;
+            var pattern = withTime ? info.ShortDatePattern + " " + info.ShortTimePattern : info.ShortDatePattern;
+            return new CellValueFormat(pattern.ToLowerInvariant().Replace("tt", "AM/PM"));
+        }
     }
 }

@@ -6,6 +6,8 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model
     public class Worksheet
     {
         private readonly Dictionary<CellIndex, CellData> cells = new Dictionary<CellIndex, CellData>();
+        private int lastRow;
+        private int lastColumn;
 
         internal Worksheet(string name)
         {
@@ -23,30 +25,14 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model
         /// </summary>
         public CellRange UsedCellRange
         {
-            get
-            {
-                int lastRow = 0;
-                int lastColumn = 0;
-                foreach (var index in this.cells.Keys)
-                {
-                    if (index.RowIndex > lastRow)
-                    {
-                        lastRow = index.RowIndex;
-                    }
-
-                    if (index.ColumnIndex > lastColumn)
-                    {
-                        lastColumn = index.ColumnIndex;
-                    }
-                }
-
-                return new CellRange(new CellIndex(0, 0), new CellIndex(lastRow, lastColumn));
-            }
+            get { return new CellRange(new CellIndex(0, 0), new CellIndex(this.lastRow, this.lastColumn)); }
         }
 
         internal void SetCell(int row, int column, ICellValue value, CellValueFormat format)
         {
             this.cells[new CellIndex(row, column)] = new CellData(value, format ?? CellValueFormat.GeneralFormat);
+            this.lastRow = row > this.lastRow ? row : this.lastRow;
+            this.lastColumn = column > this.lastColumn ? column : this.lastColumn;
         }
 
         internal CellData GetCell(int row, int column)
