@@ -12,15 +12,12 @@ namespace Telerik.Windows.Controls
 {
     using System;
     using System.ComponentModel;
-    using System.Windows.Media;
     using Telerik.Windows.Controls.ScheduleView;
 
     public class Category : ICategory, INotifyPropertyChanged
     {
         private string categoryName;
         private string displayName;
-        // Held as object so that the class loads where WPF is absent (the tests run under Mono) as
-        // long as the brush itself is not used.
         private object categoryBrush;
         private bool isChecked;
 
@@ -38,9 +35,13 @@ namespace Telerik.Windows.Controls
             set { this.Set(ref this.displayName, value, nameof(this.DisplayName)); }
         }
 
-        public Brush CategoryBrush
+        /// <summary>
+        /// The category's Brush. Typed object, so that code which only hands brushes on also runs
+        /// where WPF is absent (the tests run under Mono).
+        /// </summary>
+        public object CategoryBrush
         {
-            get { return (Brush)this.categoryBrush; }
+            get { return this.categoryBrush; }
             set { this.Set(ref this.categoryBrush, value, nameof(this.CategoryBrush)); }
         }
 
