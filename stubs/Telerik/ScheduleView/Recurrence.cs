@@ -95,7 +95,7 @@ namespace Telerik.Windows.Controls.ScheduleView
                         continue;
                     }
 
-                    if (candidate >= before || (this.RecursUntil != null && candidate > this.RecursUntil.Value))
+                    if (candidate >= before || (this.RecursUntil != null && candidate > this.LastAllowedStart()))
                     {
                         yield break;
                     }
@@ -108,6 +108,15 @@ namespace Telerik.Windows.Controls.ScheduleView
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// RecursUntil itself, or the end of that day when it is a date without a time.
+        /// </summary>
+        private DateTime LastAllowedStart()
+        {
+            var until = this.RecursUntil.Value;
+            return until.TimeOfDay == TimeSpan.Zero ? until.AddDays(1).AddTicks(-1) : until;
         }
 
         private List<DateTime> Candidates(DateTime start, int period, out DateTime periodStart)
