@@ -7,6 +7,9 @@ namespace WellaVo.Data
     {
         BookingWithoutOffer = 1,
         BookingWithOffer = 2,
-        RemovedAttendee = 3
+        RemovedAttendee = 3,
+        Text = BookingWithoutOffer,
+        Offer = BookingWithOffer,
+        CanceledBooking = 4
     }
 }

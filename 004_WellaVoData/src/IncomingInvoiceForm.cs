@@ -10,6 +10,9 @@ namespace WellaVo.Data
         None = 0,
         ToPay = 1,
         ToCheck = 2,
-        ToBook = 4
+        ToBook = 4,
+        VendorProposal = 8,
+        BookingProposal = 16,
+        BookedInvoice = 32
     }
 }

@@ -10,6 +10,8 @@ namespace WellaVo.Data.Models
         None = 0,
         Available = 1,
         Busy = 2,
-        OnBreak = 3
+        OnBreak = 3,
+        Break = OnBreak,
+        Offline = 4
     }
 }

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using DataAnnotationsExtensions;
 using Newtonsoft.Json;
-using WellaVo.Data.Interfaces;
 
 namespace WellaVo.Data.Models
 {

@@ -11,6 +11,8 @@ namespace WellaVo.Data.Models
         Draft = 1,
         Printed = 2,
         Booked = 3,
-        Cancelled = 4
+        Cancelled = 4,
+        Sent = Printed,
+        Archive = 5
     }
 }

@@ -10,5 +10,8 @@ namespace WellaVo.Data.Models
         None = 0,
         EmployeeStatus = 1,
         AppointmentStatus = 2,
+        Unkown = None,
+        Employee = EmployeeStatus,
+        Appointment = AppointmentStatus
     }
 }

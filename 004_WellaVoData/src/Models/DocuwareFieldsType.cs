@@ -15,6 +15,19 @@ namespace WellaVo.Data.Models
         Receipt = 5,
         Company = 6,
         Employee = 7,
-        IncomingInvoice = 8
+        IncomingInvoice = 8,
+        Invoices = Invoice,
+        CreditNoteInvoiceDocument = CreditNote,
+        Offers = Offer,
+        Companies = Company,
+        Supplier = 9,
+        Purchase = 10,
+        Delivery = 11,
+        Claims = 12,
+        Reports = 13,
+        ExternalReports = 14,
+        Tasks = 15,
+        JournalReferralMedicine = 16,
+        IsZahlungsgutschrift_Satzart = 17
     }
 }

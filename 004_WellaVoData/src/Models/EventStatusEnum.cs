@@ -11,6 +11,9 @@ namespace WellaVo.Data.Models
         Invalid = 1,
         Ongoing = 2,
         Expired = 3,
-        Cancelled = 4
+        Cancelled = 4,
+        Active = Ongoing,
+        Finished = Expired,
+        Cancel = Cancelled
     }
 }

@@ -11,6 +11,11 @@ namespace WellaVo.Data.Models
         Company = 1,
         CareGiver = 2,
         CareRecipient = 3,
-        Organisation = 4
+        Organisation = 4,
+        Empty = None,
+        CompanyCareGiver = CareGiver,
+        CompanyOrganisation = Organisation,
+        CompanyCareRecipientWithEmployeeId = 5,
+        Supplier = 6
     }
 }

@@ -11,6 +11,14 @@ namespace WellaVo.Data.Models
         Draft = 1,
         Printed = 2,
         Booked = 3,
-        Cancelled = 4
+        Cancelled = 4,
+        Concept = Draft,
+        Issued = Printed,
+        Sent = Printed,
+        Closed = Booked,
+        Open = 5,
+        Not_Paid = 6,
+        DirectlyCollected = 7,
+        Archive = 8
     }
 }

@@ -11,6 +11,7 @@ namespace WellaVo.Data.Models
         Draft = 1,
         Printed = 2,
         Booked = 3,
-        Cancelled = 4
+        Cancelled = 4,
+        Open = 5
     }
 }

@@ -9,6 +9,9 @@ namespace WellaVo.Data.Models
     {
         None = 0,
         Services = 1,
-        Goods = 2
+        Goods = 2,
+        Service = Services,
+        Product = Goods,
+        Ersatz = 3
     }
 }

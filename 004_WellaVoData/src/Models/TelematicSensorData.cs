@@ -1,4 +1,3 @@
-using WellaVo.Data.Localization;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

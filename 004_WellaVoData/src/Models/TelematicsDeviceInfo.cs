@@ -8,7 +8,6 @@ namespace WellaVo.Data.Models
     using System.Windows;
     using System.Xml.Serialization;
     using DataAnnotationsExtensions;
-    using WellaVo.Data.Model.Service;
     using WellaVo.NumberSeries;
     using Microsoft.Win32;
     using Newtonsoft.Json;

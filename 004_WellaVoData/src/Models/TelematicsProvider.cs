@@ -14,6 +14,14 @@ namespace WellaVo.Data.Models
         TransAM = 1,
         Styletronic = 2,
         CashDesk = 4,
-        Idem = 8
+        Idem = 8,
+        NA = None,
+        TransAm = TransAM,
+        Cashdesk = CashDesk,
+        IDEM = Idem,
+        TomTom = 16,
+        Holux = 32,
+        Omnitracs = 64,
+        PP = 128
     }
 }

@@ -12,6 +12,9 @@ namespace WellaVo.Data.Models
         Trailer = 2,
         Car = 3,
         SpareParts = 4,
-        TransAM = 5
+        TransAM = 5,
+        Ersatzteil = SpareParts,
+        Truck_12 = 6,
+        Truck_With_Semitrailer = 7
     }
 }

@@ -10,6 +10,8 @@ namespace WellaVo.Data.Models
         None = 0,
         CMR = 1,
         Casco = 2,
-        TPL = 3
+        TPL = 3,
+        Cmr = CMR,
+        Tpl = TPL
     }
 }

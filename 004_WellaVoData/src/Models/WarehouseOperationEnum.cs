@@ -10,6 +10,10 @@ namespace WellaVo.Data.Models
         None = 0,
         GoodsReceipt = 1,
         GoodsIssue = 2,
-        StockTake = 3
+        StockTake = 3,
+        Income = GoodsReceipt,
+        WarehouseGoodsIssue = GoodsIssue,
+        PurchaseOrder = 4,
+        SalesReceipt = 5
     }
 }

@@ -11,6 +11,9 @@ namespace WellaVo.Data.NumberSeries
         RightNumberDateBiggerThenLeftDate,
         LeftNumberDateBiggerThenRightDate,
         RightNumberBiggerThenLeft,
-        LeftNumberBiggerThenRight
+        LeftNumberBiggerThenRight,
+        BigToSmall,
+        Decimal,
+        SameCharacters
     }
 }

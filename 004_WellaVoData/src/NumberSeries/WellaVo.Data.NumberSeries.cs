@@ -153,7 +153,7 @@ namespace WellaVo.Data.NumberSeries
         /// Returns true only when the applicable link has a ThruDate before today. A missing entity
         /// or link, or a null ThruDate, gives false.
         /// </summary>
-        public static bool NumberSeriesHasExpired(Models.WellaVoDbContext dbContext, string nrSeriesEntityName)
+        public static bool NumberSeriesHasExpired(this Models.WellaVoDbContext dbContext, string nrSeriesEntityName)
         {
             dbContext.NrSeriesEntity.Load();
             dbContext.NrSeriesLink.Load();
@@ -187,7 +187,7 @@ namespace WellaVo.Data.NumberSeries
         /// <summary>
         /// True when an open line that has already started exists for the link valid today.
         /// </summary>
-        public static bool HasOpenNumberSeries(Models.WellaVoDbContext dbContext, string nrSeriesEntityName)
+        public static bool HasOpenNumberSeries(this Models.WellaVoDbContext dbContext, string nrSeriesEntityName)
         {
             dbContext.NrSeriesEntity.Load();
             dbContext.NrSeriesLink.Load();

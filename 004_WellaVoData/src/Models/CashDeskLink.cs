@@ -1,0 +1,92 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class CashDeskLink : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private CashDesk _cashDeskDevice;
+        private int _cashDeskDeviceId;
+        private DateTime _fromDate;
+        private DateTime? _thruDate;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual CashDesk CashDeskDevice
+        {
+            get { return this._cashDeskDevice; }
+            set
+            {
+                if (Equals(this._cashDeskDevice, value))
+                    return;
+                this._cashDeskDevice = value;
+                this.OnPropertyChanged(nameof(CashDeskDevice));
+            }
+        }
+
+        public int CashDeskDeviceId
+        {
+            get { return this._cashDeskDeviceId; }
+            set
+            {
+                if (this._cashDeskDeviceId == value)
+                    return;
+                this._cashDeskDeviceId = value;
+                this.OnPropertyChanged(nameof(CashDeskDeviceId));
+            }
+        }
+
+        public DateTime FromDate
+        {
+            get { return this._fromDate; }
+            set
+            {
+                if (this._fromDate == value)
+                    return;
+                this._fromDate = value;
+                this.OnPropertyChanged(nameof(FromDate));
+            }
+        }
+
+        public DateTime? ThruDate
+        {
+            get { return this._thruDate; }
+            set
+            {
+                if (this._thruDate == value)
+                    return;
+                this._thruDate = value;
+                this.OnPropertyChanged(nameof(ThruDate));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}

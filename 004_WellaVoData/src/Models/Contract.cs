@@ -1,0 +1,145 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class Contract : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private Company _client;
+        private string _clientContact;
+        private int _clientContactId;
+        private Employee _creator;
+        private int _creatorId;
+        private DateTime? _date;
+        private string _dispatcher;
+        private string _no;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Company Client
+        {
+            get { return this._client; }
+            set
+            {
+                if (Equals(this._client, value))
+                    return;
+                this._client = value;
+                this.OnPropertyChanged(nameof(Client));
+            }
+        }
+
+        public string ClientContact
+        {
+            get { return this._clientContact; }
+            set
+            {
+                if (string.Equals(this._clientContact, value, StringComparison.Ordinal))
+                    return;
+                this._clientContact = value;
+                this.OnPropertyChanged(nameof(ClientContact));
+            }
+        }
+
+        public int ClientContactId
+        {
+            get { return this._clientContactId; }
+            set
+            {
+                if (this._clientContactId == value)
+                    return;
+                this._clientContactId = value;
+                this.OnPropertyChanged(nameof(ClientContactId));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Employee Creator
+        {
+            get { return this._creator; }
+            set
+            {
+                if (Equals(this._creator, value))
+                    return;
+                this._creator = value;
+                this.OnPropertyChanged(nameof(Creator));
+            }
+        }
+
+        public int CreatorId
+        {
+            get { return this._creatorId; }
+            set
+            {
+                if (this._creatorId == value)
+                    return;
+                this._creatorId = value;
+                this.OnPropertyChanged(nameof(CreatorId));
+            }
+        }
+
+        public DateTime? Date
+        {
+            get { return this._date; }
+            set
+            {
+                if (this._date == value)
+                    return;
+                this._date = value;
+                this.OnPropertyChanged(nameof(Date));
+            }
+        }
+
+        public string Dispatcher
+        {
+            get { return this._dispatcher; }
+            set
+            {
+                if (string.Equals(this._dispatcher, value, StringComparison.Ordinal))
+                    return;
+                this._dispatcher = value;
+                this.OnPropertyChanged(nameof(Dispatcher));
+            }
+        }
+
+        public string No
+        {
+            get { return this._no; }
+            set
+            {
+                if (string.Equals(this._no, value, StringComparison.Ordinal))
+                    return;
+                this._no = value;
+                this.OnPropertyChanged(nameof(No));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class DWGroupDbRoleLink : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private int _dWGroupId;
+        private short _roleId;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        public int DWGroupId
+        {
+            get { return this._dWGroupId; }
+            set
+            {
+                if (this._dWGroupId == value)
+                    return;
+                this._dWGroupId = value;
+                this.OnPropertyChanged(nameof(DWGroupId));
+            }
+        }
+
+        public short RoleId
+        {
+            get { return this._roleId; }
+            set
+            {
+                if (this._roleId == value)
+                    return;
+                this._roleId = value;
+                this.OnPropertyChanged(nameof(RoleId));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}

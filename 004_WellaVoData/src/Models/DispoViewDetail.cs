@@ -1,0 +1,65 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class DispoViewDetail : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private DateTime? _startDate;
+        private int? _transportId;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        public DateTime? StartDate
+        {
+            get { return this._startDate; }
+            set
+            {
+                if (this._startDate == value)
+                    return;
+                this._startDate = value;
+                this.OnPropertyChanged(nameof(StartDate));
+            }
+        }
+
+        public int? TransportId
+        {
+            get { return this._transportId; }
+            set
+            {
+                if (this._transportId == value)
+                    return;
+                this._transportId = value;
+                this.OnPropertyChanged(nameof(TransportId));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class NumberPlateDetail : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private int? _vehicleId;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        public int? VehicleId
+        {
+            get { return this._vehicleId; }
+            set
+            {
+                if (this._vehicleId == value)
+                    return;
+                this._vehicleId = value;
+                this.OnPropertyChanged(nameof(VehicleId));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}

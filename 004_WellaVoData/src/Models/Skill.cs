@@ -1,0 +1,92 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class Skill : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private string _levels;
+        private string _name;
+        private SkillType _type;
+        private int _typeId;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        public string Levels
+        {
+            get { return this._levels; }
+            set
+            {
+                if (string.Equals(this._levels, value, StringComparison.Ordinal))
+                    return;
+                this._levels = value;
+                this.OnPropertyChanged(nameof(Levels));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual SkillType Type
+        {
+            get { return this._type; }
+            set
+            {
+                if (Equals(this._type, value))
+                    return;
+                this._type = value;
+                this.OnPropertyChanged(nameof(Type));
+            }
+        }
+
+        public int TypeId
+        {
+            get { return this._typeId; }
+            set
+            {
+                if (this._typeId == value)
+                    return;
+                this._typeId = value;
+                this.OnPropertyChanged(nameof(TypeId));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}

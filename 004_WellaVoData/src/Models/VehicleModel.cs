@@ -1,0 +1,79 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Newtonsoft.Json;
+
+namespace WellaVo.Data.Models
+{
+    public class VehicleModel : EntityBase, INotifyPropertyChanged
+    {
+        private int _id;
+        private VehicleBrand _brand;
+        private int _brandId;
+        private string _name;
+
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id
+        {
+            get { return this._id; }
+            set
+            {
+                if (this._id == value)
+                    return;
+                this._id = value;
+                this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual VehicleBrand Brand
+        {
+            get { return this._brand; }
+            set
+            {
+                if (Equals(this._brand, value))
+                    return;
+                this._brand = value;
+                this.OnPropertyChanged(nameof(Brand));
+            }
+        }
+
+        public int BrandId
+        {
+            get { return this._brandId; }
+            set
+            {
+                if (this._brandId == value)
+                    return;
+                this._brandId = value;
+                this.OnPropertyChanged(nameof(BrandId));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        #region Events
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}
