@@ -93,6 +93,7 @@ namespace WellaVo.Data.Models
         Warehouse = 57,
         WarehouseDocumentsType = 58,
         WarehouseNoteType = 59,
-        WorkCategory = 60
+        WorkCategory = 60,
+        CreditNoteType = 61
     }
 }

@@ -16,7 +16,7 @@ namespace WellaVo.Data.Models
         private decimal? _kmAllowance;
         private string _kmExemption;
         private DateTime? _thruDate;
-        private decimal? _vatRate;
+        private VatRate _vatRate;
         private int? _vatRateId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -105,12 +105,13 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal? VatRate
+        [JsonIgnore]
+        public virtual VatRate VatRate
         {
             get { return this._vatRate; }
             set
             {
-                if (this._vatRate == value)
+                if (Equals(this._vatRate, value))
                     return;
                 this._vatRate = value;
                 this.OnPropertyChanged(nameof(VatRate));

@@ -16,6 +16,8 @@ namespace WellaVo.Data.Models
         private bool _isCareRecipient;
         private bool _isClient;
         private PaymentTerms _paymentTerms;
+        private Language _language;
+        private string _companyAddressCountry;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -100,6 +102,31 @@ namespace WellaVo.Data.Models
                     return;
                 this._paymentTerms = value;
                 this.OnPropertyChanged(nameof(PaymentTerms));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Language Language
+        {
+            get { return this._language; }
+            set
+            {
+                if (Equals(this._language, value))
+                    return;
+                this._language = value;
+                this.OnPropertyChanged(nameof(Language));
+            }
+        }
+
+        public string CompanyAddressCountry
+        {
+            get { return this._companyAddressCountry; }
+            set
+            {
+                if (string.Equals(this._companyAddressCountry, value, StringComparison.Ordinal))
+                    return;
+                this._companyAddressCountry = value;
+                this.OnPropertyChanged(nameof(CompanyAddressCountry));
             }
         }
 

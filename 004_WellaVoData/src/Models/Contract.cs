@@ -11,13 +11,14 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private Company _client;
-        private string _clientContact;
+        private CompanyContact _clientContact;
         private int _clientContactId;
         private Employee _creator;
         private int _creatorId;
         private DateTime? _date;
-        private string _dispatcher;
+        private Employee _dispatcher;
         private string _no;
+        private Company _payer;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -45,12 +46,13 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string ClientContact
+        [JsonIgnore]
+        public virtual CompanyContact ClientContact
         {
             get { return this._clientContact; }
             set
             {
-                if (string.Equals(this._clientContact, value, StringComparison.Ordinal))
+                if (Equals(this._clientContact, value))
                     return;
                 this._clientContact = value;
                 this.OnPropertyChanged(nameof(ClientContact));
@@ -106,12 +108,13 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Dispatcher
+        [JsonIgnore]
+        public virtual Employee Dispatcher
         {
             get { return this._dispatcher; }
             set
             {
-                if (string.Equals(this._dispatcher, value, StringComparison.Ordinal))
+                if (Equals(this._dispatcher, value))
                     return;
                 this._dispatcher = value;
                 this.OnPropertyChanged(nameof(Dispatcher));
@@ -127,6 +130,19 @@ namespace WellaVo.Data.Models
                     return;
                 this._no = value;
                 this.OnPropertyChanged(nameof(No));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Company Payer
+        {
+            get { return this._payer; }
+            set
+            {
+                if (Equals(this._payer, value))
+                    return;
+                this._payer = value;
+                this.OnPropertyChanged(nameof(Payer));
             }
         }
 

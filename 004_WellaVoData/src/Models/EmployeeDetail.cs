@@ -13,7 +13,7 @@ namespace WellaVo.Data.Models
         private Country _country;
         private string _fullName;
         private bool _isDefault;
-        private string _nationality;
+        private Country _nationality;
         private string _personalNo;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -66,12 +66,13 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Nationality
+        [JsonIgnore]
+        public virtual Country Nationality
         {
             get { return this._nationality; }
             set
             {
-                if (string.Equals(this._nationality, value, StringComparison.Ordinal))
+                if (Equals(this._nationality, value))
                     return;
                 this._nationality = value;
                 this.OnPropertyChanged(nameof(Nationality));

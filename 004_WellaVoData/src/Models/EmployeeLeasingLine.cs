@@ -184,6 +184,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("ItemId")]
         [JsonIgnore]
         public virtual Item Service
         {

@@ -15,7 +15,7 @@ namespace WellaVo.Data.Models
         private bool _hasHeaders;
         private int _headerRowIndex;
         private string _name;
-        private string _templateType;
+        private Category _templateType;
         private int? _templateTypeId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -91,12 +91,13 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string TemplateType
+        [JsonIgnore]
+        public virtual Category TemplateType
         {
             get { return this._templateType; }
             set
             {
-                if (string.Equals(this._templateType, value, StringComparison.Ordinal))
+                if (Equals(this._templateType, value))
                     return;
                 this._templateType = value;
                 this.OnPropertyChanged(nameof(TemplateType));

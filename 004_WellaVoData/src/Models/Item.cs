@@ -29,7 +29,7 @@ namespace WellaVo.Data.Models
         private decimal? _minimumStock;
         private string _name;
         private Guid? _resourceGuid;
-        private string _supplier;
+        private Company _supplier;
         private int _supplierId;
         private string _uniqueIdentifier;
         private VatRate _vatRate;
@@ -278,12 +278,13 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Supplier
+        [JsonIgnore]
+        public virtual Company Supplier
         {
             get { return this._supplier; }
             set
             {
-                if (string.Equals(this._supplier, value, StringComparison.Ordinal))
+                if (Equals(this._supplier, value))
                     return;
                 this._supplier = value;
                 this.OnPropertyChanged(nameof(Supplier));

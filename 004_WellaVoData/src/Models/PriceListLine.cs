@@ -53,6 +53,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("CurrencyId")]
         [JsonIgnore]
         public virtual Currency CurrencyDetail
         {
@@ -102,6 +103,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("ItemId")]
         [JsonIgnore]
         public virtual Item ItemDetail
         {
@@ -164,6 +166,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("PriceListId")]
         [JsonIgnore]
         public virtual PriceList PriceListDetail
         {

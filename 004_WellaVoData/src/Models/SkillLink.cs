@@ -148,6 +148,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("ItemId")]
         [JsonIgnore]
         public virtual Item LinkItem
         {

@@ -72,6 +72,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("ItemId")]
         [JsonIgnore]
         public virtual Item LineItem
         {
@@ -146,6 +147,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("StockTakeSheetId")]
         [JsonIgnore]
         public virtual StockTakeSheet StockSheet
         {

@@ -133,6 +133,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("ItemId")]
         [JsonIgnore]
         public virtual Item LineItem
         {

@@ -12,6 +12,8 @@ namespace WellaVo.Data.Models
         private int _id;
         private string _aisle;
         private int _warehouseId;
+        private string _bay;
+        private string _height;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -47,6 +49,30 @@ namespace WellaVo.Data.Models
                     return;
                 this._warehouseId = value;
                 this.OnPropertyChanged(nameof(WarehouseId));
+            }
+        }
+
+        public string Bay
+        {
+            get { return this._bay; }
+            set
+            {
+                if (string.Equals(this._bay, value, StringComparison.Ordinal))
+                    return;
+                this._bay = value;
+                this.OnPropertyChanged(nameof(Bay));
+            }
+        }
+
+        public string Height
+        {
+            get { return this._height; }
+            set
+            {
+                if (string.Equals(this._height, value, StringComparison.Ordinal))
+                    return;
+                this._height = value;
+                this.OnPropertyChanged(nameof(Height));
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace WellaVo.Data.Models
@@ -16,11 +17,13 @@ namespace WellaVo.Data.Models
         private ObservableCollection<WarehouseGoodsNoteLine> _lines;
         private int _noteType;
         private string _orderNumber;
-        private string _receiver;
-        private string _status;
+        private Employee _receiver;
+        private Category _status;
         private int _statusId;
         private Company _supplier;
         private int _supplierId;
+        private Employee _deliverer;
+        private Warehouse _warehouse;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -109,24 +112,26 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Receiver
+        [JsonIgnore]
+        public virtual Employee Receiver
         {
             get { return this._receiver; }
             set
             {
-                if (string.Equals(this._receiver, value, StringComparison.Ordinal))
+                if (Equals(this._receiver, value))
                     return;
                 this._receiver = value;
                 this.OnPropertyChanged(nameof(Receiver));
             }
         }
 
-        public string Status
+        [JsonIgnore]
+        public virtual Category Status
         {
             get { return this._status; }
             set
             {
-                if (string.Equals(this._status, value, StringComparison.Ordinal))
+                if (Equals(this._status, value))
                     return;
                 this._status = value;
                 this.OnPropertyChanged(nameof(Status));
@@ -167,6 +172,73 @@ namespace WellaVo.Data.Models
                     return;
                 this._supplierId = value;
                 this.OnPropertyChanged(nameof(SupplierId));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Employee Deliverer
+        {
+            get { return this._deliverer; }
+            set
+            {
+                if (Equals(this._deliverer, value))
+                    return;
+                this._deliverer = value;
+                this.OnPropertyChanged(nameof(Deliverer));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Warehouse Warehouse
+        {
+            get { return this._warehouse; }
+            set
+            {
+                if (Equals(this._warehouse, value))
+                    return;
+                this._warehouse = value;
+                this.OnPropertyChanged(nameof(Warehouse));
+            }
+        }
+
+        /// <summary>
+        /// Books the note into the warehouse ledger: one entry for each line, on the debit side for a
+        /// receipt and on the credit side for an issue. The note type's number is its warehouse
+        /// operation.
+        /// </summary>
+        public void Booked(WellaVoDbContext context)
+        {
+            var noteType = context.Category.Single(x => x.Id == this.NoteType);
+            var operation = (WarehouseOperationEnum)noteType.No;
+            var isIssue = operation == WarehouseOperationEnum.GoodsIssue || operation == WarehouseOperationEnum.SalesReceipt;
+            var operationId = CategoryEnums.GetCategory(context, CategoryTypeEnum.WarehouseOperation, noteType.No).Id;
+            foreach (var line in this.Lines)
+            {
+                context.WarehouseLedger.Add(new WarehouseLedger
+                {
+                    GoodsNote = this,
+                    GoodsNoteId = this.Id,
+                    EntryDate = this.Date ?? DateTime.Now,
+                    OperationId = operationId,
+                    ItemId = line.ItemId,
+                    Name = line.Name,
+                    MeasureUnitId = line.MeasureUnitId,
+                    UnitPrice = line.UnitPrice,
+                    QuantityDebit = isIssue ? 0 : line.Quantity,
+                    QuantityCredit = isIssue ? line.Quantity : 0,
+                    CurrencyId = line.CurrencyId
+                });
+            }
+        }
+
+        /// <summary>
+        /// Cancels the note's ledger entries, so its quantities no longer count.
+        /// </summary>
+        public void Cancel(WellaVoDbContext context)
+        {
+            foreach (var entry in context.WarehouseLedger.Where(x => x.GoodsNoteId == this.Id).ToList())
+            {
+                entry.Cancelled = true;
             }
         }
 

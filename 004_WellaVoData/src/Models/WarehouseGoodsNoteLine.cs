@@ -36,6 +36,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("CurrencyId")]
         [JsonIgnore]
         public virtual Currency CurrencyDetails
         {
@@ -98,6 +99,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("ItemId")]
         [JsonIgnore]
         public virtual Item LineItem
         {
@@ -111,6 +113,7 @@ namespace WellaVo.Data.Models
             }
         }
 
+        [ForeignKey("MeasureUnitId")]
         [JsonIgnore]
         public virtual MeasureUnit LineMeasureUnit
         {

@@ -216,6 +216,7 @@ namespace WellaVo.Data.Models
         public virtual DbSet<TrailersWithoutLink> TrailersWithoutLink { get; set; }
         public virtual DbSet<Transport> Transport { get; set; }
         public virtual DbSet<TransportRoute> TransportRoute { get; set; }
+        public virtual DbSet<UserPermission> UserPermission { get; set; }
         public virtual DbSet<VatRate> VatRate { get; set; }
         public virtual DbSet<VatRateDetail> VatRateDetail { get; set; }
         public virtual DbSet<Vehicle> Vehicle { get; set; }
