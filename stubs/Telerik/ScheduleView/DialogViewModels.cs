@@ -47,6 +47,14 @@ namespace Telerik.Windows.Controls
             this.CloseRequested?.Invoke(false);
         }
 
+        /// <summary>
+        /// Hands what the dialog edited on to the appointment; the schedule view calls it when the
+        /// dialog is confirmed, before DialogClosing is raised.
+        /// </summary>
+        internal virtual void Apply()
+        {
+        }
+
         protected void OnPropertyChanged(string propertyName)
         {
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -112,6 +120,12 @@ namespace Telerik.Windows.Controls
         {
             this.OnPropertyChanged(nameof(this.IsNotRecurrent));
         }
+
+        internal override void Apply()
+        {
+            this.Occurrence.Appointment.Start = this.ActualStart;
+            this.Occurrence.Appointment.End = this.ActualEnd;
+        }
     }
 
     public class RecurrenceDialogViewModel : SchedulerDialogViewModel
@@ -119,19 +133,7 @@ namespace Telerik.Windows.Controls
         internal RecurrenceDialogViewModel(IAppointment appointment)
         {
             this.Appointment = appointment;
-            var current = appointment.RecurrenceRule?.Pattern;
-            this.Pattern = new RecurrencePattern
-            {
-                Frequency = current?.Frequency ?? RecurrenceFrequency.Weekly,
-                Interval = current?.Interval ?? 1,
-                DaysOfWeekMask = current?.DaysOfWeekMask ?? RecurrenceDays.None,
-                DayOrdinal = current?.DayOrdinal,
-                DayOfMonth = current?.DayOfMonth,
-                MonthOfYear = current?.MonthOfYear,
-                FirstDayOfWeek = current?.FirstDayOfWeek ?? DayOfWeek.Monday,
-                MaxOccurrences = current?.MaxOccurrences,
-                RecursUntil = current?.RecursUntil
-            };
+            this.Pattern = Copy(appointment.RecurrenceRule?.Pattern ?? new RecurrencePattern { Frequency = RecurrenceFrequency.Weekly });
         }
 
         /// <summary>
@@ -145,6 +147,27 @@ namespace Telerik.Windows.Controls
         /// Set when the dialog closes asking to make the appointment a single one again.
         /// </summary>
         internal bool RemoveRecurrence { get; set; }
+
+        internal override void Apply()
+        {
+            this.Appointment.RecurrenceRule = this.RemoveRecurrence ? null : new RecurrenceRule(Copy(this.Pattern));
+        }
+
+        private static RecurrencePattern Copy(RecurrencePattern pattern)
+        {
+            return new RecurrencePattern
+            {
+                Frequency = pattern.Frequency,
+                Interval = pattern.Interval,
+                DaysOfWeekMask = pattern.DaysOfWeekMask,
+                DayOrdinal = pattern.DayOrdinal,
+                DayOfMonth = pattern.DayOfMonth,
+                MonthOfYear = pattern.MonthOfYear,
+                FirstDayOfWeek = pattern.FirstDayOfWeek,
+                MaxOccurrences = pattern.MaxOccurrences,
+                RecursUntil = pattern.RecursUntil
+            };
+        }
     }
 
     public class RecurrenceChoiceDialogViewModel : SchedulerDialogViewModel

@@ -171,7 +171,6 @@ namespace Telerik.Windows.Controls
             var viewModel = new RecurrenceDialogViewModel(appointment);
             if (this.RunDialog(viewModel, DialogType.RecurrenceDialog, this.EditRecurrenceDialogStyle) == true)
             {
-                appointment.RecurrenceRule = viewModel.RemoveRecurrence ? null : new RecurrenceRule(viewModel.Pattern);
                 appointmentDialog.RaiseRecurrenceChanged();
             }
         }
@@ -382,19 +381,14 @@ namespace Telerik.Windows.Controls
         {
             var viewModel = new AppointmentDialogViewModel(occurrence, this.CategoriesSource?.OfType<ICategory>().ToList() ?? new List<ICategory>(), !this.IsEnabled);
             var result = this.RunDialog(viewModel, DialogType.Dialog, this.EditAppointmentDialogStyle);
-            if (result == true)
-            {
-                occurrence.Appointment.Start = viewModel.ActualStart;
-                occurrence.Appointment.End = viewModel.ActualEnd;
-            }
-
             this.Refresh();
             return result;
         }
 
         /// <summary>
         /// Raises ShowDialog, shows the dialog unless a handler answered for it, and closes it when
-        /// its view model confirms or cancels and no DialogClosing handler objects.
+        /// its view model confirms or cancels and no DialogClosing handler objects. A confirmed
+        /// dialog hands its changes on to the appointment first, so DialogClosing handlers see them.
         /// </summary>
         private bool? RunDialog(SchedulerDialogViewModel viewModel, DialogType dialogType, Style style)
         {
@@ -402,6 +396,11 @@ namespace Telerik.Windows.Controls
             this.ShowDialog?.Invoke(this, showing);
             if (showing.Cancel)
             {
+                if (showing.DefaultDialogResult == true)
+                {
+                    viewModel.Apply();
+                }
+
                 return showing.DefaultDialogResult;
             }
 
@@ -415,6 +414,11 @@ namespace Telerik.Windows.Controls
             var host = this.SchedulerDialogHostFactory.CreateNew(this, dialogType);
             viewModel.CloseRequested = dialogResult =>
             {
+                if (dialogResult == true)
+                {
+                    viewModel.Apply();
+                }
+
                 var closing = new CloseDialogEventArgs(viewModel, dialogResult);
                 this.DialogClosing?.Invoke(this, closing);
                 if (!closing.Cancel)
