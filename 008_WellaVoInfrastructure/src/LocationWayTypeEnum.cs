@@ -6,6 +6,7 @@ namespace WellaVo.Infrastructure
     public enum LocationWayTypeEnum
     {
         From = 1,
-        To = 2
+        To = 2,
+        Search = 3
     }
 }
