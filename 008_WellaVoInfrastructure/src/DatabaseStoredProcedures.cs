@@ -12,7 +12,6 @@ namespace WellaVo.Infrastructure
     using WellaVo.Data;
     using WellaVo.Data.Models;
     using WellaVo.Data.NumberSeries;
-    using WellaVo.Data.Static;
     using WellaVo.Infrastructure.MessageService;
 
     using Telerik.Windows.Controls;

@@ -1,5 +1,4 @@
 using WellaVo.Data.Models;
-using WellaVo.Infrastructure.Properties;
 using Microsoft.Practices.Prism.Mvvm;
 using System;
 using System.ComponentModel;

@@ -9,7 +9,6 @@ using System.Data.Entity.Infrastructure;
 using System.Windows;
 using System.Windows.Controls;
 using WellaVo.Data;
-using WellaVo.Data.Constants;
 using WellaVo.Infrastructure;
 using Omu.ValueInjecter;
 using Telerik.Windows.Controls;

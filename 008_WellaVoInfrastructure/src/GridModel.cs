@@ -52,7 +52,7 @@ namespace WellaVo.Infrastructure
             }
         }
 
-        public virtual String AddToolTip { get { return tooltip; } }
+        public virtual String AddToolTip { get { return tooltip; } set { tooltip = value; } }
 
         public virtual LineVM SelectedItem
         {

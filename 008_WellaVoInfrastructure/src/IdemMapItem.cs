@@ -1,5 +1,3 @@
-using WellaVo.Common;
-using WellaVo.Common.Languages;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -2,7 +2,6 @@ using DocuWare.Platform.ServerClient;
 using WellaVo.Data.DatabaseUtilities;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure.ResourceLoader;
-using WellaVo.Infrastructure.UI;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
 using Telerik.Windows.Documents.Spreadsheet.Model;

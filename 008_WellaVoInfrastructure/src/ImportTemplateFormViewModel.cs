@@ -19,7 +19,6 @@ using Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx;
 using DocuWare.Platform.ServerClient;
 using WellaVo.Data.DatabaseUtilities;
 using WellaVo.Infrastructure.ResourceLoader;
-using WellaVo.Infrastructure.UI;
 using Newtonsoft.Json;
 using WPFLocalizeExtension.Engine;
 using WPFLocalizeExtension.Extensions;

@@ -1,4 +1,3 @@
-using WellaVo.Common;
 using WellaVo.Data;
 using WellaVo.Data.Models;
 using System;

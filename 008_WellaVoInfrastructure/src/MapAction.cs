@@ -5,7 +5,6 @@ namespace WellaVo.Infrastructure
 {
     using System;
     using System.Collections.Generic;
-    using WellaVo.Common;
 
     public class MapAction
     {

@@ -1,5 +1,3 @@
-using WellaVo.Common;
-using WellaVo.Common.Languages;
 using WellaVo.Data.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using WellaVo.Data;
 using WellaVo.Data.Models;
-using WellaVo.Extensions;
 using WellaVo.Infrastructure.MessageService;
 using Stimulsoft.Report;
 using System;
@@ -18,7 +17,6 @@ using static WellaVo.Infrastructure.ValteMexSettings;
 using WPFLocalizeExtension.Engine;
 using WPFLocalizeExtension.Extensions;
 using WellaVo.NumberSeries;
-using DataSettings = WellaVo.Data.Properties.Settings;
 
 namespace WellaVo.Infrastructure
 {

@@ -1,8 +1,6 @@
 using WellaVo.Data.Models;
 using WellaVo.Data.NumberSeries;
-using WellaVo.Infrastructure.Base;
 using WellaVo.Infrastructure.MessageService;
-using WellaVo.Infrastructure.Properties;
 using Microsoft.Practices.Prism.Mvvm;
 using System;
 using System.Collections.Generic;
