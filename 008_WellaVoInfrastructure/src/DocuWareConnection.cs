@@ -191,7 +191,7 @@ namespace WellaVo.Infrastructure
         /// </summary>
         /// <param name="database">The database.</param>
         /// <returns>ServiceConnection.</returns>
-        public ServiceConnection GetDocuwareConnection(string database, string urlString = null)
+        public ServiceConnection GetDocuwareConnection(string database = null, string urlString = null)
         {
             // Server mode takes precedence: when IsWebApi is set, urlString is ignored and the
             // result comes only from the provider, or is null if none has been assigned.

@@ -387,7 +387,7 @@ namespace WellaVo.Infrastructure
             return immediatelyOrgName.GetFileCabinetsFromFilecabinetsRelation().FileCabinet.FirstOrDefault(x => !x.IsBasket && string.Compare(x.Name, fileCabinetName) == 0)?.Id;
         }
 
-        public static Tuple<string, string> GetIncommingInvoiceSettings(string settingName, string organisationName, string database)
+        public static Tuple<string, string> GetIncommingInvoiceSettings(string settingName, string organisationName, string database = null)
         {
             // Throws when no local settings are stored, because the result of
             // GetLocalDocuwareSettings is used without a null check.
