@@ -19,9 +19,11 @@ namespace WellaVo
         [STAThread]
         public static void Main()
         {
-            WellaVoBootstrapper bootstrapper = new WellaVoBootstrapper();
-            // Runs the full Prism startup sequence, ending with the shell shown.
-            bootstrapper.Run();
+            // App.OnStartup sets the error handlers and IconBrush, then runs the bootstrapper once,
+            // ending with the shell shown.
+            var app = new App();
+            app.InitializeComponent();
+            app.Run();
         }
     }
 }

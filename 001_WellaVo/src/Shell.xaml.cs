@@ -12,6 +12,7 @@ using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.PubSubEvents;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
+using WellaVo.Data.Agent;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.Forms;
 using WellaVo.Properties;
@@ -48,6 +49,9 @@ namespace WellaVo
             InitializeComponent();
             ApplicationSettings.UILanguage = Settings.Default.UILanguage;
             ApplicationSettings.WorksWithAzure = Settings.Default.WorksWithAzure;
+            BaseWindow.WarnOnCancel = Settings.Default.WarnOnCancel;
+            HCAgentClient.AgentHostname = Settings.Default.AgentHostname;
+            HCAgentClient.AgentPort = Settings.Default.AgentPort;
             // OverrideMetadata may be called only once per type for a given property; a second
             // Shell instance would throw here, so the shell is expected to be constructed once per
             // process.
