@@ -8,7 +8,6 @@ using Microsoft.Practices.ServiceLocation;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WellaVo.Properties;
-using WPFLocalizeExtension.Extensions;
 
 namespace WellaVo
 {
@@ -31,6 +30,7 @@ namespace WellaVo
             this.OptionsCommand = new DelegateCommand(this.OnOptionsCommand);
             this.NotificationsCommand = new DelegateCommand(this.OnNotificationsCommand);
             this.DocuWareLoginCommand = new DelegateCommand(this.OnDocuWareLoginCommand);
+            InitilializeDocuWareButton();
         }
 
         public ICommand LoginCommand { get; }
@@ -103,9 +103,7 @@ namespace WellaVo
         public static void InitilializeDocuWareButton()
         {
             var connection = DocuWareConnection.Instance;
-            connection.DocuWareButtonText = connection.HasDocuWareConnection
-                ? connection.User
-                : LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:DocuWareLogin");
+            connection.DocuWareButtonText = connection.HasDocuWareConnection ? "DocuWare: " + connection.User : "DocuWare";
             connection.ButtonColor = connection.HasDocuWareConnection ? Brushes.Green : Brushes.Red;
         }
 
