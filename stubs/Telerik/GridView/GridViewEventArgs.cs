@@ -108,9 +108,10 @@ namespace Telerik.Windows.Controls
         public object NewData { get; }
     }
 
-    public class SelectionChangeEventArgs : EventArgs
+    public class SelectionChangeEventArgs : RadRoutedEventArgs
     {
-        public SelectionChangeEventArgs(IList removedItems, IList addedItems)
+        public SelectionChangeEventArgs(object source, IList removedItems, IList addedItems)
+            : base(null, source)
         {
             this.RemovedItems = removedItems;
             this.AddedItems = addedItems;

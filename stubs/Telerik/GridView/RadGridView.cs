@@ -270,7 +270,7 @@ namespace Telerik.Windows.Controls
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            this.SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(e.RemovedItems, e.AddedItems));
+            this.SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(this, e.RemovedItems, e.AddedItems));
         }
 
         protected override void OnMouseDoubleClick(MouseButtonEventArgs e)

@@ -14,11 +14,14 @@ namespace Telerik.Windows.Controls.Map
         {
             this.Latitude = latitude;
             this.Longitude = longitude;
+            this.Description = null;
         }
 
         public double Latitude { get; set; }
 
         public double Longitude { get; set; }
+
+        public string Description { get; set; }
 
         public bool IsEmpty => double.IsNaN(this.Latitude) || double.IsNaN(this.Longitude);
 

@@ -43,6 +43,12 @@ namespace Telerik.Windows.Controls.Map
             element.SetValue(ZoomRangeProperty, value);
         }
 
+        /// <summary>Rebuilds the elements of all items, so each is placed again at its location.</summary>
+        public void ResetItems(bool resetItemsSource)
+        {
+            this.Items.Refresh();
+        }
+
         /// <summary>The location of the item that the information describes.</summary>
         public Location GetLocationFromInfo(MapObjectInfo info)
         {
@@ -52,11 +58,6 @@ namespace Telerik.Windows.Controls.Map
 
     public class InformationLayer : MapLayer
     {
-        /// <summary>Rebuilds the elements of all items, so each is placed again at its location.</summary>
-        public void ResetItems(bool resetItemsSource)
-        {
-            this.Items.Refresh();
-        }
     }
 
     public class VisualizationLayer : MapLayer
