@@ -3,6 +3,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Documents;
 using System.Windows.Input;
 
 namespace Telerik.Windows.Controls
@@ -25,12 +26,27 @@ namespace Telerik.Windows.Controls
 
         private const double ArrowWidth = 16;
         private readonly Popup popup = new Popup { StaysOpen = false, Placement = PlacementMode.Bottom };
+        private ArrowAdorner arrow;
 
         public RadSplitButton()
         {
             this.popup.PlacementTarget = this;
+            this.popup.SetBinding(DataContextProperty, new System.Windows.Data.Binding("DataContext") { Source = this });
             this.popup.Closed += (s, e) => this.IsOpen = false;
             this.Padding = new Thickness(4, 1, ArrowWidth + 4, 1);
+            this.Loaded += (s, e) =>
+            {
+                if (this.arrow == null)
+                {
+                    this.arrow = new ArrowAdorner(this);
+                    AdornerLayer.GetAdornerLayer(this)?.Add(this.arrow);
+                }
+            };
+            this.Unloaded += (s, e) =>
+            {
+                (this.arrow?.Parent as AdornerLayer)?.Remove(this.arrow);
+                this.arrow = null;
+            };
         }
 
         public object DropDownContent
@@ -56,21 +72,6 @@ namespace Telerik.Windows.Controls
             base.OnPreviewMouseLeftButtonDown(e);
         }
 
-        protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
-        {
-            base.OnRender(drawingContext);
-            var x = this.ActualWidth - ArrowWidth / 2;
-            var y = this.ActualHeight / 2;
-            var arrow = new System.Windows.Media.StreamGeometry();
-            using (var g = arrow.Open())
-            {
-                g.BeginFigure(new Point(x - 4, y - 2), true, true);
-                g.LineTo(new Point(x + 4, y - 2), false, false);
-                g.LineTo(new Point(x, y + 2), false, false);
-            }
-            drawingContext.DrawGeometry(this.Foreground, null, arrow);
-        }
-
         private static void OnDropDownContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var button = (RadSplitButton)d;
@@ -86,6 +87,31 @@ namespace Telerik.Windows.Controls
         private static void OnIsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ((RadSplitButton)d).popup.IsOpen = (bool)e.NewValue;
+        }
+
+        /// <summary>Draws the drop-down arrow over the button's right-hand part.</summary>
+        private class ArrowAdorner : Adorner
+        {
+            public ArrowAdorner(UIElement button)
+                : base(button)
+            {
+                this.IsHitTestVisible = false;
+            }
+
+            protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
+            {
+                var button = (Control)this.AdornedElement;
+                var x = button.ActualWidth - ArrowWidth / 2;
+                var y = button.ActualHeight / 2;
+                var arrow = new System.Windows.Media.StreamGeometry();
+                using (var g = arrow.Open())
+                {
+                    g.BeginFigure(new Point(x - 4, y - 2), true, true);
+                    g.LineTo(new Point(x + 4, y - 2), false, false);
+                    g.LineTo(new Point(x, y + 2), false, false);
+                }
+                drawingContext.DrawGeometry(button.Foreground, null, arrow);
+            }
         }
     }
 }

@@ -7,7 +7,17 @@ namespace Telerik.Windows.Controls
 {
     public class RadRibbonGroup : HeaderedItemsControl
     {
-        static RadRibbonGroup()
+        private static readonly ControlTemplate GroupTemplate = CreateTemplate();
+
+        private static readonly ItemsPanelTemplate GroupPanel = CreatePanel();
+
+        public RadRibbonGroup()
+        {
+            this.Template = GroupTemplate;
+            this.ItemsPanel = GroupPanel;
+        }
+
+        private static ControlTemplate CreateTemplate()
         {
             var items = new FrameworkElementFactory(typeof(ItemsPresenter));
             var header = new FrameworkElementFactory(typeof(ContentPresenter));
@@ -21,12 +31,14 @@ namespace Telerik.Windows.Controls
             border.SetValue(Border.BorderThicknessProperty, new Thickness(0, 0, 1, 0));
             border.SetValue(Border.PaddingProperty, new Thickness(4, 2, 4, 2));
             border.AppendChild(stack);
+            return new ControlTemplate(typeof(RadRibbonGroup)) { VisualTree = border };
+        }
+
+        private static ItemsPanelTemplate CreatePanel()
+        {
             var panel = new FrameworkElementFactory(typeof(StackPanel));
             panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
-            var style = new Style(typeof(RadRibbonGroup));
-            style.Setters.Add(new Setter(TemplateProperty, new ControlTemplate(typeof(RadRibbonGroup)) { VisualTree = border }));
-            style.Setters.Add(new Setter(ItemsPanelProperty, new ItemsPanelTemplate(panel)));
-            StyleProperty.OverrideMetadata(typeof(RadRibbonGroup), new FrameworkPropertyMetadata(style));
+            return new ItemsPanelTemplate(panel);
         }
     }
 }
