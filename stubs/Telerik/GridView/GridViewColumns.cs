@@ -161,10 +161,21 @@ namespace Telerik.Windows.Controls
 
     public class GridViewBoundColumnBase : GridViewColumn
     {
+        /// <summary>The binding of the cells to the row item; a column without a header is headed by its path.</summary>
         public Binding DataMemberBinding
         {
-            get { return this.Binding as Binding; }
-            set { this.Binding = value; }
+            get
+            {
+                return this.Binding as Binding;
+            }
+            set
+            {
+                this.Binding = value;
+                if (this.Header == null)
+                {
+                    this.Header = value?.Path?.Path;
+                }
+            }
         }
     }
 

@@ -42,6 +42,9 @@ namespace Telerik.Windows.Controls
             this.SortDescriptors.CollectionChanged += (s, e) => this.ApplyView();
             this.GroupDescriptors.CollectionChanged += (s, e) => this.ApplyView();
             this.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
+            // Rows are added and removed by the code that owns the items, not by the grid itself.
+            this.CanUserAddRows = false;
+            this.CanUserDeleteRows = false;
             this.GroupStyle.Add(CreateGroupStyle());
             this.AddHandler(Expander.ExpandedEvent, new RoutedEventHandler(this.OnGroupExpanderChanged));
             this.AddHandler(Expander.CollapsedEvent, new RoutedEventHandler(this.OnGroupExpanderChanged));
@@ -331,6 +334,7 @@ namespace Telerik.Windows.Controls
             expander.SetValue(Expander.HeaderTemplateProperty, new DataTemplate { VisualTree = header });
             expander.SetBinding(HeaderedContentControl.HeaderProperty, new Binding());
             expander.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            expander.AddHandler(FrameworkElement.LoadedEvent, new RoutedEventHandler(OnGroupExpanderLoaded));
             var containerStyle = new Style(typeof(GroupItem));
             containerStyle.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(typeof(GroupItem)) { VisualTree = expander }));
             return new GroupStyle { ContainerStyle = containerStyle };
@@ -339,6 +343,17 @@ namespace Telerik.Windows.Controls
         private static void OnHierarchyChildTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ((RadGridView)d).RowDetailsTemplate = (DataTemplate)e.NewValue;
+        }
+
+        /// <summary>A group shown anew keeps the expanded state its group had.</summary>
+        private static void OnGroupExpanderLoaded(object sender, RoutedEventArgs e)
+        {
+            var expander = (Expander)sender;
+            var grid = expander.ParentOfType<RadGridView>();
+            if (grid != null && expander.DataContext != null && grid.expandedGroups.Contains(expander.DataContext))
+            {
+                expander.IsExpanded = true;
+            }
         }
 
         private void OnGroupExpanderChanged(object sender, RoutedEventArgs e)
