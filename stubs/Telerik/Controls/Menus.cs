@@ -61,7 +61,7 @@ namespace Telerik.Windows.Controls
             EventManager.RegisterRoutedEvent("ItemClick", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RadContextMenu));
 
         /// <summary>The menu an element opens on a right click.</summary>
-        public static readonly DependencyProperty ContextMenuProperty =
+        public static new readonly DependencyProperty ContextMenuProperty =
             DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu), new PropertyMetadata(null, OnContextMenuChanged));
 
         private DependencyObject clickedElement;

@@ -1,9 +1,10 @@
 // Stand-in for Telerik UI for WPF: the map's layers (MapLayer, InformationLayer, VisualizationLayer),
 // WPF ItemsControls that keep their items and place each item's element at its MapLayer.Location,
 // shown only while the map's zoom level lies in its MapLayer.ZoomRange; shape data (PolylineData) is
-// kept in the layer but not drawn, and the visualization layer keeps its cluster generator, which
-// tells whether an item falls in a cluster's region.
-using System;
+// kept in the layer but not drawn; in a visualization layer with a cluster generator, an item that
+// falls in the region of a cluster already shown is hidden behind that cluster's first item.
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -104,10 +105,12 @@ namespace Telerik.Windows.Controls.Map
         protected override Size ArrangeOverride(Size finalSize)
         {
             var map = this.ParentOfType<RadMap>();
+            var generator = (this.ParentOfType<MapLayer>() as VisualizationLayer)?.ClusterGenerator;
+            var clusters = new List<ClusterData>();
             foreach (UIElement child in this.InternalChildren)
             {
                 var location = LocationOf(child);
-                if (map == null || location.IsEmpty || !ZoomRangeOf(child).Contains(map.ZoomLevel))
+                if (map == null || location.IsEmpty || !ZoomRangeOf(child).Contains(map.ZoomLevel) || JoinsCluster(generator, clusters, child, location, map.ZoomLevel))
                 {
                     child.Arrange(new Rect(new Point(-10000, -10000), child.DesiredSize));
                     continue;
@@ -116,6 +119,26 @@ namespace Telerik.Windows.Controls.Map
                 child.Arrange(new Rect(new Point(point.X - child.DesiredSize.Width / 2, point.Y - child.DesiredSize.Height / 2), child.DesiredSize));
             }
             return finalSize;
+        }
+
+        /// <summary>Whether the item falls in the region of a cluster already shown, so that cluster's
+        /// element stands for it; otherwise it starts a cluster of its own.</summary>
+        private static bool JoinsCluster(DefaultClusterGenerator generator, List<ClusterData> clusters, UIElement child, Location location, int zoomLevel)
+        {
+            if (generator == null)
+            {
+                return false;
+            }
+            var item = (child as FrameworkElement)?.DataContext ?? child;
+            var info = new MapObjectInfo(item, location);
+            var cluster = clusters.FirstOrDefault(c => generator.IsItemInClusterRegion(c, info, zoomLevel));
+            if (cluster == null)
+            {
+                cluster = new ClusterData { Location = location };
+                clusters.Add(cluster);
+            }
+            cluster.Children.Add(item);
+            return cluster.Children.Count > 1;
         }
 
         private static ZoomRange ZoomRangeOf(DependencyObject element)
