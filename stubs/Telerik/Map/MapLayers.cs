@@ -1,9 +1,11 @@
 // Stand-in for Telerik UI for WPF: the map's layers (MapLayer, InformationLayer, VisualizationLayer),
 // WPF ItemsControls that keep their items and place each item's element at its MapLayer.Location,
 // shown only while the map's zoom level lies in its MapLayer.ZoomRange; shape data (PolylineData) is
-// kept in the layer but not drawn; in a visualization layer with a cluster generator, an item that
-// falls in the region of a cluster already shown is hidden behind that cluster's first item.
+// kept in the layer but not drawn. A visualization layer with a cluster generator gathers the items
+// that fall in one cluster's region and shows the cluster (through ClusterItemTemplate) in their place.
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -63,6 +65,20 @@ namespace Telerik.Windows.Controls.Map
 
     public class VisualizationLayer : MapLayer
     {
+        private readonly ObservableCollection<ClusterData> clusters = new ObservableCollection<ClusterData>();
+
+        public VisualizationLayer()
+        {
+            var items = new FrameworkElementFactory(typeof(ItemsPresenter));
+            var clusterHost = new FrameworkElementFactory(typeof(ItemsControl));
+            clusterHost.SetValue(ItemsControl.ItemsSourceProperty, this.clusters);
+            clusterHost.SetValue(ItemsControl.ItemsPanelProperty, this.ItemsPanel);
+            clusterHost.SetBinding(ItemsControl.ItemTemplateProperty, new System.Windows.Data.Binding("ClusterItemTemplate") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            var grid = new FrameworkElementFactory(typeof(Grid));
+            grid.AppendChild(items);
+            grid.AppendChild(clusterHost);
+            this.Template = new ControlTemplate(typeof(VisualizationLayer)) { VisualTree = grid };
+        }
         public static readonly DependencyProperty ClusterItemTemplateProperty =
             DependencyProperty.Register("ClusterItemTemplate", typeof(DataTemplate), typeof(VisualizationLayer), new PropertyMetadata(null));
 
@@ -79,6 +95,23 @@ namespace Telerik.Windows.Controls.Map
         {
             get { return (DefaultClusterGenerator)this.GetValue(ClusterGeneratorProperty); }
             set { this.SetValue(ClusterGeneratorProperty, value); }
+        }
+
+        /// <summary>Shows the clusters of more than one item; the panel that places the items hands them on.</summary>
+        internal void ShowClusters(List<ClusterData> shown)
+        {
+            var same = shown.Count == this.clusters.Count && shown.Zip(this.clusters, (a, b) => a.Location == b.Location && a.Children.Count == b.Children.Count).All(x => x);
+            if (!same)
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    this.clusters.Clear();
+                    foreach (var cluster in shown)
+                    {
+                        this.clusters.Add(cluster);
+                    }
+                }));
+            }
         }
 
         private static void OnClusterGeneratorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -105,7 +138,8 @@ namespace Telerik.Windows.Controls.Map
         protected override Size ArrangeOverride(Size finalSize)
         {
             var map = this.ParentOfType<RadMap>();
-            var generator = (this.ParentOfType<MapLayer>() as VisualizationLayer)?.ClusterGenerator;
+            var layer = this.IsItemsHost ? ItemsControl.GetItemsOwner(this) as VisualizationLayer : null;
+            var generator = layer?.ClusterGenerator;
             var clusters = new List<ClusterData>();
             foreach (UIElement child in this.InternalChildren)
             {
@@ -118,11 +152,29 @@ namespace Telerik.Windows.Controls.Map
                 var point = map.TranslatePoint(map.LocationToPoint(location), this);
                 child.Arrange(new Rect(new Point(point.X - child.DesiredSize.Width / 2, point.Y - child.DesiredSize.Height / 2), child.DesiredSize));
             }
+            if (generator != null)
+            {
+                this.HideClustered(clusters);
+                layer.ShowClusters(clusters.Where(c => c.Children.Count > 1).ToList());
+            }
             return finalSize;
         }
 
-        /// <summary>Whether the item falls in the region of a cluster already shown, so that cluster's
-        /// element stands for it; otherwise it starts a cluster of its own.</summary>
+        /// <summary>Hides the first item of each cluster that gathered more items; the cluster stands for it.</summary>
+        private void HideClustered(List<ClusterData> clusters)
+        {
+            foreach (UIElement child in this.InternalChildren)
+            {
+                var item = (child as FrameworkElement)?.DataContext ?? child;
+                if (clusters.Any(c => c.Children.Count > 1 && ReferenceEquals(c.Children[0], item)))
+                {
+                    child.Arrange(new Rect(new Point(-10000, -10000), child.DesiredSize));
+                }
+            }
+        }
+
+        /// <summary>Whether the item falls in the region of a cluster already formed and so joins it;
+        /// otherwise it starts a cluster of its own.</summary>
         private static bool JoinsCluster(DefaultClusterGenerator generator, List<ClusterData> clusters, UIElement child, Location location, int zoomLevel)
         {
             if (generator == null)
@@ -161,6 +213,10 @@ namespace Telerik.Windows.Controls.Map
             if (location.IsEmpty && element is ContentPresenter presenter && presenter.Content is DependencyObject content)
             {
                 location = MapLayer.GetLocation(content);
+            }
+            if (location.IsEmpty && (element as FrameworkElement)?.DataContext is ClusterData cluster)
+            {
+                location = cluster.Location;
             }
             return location;
         }

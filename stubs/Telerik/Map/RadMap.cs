@@ -1,7 +1,7 @@
 // Stand-in for Telerik UI for WPF: RadMap, a plain map (a map draws tiles from a provider, which this
 // stand-in does not): it keeps its provider, Center and ZoomLevel, stacks its layers, places the layers'
-// items by their location in a Web Mercator projection around the centre and turns a click into a
-// MapMouseClick at the clicked location.
+// items by their location in a Web Mercator projection around the centre, zooms with the mouse wheel
+// and turns a click into a MapMouseClick at the clicked location.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -99,6 +99,13 @@ namespace Telerik.Windows.Controls
             base.OnMouseLeftButtonUp(e);
             var location = this.PointToLocation(e.GetPosition(this));
             this.MapMouseClick?.Invoke(this, new Map.MapMouseRoutedEventArgs(location));
+        }
+
+        protected override void OnMouseWheel(MouseWheelEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            this.ZoomLevel = Math.Max(1, Math.Min(20, this.ZoomLevel + Math.Sign(e.Delta)));
+            e.Handled = true;
         }
 
         private static Point Project(Map.Location location, int zoom)
