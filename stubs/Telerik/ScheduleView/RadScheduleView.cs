@@ -240,9 +240,11 @@ namespace Telerik.Windows.Controls
 
         private void SyncActiveViewDefinition()
         {
-            if (this.ViewDefinitions.Count > 0)
+            // The index may be bound before the definitions are added; it takes effect once its
+            // definition is there.
+            if (this.ActiveViewDefinitionIndex >= 0 && this.ActiveViewDefinitionIndex < this.ViewDefinitions.Count)
             {
-                this.ActiveViewDefinition = this.ViewDefinitions[Math.Max(0, Math.Min(this.ActiveViewDefinitionIndex, this.ViewDefinitions.Count - 1))];
+                this.ActiveViewDefinition = this.ViewDefinitions[this.ActiveViewDefinitionIndex];
             }
         }
 
