@@ -3,6 +3,7 @@ namespace WellaVo.Infrastructure
     using WellaVo.Data.Models;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Controls.ScheduleView;
+    using Category = Telerik.Windows.Controls.Category;
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;

@@ -11,6 +11,43 @@ namespace WellaVo.Infrastructure
         Delete = 3,
         View = 4,
         EditLink = 5,
-        Copy = 6
+        Copy = 6,
+
+        // The forms name the same actions in other words and casings; each such name is the
+        // same value, so a form opened with one name and checking another still agrees.
+        New = Create,
+        Add = Create,
+        add = Create,
+        CREATE = Create,
+        Insert = Create,
+        INSERT = Create,
+        DataInsert = Create,
+        Edit = Update,
+        edit = Update,
+        EDIT = Update,
+        UPDATE = Update,
+        Modify = Update,
+        DataUpdate = Update,
+        delete = Delete,
+        DELETE = Delete,
+        Deleted = Delete,
+        DataDelete = Delete,
+        Remove = Delete,
+        Display = View,
+        Show = View,
+        Details = View,
+        ReadOnly = View,
+        CopyAdd = Copy,
+
+        // Actions of their own that single forms tell apart.
+        History = 7,
+        FinanceHistory = 8,
+        NewSetting = 9,
+        Disable = 10,
+        UpdateClosedRoute = 11,
+        EditAccepted = 12,
+        Changed = 13,
+        BeforeSave = 14,
+        None = 15
     }
 }

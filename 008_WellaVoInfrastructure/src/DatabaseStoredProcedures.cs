@@ -11,6 +11,7 @@ namespace WellaVo.Infrastructure
 
     using WellaVo.Data;
     using WellaVo.Data.Models;
+    using Category = WellaVo.Data.Models.Category;
     using WellaVo.Data.NumberSeries;
     using WellaVo.Infrastructure.MessageService;
 

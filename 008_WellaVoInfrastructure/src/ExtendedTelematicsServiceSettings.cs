@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;
+using WellaVo.Data;
 using WellaVo.Data.Models;
 
 namespace WellaVo.Infrastructure

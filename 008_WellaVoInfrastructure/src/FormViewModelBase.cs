@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DocuWare.Platform.ServerClient;
+using WellaVo.Data;
 using WellaVo.Data.DatabaseUtilities;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure.MessageService;

@@ -6,6 +6,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using WellaVo.Data;
 using WellaVo.Data.Models;
 using WellaVo.Data.NumberSeries;
 using Telerik.Windows;

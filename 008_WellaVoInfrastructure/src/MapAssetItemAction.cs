@@ -21,7 +21,6 @@ namespace WellaVo.Infrastructure
         public static List<MapAssetItem> FilterMapCommand(TelematicsProvider provider, ZoomRange zoomRagne, ICommand buttonCommand, ObservableCollection<MapAssetItem> oldItems)
         {
             MapAction mapServices = new MapAction();
-            TelematicsServiceHelper telematicsHelper = new TelematicsServiceHelper();
 
             List<VehicleDetail> vehicles;
             List<LocationDataInfo> locationData = new List<LocationDataInfo>();

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using WPFLocalizeExtension.Extensions;
 using System.Windows.Controls;
 using System.Collections.Specialized;

@@ -2,6 +2,7 @@ namespace WellaVo.Infrastructure
 {
   using WellaVo.Data.Models;
   using Microsoft.Practices.Prism.Commands;
+  using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
   using Microsoft.Practices.Prism.Mvvm;
   using System;
   using System.Collections.Generic;

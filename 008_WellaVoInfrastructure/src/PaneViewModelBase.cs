@@ -21,6 +21,8 @@ using WPFLocalizeExtension.Engine;
 using WPFLocalizeExtension.Extensions;
 
 using Microsoft.Practices.Prism.Commands;
+
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Mvvm;
 using Omu.ValueInjecter;
 using Stimulsoft.Report;

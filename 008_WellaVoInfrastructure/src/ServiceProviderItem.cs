@@ -169,7 +169,7 @@ namespace WellaVo.Infrastructure
                 this.SetProperty(ref this.entryTime, value);
                 if (string.IsNullOrWhiteSpace(this.entryTime))
                 {
-                    this.SetProperty(ref this.entryTime, this.EmptyData);
+                    this.SetProperty(ref this.entryTime, EmptyData);
                 }
             }
         }

@@ -9,6 +9,7 @@ namespace WellaVo.Infrastructure
         TransAM = 1,
         DTCO = 2,
         FMS = 3,
-        Styletronic = 4
+        Styletronic = 4,
+        All = 5
     }
 }

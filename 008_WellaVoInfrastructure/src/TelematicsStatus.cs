@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;
 
+using WellaVo.Data;
 using WellaVo.Data.Models;
 
 namespace WellaVo.Infrastructure

@@ -8,6 +8,7 @@ namespace WellaVo.Infrastructure
         Satuses = 0,
         Boolean = 1,
         DisplayOnly = 2,
-        Number = 3
+        Number = 3,
+        Enum = 4
     }
 }

@@ -101,10 +101,10 @@ namespace WellaVo.Infrastructure.MessageService
         /// Lets the user choose a category of the type; null when cancelled. Categories whose No is
         /// in excludedNos are not offered.
         /// </summary>
-        public static Category ShowCategoryForm(CategoryTypeEnum categoryType, string headerResourceName, List<int> excludedNos = null)
+        public static WellaVo.Data.Models.Category ShowCategoryForm(CategoryTypeEnum categoryType, string headerResourceName, List<int> excludedNos = null)
         {
-            var controller = new FormController<Category, CategoryChooseForm>(null, DataAction.Create, null, categoryType, headerResourceName, excludedNos);
-            return controller.ShowDialog() ? controller.FormReturnValue as Category : null;
+            var controller = new FormController<WellaVo.Data.Models.Category, CategoryChooseForm>(null, DataAction.Create, null, categoryType, headerResourceName, excludedNos);
+            return controller.ShowDialog() ? controller.FormReturnValue as WellaVo.Data.Models.Category : null;
         }
 
         private static ContentControl GetOwner()
