@@ -75,7 +75,7 @@ namespace WellaVo.Infrastructure
                 // An active list that starts today is updated in place. An older list is closed at
                 // the end of yesterday and replaced by a copy that starts today, so prices valid
                 // before today keep their history.
-                if (currentPriceList.FromDate.Date == DateTime.Today)
+                if (currentPriceList.FromDate?.Date == DateTime.Today)
                 {
                     priceListEntity = currentPriceList;
                     currentPriceListLines = context.PriceListLine.Where(x => x.PriceListId == priceListId).ToList();

@@ -164,7 +164,7 @@ namespace WellaVo.Infrastructure
                 // In edit mode, EditObjectId must match an existing template, or the next line
                 // fails on null.
                 EditObject = DbContext.ExcelImportTemplate.SingleOrDefault(x => x.Id == EditObjectId);
-                templateTypeId = EditObject.TemplateTypeId;
+                templateTypeId = EditObject.TemplateTypeId.GetValueOrDefault();
                 if (EditObject.Id > 0)
                 {
                     DbContext.ExcelImportLink.Where(x => x.ImportTemplateId == EditObject.Id).Load();

@@ -13,7 +13,14 @@ namespace WellaVo.Infrastructure
         /// </summary>
         public event EventHandler<MapActionEventArgs> MapActionFinish;
 
-        public static string Provider { get; set; }
+        /// <summary>
+        /// The map services setting read at login.
+        /// </summary>
+        public static string Provider
+        {
+            get { return ValteMexSettings.MapServicesProvider; }
+            set { ValteMexSettings.MapServicesProvider = value; }
+        }
 
         public bool IsBusy { get; set; }
 

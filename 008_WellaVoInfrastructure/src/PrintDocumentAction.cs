@@ -37,8 +37,8 @@ namespace WellaVo.Infrastructure
             if (collection == null)
                 return;
 
-            int cdDeliveryTypeMail = CategoryEnums.GetCategory(CategoryTypeEnum.DeliveryType, (int)DeliveryTypeEnum.Email).Id;
-            int cdCreditNoteDeliveryTypeMail = CategoryEnums.GetCategory(CategoryTypeEnum.CreditNoteDeliveryType, (int)DeliveryTypeEnum.Email).Id;
+            int cdDeliveryTypeMail = CategoryEnums.GetCategory(CategoryTypeEnum.DeliveryType, (int)InvoiceDeliveryEnum.Email).Id;
+            int cdCreditNoteDeliveryTypeMail = CategoryEnums.GetCategory(CategoryTypeEnum.CreditNoteDeliveryType, (int)CreditNoteDeliveryEnum.Email).Id;
             var cdCashPayment = CategoryEnums.GetCategory(CategoryTypeEnum.PaymentMethod, (int)PaymentMethodEnum.Cash);
             var cdCreditCardPayment = CategoryEnums.GetCategory(CategoryTypeEnum.PaymentMethod, (int)PaymentMethodEnum.CreditCard);
 

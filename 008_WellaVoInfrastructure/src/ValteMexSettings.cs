@@ -54,10 +54,6 @@ namespace WellaVo.Infrastructure
         public static string HasElectronicSignature { get; set; }
 
         /// <summary>"PTV" or "Google": the provider that MapAction and the address searches use.</summary>
-        public static string MapServicesProvider
-        {
-            get { return MapAction.Provider; }
-            set { MapAction.Provider = value; }
-        }
+        public static string MapServicesProvider { get; set; }
     }
 }

@@ -6,6 +6,7 @@ using System.Text;
 using WellaVo.Data.Models;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;
+using Category = Telerik.Windows.Controls.Category;
 using Telerik.Windows.Controls.ScheduleView.ICalendar;
 
 namespace WellaVo.Infrastructure

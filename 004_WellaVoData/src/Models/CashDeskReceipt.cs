@@ -7,8 +7,9 @@ using Newtonsoft.Json;
 
 namespace WellaVo.Data.Models
 {
-    public class CashDeskReceipt : EntityBase, INotifyPropertyChanged
+    public class CashDeskReceipt : EntityBase, IDocuWareDocument, INotifyPropertyChanged
     {
+        private int? _docuwareDocumentId;
         private int _id;
         private CompanyAddress _companyAddress;
         private DateTime? _date;
@@ -95,6 +96,19 @@ namespace WellaVo.Data.Models
         #region Events
 
         [field: NonSerialized]
+        [JsonIgnore]
+        public int? DocuwareDocumentId
+        {
+            get { return this._docuwareDocumentId; }
+            set
+            {
+                if (this._docuwareDocumentId == value)
+                    return;
+                this._docuwareDocumentId = value;
+                this.OnPropertyChanged(nameof(DocuwareDocumentId));
+            }
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void OnPropertyChanged(string propertyName)

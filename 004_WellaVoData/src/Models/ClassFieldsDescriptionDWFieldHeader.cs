@@ -11,13 +11,13 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private string _deletedStatusValue;
-        private int? _dialogId;
-        private int _fileCabinetId;
+        private string _dialogId;
+        private string _fileCabinetId;
         private FilterConnectionTypeEnum _filterConnectionType;
         private string _importedStatudValue;
         private string _paidStatusValue;
         private string _statusFieldId;
-        private CustomStatus _type;
+        private Category _type;
         private int _typeId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -45,24 +45,24 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int? DialogId
+        public string DialogId
         {
             get { return this._dialogId; }
             set
             {
-                if (this._dialogId == value)
+                if (string.Equals(this._dialogId, value, StringComparison.Ordinal))
                     return;
                 this._dialogId = value;
                 this.OnPropertyChanged(nameof(DialogId));
             }
         }
 
-        public int FileCabinetId
+        public string FileCabinetId
         {
             get { return this._fileCabinetId; }
             set
             {
-                if (this._fileCabinetId == value)
+                if (string.Equals(this._fileCabinetId, value, StringComparison.Ordinal))
                     return;
                 this._fileCabinetId = value;
                 this.OnPropertyChanged(nameof(FileCabinetId));
@@ -118,7 +118,7 @@ namespace WellaVo.Data.Models
         }
 
         [JsonIgnore]
-        public virtual CustomStatus Type
+        public virtual Category Type
         {
             get { return this._type; }
             set

@@ -7,8 +7,9 @@ using Newtonsoft.Json;
 
 namespace WellaVo.Data.Models
 {
-    public class Company : EntityBase, INotifyPropertyChanged
+    public class Company : EntityBase, IDocuWareDocument, INotifyPropertyChanged
     {
+        private int? _docuwareDocumentId;
         private int _id;
         private string _clientNo;
         private bool _interestedParty;
@@ -249,6 +250,19 @@ namespace WellaVo.Data.Models
         #region Events
 
         [field: NonSerialized]
+        [JsonIgnore]
+        public int? DocuwareDocumentId
+        {
+            get { return this._docuwareDocumentId; }
+            set
+            {
+                if (this._docuwareDocumentId == value)
+                    return;
+                this._docuwareDocumentId = value;
+                this.OnPropertyChanged(nameof(DocuwareDocumentId));
+            }
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void OnPropertyChanged(string propertyName)

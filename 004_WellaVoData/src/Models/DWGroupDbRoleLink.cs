@@ -10,7 +10,7 @@ namespace WellaVo.Data.Models
     public class DWGroupDbRoleLink : EntityBase, INotifyPropertyChanged
     {
         private int _id;
-        private int _dWGroupId;
+        private string _dWGroupId;
         private short _roleId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -26,12 +26,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int DWGroupId
+        public string DWGroupId
         {
             get { return this._dWGroupId; }
             set
             {
-                if (this._dWGroupId == value)
+                if (string.Equals(this._dWGroupId, value, StringComparison.Ordinal))
                     return;
                 this._dWGroupId = value;
                 this.OnPropertyChanged(nameof(DWGroupId));

@@ -11,7 +11,7 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private string _name;
-        private string _template;
+        private byte[] _template;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -38,12 +38,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Template
+        public byte[] Template
         {
             get { return this._template; }
             set
             {
-                if (string.Equals(this._template, value, StringComparison.Ordinal))
+                if (this._template == value)
                     return;
                 this._template = value;
                 this.OnPropertyChanged(nameof(Template));

@@ -54,7 +54,7 @@ namespace WPFLocalizeExtension.Extensions
         /// <summary>
         /// As GetLocalizedValue(key), with the value passed through the converter when one is given.
         /// </summary>
-        public static T GetLocalizedValue<T>(string key, IValueConverter converter, object converterParameter)
+        public static T GetLocalizedValue<T>(string key, IValueConverter converter, object converterParameter = null)
         {
             var culture = LocalizeDictionary.Instance.Culture;
             var value = ResxResources.GetLocalizedObject(LocalizationKey.Parse(key, null, null), culture);
