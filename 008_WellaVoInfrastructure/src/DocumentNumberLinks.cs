@@ -129,7 +129,7 @@ namespace WellaVo.Infrastructure
             return docNrLink;
         }
 
-        public static string GenerateNumberSeries(dynamic document, WellaVoDbContext context, int oldStatusId, string oldNo, DataAction action, Dictionary<string, int?> nrSeriesNameNrSeriesLineId)
+        public static string GenerateNumberSeries(dynamic document, WellaVoDbContext context, int oldStatusId, string oldNo, DataAction action, Dictionary<string, int?> nrSeriesNameNrSeriesLineId = null)
         {
             bool IsCreditNote = document is CreditNote;
             var modifyDate = false;

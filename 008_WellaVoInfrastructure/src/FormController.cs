@@ -91,7 +91,9 @@ namespace WellaVo.Infrastructure
         }
 
         // -----------------------------------------------------------------------------
-        public FormController(int objectId, DataAction dataAction, WellaVoDbContext masterDbContext,
+        // Called without arguments it opens a new record; without a master context the form
+        // owns its own.
+        public FormController(int objectId = 0, DataAction dataAction = DataAction.Create, WellaVoDbContext masterDbContext = null,
             params object[] parameters)
         // -----------------------------------------------------------------------------
         {

@@ -135,7 +135,7 @@ namespace WellaVo.Infrastructure
         /// Returns without any message or dialog when the user lacks upload permission.
         /// </summary>
         protected virtual void UploadDocumentToDocuWare(
-            int? receiptId, int documentId, IDocuWareDocument document, DocuwareFieldsType doucumentType, bool hasPaidStatus)
+            int? receiptId, int documentId, IDocuWareDocument document, DocuwareFieldsType doucumentType, bool hasPaidStatus = false)
         {
             var documentCategory = CategoryEnums.GetCategory(CategoryTypeEnum.DocuwareSearchFolder, (int)doucumentType);
             if (!DocuwareConnectionHelper.HasPermissionOnUploadDocumentFileCabinetOrDialog(doucumentType, ValteMexSettings.DocuwareOrganisationName, DbContext))

@@ -17,6 +17,7 @@ using WellaVo.Infrastructure.MessageService;
 using WellaVo.Resources.Localization;
 using Omu.ValueInjecter;
 using Telerik.Windows.Controls;
+using Category = WellaVo.Data.Models.Category;
 using Telerik.Windows.Controls.GridView;
 using WPFLocalizeExtension.Extensions;
 
@@ -835,7 +836,7 @@ namespace WellaVo.Sales
                 addDefault = true;
             }
 
-            CreditNoteGridControler.FocusColumn(addAt, columnIndex: addDefault ? 1 : 0, forceRefocus: addDefault);
+            CreditNoteGridControler.FocusColumn(addAt, addDefault ? 1 : 0, addDefault);
         }
 
         protected override void OnAddCommand()
@@ -846,15 +847,14 @@ namespace WellaVo.Sales
                 return;
             }
 
-            // Holding Shift appends the new row at the end; otherwise the grid controller picks
-            // the insert position.
+            // Holding Shift inserts the new row above the selected one; otherwise it goes below.
             if ((Keyboard.Modifiers & ModifierKeys.Shift) > 0)
             {
-                CreditNoteGridControler.InsertRow(addRowAtEnd: true);
+                CreditNoteGridControler.InsertRow(true, false);
             }
             else
             {
-                CreditNoteGridControler.InsertRow();
+                CreditNoteGridControler.InsertRow(false, false);
             }
         }
 

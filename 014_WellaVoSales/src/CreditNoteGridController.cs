@@ -1,7 +1,6 @@
 using WellaVo.Data;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Interface;
 using Omu.ValueInjecter;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,5 @@
-using WellaVo.Data.Core;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Constants;
 using WellaVo.Infrastructure.Converters;
-using WellaVo.Infrastructure.Events;
-using WellaVo.Infrastructure.Helpers;
-using WellaVo.Resources.Constants;
-using WellaVo.Resources.Messages;
 using Stimulsoft.Report;
 using System;
 using System.ComponentModel.Composition;
@@ -26,6 +20,11 @@ namespace WellaVo.Sales
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class CreditNotePane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "CreditNotePane";
+
         public CreditNotePane()
         {
             this.InitializeComponent();

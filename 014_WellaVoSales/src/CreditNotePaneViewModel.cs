@@ -9,13 +9,11 @@ using System.Text;
 using System.Windows.Input;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.MessageService;
-using WellaVo.Resources;
 using WellaVo.Data.Models;
 using Microsoft.Practices.Prism.Commands;
 using MethodDecorator.Fody.Interfaces;
 using WPFLocalizeExtension.Extensions;
 using System.Linq.Expressions;
-using WellaVo.Infrastructure.Extensions;
 
 namespace WellaVo.Sales
 {

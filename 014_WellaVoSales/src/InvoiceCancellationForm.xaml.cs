@@ -1,4 +1,3 @@
-using WellaVo.Data.Core;
 using WellaVo.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
 using System.Data.Entity.Core.Objects.DataClasses;
@@ -7,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using Stimulsoft.Report;
-using WellaVo.Infrastructure.Services;
 
 namespace WellaVo.Sales
 {

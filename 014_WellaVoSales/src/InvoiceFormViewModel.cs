@@ -16,12 +16,13 @@ namespace WellaVo.Sales
     using Data.NumberSeries;
     using WellaVo.Infrastructure;
     using WellaVo.Infrastructure.Converters;
-    using WellaVo.Infrastructure.DataModelHelpers;
     using WellaVo.Infrastructure.MessageService;
     using WellaVo.Resources.Localization;
     using Microsoft.Practices.Prism.Commands;
     using Omu.ValueInjecter;
     using Telerik.Windows.Controls;
+    using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+    using Category = WellaVo.Data.Models.Category;
     using WPFLocalizeExtension.Extensions;
 
     [PartCreationPolicy(CreationPolicy.NonShared)]

@@ -11,6 +11,11 @@ namespace WellaVo.Sales
     [Export("InvoicePane")]
     public partial class InvoicePane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "InvoicePane";
+
         public InvoicePane() {
             InitializeComponent();
         }

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Windows.Forms;
-using WellaVo.Data.Messages;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WPFLocalizeExtension.Engine;

@@ -1,4 +1,3 @@
-using WellaVo.Data.Enums;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using System.ComponentModel.Composition;

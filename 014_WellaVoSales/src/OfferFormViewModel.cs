@@ -13,6 +13,7 @@ using WellaVo.Infrastructure;
 using WellaVo.Resources.Localization;
 using Omu.ValueInjecter;
 using Telerik.Windows.Controls;
+using Category = WellaVo.Data.Models.Category;
 using WPFLocalizeExtension.Extensions;
 using Telerik.Windows.Controls.GridView;
 
@@ -341,6 +342,12 @@ namespace WellaVo.Sales
         {
             get { return LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:OfferReverseChargeWarning"); }
         }
+
+        /// <summary>
+        /// Offers are not paid, so they send no payment reminder; the form raises this after each
+        /// row edit as the invoice form does.
+        /// </summary>
+        public bool IsReminderEnabled => false;
 
         public bool IsBuyerValid
         {

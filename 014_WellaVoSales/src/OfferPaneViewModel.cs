@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Input;
 using System.ComponentModel.Composition;
 using WellaVo.Infrastructure;
+using MessageService = WellaVo.Infrastructure.MessageService;
 using WellaVo.Data.Models;
 using System.Collections.Generic;
 using WellaVo.Data;
@@ -321,8 +322,8 @@ namespace WellaVo.Sales
             // offer. The command is enabled only with a selection.
             var selectedId = SelectedItem.Id;
 
-            var formController = new FormController<Order, OrderForm>();
-            formController.ShowDialog(selectedId);
+            var formController = new FormController<Order, OrderForm>(0, DataAction.Create, null, selectedId);
+            formController.ShowDialog();
         }
 
         [CommandSecurity]

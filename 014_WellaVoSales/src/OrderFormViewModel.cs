@@ -17,12 +17,12 @@ namespace WellaVo.Sales
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
     using WellaVo.Infrastructure.Converters;
-    using WellaVo.Resources;
     using WellaVo.Resources.Localization;
 
     using Omu.ValueInjecter;
 
     using Telerik.Windows.Controls;
+    using Category = WellaVo.Data.Models.Category;
     using Telerik.Windows.Controls.GridView;
 
     using WPFLocalizeExtension.Extensions;
@@ -408,6 +408,12 @@ namespace WellaVo.Sales
         /// Gets the notes text.
         /// </summary>
         public string NotesText => LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:OrderReverseChargeWarning");
+
+        /// <summary>
+        /// Orders are not paid, so they send no payment reminder; the form raises this after each
+        /// row edit as the invoice form does.
+        /// </summary>
+        public bool IsReminderEnabled => false;
 
         /// <summary>
         /// Gets the is buyer valid.

@@ -8,6 +8,11 @@ namespace WellaVo.Sales
     [Export("PriceListPane")]
     public partial class PriceListPane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "PriceListPane";
+
         public PriceListPane()
         {
             InitializeComponent();

@@ -8,6 +8,11 @@ namespace WellaVo.Sales
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class ReceiptPane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "ReceiptPane";
+
         public ReceiptPane()
         {
             InitializeComponent();

@@ -10,6 +10,11 @@ namespace WellaVo.Sales
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class ServicePane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "ServicePane";
+
         public ServicePane()
         {
             InitializeComponent();

@@ -4,9 +4,9 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Data.Entity;
 using System.Linq;
+using System.Windows.Data;
 using WellaVo.Data;
 using WellaVo.Data.Models;
-using WellaVo.Data.Repositories;
 using WellaVo.Infrastructure;
 using WPFLocalizeExtension.Extensions;
 
@@ -46,7 +46,7 @@ namespace WellaVo.Sales
                 this.GrossPrice = grossSellPrice ?? 0;
 
                 this.OnPropertyChanged(() => this.IsValid);
-                this.OnPropertyChanged(() => this.Item);
+                this.OnPropertyChanged(Binding.IndexerName);
             }
         }
 
@@ -123,7 +123,7 @@ namespace WellaVo.Sales
                 // Amount and MaxMainItemUnits are checked against each other, so changing either
                 // one refreshes IsValid and the bound error state.
                 this.OnPropertyChanged(() => this.IsValid);
-                this.OnPropertyChanged(() => this.Item);
+                this.OnPropertyChanged(Binding.IndexerName);
                 this.OnPropertyChanged(() => this.MaxMainItemUnits);
             }
         }
@@ -141,7 +141,7 @@ namespace WellaVo.Sales
                 this.amount = value;
 
                 this.OnPropertyChanged(() => this.IsValid);
-                this.OnPropertyChanged(() => this.Item);
+                this.OnPropertyChanged(Binding.IndexerName);
                 this.OnPropertyChanged(() => this.Amount);
             }
         }

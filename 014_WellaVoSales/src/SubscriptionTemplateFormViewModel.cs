@@ -677,7 +677,7 @@ namespace WellaVo.Sales
 
         private void OnAddSubscriptionLineCommand()
         {
-            var formController = new FormController<SubscriptionLineTemplate, SubscriptionLineTemplateForm>(DataAction.New, DataAction.New, DbContext, EditObject.Id);
+            var formController = new FormController<SubscriptionLineTemplate, SubscriptionLineTemplateForm>(0, DataAction.New, DbContext, EditObject.Id);
             formController.ShowDialog();
             // Rebuilt from the context's Local view, which holds entities added in the dialog but
             // not yet saved, so new lines appear right away.

@@ -7,6 +7,11 @@ namespace WellaVo.Sales
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class SubscriptionTemplatePane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "SubscriptionTemplatePane";
+
         public SubscriptionTemplatePane()
         {
             this.InitializeComponent();

@@ -1,0 +1,49 @@
+using System;
+using System.ComponentModel.Composition;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Sales
+{
+    /// <summary>
+    /// Interaction logic for OrderPane.xaml
+    /// </summary>
+    [Export("OrderPane")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class OrderPane : DocumentPaneBase
+    {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "OrderPane";
+
+        public OrderPane()
+        {
+            this.InitializeComponent();
+        }
+
+        [Import]
+        public OrderPaneViewModel ViewModel
+        {
+            get
+            {
+                return this.DataContext as OrderPaneViewModel;
+            }
+            set
+            {
+                this.DataContext = value;
+                this.ViewModel.GridView = this.GridView;
+            }
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // Reloads reach only the pane in front; Deactivated takes the handler off again.
+            this.ViewModel.ReloadGrid.reloadGridEvent += this.ViewModel.EventHandler;
+        }
+
+        private void DocumentPaneBase_Deactivated(object sender, EventArgs e)
+        {
+            this.ViewModel.ReloadGrid.reloadGridEvent -= this.ViewModel.EventHandler;
+        }
+    }
+}
