@@ -41,7 +41,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal BuyPrice
+        public virtual decimal BuyPrice
         {
             get { return this._buyPrice; }
             set
@@ -79,7 +79,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal? GrossBuyPrice
+        public virtual decimal? GrossBuyPrice
         {
             get { return this._grossBuyPrice; }
             set
@@ -91,7 +91,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal? GrossSellPrice
+        public virtual decimal? GrossSellPrice
         {
             get { return this._grossSellPrice; }
             set
@@ -217,7 +217,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal SellPrice
+        public virtual decimal SellPrice
         {
             get { return this._sellPrice; }
             set
