@@ -1,3 +1,4 @@
+using System.Linq;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.Converters;
 using Stimulsoft.Report;
@@ -58,6 +59,14 @@ namespace WellaVo.Sales
             ViewModel.ReloadGrid.reloadGridEvent -= ViewModel.EventHandler;
         }
 
+        /// <summary>
+        /// The grid's selection is handed to the view model, which prints, sends and uploads the
+        /// selected documents.
+        /// </summary>
+        private void GridView_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
+        {
+            this.ViewModel.SelectedItems = new System.Collections.ObjectModel.ObservableCollection<object>(this.GridView.SelectedItems.Cast<object>());
+        }
     }
 
 

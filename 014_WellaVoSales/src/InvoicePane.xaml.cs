@@ -1,3 +1,4 @@
+using System.Linq;
 using WellaVo.Infrastructure;
 using System;
 using System.ComponentModel.Composition;
@@ -34,6 +35,15 @@ namespace WellaVo.Sales
             // Detaching here keeps repeated activations from stacking the handler, so each reload
             // fires it once.
             ViewModel.ReloadGrid.reloadGridEvent -= ViewModel.EventHandler;
+        }
+
+        /// <summary>
+        /// The grid's selection is handed to the view model, which prints, sends and uploads the
+        /// selected documents.
+        /// </summary>
+        private void GridView_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
+        {
+            this.ViewModel.SelectedItems = new System.Collections.ObjectModel.ObservableCollection<object>(this.GridView.SelectedItems.Cast<object>());
         }
     }
 }

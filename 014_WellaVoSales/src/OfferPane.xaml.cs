@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.ComponentModel.Composition;
 using WellaVo.Infrastructure;
@@ -44,6 +45,15 @@ namespace WellaVo.Sales
         private void DocumentPaneBase_Deactivated(object sender, EventArgs e)
         {
             this.ViewModel.ReloadGrid.reloadGridEvent -= this.ViewModel.EventHandler;
+        }
+
+        /// <summary>
+        /// The grid's selection is handed to the view model, which prints, sends and uploads the
+        /// selected documents.
+        /// </summary>
+        private void GridView_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
+        {
+            this.ViewModel.SelectedItems = new System.Collections.ObjectModel.ObservableCollection<object>(this.GridView.SelectedItems.Cast<object>());
         }
     }
 }

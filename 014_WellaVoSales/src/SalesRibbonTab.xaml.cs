@@ -37,6 +37,12 @@ namespace WellaVo.Sales
             btnReport.IsOpen = false;
         }
 
+        private void SearchText_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
+
         /// <summary>
         /// This handler is wired to the list box's MouseUp event despite its name.
         /// </summary>

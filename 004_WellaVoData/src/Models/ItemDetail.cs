@@ -13,6 +13,9 @@ namespace WellaVo.Data.Models
         private Category _categoryItem;
         private bool _isSystem;
         private decimal? _vatRate;
+        private string _code;
+        private string _name;
+        private int _categoryNo;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -61,6 +64,42 @@ namespace WellaVo.Data.Models
                     return;
                 this._vatRate = value;
                 this.OnPropertyChanged(nameof(VatRate));
+            }
+        }
+
+        public string Code
+        {
+            get { return this._code; }
+            set
+            {
+                if (string.Equals(this._code, value, StringComparison.Ordinal))
+                    return;
+                this._code = value;
+                this.OnPropertyChanged(nameof(Code));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        public int CategoryNo
+        {
+            get { return this._categoryNo; }
+            set
+            {
+                if (this._categoryNo == value)
+                    return;
+                this._categoryNo = value;
+                this.OnPropertyChanged(nameof(CategoryNo));
             }
         }
 

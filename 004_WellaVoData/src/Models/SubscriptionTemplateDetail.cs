@@ -11,6 +11,9 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private int _subscriptionsCount;
+        private string _name;
+        private DateTime? _validFrom;
+        private DateTime? _validTo;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -34,6 +37,42 @@ namespace WellaVo.Data.Models
                     return;
                 this._subscriptionsCount = value;
                 this.OnPropertyChanged(nameof(SubscriptionsCount));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        public DateTime? ValidFrom
+        {
+            get { return this._validFrom; }
+            set
+            {
+                if (this._validFrom == value)
+                    return;
+                this._validFrom = value;
+                this.OnPropertyChanged(nameof(ValidFrom));
+            }
+        }
+
+        public DateTime? ValidTo
+        {
+            get { return this._validTo; }
+            set
+            {
+                if (this._validTo == value)
+                    return;
+                this._validTo = value;
+                this.OnPropertyChanged(nameof(ValidTo));
             }
         }
 
