@@ -69,6 +69,18 @@ namespace WellaVo.Data.Models
             });
         }
 
+        /// <summary>
+        /// The category that stands for a whole kind, for a type with one category only: its id
+        /// marks the rows of that kind (the goods price lists, the employees' work-time statuses).
+        /// </summary>
+        public static Category GetCategory(CategoryTypeEnum type)
+        {
+            using (var context = new WellaVoDbContext())
+            {
+                return context.Category.Where(x => x.CategoryTypeId == (int)type).OrderBy(x => x.No).First();
+            }
+        }
+
         public static Category GetCategory(WellaVoDbContext context, CategoryTypeEnum type, int no)
         {
             return context.Category.Single(x => x.CategoryTypeId == (int)type && x.No == no);
