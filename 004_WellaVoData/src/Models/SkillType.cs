@@ -11,6 +11,7 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private int _no;
+        private string _name;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -34,6 +35,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._no = value;
                 this.OnPropertyChanged(nameof(No));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
             }
         }
 

@@ -13,6 +13,7 @@ namespace WellaVo.Data.Models
         private string _levels;
         private TagType _type;
         private int _typeId;
+        private string _name;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -61,6 +62,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._typeId = value;
                 this.OnPropertyChanged(nameof(TypeId));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
             }
         }
 
