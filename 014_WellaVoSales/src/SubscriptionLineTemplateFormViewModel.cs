@@ -281,7 +281,7 @@ namespace WellaVo.Sales
 
         private string fieldIsRequired = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:FieldIsRequired");
         private string amountBiggerThanMaximumUnitsErrorMessage = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:AmountBiggerThanMaximumUnitsErrorMessage");
-        private string maxUnistsLessThanAmountErrorMessage = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:МaxUnistsLessThanAmountErrorMessage");
+        private string maxUnistsLessThanAmountErrorMessage = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:MaxUnistsLessThanAmountErrorMessage");
 
         private string GetValidationError(string columnName)
         {
