@@ -251,6 +251,10 @@ namespace WellaVo.Data
                         return;
                     }
                     var next = nextDate.Value.AddMonths(1);
+                    if (next > leasing.ThruDate)
+                    {
+                        next = leasing.ThruDate;
+                    }
                     leasing.NextInvoiceDate = next;
                     if (next == leasing.ThruDate)
                     {

@@ -6,7 +6,9 @@ namespace WellaVo.Tests
     using System.Linq;
     using System.Text;
     using System.Xml;
+    using WellaVo.Data;
     using WellaVo.Data.Models;
+    using WellaVo.Data.NumberSeries;
     using Xunit;
 
     public class DataTests
@@ -38,6 +40,81 @@ namespace WellaVo.Tests
             {
                 Assert.Contains("<EntityType Name=\"" + entity + "\"", edmx.ToString());
             }
+        }
+
+        [Fact]
+        public void ALeasingBilledInArrearsStepsMonthlyFromItsStartAndStopsAtItsEnd()
+        {
+            var leasing = new EmployeeLeasing
+            {
+                FromDate = new DateTime(2030, 3, 15),
+                ThruDate = new DateTime(2030, 6, 30),
+                Employee = new Employee { FirstName = "Ann", LastName = "Lee" },
+            };
+
+            leasing.SetNextInvoiceDate(false);
+
+            Assert.Equal(new DateTime(2030, 4, 15), leasing.NextInvoiceDate);
+            Assert.Equal(1, leasing.Quantity);
+            Assert.Equal("Leistungszeitraum: 03/15/2030-04/14/2030, Ann Lee", leasing.LineTextMessage);
+
+            leasing.InvoiceDate = leasing.NextInvoiceDate;
+            leasing.NextInvoiceDate = new DateTime(2030, 6, 15);
+            leasing.SetNextInvoiceDate(true);
+
+            Assert.Equal(new DateTime(2030, 6, 30), leasing.NextInvoiceDate);
+            Assert.Equal(16 / 30.0, leasing.Quantity.Value, 6);
+            Assert.False(leasing.Completed);
+        }
+
+        [Fact]
+        public void ASubscriptionBilledInArrearsIsFirstBilledTheDayAfterItsFirstPeriod()
+        {
+            var subscription = new Subscription
+            {
+                InvoicePeriodStart = new DateTime(2030, 1, 15),
+                InvoicePeriod = 1,
+                ContractPeriod = 12,
+                Status = EventStatusEnum.Ongoing,
+            };
+
+            Assert.False(subscription.SetNextInvoiceDate());
+            Assert.Equal(new DateTime(2030, 1, 15), subscription.InvoiceStart);
+            Assert.Equal(new DateTime(2030, 2, 15), subscription.InvoiceEnd);
+            Assert.Equal(new DateTime(2030, 2, 16), subscription.NextInvoiceDate);
+
+            subscription.Status = EventStatusEnum.Cancelled;
+            Assert.True(subscription.HasExpired());
+        }
+
+        [Fact]
+        public void PaymentTermsGiveTheDueDateAndTheDiscountOfTheDayPaid()
+        {
+            var calculator = new PaymentTermsCalculator();
+            var invoiceDate = new DateTime(2030, 3, 5);
+
+            Assert.True(calculator.ValidateTerms("2/10 net 30"));
+            Assert.False(calculator.ValidateTerms("net thirty"));
+            Assert.Equal(new DateTime(2030, 4, 4), calculator.GetPaymentDate(invoiceDate, "2/10 net 30"));
+            Assert.Equal(new DateTime(2030, 4, 30), calculator.GetPaymentDate(invoiceDate, "net 30 eom"));
+            Assert.Equal(2, calculator.GetDiscount(new DateTime(2030, 3, 12), invoiceDate, "2/10 net 30"));
+            Assert.Equal(0, calculator.GetDiscount(new DateTime(2030, 3, 20), invoiceDate, "2/10 net 30"));
+        }
+
+        [Fact]
+        public void NumberSeriesHelpersCompareNumbersAndFindOverlappingLines()
+        {
+            var helper = new NumberSeriesHelper("\"INV\"YYYY####");
+            Assert.Equal(NumberErrorInfo.NoError, helper.CompareNumbers("INV20300005", "INV20300005"));
+            Assert.Equal(NumberErrorInfo.RightNumberBiggerThenLeft, helper.CompareNumbers("INV20300005", "INV20300007"));
+            Assert.Equal(NumberErrorInfo.StringsNotMatching, helper.CompareNumbers("INV20300005", "ABC20300005"));
+            var year = DateTime.Now.Year.ToString();
+            Assert.Equal("INV" + year + "0006", helper.GetNextNumber("INV" + year + "0005"));
+
+            var checker = new NumberSeriesLineChecker("\"INV\"YYYY####");
+            var line = new NrSeriesLine { StartNo = "INV20300001", EndNo = "INV20300100" };
+            Assert.True(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "INV20300050", EndNo = "INV20300200" }));
+            Assert.False(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "INV20300101", EndNo = "INV20300200" }));
         }
 
         private class FixedManifestTokenResolver : IManifestTokenResolver
