@@ -16,8 +16,11 @@ namespace WellaVo.Data.Models
         private bool _isCareRecipient;
         private bool _isClient;
         private PaymentTerms _paymentTerms;
+        private Country _shippingAddressCountry;
         private Language _language;
-        private string _companyAddressCountry;
+        private Country _companyAddressCountry;
+        private Country _companyContactCountry;
+        private Currency _currency;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -106,6 +109,19 @@ namespace WellaVo.Data.Models
         }
 
         [JsonIgnore]
+        public virtual Country ShippingAddressCountry
+        {
+            get { return this._shippingAddressCountry; }
+            set
+            {
+                if (Equals(this._shippingAddressCountry, value))
+                    return;
+                this._shippingAddressCountry = value;
+                this.OnPropertyChanged(nameof(ShippingAddressCountry));
+            }
+        }
+
+        [JsonIgnore]
         public virtual Language Language
         {
             get { return this._language; }
@@ -118,15 +134,42 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string CompanyAddressCountry
+        [JsonIgnore]
+        public virtual Country CompanyAddressCountry
         {
             get { return this._companyAddressCountry; }
             set
             {
-                if (string.Equals(this._companyAddressCountry, value, StringComparison.Ordinal))
+                if (Equals(this._companyAddressCountry, value))
                     return;
                 this._companyAddressCountry = value;
                 this.OnPropertyChanged(nameof(CompanyAddressCountry));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Country CompanyContactCountry
+        {
+            get { return this._companyContactCountry; }
+            set
+            {
+                if (Equals(this._companyContactCountry, value))
+                    return;
+                this._companyContactCountry = value;
+                this.OnPropertyChanged(nameof(CompanyContactCountry));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Currency Currency
+        {
+            get { return this._currency; }
+            set
+            {
+                if (Equals(this._currency, value))
+                    return;
+                this._currency = value;
+                this.OnPropertyChanged(nameof(Currency));
             }
         }
 

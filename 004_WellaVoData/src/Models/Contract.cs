@@ -18,6 +18,7 @@ namespace WellaVo.Data.Models
         private DateTime? _date;
         private Employee _dispatcher;
         private string _no;
+        private Category _status;
         private Company _payer;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -130,6 +131,19 @@ namespace WellaVo.Data.Models
                     return;
                 this._no = value;
                 this.OnPropertyChanged(nameof(No));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Category Status
+        {
+            get { return this._status; }
+            set
+            {
+                if (Equals(this._status, value))
+                    return;
+                this._status = value;
+                this.OnPropertyChanged(nameof(Status));
             }
         }
 

@@ -10,6 +10,8 @@ namespace WellaVo.Data.Models
     public class UserPermission : EntityBase, INotifyPropertyChanged
     {
         private int _id;
+        private int _userId;
+        private string _userName;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -21,6 +23,30 @@ namespace WellaVo.Data.Models
                     return;
                 this._id = value;
                 this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        public int UserId
+        {
+            get { return this._userId; }
+            set
+            {
+                if (this._userId == value)
+                    return;
+                this._userId = value;
+                this.OnPropertyChanged(nameof(UserId));
+            }
+        }
+
+        public string UserName
+        {
+            get { return this._userName; }
+            set
+            {
+                if (string.Equals(this._userName, value, StringComparison.Ordinal))
+                    return;
+                this._userName = value;
+                this.OnPropertyChanged(nameof(UserName));
             }
         }
 
