@@ -40,6 +40,9 @@ namespace WellaVo.Tests
             {
                 Assert.Contains("<EntityType Name=\"" + entity + "\"", edmx.ToString());
             }
+
+            // The tables keep the singular names that the code's own SQL uses.
+            Assert.Contains("<EntitySet Name=\"Setup\" EntityType=\"Self.Setup\" Schema=\"dbo\" Table=\"Setup\"", edmx.ToString());
         }
 
         [Fact]

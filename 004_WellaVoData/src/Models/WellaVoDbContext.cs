@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
+using System.Data.Entity.ModelConfiguration.Conventions;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -242,6 +243,15 @@ namespace WellaVo.Data.Models
         public virtual DbSet<WarehouseGoodsNoteLine> WarehouseGoodsNoteLine { get; set; }
         public virtual DbSet<WarehouseLedger> WarehouseLedger { get; set; }
         public virtual DbSet<WorkTime> WorkTime { get; set; }
+
+        /// <summary>
+        /// The tables carry the singular names of their entities (Setup, DbUserLink, Company), as
+        /// the SQL that the code sends names them.
+        /// </summary>
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
+        }
 
         public string GetDatabaseName()
         {
