@@ -35,5 +35,10 @@ namespace WellaVo.Warehouse
                 Close();
             }
         }
+
+        private void BtnPrevClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.OnPreviousCommand();
+        }
     }
 }
