@@ -44,5 +44,15 @@ namespace WellaVo.Transport
 			parcelGrid.Focus();
 			parcelGrid.SelectedItem = item;
 		}
+
+		private void LoadingPointChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		{
+			ViewModel.LoadingPointSelectionChanged?.Execute();
+		}
+
+		private void UnloadingPointChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		{
+			ViewModel.UnloadingPointSelectionChanged?.Execute();
+		}
 	}
 }
