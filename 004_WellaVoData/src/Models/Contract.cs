@@ -9,6 +9,8 @@ namespace WellaVo.Data.Models
 {
     public class Contract : EntityBase, INotifyPropertyChanged
     {
+        private Category _status;
+        private string _note;
         private int _id;
         private Company _client;
         private CompanyContact _clientContact;
@@ -143,6 +145,31 @@ namespace WellaVo.Data.Models
                     return;
                 this._payer = value;
                 this.OnPropertyChanged(nameof(Payer));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual Category Status
+        {
+            get { return this._status; }
+            set
+            {
+                if (Equals(this._status, value))
+                    return;
+                this._status = value;
+                this.OnPropertyChanged(nameof(Status));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
             }
         }
 

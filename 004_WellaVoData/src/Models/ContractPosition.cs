@@ -9,6 +9,7 @@ namespace WellaVo.Data.Models
 {
     public class ContractPosition : EntityBase, INotifyPropertyChanged
     {
+        private string _note;
         private int _id;
         private decimal _cargoQty;
         private MeasureUnit _cargoUnit;
@@ -156,6 +157,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._unloadingPointId = value;
                 this.OnPropertyChanged(nameof(UnloadingPointId));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
             }
         }
 

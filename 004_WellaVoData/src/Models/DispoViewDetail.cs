@@ -9,6 +9,9 @@ namespace WellaVo.Data.Models
 {
     public class DispoViewDetail : EntityBase, INotifyPropertyChanged
     {
+        private DateTime? _endDate;
+        private string _no;
+        private string _plateNumber;
         private int _id;
         private DateTime? _startDate;
         private int? _transportId;
@@ -47,6 +50,42 @@ namespace WellaVo.Data.Models
                     return;
                 this._transportId = value;
                 this.OnPropertyChanged(nameof(TransportId));
+            }
+        }
+
+        public DateTime? EndDate
+        {
+            get { return this._endDate; }
+            set
+            {
+                if (this._endDate == value)
+                    return;
+                this._endDate = value;
+                this.OnPropertyChanged(nameof(EndDate));
+            }
+        }
+
+        public string No
+        {
+            get { return this._no; }
+            set
+            {
+                if (string.Equals(this._no, value, StringComparison.Ordinal))
+                    return;
+                this._no = value;
+                this.OnPropertyChanged(nameof(No));
+            }
+        }
+
+        public string PlateNumber
+        {
+            get { return this._plateNumber; }
+            set
+            {
+                if (string.Equals(this._plateNumber, value, StringComparison.Ordinal))
+                    return;
+                this._plateNumber = value;
+                this.OnPropertyChanged(nameof(PlateNumber));
             }
         }
 

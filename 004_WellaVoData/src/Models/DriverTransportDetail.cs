@@ -9,6 +9,7 @@ namespace WellaVo.Data.Models
 {
     public class DriverTransportDetail : EntityBase, INotifyPropertyChanged
     {
+        private string _fullName;
         private int _id;
         private int? _driverId;
         private DateTime _startDate;
@@ -60,6 +61,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._transportId = value;
                 this.OnPropertyChanged(nameof(TransportId));
+            }
+        }
+
+        public string FullName
+        {
+            get { return this._fullName; }
+            set
+            {
+                if (string.Equals(this._fullName, value, StringComparison.Ordinal))
+                    return;
+                this._fullName = value;
+                this.OnPropertyChanged(nameof(FullName));
             }
         }
 

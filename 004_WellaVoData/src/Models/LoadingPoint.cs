@@ -9,6 +9,7 @@ namespace WellaVo.Data.Models
 {
     public class LoadingPoint : EntityBase, INotifyPropertyChanged
     {
+        private string _note;
         private int _id;
         private Country _country;
         private decimal? _latitude;
@@ -74,6 +75,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._name = value;
                 this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
             }
         }
 

@@ -9,6 +9,7 @@ namespace WellaVo.Data.Models
 {
     public class Parcel : EntityBase, INotifyPropertyChanged
     {
+        private string _note;
         private int _id;
         private decimal _cargoQty;
         private DateTime? _loadingDate;
@@ -16,7 +17,7 @@ namespace WellaVo.Data.Models
         private ContractPosition _position;
         private int _positionId;
         private Transport _transport;
-        private int _transportId;
+        private int? _transportId;
         private DateTime? _unloadingDate;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -106,7 +107,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int TransportId
+        public int? TransportId
         {
             get { return this._transportId; }
             set
@@ -127,6 +128,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._unloadingDate = value;
                 this.OnPropertyChanged(nameof(UnloadingDate));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
             }
         }
 

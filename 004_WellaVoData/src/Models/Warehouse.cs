@@ -9,6 +9,8 @@ namespace WellaVo.Data.Models
 {
     public class Warehouse : EntityBase, INotifyPropertyChanged
     {
+        private string _name;
+        private ObservableCollection<WarehouseCell> _cells;
         private int _id;
         private bool _cancelled;
 
@@ -34,6 +36,32 @@ namespace WellaVo.Data.Models
                     return;
                 this._cancelled = value;
                 this.OnPropertyChanged(nameof(Cancelled));
+            }
+        }
+
+        [Required]
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        [JsonIgnore]
+        public virtual ObservableCollection<WarehouseCell> Cells
+        {
+            get { return this._cells; }
+            set
+            {
+                if (Equals(this._cells, value))
+                    return;
+                this._cells = value;
+                this.OnPropertyChanged(nameof(Cells));
             }
         }
 

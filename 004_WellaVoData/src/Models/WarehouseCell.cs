@@ -12,8 +12,8 @@ namespace WellaVo.Data.Models
         private int _id;
         private string _aisle;
         private int _warehouseId;
-        private string _bay;
-        private string _height;
+        private int _bay;
+        private int _height;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -52,24 +52,24 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Bay
+        public int Bay
         {
             get { return this._bay; }
             set
             {
-                if (string.Equals(this._bay, value, StringComparison.Ordinal))
+                if (this._bay == value)
                     return;
                 this._bay = value;
                 this.OnPropertyChanged(nameof(Bay));
             }
         }
 
-        public string Height
+        public int Height
         {
             get { return this._height; }
             set
             {
-                if (string.Equals(this._height, value, StringComparison.Ordinal))
+                if (this._height == value)
                     return;
                 this._height = value;
                 this.OnPropertyChanged(nameof(Height));
