@@ -1,6 +1,7 @@
 // Stand-in for Telerik UI for WPF: RadTimeline, a WPF ListBox that lays its items out along a time axis:
 // each item starts at the value of its StartPath and spans its DurationPath, within the VisiblePeriod
-// (or PeriodStart to PeriodEnd); and SelectionRange, a start and an end.
+// (or PeriodStart to PeriodEnd), items of one GroupPath value sharing a row; and SelectionRange, a start
+// and an end.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -37,6 +38,9 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty DurationPathProperty =
             DependencyProperty.Register("DurationPath", typeof(string), typeof(RadTimeline), new FrameworkPropertyMetadata(null, OnPeriodChanged));
 
+        public static readonly DependencyProperty GroupPathProperty =
+            DependencyProperty.Register("GroupPath", typeof(string), typeof(RadTimeline), new FrameworkPropertyMetadata(null, OnPeriodChanged));
+
         public RadTimeline()
         {
             this.ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(TimelinePanel)));
@@ -71,6 +75,18 @@ namespace Telerik.Windows.Controls
         {
             get { return (string)this.GetValue(DurationPathProperty); }
             set { this.SetValue(DurationPathProperty, value); }
+        }
+
+        public string GroupPath
+        {
+            get { return (string)this.GetValue(GroupPathProperty); }
+            set { this.SetValue(GroupPathProperty, value); }
+        }
+
+        /// <summary>The item's group value, or the item itself when no GroupPath is set.</summary>
+        internal object GetGroup(object item)
+        {
+            return string.IsNullOrEmpty(this.GroupPath) ? item : Read(item, this.GroupPath);
         }
 
         /// <summary>The start and end of an item's bar, read through StartPath and DurationPath.</summary>
@@ -117,7 +133,7 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    /// <summary>Arranges the timeline's items as bars on the time axis, one row each.</summary>
+    /// <summary>Arranges the timeline's items as bars on the time axis, one row for each group.</summary>
     internal class TimelinePanel : Panel
     {
         private const double RowHeight = 22;
@@ -129,7 +145,30 @@ namespace Telerik.Windows.Controls
                 child.Measure(new Size(double.PositiveInfinity, RowHeight));
             }
             var width = double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width;
-            return new Size(width, this.InternalChildren.Count * RowHeight);
+            int rowCount;
+            this.GetRows(out rowCount);
+            return new Size(width, rowCount * RowHeight);
+        }
+
+        /// <summary>Each child's row: children whose items share a group value share a row.</summary>
+        private int[] GetRows(out int rowCount)
+        {
+            var timeline = this.ParentOfType<RadTimeline>();
+            var groups = new System.Collections.Generic.List<object>();
+            var rows = new int[this.InternalChildren.Count];
+            for (var i = 0; i < rows.Length; i++)
+            {
+                var item = (this.InternalChildren[i] as FrameworkElement)?.DataContext;
+                var group = timeline == null ? item : timeline.GetGroup(item);
+                rows[i] = groups.FindIndex(x => Equals(x, group));
+                if (rows[i] < 0)
+                {
+                    rows[i] = groups.Count;
+                    groups.Add(group);
+                }
+            }
+            rowCount = groups.Count;
+            return rows;
         }
 
         protected override Size ArrangeOverride(Size finalSize)
@@ -138,6 +177,8 @@ namespace Telerik.Windows.Controls
             DateTime from = DateTime.Today, to = DateTime.Today.AddDays(1);
             timeline?.GetRange(out from, out to);
             var ticks = Math.Max(1, (to - from).Ticks);
+            int rowCount;
+            var rows = this.GetRows(out rowCount);
             for (var i = 0; i < this.InternalChildren.Count; i++)
             {
                 var child = this.InternalChildren[i];
@@ -145,12 +186,12 @@ namespace Telerik.Windows.Controls
                 DateTime start, end;
                 if (timeline == null || !timeline.TryGetSpan(item, out start, out end))
                 {
-                    child.Arrange(new Rect(0, i * RowHeight, child.DesiredSize.Width, RowHeight));
+                    child.Arrange(new Rect(0, rows[i] * RowHeight, child.DesiredSize.Width, RowHeight));
                     continue;
                 }
                 var left = (start - from).Ticks * finalSize.Width / ticks;
                 var width = Math.Max(child.DesiredSize.Width, (end - start).Ticks * finalSize.Width / ticks);
-                child.Arrange(new Rect(left, i * RowHeight, width, RowHeight));
+                child.Arrange(new Rect(left, rows[i] * RowHeight, width, RowHeight));
             }
             return finalSize;
         }
