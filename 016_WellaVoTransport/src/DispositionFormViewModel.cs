@@ -2,7 +2,6 @@ namespace WellaVo.Transport
 {
     using Microsoft.Practices.Prism.Mvvm;
     using WellaVo.Infrastructure;
-    using WellaVo.Infrastructure.Events;
     using System;
     using Telerik.Windows.Controls;
     using System.Collections.Generic;
@@ -11,7 +10,6 @@ namespace WellaVo.Transport
     using System.Globalization;
     using System.Linq;
     using WPFLocalizeExtension.Extensions;
-    using WellaVo.Data.Dtos;
     using WellaVo.Resources;
 
     [Export]

@@ -6,6 +6,7 @@ using System.Linq;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Telerik.Windows.Controls;
 using WPFLocalizeExtension.Extensions;
 // ReSharper disable InconsistentNaming

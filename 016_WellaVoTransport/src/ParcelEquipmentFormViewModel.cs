@@ -8,7 +8,6 @@ using System.Data.Entity.Validation;
 
 
 using WellaVo.Data.Models;
-using WellaVo.Server.Proxy;
 using System.Windows;
 
 using System.Data.Entity;

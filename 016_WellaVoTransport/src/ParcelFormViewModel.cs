@@ -3,6 +3,7 @@ using Microsoft.Practices.Prism.Mvvm;
 
 using Telerik.Windows.Controls;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System.Collections.ObjectModel;
 using System.Data.Entity.Validation;
 

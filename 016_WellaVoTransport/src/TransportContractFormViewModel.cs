@@ -11,10 +11,12 @@ using System.Windows;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using WPFLocalizeExtension.Extensions;
 using Strings = WellaVo.Resources.Localization.Strings;
+using Category = WellaVo.Data.Models.Category;
 using WellaVo.Data.NumberSeries;
 
 namespace WellaVo.Transport

@@ -205,8 +205,8 @@ namespace WellaVo.Transport
             LoadingPoints = DbContext.LoadingPoint.Local;
 
             Category warehouseCategory = CategoryEnums.GetCategory(CategoryTypeEnum.Warehouse, (int)WarehouseEnum.Croatia);
-            Category truckCategory = CategoryEnums.GetCategory(CategoryTypeEnum.VehicleType, (int)VehicleTypeEnum.Truck);
-            Category trailerCategory = CategoryEnums.GetCategory(CategoryTypeEnum.VehicleType, (int)VehicleTypeEnum.Trailer);
+            Category truckCategory = CategoryEnums.GetCategory(CategoryTypeEnum.VehicleType, (int)VehicleCategoryEnum.Truck);
+            Category trailerCategory = CategoryEnums.GetCategory(CategoryTypeEnum.VehicleType, (int)VehicleCategoryEnum.Trailer);
 
             string query = string.Format(IdleVehicleQuery, "TruckId", truckCategory.Id);
             IdleTruck = new List<VehicleDetail>(DbContext.Database.SqlQuery<VehicleDetail>(query));

@@ -301,7 +301,7 @@ namespace WellaVo.Warehouse
         {
             get
             {
-                Category timeType = CategoryEnums.GetCategory(CategoryTypeEnum.MeasureUnitType, (int)MeasureUnitTypes.Time);
+                Category timeType = CategoryEnums.GetCategory(CategoryTypeEnum.MeasureUnitType, (int)MeasureUnitType.Time);
                 DbContext.MeasureUnit.Where(x => x.CategoryId != timeType.Id).Load();
                 return DbContext.MeasureUnit.Local;
             }
@@ -351,7 +351,7 @@ namespace WellaVo.Warehouse
             DeleteCommand = new DelegateCommand(OnDeleteCommand, () => SelectedItem != null);
             UpCommand = new DelegateCommand(OnUpCommand, () => SelectedItem != null);
             DownCommand = new DelegateCommand(OnDownCommand, () => SelectedItem != null);
-            DbContext.StockTakeSheet.Where(x => x.Id == base.EditObjectId).Load();
+            DbContext.StockTakeSheet.Where(x => x.Id == this.EditObjectId).Load();
             CurrentCurrency = DbContext.GetMasterCompanyCurrency();
             if (DataAction == DataAction.New)
             {

@@ -111,7 +111,7 @@ namespace WellaVo.Warehouse
             return false;
         }
 
-        public void InsertRow(bool up, bool skipTillEdge)
+        public void InsertRow(bool up = false, bool skipTillEdge = false)
         {
             // The pending cell value is committed before the list changes, so it lands on the
             // current line.

@@ -3,6 +3,7 @@ using System.ComponentModel.Composition;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.Forms;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Telerik.Windows.Controls;

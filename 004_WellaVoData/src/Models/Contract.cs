@@ -17,7 +17,7 @@ namespace WellaVo.Data.Models
         private int _clientContactId;
         private Employee _creator;
         private int _creatorId;
-        private DateTime? _date;
+        private DateTime _date;
         private Employee _dispatcher;
         private string _no;
         private Company _payer;
@@ -98,7 +98,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public DateTime? Date
+        public DateTime Date
         {
             get { return this._date; }
             set

@@ -14,7 +14,7 @@ namespace WellaVo.Data.Models
         private string _plateNumber;
         private int _id;
         private DateTime? _startDate;
-        private int? _transportId;
+        private int _transportId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -41,7 +41,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int? TransportId
+        public int TransportId
         {
             get { return this._transportId; }
             set

@@ -13,7 +13,7 @@ namespace WellaVo.Data.Models
         private bool _cancelled;
         private DateTime? _date;
         private Employee _employee;
-        private int _employeeId;
+        private int? _employeeId;
         private string _enteredBy;
         private string _no;
         private ObservableCollection<StockTakeSheetLine> _stockTakeSheetLines;
@@ -70,7 +70,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int EmployeeId
+        public int? EmployeeId
         {
             get { return this._employeeId; }
             set

@@ -12,11 +12,11 @@ namespace WellaVo.Data.Models
         private int _id;
         private string _code;
         private decimal _countedQty;
-        private int _itemId;
+        private int? _itemId;
         private Item _lineItem;
         private int _lineNo;
         private MeasureUnit _measureUnit;
-        private int _measureUnitId;
+        private int? _measureUnitId;
         private string _name;
         private decimal _onhandQty;
         private StockTakeSheet _stockSheet;
@@ -60,7 +60,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int ItemId
+        public int? ItemId
         {
             get { return this._itemId; }
             set
@@ -111,7 +111,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int MeasureUnitId
+        public int? MeasureUnitId
         {
             get { return this._measureUnitId; }
             set
