@@ -1,6 +1,4 @@
 using WellaVo.Infrastructure;
-using WellaVo.MasterData.BaseClasses;
-using WellaVo.MasterData.Constants;
 using System.ComponentModel.Composition;
 
 namespace WellaVo.MasterData

@@ -1,7 +1,5 @@
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.MasterData.BaseClasses;
-using WellaVo.MasterData.Constants;
 using System.ComponentModel.Composition;
 using System.Linq.Expressions;
 

@@ -1,4 +1,3 @@
-using WellaVo.Data.DataProvider;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using System;
@@ -9,7 +8,7 @@ using Expression = System.Linq.Expressions.Expression;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using WellaVo.Infrastructure.ResourceLoader.ResourceLoaderProvider;
+using static WellaVo.Infrastructure.ResourceLoader.ResourceLoaderProvider;
 using Telerik.Windows.Controls.GridView;
 
 namespace WellaVo.MasterData

@@ -1,6 +1,5 @@
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.MasterData.ViewModels;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.MasterData.BaseClasses;
 using System.ComponentModel.Composition;
 
 namespace WellaVo.MasterData

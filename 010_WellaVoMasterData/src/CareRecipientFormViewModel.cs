@@ -5,8 +5,6 @@ using System.Windows;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.ResourceLoader;
-using WellaVo.MasterData.BaseClasses;
-using WellaVo.MasterData.Constants;
 
 namespace WellaVo.MasterData
 {

@@ -4,8 +4,6 @@ using System.Linq.Expressions;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.ResourceLoader;
-using WellaVo.MasterData.BaseClasses;
-using WellaVo.MasterData.Constants;
 using System.Windows.Input;
 
 namespace WellaVo.MasterData

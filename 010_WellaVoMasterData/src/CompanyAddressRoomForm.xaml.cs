@@ -1,5 +1,4 @@
 using WellaVo.Infrastructure;
-using WellaVo.MasterData.ViewModels;
 using System.ComponentModel.Composition;
 
 namespace WellaVo.MasterData

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using WellaVo.Data.Models;
-using WellaVo.Intrastructure;
 using Microsoft.Practices.Prism.ViewModel;
 using Telerik.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using WellaVo.Data.Models;
-using WellaVo.Intrastructure;
 using WellaVo.Data;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.Prism.Commands;

@@ -10,7 +10,6 @@ using System.Linq;
 using WellaVo.Data;
 using System;
 using System.Windows;
-using WellaVo.Data.DatabaseHelpers;
 using WellaVo.Data.NumberSeries;
 using WPFLocalizeExtension.Extensions;
 

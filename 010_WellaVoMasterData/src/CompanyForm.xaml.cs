@@ -1,7 +1,5 @@
 using System.ComponentModel.Composition;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.ViewModal;
-using WellaVo.ProcessData;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using System.Windows.Controls;

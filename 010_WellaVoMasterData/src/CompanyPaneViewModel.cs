@@ -1,4 +1,3 @@
-using WellaVo.Data.DataProvider;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using System;

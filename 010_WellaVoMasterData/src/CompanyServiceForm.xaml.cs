@@ -1,16 +1,10 @@
 using System.ComponentModel.Composition;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using WellaVo.CSMS.Service;
-using LocalResources;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Interfaces;
 using System.Windows.Controls;
-using WellaVo.Database;
 using System.Windows;
 using WPFLocalizeExtension.Engine;
-using WellaVo.Data.ViewModel;
-using WellaVo.Data.ModelDataSync.CustomSync;
 
 namespace WellaVo.MasterData
 {

@@ -17,7 +17,12 @@ namespace WellaVo.Data.Models
         private bool _isClient;
         private PaymentTerms _paymentTerms;
         private Language _language;
-        private string _companyAddressCountry;
+        private Country _companyAddressCountry;
+        private bool _isCareGiver;
+        private bool _isOrganisation;
+        private Country _shippingAddressCountry;
+        private Country _companyContactCountry;
+        private Currency _currency;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -118,15 +123,87 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string CompanyAddressCountry
+        public int? CompanyAddressCountryId { get; set; }
+
+        [JsonIgnore]
+        public virtual Country CompanyAddressCountry
         {
             get { return this._companyAddressCountry; }
             set
             {
-                if (string.Equals(this._companyAddressCountry, value, StringComparison.Ordinal))
+                if (Equals(this._companyAddressCountry, value))
                     return;
                 this._companyAddressCountry = value;
                 this.OnPropertyChanged(nameof(CompanyAddressCountry));
+            }
+        }
+
+        public bool IsCareGiver
+        {
+            get { return this._isCareGiver; }
+            set
+            {
+                if (this._isCareGiver == value)
+                    return;
+                this._isCareGiver = value;
+                this.OnPropertyChanged(nameof(IsCareGiver));
+            }
+        }
+
+        public bool IsOrganisation
+        {
+            get { return this._isOrganisation; }
+            set
+            {
+                if (this._isOrganisation == value)
+                    return;
+                this._isOrganisation = value;
+                this.OnPropertyChanged(nameof(IsOrganisation));
+            }
+        }
+
+        public int? ShippingAddressCountryId { get; set; }
+
+        [JsonIgnore]
+        public virtual Country ShippingAddressCountry
+        {
+            get { return this._shippingAddressCountry; }
+            set
+            {
+                if (Equals(this._shippingAddressCountry, value))
+                    return;
+                this._shippingAddressCountry = value;
+                this.OnPropertyChanged(nameof(ShippingAddressCountry));
+            }
+        }
+
+        public int? CompanyContactCountryId { get; set; }
+
+        [JsonIgnore]
+        public virtual Country CompanyContactCountry
+        {
+            get { return this._companyContactCountry; }
+            set
+            {
+                if (Equals(this._companyContactCountry, value))
+                    return;
+                this._companyContactCountry = value;
+                this.OnPropertyChanged(nameof(CompanyContactCountry));
+            }
+        }
+
+        public int? CurrencyId { get; set; }
+
+        [JsonIgnore]
+        public virtual Currency Currency
+        {
+            get { return this._currency; }
+            set
+            {
+                if (Equals(this._currency, value))
+                    return;
+                this._currency = value;
+                this.OnPropertyChanged(nameof(Currency));
             }
         }
 
