@@ -34,6 +34,12 @@ namespace WellaVo.MasterData
             btnReport.IsOpen = false;
         }
 
+        private void SearchText_KeyUp(object sender, KeyEventArgs e)
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
+
         private void RadListBox_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Closes the dropdown when a list entry is clicked.
