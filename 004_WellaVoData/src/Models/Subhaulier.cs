@@ -13,6 +13,12 @@ namespace WellaVo.Data.Models
         private int _companyId;
         private DateTime _fromDate;
         private DateTime? _thruDate;
+        private decimal? _loadKmPrice;
+        private decimal? _emptyKmPrice;
+        private decimal? _flatAddition;
+        private int? _flatKm;
+        private decimal? _flatKmPrice;
+        private decimal? _flatPrice;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -60,6 +66,78 @@ namespace WellaVo.Data.Models
                     return;
                 this._thruDate = value;
                 this.OnPropertyChanged(nameof(ThruDate));
+            }
+        }
+
+        public decimal? LoadKmPrice
+        {
+            get { return this._loadKmPrice; }
+            set
+            {
+                if (this._loadKmPrice == value)
+                    return;
+                this._loadKmPrice = value;
+                this.OnPropertyChanged(nameof(LoadKmPrice));
+            }
+        }
+
+        public decimal? EmptyKmPrice
+        {
+            get { return this._emptyKmPrice; }
+            set
+            {
+                if (this._emptyKmPrice == value)
+                    return;
+                this._emptyKmPrice = value;
+                this.OnPropertyChanged(nameof(EmptyKmPrice));
+            }
+        }
+
+        public decimal? FlatAddition
+        {
+            get { return this._flatAddition; }
+            set
+            {
+                if (this._flatAddition == value)
+                    return;
+                this._flatAddition = value;
+                this.OnPropertyChanged(nameof(FlatAddition));
+            }
+        }
+
+        public int? FlatKm
+        {
+            get { return this._flatKm; }
+            set
+            {
+                if (this._flatKm == value)
+                    return;
+                this._flatKm = value;
+                this.OnPropertyChanged(nameof(FlatKm));
+            }
+        }
+
+        public decimal? FlatKmPrice
+        {
+            get { return this._flatKmPrice; }
+            set
+            {
+                if (this._flatKmPrice == value)
+                    return;
+                this._flatKmPrice = value;
+                this.OnPropertyChanged(nameof(FlatKmPrice));
+            }
+        }
+
+        public decimal? FlatPrice
+        {
+            get { return this._flatPrice; }
+            set
+            {
+                if (this._flatPrice == value)
+                    return;
+                this._flatPrice = value;
+                this.OnPropertyChanged(nameof(FlatPrice));
             }
         }
 
