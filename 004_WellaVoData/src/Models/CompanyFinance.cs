@@ -31,6 +31,8 @@ namespace WellaVo.Data.Models
         private DateTime? _thruDate;
         private string _vatRegNo1;
         private string _vatRegNo2;
+        private string _customerRating;
+        private decimal? _creditLimit;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -298,6 +300,30 @@ namespace WellaVo.Data.Models
                     return;
                 this._vatRegNo2 = value;
                 this.OnPropertyChanged(nameof(VatRegNo2));
+            }
+        }
+
+        public string CustomerRating
+        {
+            get { return this._customerRating; }
+            set
+            {
+                if (string.Equals(this._customerRating, value, StringComparison.Ordinal))
+                    return;
+                this._customerRating = value;
+                this.OnPropertyChanged(nameof(CustomerRating));
+            }
+        }
+
+        public decimal? CreditLimit
+        {
+            get { return this._creditLimit; }
+            set
+            {
+                if (this._creditLimit == value)
+                    return;
+                this._creditLimit = value;
+                this.OnPropertyChanged(nameof(CreditLimit));
             }
         }
 
