@@ -10,6 +10,7 @@ namespace WellaVo.Data.Models
     public class AcademicTitles : EntityBase, INotifyPropertyChanged
     {
         private int _id;
+        private string _name;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -21,6 +22,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._id = value;
                 this.OnPropertyChanged(nameof(Id));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
             }
         }
 

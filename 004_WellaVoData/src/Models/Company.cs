@@ -26,6 +26,8 @@ namespace WellaVo.Data.Models
         private int _languageId;
         private string _name;
         private Guid? _resourceGuid;
+        private string _note;
+        private int? _timeZoneId;
         private string _rfId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -243,6 +245,30 @@ namespace WellaVo.Data.Models
                     return;
                 this._rfId = value;
                 this.OnPropertyChanged(nameof(RfId));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
+            }
+        }
+
+        public int? TimeZoneId
+        {
+            get { return this._timeZoneId; }
+            set
+            {
+                if (this._timeZoneId == value)
+                    return;
+                this._timeZoneId = value;
+                this.OnPropertyChanged(nameof(TimeZoneId));
             }
         }
 

@@ -30,6 +30,11 @@ namespace WellaVo.Data.Models
         private Guid? _resourceGuid;
         private ObservableCollection<SkillLink> _skillLinks;
         private string _website;
+        private string _salutation;
+        private int? _academicTitleId;
+        private int? _maritalStatusId;
+        private int? _relationshipStatusId;
+        private string _note;
         private string _zipcode;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -298,6 +303,66 @@ namespace WellaVo.Data.Models
                     return;
                 this._zipcode = value;
                 this.OnPropertyChanged(nameof(Zipcode));
+            }
+        }
+
+        public string Salutation
+        {
+            get { return this._salutation; }
+            set
+            {
+                if (string.Equals(this._salutation, value, StringComparison.Ordinal))
+                    return;
+                this._salutation = value;
+                this.OnPropertyChanged(nameof(Salutation));
+            }
+        }
+
+        public int? AcademicTitleId
+        {
+            get { return this._academicTitleId; }
+            set
+            {
+                if (this._academicTitleId == value)
+                    return;
+                this._academicTitleId = value;
+                this.OnPropertyChanged(nameof(AcademicTitleId));
+            }
+        }
+
+        public int? MaritalStatusId
+        {
+            get { return this._maritalStatusId; }
+            set
+            {
+                if (this._maritalStatusId == value)
+                    return;
+                this._maritalStatusId = value;
+                this.OnPropertyChanged(nameof(MaritalStatusId));
+            }
+        }
+
+        public int? RelationshipStatusId
+        {
+            get { return this._relationshipStatusId; }
+            set
+            {
+                if (this._relationshipStatusId == value)
+                    return;
+                this._relationshipStatusId = value;
+                this.OnPropertyChanged(nameof(RelationshipStatusId));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
             }
         }
 
