@@ -19,6 +19,8 @@ namespace WellaVo.Data.Models
         private Country _shippingAddressCountry;
         private Language _language;
         private Country _companyAddressCountry;
+        private bool _isCareGiver;
+        private bool _isOrganisation;
         private Country _companyContactCountry;
         private Currency _currency;
 
@@ -134,6 +136,8 @@ namespace WellaVo.Data.Models
             }
         }
 
+        public int? CompanyAddressCountryId { get; set; }
+
         [JsonIgnore]
         public virtual Country CompanyAddressCountry
         {
@@ -147,6 +151,34 @@ namespace WellaVo.Data.Models
             }
         }
 
+        public bool IsCareGiver
+        {
+            get { return this._isCareGiver; }
+            set
+            {
+                if (this._isCareGiver == value)
+                    return;
+                this._isCareGiver = value;
+                this.OnPropertyChanged(nameof(IsCareGiver));
+            }
+        }
+
+        public bool IsOrganisation
+        {
+            get { return this._isOrganisation; }
+            set
+            {
+                if (this._isOrganisation == value)
+                    return;
+                this._isOrganisation = value;
+                this.OnPropertyChanged(nameof(IsOrganisation));
+            }
+        }
+
+        public int? ShippingAddressCountryId { get; set; }
+
+        public int? CompanyContactCountryId { get; set; }
+
         [JsonIgnore]
         public virtual Country CompanyContactCountry
         {
@@ -159,6 +191,8 @@ namespace WellaVo.Data.Models
                 this.OnPropertyChanged(nameof(CompanyContactCountry));
             }
         }
+
+        public int? CurrencyId { get; set; }
 
         [JsonIgnore]
         public virtual Currency Currency
