@@ -20,7 +20,6 @@ namespace WellaVo.Data.Models
         private DateTime _date;
         private Employee _dispatcher;
         private string _no;
-        private Category _status;
         private Company _payer;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -159,19 +158,6 @@ namespace WellaVo.Data.Models
                     return;
                 this._payer = value;
                 this.OnPropertyChanged(nameof(Payer));
-            }
-        }
-
-        [JsonIgnore]
-        public virtual Category Status
-        {
-            get { return this._status; }
-            set
-            {
-                if (Equals(this._status, value))
-                    return;
-                this._status = value;
-                this.OnPropertyChanged(nameof(Status));
             }
         }
 
