@@ -69,6 +69,17 @@ namespace WellaVo.Data.Models
             });
         }
 
+        /// <summary>
+        /// The first category of a type, for a type that holds one category (GoodType).
+        /// </summary>
+        public static Category GetCategory(CategoryTypeEnum type)
+        {
+            using (var context = new WellaVoDbContext())
+            {
+                return context.Category.Where(x => x.CategoryTypeId == (int)type).OrderBy(x => x.No).First();
+            }
+        }
+
         public static Category GetCategory(WellaVoDbContext context, CategoryTypeEnum type, int no)
         {
             return context.Category.Single(x => x.CategoryTypeId == (int)type && x.No == no);

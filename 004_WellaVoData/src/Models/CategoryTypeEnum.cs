@@ -72,7 +72,7 @@ namespace WellaVo.Data.Models
         IncomingInvoicePaymentTypeOfPayment = PaymentType,
         ItemType = SalesItemCategory,
         CompanyCategory = 38,
-        DeliveryType = 39,
+        DeliveryType = InvoiceDeliveryMethod,
         DistanceUnit = 40,
         DocuWareDocumentType = 41,
         DocumentStatus = 42,
