@@ -70,8 +70,7 @@ namespace WellaVo.Data.Models
         }
 
         /// <summary>
-        /// The category that stands for a whole kind, for a type with one category only: its id
-        /// marks the rows of that kind (the goods price lists, the employees' work-time statuses).
+        /// The first category of a type, for a type that holds one category (GoodType).
         /// </summary>
         public static Category GetCategory(CategoryTypeEnum type)
         {
