@@ -9,13 +9,15 @@ namespace WellaVo.Data.Models
 {
     public class Contract : EntityBase, INotifyPropertyChanged
     {
+        private Category _status;
+        private string _note;
         private int _id;
         private Company _client;
         private CompanyContact _clientContact;
         private int _clientContactId;
         private Employee _creator;
         private int _creatorId;
-        private DateTime? _date;
+        private DateTime _date;
         private Employee _dispatcher;
         private string _no;
         private Company _payer;
@@ -96,7 +98,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public DateTime? Date
+        public DateTime Date
         {
             get { return this._date; }
             set
@@ -134,6 +136,19 @@ namespace WellaVo.Data.Models
         }
 
         [JsonIgnore]
+        public virtual Category Status
+        {
+            get { return this._status; }
+            set
+            {
+                if (Equals(this._status, value))
+                    return;
+                this._status = value;
+                this.OnPropertyChanged(nameof(Status));
+            }
+        }
+
+        [JsonIgnore]
         public virtual Company Payer
         {
             get { return this._payer; }
@@ -143,6 +158,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._payer = value;
                 this.OnPropertyChanged(nameof(Payer));
+            }
+        }
+
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
             }
         }
 
