@@ -1,4 +1,5 @@
 using WellaVo.Data.Models;
+using Category = WellaVo.Data.Models.Category;
 using WellaVo.Data.NumberSeries;
 using WellaVo.Infrastructure.MessageService;
 using Microsoft.Practices.Prism.Mvvm;
@@ -111,9 +112,7 @@ namespace WellaVo.Infrastructure
                         sellerVatNumber = sellerCompanyFinance.VatRegNo1 + sellerCompanyFinance.VatRegNo2;
                     }
                     //buyer
-                    String invoiceNo = NumberSeriesDatabaseHelper.GetNumberSeries(checkNumberSeries: true, showErrorMessage: false, dbContext: dbContext,
-                                                                                numberSeriesTypeCodeCharCode: "Invoice",
-                      sideEffect: true);
+                    String invoiceNo = NumberSeriesDatabaseHelper.GetNumberSeries(save: true, reloadLine: true, databaseContext: dbContext, entityName: "Invoice");
                     string buyerVatNumber = null;
                     // SingleOrDefault throws if a buyer has more than one open finance row; the
                     // catch then shows the error and returns null.
@@ -258,9 +257,7 @@ namespace WellaVo.Infrastructure
                         sellerVatNumber = sellerCompanyFinance.VatRegNo1 + sellerCompanyFinance.VatRegNo2;
                     }
                     //buyer
-                    String offerNo = NumberSeriesDatabaseHelper.GetNumberSeries(checkNumberSeries: true, showErrorMessage: false, dbContext: dbContext,
-                                                                                numberSeriesTypeCodeCharCode: "OfferNo",
-                      sideEffect: true);
+                    String offerNo = NumberSeriesDatabaseHelper.GetNumberSeries(save: true, reloadLine: true, databaseContext: dbContext, entityName: "OfferNo");
                     string buyerVatNumber = null;
                     CompanyFinance buyerCompanyFinance = dbContext.CompanyFinance.SingleOrDefault(x => x.CompanyId == buyerId && x.ThruDate == null);
 
