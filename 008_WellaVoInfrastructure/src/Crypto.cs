@@ -9,7 +9,8 @@ namespace WellaVo.Infrastructure
     /// <summary>
     /// Encrypts the secrets that the program stores in the database or sends to the web API
     /// (settings blobs, passwords). AES-256 with a key derived from the passphrase in the
-    /// "Crypto.Passphrase" app setting; the text form is base64 of salt, IV and cipher text.
+    /// "Crypto.Passphrase" app setting ("WellaVo" when none is set); the text form is base64 of
+    /// salt, IV and cipher text.
     /// </summary>
     public class Crypto
     {
