@@ -164,7 +164,7 @@ namespace WellaVo.Warehouse
         {
             if (this.SelectedItem == null) return;
             var id = this.SelectedItem.Id;
-            new FormController<StockTakeSheet, StockTakeSheetForm>(this.SelectedItem.Id).ShowDialog();
+            new FormController<StockTakeSheet, StockTakeSheetForm>(this.SelectedItem.Id, DataAction.Update).ShowDialog();
             this.LoadViewModel();
             this.SelectRow(id);
         }

@@ -9,7 +9,6 @@ namespace WellaVo.Data.Models
 {
     public class Contract : EntityBase, INotifyPropertyChanged
     {
-        private Category _status;
         private string _note;
         private int _id;
         private Company _client;
@@ -159,19 +158,6 @@ namespace WellaVo.Data.Models
                     return;
                 this._payer = value;
                 this.OnPropertyChanged(nameof(Payer));
-            }
-        }
-
-        [JsonIgnore]
-        public virtual Category Status
-        {
-            get { return this._status; }
-            set
-            {
-                if (Equals(this._status, value))
-                    return;
-                this._status = value;
-                this.OnPropertyChanged(nameof(Status));
             }
         }
 
