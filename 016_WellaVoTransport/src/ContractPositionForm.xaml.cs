@@ -45,12 +45,12 @@ namespace WellaVo.Transport
 			parcelGrid.SelectedItem = item;
 		}
 
-		private void LoadingPointChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		private void LoadingPointChanged(object sender, System.EventArgs e)
 		{
 			ViewModel.LoadingPointSelectionChanged?.Execute();
 		}
 
-		private void UnloadingPointChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		private void UnloadingPointChanged(object sender, System.EventArgs e)
 		{
 			ViewModel.UnloadingPointSelectionChanged?.Execute();
 		}
