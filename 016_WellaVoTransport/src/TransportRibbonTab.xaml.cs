@@ -1,6 +1,7 @@
 using WellaVo.Infrastructure;
 using Microsoft.Practices.Prism.Regions;
 using System.ComponentModel.Composition;
+using System.Windows.Input;
 using Telerik.Windows.Controls;
 
 namespace WellaVo.Transport
@@ -23,6 +24,14 @@ namespace WellaVo.Transport
         {
             get { return this.DataContext as TransportRibbonTabViewModel; }
             set { this.DataContext = value; }
+        }
+
+        /// <summary>
+        /// Hands the key to the selected pane, which searches when Return is pressed.
+        /// </summary>
+        private void SearchText_KeyUp(object sender, KeyEventArgs e)
+        {
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
         }
     }
 }

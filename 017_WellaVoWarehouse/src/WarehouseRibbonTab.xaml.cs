@@ -48,5 +48,13 @@ namespace WellaVo.Warehouse
         {
             this.btnReport.IsOpen = false;
         }
+
+        /// <summary>
+        /// Hands the key to the selected pane, which searches when Return is pressed.
+        /// </summary>
+        private void SearchText_KeyUp(object sender, KeyEventArgs e)
+        {
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
     }
 }
