@@ -116,7 +116,7 @@ namespace WellaVo.Reporting
             var folder = new FolderBrowserDialog();
             const string extension = ".mrt";
 
-            if (folder.ShowDialog() == DialogResult.OK)
+            if (folder.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // Iterates AllReports, so reports checked earlier but hidden by the current filter
                 // are still exported.

@@ -22,6 +22,7 @@ using ReportExcel = Stimulsoft.Report.Export.StiExcelExportService;
 using Microsoft.Practices.Prism.Commands;
 using System.Data.Entity;
 using WPFLocalizeExtension.Extensions;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Reporting
 {
