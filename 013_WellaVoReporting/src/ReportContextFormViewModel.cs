@@ -84,6 +84,8 @@ namespace WellaVo.Reporting
             }
 
             SetReportsStates();
+            // The view bound Reports before DbContext was set, so it is told to read the list now.
+            OnPropertyChanged("Reports");
         }
 
         public override void SaveChanges()

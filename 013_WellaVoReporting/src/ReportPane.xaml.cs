@@ -1,5 +1,6 @@
 #region
 
+using System;
 using System.ComponentModel.Composition;
 using WellaVo.Infrastructure;
 
@@ -29,6 +30,14 @@ namespace WellaVo.Reporting
             // Yields null while DataContext is unset or another type.
             get => DataContext as ReportPaneViewModel;
             set => DataContext = value;
+        }
+
+        /// <summary>
+        /// The pane is shared, so each activation reloads the report list.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            this.ViewModel.LoadViewModel();
         }
     }
 }
