@@ -7,8 +7,9 @@ using Newtonsoft.Json;
 
 namespace WellaVo.Data.Models
 {
-    public class Company : EntityBase, INotifyPropertyChanged
+    public class Company : EntityBase, IDocuWareDocument, INotifyPropertyChanged
     {
+        private int? _docuwareDocumentId;
         private int _id;
         private string _clientNo;
         private bool _interestedParty;
@@ -26,6 +27,8 @@ namespace WellaVo.Data.Models
         private int _languageId;
         private string _name;
         private Guid? _resourceGuid;
+        private string _note;
+        private int? _timeZoneId;
         private string _rfId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -246,9 +249,46 @@ namespace WellaVo.Data.Models
             }
         }
 
+        public string Note
+        {
+            get { return this._note; }
+            set
+            {
+                if (string.Equals(this._note, value, StringComparison.Ordinal))
+                    return;
+                this._note = value;
+                this.OnPropertyChanged(nameof(Note));
+            }
+        }
+
+        public int? TimeZoneId
+        {
+            get { return this._timeZoneId; }
+            set
+            {
+                if (this._timeZoneId == value)
+                    return;
+                this._timeZoneId = value;
+                this.OnPropertyChanged(nameof(TimeZoneId));
+            }
+        }
+
         #region Events
 
         [field: NonSerialized]
+        [JsonIgnore]
+        public int? DocuwareDocumentId
+        {
+            get { return this._docuwareDocumentId; }
+            set
+            {
+                if (this._docuwareDocumentId == value)
+                    return;
+                this._docuwareDocumentId = value;
+                this.OnPropertyChanged(nameof(DocuwareDocumentId));
+            }
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void OnPropertyChanged(string propertyName)
