@@ -85,6 +85,24 @@ namespace WellaVo.Tests
             Assert.Same(screen, link.ReportContext);
         }
 
+        [Fact]
+        public void DocumentsAreSentWithAChoiceOfTheReportsLinkedToTheScreen()
+        {
+            var context = new ReportContext();
+            var screen = new WellaVo.Data.Models.ReportContext { Id = 7, Name = nameof(InvoicePaneViewModel) };
+            context.ReportContext.Add(new WellaVo.Data.Models.ReportContext { Id = 6, Name = "OfferPaneViewModel" });
+            context.ReportContext.Add(screen);
+            context.ReportContextLink.Add(new ReportContextLink { Id = 1, ReportId = 1, ReportContextId = 6 });
+            context.ReportContextLink.Add(new ReportContextLink { Id = 2, ReportId = 2, ReportContextId = 7 });
+            context.ReportContextLink.Add(new ReportContextLink { Id = 3, ReportId = 3, ReportContextId = 7 });
+            var model = new SendDocumentFormViewModel { DbContext = context, Parameters = new object[] { "invoicepaneviewmodel" } };
+
+            model.InitModel();
+
+            Assert.Equal(new[] { "Invoice", "Delivery note" }, model.Reports.Select(x => x.Name));
+            Assert.DoesNotContain(model.Reports, x => x.Checked);
+        }
+
         /// <summary>Stands for a screen whose reports are configured; its type name names the context.</summary>
         private class InvoicePaneViewModel
         {
