@@ -90,8 +90,16 @@ namespace WellaVo.Infrastructure
                 Microsoft.Practices.Prism.PubSubEvents.ThreadOption.UIThread, false, x => x.Equals(viewModel));
         }
 
+        /// <summary>
+        /// Opens the form for a new object.
+        /// </summary>
+        public FormController()
+            : this(0, DataAction.Create, null)
+        {
+        }
+
         // -----------------------------------------------------------------------------
-        public FormController(int objectId, DataAction dataAction, WellaVoDbContext masterDbContext,
+        public FormController(int objectId, DataAction dataAction = DataAction.Update, WellaVoDbContext masterDbContext = null,
             params object[] parameters)
         // -----------------------------------------------------------------------------
         {

@@ -7,6 +7,7 @@ namespace WellaVo.Infrastructure
     {
         From = 1,
         To = 2,
-        Search = 3
+        Search = 3,
+        Default = To
     }
 }

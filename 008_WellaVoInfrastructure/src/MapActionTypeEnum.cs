@@ -8,6 +8,13 @@ namespace WellaVo.Infrastructure
         Error = 0,
         Geocoding = 1,
         ReverseGeocoding = 2,
-        Route = 3
+        Route = 3,
+        FailGeocode = Error,
+        ErrorOccured = Error,
+        APIError = Error,
+        Geocode = Geocoding,
+        ReverseGeocode = ReverseGeocoding,
+        Reverse = ReverseGeocoding,
+        GetAdressfromLocation = ReverseGeocoding
     }
 }

@@ -20,6 +20,7 @@ using System.Windows.Media;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using Category = Telerik.Windows.Controls.Category;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using ResourceLoad = WellaVo.Infrastructure.ResourceLoader;
 using Telerik.Windows.Controls.ScheduleView.ICalendar;
 
@@ -605,7 +606,7 @@ namespace WellaVo.MasterData
             foreach (var woTi in this.WorkTime)
             {
                 var appointmentToImport = importer.Import(new StringReader(woTi.ICalFileContent));
-                foreach (var appointment in appointmentToImport)
+                foreach (WorkTimeAppointment appointment in appointmentToImport)
                 {
                     appointment.WorkTime = woTi;
                     WorkTimeAppointment.Add(appointment);
@@ -756,7 +757,7 @@ namespace WellaVo.MasterData
         /// skill-derived rows (CanEdit 0) are removed. Rows entered by hand stay even when their
         /// skill goes away.
         /// </summary>
-        public void RemoveServicesForCompanyBySkillId(int skillId)
+        public void RemoveServicesForCompanyBySkillId(int? skillId)
         {
             for (int i = this.ServicesForCompany.Count - 1; i >= 0; i--)
             {
@@ -775,7 +776,7 @@ namespace WellaVo.MasterData
         /// come from the database functions for the current buy and sell price and stay null when
         /// none is defined.
         /// </summary>
-        public void AddServicesForCompanyBy(int skillId)
+        public void AddServicesForCompanyBy(int? skillId)
         {
             var items = this.DbContext.Item.ToList();
             foreach (var item in items)
@@ -933,7 +934,7 @@ namespace WellaVo.MasterData
         {
             base.SetTexts();
             if (ResourceLoad.ResourceLoaderProvider.SetupTableResourceLoader.ResourcesLoaded)
-                this.Header = ResourceLoad.ResourceLoaderProvider.SetupTableResourceLoader.GetText(nameof(CategoryEnum.CareGiver));
+                this.Header = ResourceLoad.ResourceLoaderProvider.SetupTableResourceLoader.GetText(CareGiverPaneViewModel.CareGiver);
         }
 
         protected override void DisplayContactDialog(CompanyContact contact, DataAction action)

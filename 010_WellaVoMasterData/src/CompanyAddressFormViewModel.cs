@@ -428,7 +428,7 @@ namespace WellaVo.MasterData
             switch (e.MapActionType)
             {
                 case MapActionTypeEnum.FailGeocode:
-                    MessageService.MessageService.ShowErrorBox(e.Error);
+                    Infrastructure.MessageService.MessageService.ShowErrorBox(e.Error);
                     break;
                 case MapActionTypeEnum.Geocode:
                 case MapActionTypeEnum.ReverseGeocode:

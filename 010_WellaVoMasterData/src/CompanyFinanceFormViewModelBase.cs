@@ -338,7 +338,7 @@ namespace WellaVo.MasterData
             // e-mail.
             if (EditObject.InvoiceDeliveryMethod == invoiceDelivery.Id && string.IsNullOrWhiteSpace(EditObject.BillingEmail))
             {  
-                MessageService.MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:EmailIsRequired"));               
+                Infrastructure.MessageService.MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:EmailIsRequired"));               
                 return true;
             }           
 

@@ -20,6 +20,7 @@ using WPFLocalizeExtension.Extensions;
 using System.IO;
 using System.ComponentModel;
 using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using Category = WellaVo.Data.Models.Category;
 
 namespace WellaVo.MasterData
 {

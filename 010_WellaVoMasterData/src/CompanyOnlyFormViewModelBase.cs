@@ -9,6 +9,7 @@ namespace WellaVo.MasterData
     using System.Linq.Expressions;
     using System.Text;
 
+    using WellaVo.Data;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
 

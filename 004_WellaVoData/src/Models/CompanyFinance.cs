@@ -12,7 +12,7 @@ namespace WellaVo.Data.Models
         private int _id;
         private string _billingEmail;
         private Company _company;
-        private int? _companyId;
+        private int _companyId;
         private int? _creditNoteDeliveryMethod;
         private bool _creditNoteSystem;
         private Currency _creditSaldoCurrency;
@@ -72,7 +72,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int? CompanyId
+        public int CompanyId
         {
             get { return this._companyId; }
             set

@@ -11,11 +11,11 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private bool _automaticRenewal;
-        private string _cancelBefore;
+        private int? _cancelBefore;
         private int _contractPeriod;
-        private string _dayOfMonth;
+        private int? _dayOfMonth;
         private int? _discountPeriod;
-        private decimal _discountValue;
+        private double? _discountValue;
         private bool _fixedDate;
         private int? _invPeriodDiscount;
         private bool _invoiceBeforeService;
@@ -54,12 +54,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string CancelBefore
+        public int? CancelBefore
         {
             get { return this._cancelBefore; }
             set
             {
-                if (string.Equals(this._cancelBefore, value, StringComparison.Ordinal))
+                if (this._cancelBefore == value)
                     return;
                 this._cancelBefore = value;
                 this.OnPropertyChanged(nameof(CancelBefore));
@@ -78,12 +78,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string DayOfMonth
+        public int? DayOfMonth
         {
             get { return this._dayOfMonth; }
             set
             {
-                if (string.Equals(this._dayOfMonth, value, StringComparison.Ordinal))
+                if (this._dayOfMonth == value)
                     return;
                 this._dayOfMonth = value;
                 this.OnPropertyChanged(nameof(DayOfMonth));
@@ -102,7 +102,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal DiscountValue
+        public double? DiscountValue
         {
             get { return this._discountValue; }
             set

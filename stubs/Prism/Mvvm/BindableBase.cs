@@ -30,6 +30,11 @@ namespace Microsoft.Practices.Prism.Mvvm
             return true;
         }
 
+        protected virtual bool SetProperty<T>(ref T storage, T value, Expression<Func<T>> propertyExpression)
+        {
+            return this.SetProperty(ref storage, value, PropertySupport.ExtractPropertyName(propertyExpression));
+        }
+
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
