@@ -90,16 +90,10 @@ namespace WellaVo.Infrastructure
                 Microsoft.Practices.Prism.PubSubEvents.ThreadOption.UIThread, false, x => x.Equals(viewModel));
         }
 
-        /// <summary>
-        /// Opens the form for a new object.
-        /// </summary>
-        public FormController()
-            : this(0, DataAction.Create, null)
-        {
-        }
-
         // -----------------------------------------------------------------------------
-        public FormController(int objectId, DataAction dataAction = DataAction.Update, WellaVoDbContext masterDbContext = null,
+        // Called without arguments it opens a new record; without a master context the form
+        // owns its own.
+        public FormController(int objectId = 0, DataAction dataAction = DataAction.Create, WellaVoDbContext masterDbContext = null,
             params object[] parameters)
         // -----------------------------------------------------------------------------
         {

@@ -73,7 +73,7 @@ namespace WellaVo.MasterData
 
             // The id is taken first because the reload after the dialog may replace SelectedItem.
             var companyId = SelectedItem.CompanyId;
-            new FormController<Company, CompanyForm>(companyId).ShowDialog();
+            new FormController<Company, CompanyForm>(companyId, DataAction.Edit).ShowDialog();
             LoadViewModel();
             SelectRow (companyId);
         }

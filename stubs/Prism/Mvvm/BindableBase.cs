@@ -30,6 +30,9 @@ namespace Microsoft.Practices.Prism.Mvvm
             return true;
         }
 
+        /// <summary>
+        /// As above, naming the property by an expression.
+        /// </summary>
         protected virtual bool SetProperty<T>(ref T storage, T value, Expression<Func<T>> propertyExpression)
         {
             return this.SetProperty(ref storage, value, PropertySupport.ExtractPropertyName(propertyExpression));
