@@ -9,6 +9,7 @@ namespace WellaVo.Data.Models
 {
     public class Contract : EntityBase, INotifyPropertyChanged
     {
+        private Category _status;
         private string _note;
         private int _id;
         private Company _client;
