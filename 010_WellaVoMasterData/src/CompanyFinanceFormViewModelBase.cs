@@ -10,7 +10,6 @@ using System.Linq;
 using WellaVo.Data;
 using System;
 using System.Windows;
-using WellaVo.Data.DatabaseHelpers;
 using WellaVo.Data.NumberSeries;
 using WPFLocalizeExtension.Extensions;
 
@@ -339,7 +338,7 @@ namespace WellaVo.MasterData
             // e-mail.
             if (EditObject.InvoiceDeliveryMethod == invoiceDelivery.Id && string.IsNullOrWhiteSpace(EditObject.BillingEmail))
             {  
-                MessageService.MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:EmailIsRequired"));               
+                Infrastructure.MessageService.MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:EmailIsRequired"));               
                 return true;
             }           
 

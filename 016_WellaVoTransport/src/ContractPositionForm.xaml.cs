@@ -44,5 +44,15 @@ namespace WellaVo.Transport
 			parcelGrid.Focus();
 			parcelGrid.SelectedItem = item;
 		}
+
+		private void LoadingPointChanged(object sender, System.EventArgs e)
+		{
+			ViewModel.LoadingPointSelectionChanged?.Execute();
+		}
+
+		private void UnloadingPointChanged(object sender, System.EventArgs e)
+		{
+			ViewModel.UnloadingPointSelectionChanged?.Execute();
+		}
 	}
 }
