@@ -99,6 +99,23 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void PaymentsImportAddsNothingWhenOneRowHasAWrongAmount()
+        {
+            var csv = "Reference;Amount\nR-1;150.00\nR-2;abc\n";
+            var context = new ImportContext();
+            context.Setup.Add(new Setup { Name = "CompanyId", Value = "1" });
+            context.Company.Add(new Company { Id = 1, Name = "Own" });
+            context.CompanyDetail.Add(new CompanyDetail { Id = 1, CompanyId = 1, Company = "Own" });
+            context.AddNumberSeries("PaymentNo", "\"PAY\"####");
+
+            var import = new PaymentsImportProcessing();
+            import.ImportData(Parameters(context, ImportCsv(csv), "ReferenceId", "Amount"));
+
+            Assert.Equal(ErrorType.WrongDataType, Assert.Single(import.ErrorList).Type);
+            Assert.Empty(context.Payment.Added);
+        }
+
+        [Fact]
         public void CompaniesImportFromAnXlsxSheet()
         {
             var sheet = WriteAndReadXlsx(
