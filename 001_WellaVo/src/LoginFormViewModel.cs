@@ -15,6 +15,7 @@ using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.MessageService;
 using WellaVo.Infrastructure.ResourceLoader;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.PubSubEvents;
 using Microsoft.Practices.ServiceLocation;

@@ -1,6 +1,3 @@
-using WellaVo.Business;
-using WellaVo.Common;
-using WellaVo.Sales;
 using Microsoft.Practices.Prism.PubSubEvents;
 using Microsoft.SqlServer.Server;
 using System;

@@ -261,12 +261,12 @@ namespace WellaVo
                 // type name as a key, so two panes of the same type share one saved grid layout.
                 PropertyStore pstore = new PropertyStore(p.GetType().Assembly.GetName().Name);
 
-                foreach (var grid in new List<RadGridView>(p.FindLogicalChildren<RadGridView>()))
+                foreach (var grid in new List<RadGridView>(VisualAndLogicalTreeHelper.FindLogicalChildren<RadGridView>(p)))
                 {
                     pstore.SaveGrid(grid, p.GetType().Name);
                     // A grid can contain nested grids, for example in its hierarchy rows. Only the
                     // first of these is saved, under the same pane key as the outer grid.
-                    List<RadGridView> l = new List<RadGridView>(grid.FindVisualChildren<RadGridView>());
+                    List<RadGridView> l = new List<RadGridView>(VisualAndLogicalTreeHelper.FindVisualChildren<RadGridView>(grid));
                     if (l.Count > 0)
                     {
                         pstore.SaveGrid(l[0], p.GetType().Name);
@@ -320,17 +320,17 @@ namespace WellaVo
 
         private void RadDocking_ActivePaneChanged(object sender, ActivePangeChangedEventArgs e)
         {
-            // Listeners receive Gotfocus for the new pane before Lostfocus for the old one. Either
+            // Listeners receive Added for the new pane before Removed for the old one. Either
             // pane can be null when no pane was active before or none is active after.
             if (e.NewPane != null)
             {
-                (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<MainAreaTabChangedEvent>()).Publish(new MainAreaTabChangedEventArgs { Pane = e.NewPane, Action = PaneAction.Gotfocus });
+                (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<MainAreaTabChangedEvent>()).Publish(new MainAreaTabChangedEventArgs { Pane = e.NewPane, Action = PaneAction.Added });
             }
 
             if (e.OldPane != null)
             {
                 (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<WellaVo.Infrastructure.Forms.MainAreaTabChangedEvent>()).
-                    Publish(new MainAreaTabChangedEventArgs { Pane = e.OldPane, Action = PaneAction.Lostfocus });
+                    Publish(new MainAreaTabChangedEventArgs { Pane = e.OldPane, Action = PaneAction.Removed });
             }
         }
     }

@@ -1,4 +1,3 @@
-using WellaVo.Common;
 using WellaVo.Infrastructure;
 using WellaVo.Properties;
 using Microsoft.Practices.Prism.MefExtensions;

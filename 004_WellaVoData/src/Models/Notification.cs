@@ -11,6 +11,8 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private bool _isRead;
+        private string _message;
+        private DateTime _date;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -34,6 +36,30 @@ namespace WellaVo.Data.Models
                     return;
                 this._isRead = value;
                 this.OnPropertyChanged(nameof(IsRead));
+            }
+        }
+
+        public string Message
+        {
+            get { return this._message; }
+            set
+            {
+                if (this._message == value)
+                    return;
+                this._message = value;
+                this.OnPropertyChanged(nameof(Message));
+            }
+        }
+
+        public DateTime Date
+        {
+            get { return this._date; }
+            set
+            {
+                if (this._date == value)
+                    return;
+                this._date = value;
+                this.OnPropertyChanged(nameof(Date));
             }
         }
 

@@ -48,4 +48,18 @@ namespace Telerik.Windows.Controls
 
         public Color PrimaryColor { get; set; } = Color.FromRgb(0xF2, 0xF2, 0xF2);
     }
+
+    public class Windows8Palette
+    {
+        public static Windows8Palette Palette { get; } = new Windows8Palette();
+
+        public Color AccentColor { get; set; } = Color.FromRgb(0x25, 0xA0, 0xDA);
+    }
+
+    public class Windows8TouchPalette
+    {
+        public static Windows8TouchPalette Palette { get; } = new Windows8TouchPalette();
+
+        public Color InvertedColor { get; set; } = Color.FromRgb(0x00, 0x00, 0x00);
+    }
 }
