@@ -19,6 +19,7 @@ namespace WellaVo.Data.Models
         private DateTime _date;
         private Employee _dispatcher;
         private string _no;
+        private Category _status;
         private Company _payer;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
