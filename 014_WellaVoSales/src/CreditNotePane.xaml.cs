@@ -1,11 +1,6 @@
-using WellaVo.Data.Core;
+using System.Linq;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Constants;
 using WellaVo.Infrastructure.Converters;
-using WellaVo.Infrastructure.Events;
-using WellaVo.Infrastructure.Helpers;
-using WellaVo.Resources.Constants;
-using WellaVo.Resources.Messages;
 using Stimulsoft.Report;
 using System;
 using System.ComponentModel.Composition;
@@ -26,6 +21,11 @@ namespace WellaVo.Sales
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class CreditNotePane : DocumentPaneBase
     {
+        /// <summary>
+        /// The navigation name the ribbon asks the main region for; the pane is exported under it.
+        /// </summary>
+        public const string PaneName = "CreditNotePane";
+
         public CreditNotePane()
         {
             this.InitializeComponent();
@@ -59,6 +59,14 @@ namespace WellaVo.Sales
             ViewModel.ReloadGrid.reloadGridEvent -= ViewModel.EventHandler;
         }
 
+        /// <summary>
+        /// The grid's selection is handed to the view model, which prints, sends and uploads the
+        /// selected documents.
+        /// </summary>
+        private void GridView_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangeEventArgs e)
+        {
+            this.ViewModel.SelectedItems = new System.Collections.ObjectModel.ObservableCollection<object>(this.GridView.SelectedItems.Cast<object>());
+        }
     }
 
 

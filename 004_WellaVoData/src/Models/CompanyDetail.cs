@@ -16,11 +16,11 @@ namespace WellaVo.Data.Models
         private bool _isCareRecipient;
         private bool _isClient;
         private PaymentTerms _paymentTerms;
+        private Country _shippingAddressCountry;
         private Language _language;
         private Country _companyAddressCountry;
         private bool _isCareGiver;
         private bool _isOrganisation;
-        private Country _shippingAddressCountry;
         private Country _companyContactCountry;
         private Currency _currency;
 
@@ -111,6 +111,19 @@ namespace WellaVo.Data.Models
         }
 
         [JsonIgnore]
+        public virtual Country ShippingAddressCountry
+        {
+            get { return this._shippingAddressCountry; }
+            set
+            {
+                if (Equals(this._shippingAddressCountry, value))
+                    return;
+                this._shippingAddressCountry = value;
+                this.OnPropertyChanged(nameof(ShippingAddressCountry));
+            }
+        }
+
+        [JsonIgnore]
         public virtual Language Language
         {
             get { return this._language; }
@@ -163,19 +176,6 @@ namespace WellaVo.Data.Models
         }
 
         public int? ShippingAddressCountryId { get; set; }
-
-        [JsonIgnore]
-        public virtual Country ShippingAddressCountry
-        {
-            get { return this._shippingAddressCountry; }
-            set
-            {
-                if (Equals(this._shippingAddressCountry, value))
-                    return;
-                this._shippingAddressCountry = value;
-                this.OnPropertyChanged(nameof(ShippingAddressCountry));
-            }
-        }
 
         public int? CompanyContactCountryId { get; set; }
 
