@@ -1,5 +1,6 @@
 namespace WellaVo.Data.XRoute
 {
+    using WellaVo.Data.XLocate;
     using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;

@@ -1,4 +1,5 @@
 namespace WellaVo.Data.XRoute {
+    using WellaVo.Data.XLocate;
     using System.Xml.Serialization;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]

@@ -1,4 +1,5 @@
 namespace WellaVo.Data.XRoute {
+    using WellaVo.Data.XLocate;
     using System.Xml.Serialization;
 
 
@@ -136,7 +137,7 @@ namespace WellaVo.Data.XRoute {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(AdvancedTour))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(PlanProgress))]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://value.core.jabba.ptvag.com")]
-    public abstract class TransientVO : object, System.ComponentModel.INotifyPropertyChanged {
+    public abstract partial class TransientVO : object, System.ComponentModel.INotifyPropertyChanged {
         
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         

@@ -1,4 +1,5 @@
 namespace WellaVo.Data.XRoute {
+    using WellaVo.Data.XLocate;
     using System.Xml.Serialization;
     
     

@@ -1,10 +1,11 @@
 namespace WellaVo.Data.XRoute
 {
+    using WellaVo.Data.XLocate;
     [System.Diagnostics.DebuggerStepThrough]
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "calculateRouteInfo", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class calculateRouteInfoRequest
+    public partial class calculateRouteInfoRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlArray(IsNullable = true)]
@@ -42,7 +43,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "calculateRouteInfoResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class calculateRouteInfoResponse
+    public partial class calculateRouteInfoResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -62,7 +63,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "calculateTour", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class calculateTourRequest
+    public partial class calculateTourRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlArray(IsNullable = true)]
@@ -110,7 +111,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "calculateTourResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class calculateTourResponse
+    public partial class calculateTourResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -130,7 +131,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "fetchBulkRouteInfo", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class fetchBulkRouteInfoRequest
+    public partial class fetchBulkRouteInfoRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -155,7 +156,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "fetchBulkRouteInfoResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class fetchBulkRouteInfoResponse
+    public partial class fetchBulkRouteInfoResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -175,7 +176,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "fetchMatrixInfo", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class fetchMatrixInfoRequest
+    public partial class fetchMatrixInfoRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -200,7 +201,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "fetchMatrixInfoResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class fetchMatrixInfoResponse
+    public partial class fetchMatrixInfoResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -220,7 +221,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "searchForReachableObjects", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class searchForReachableObjectsRequest
+    public partial class searchForReachableObjectsRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -267,7 +268,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "searchForReachableObjectsResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class searchForReachableObjectsResponse
+    public partial class searchForReachableObjectsResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -287,7 +288,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "startCalculateBulkRouteInfo", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class startCalculateBulkRouteInfoRequest
+    public partial class startCalculateBulkRouteInfoRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlArray(IsNullable = true)]
@@ -326,7 +327,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "startCalculateBulkRouteInfoResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class startCalculateBulkRouteInfoResponse
+    public partial class startCalculateBulkRouteInfoResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -346,7 +347,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "startCalculateMatrixInfo", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class startCalculateMatrixInfoRequest
+    public partial class startCalculateMatrixInfoRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlArray(IsNullable = true)]
@@ -389,7 +390,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "startCalculateMatrixInfoResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class startCalculateMatrixInfoResponse
+    public partial class startCalculateMatrixInfoResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -409,7 +410,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "watchJob", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class watchJobRequest
+    public partial class watchJobRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -439,7 +440,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "watchJobResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class watchJobResponse
+    public partial class watchJobResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -459,7 +460,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "deleteJob", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class deleteJobRequest
+    public partial class deleteJobRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -484,7 +485,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "deleteJobResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class deleteJobResponse
+    public partial class deleteJobResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -504,7 +505,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "stopJob", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class stopJobRequest
+    public partial class stopJobRequest
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]
@@ -529,7 +530,7 @@ namespace WellaVo.Data.XRoute
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContract(WrapperName = "stopJobResponse", WrapperNamespace = "http://types.xroute.xserver.ptvag.com", IsWrapped = true)]
-    public class stopJobResponse
+    public partial class stopJobResponse
     {
         [System.ServiceModel.MessageBodyMember(Namespace = "http://types.xroute.xserver.ptvag.com", Order = 0)]
         [System.Xml.Serialization.XmlElement(IsNullable = true)]

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 
 namespace WellaVo.Data.XRoute
 {
+    using WellaVo.Data.XLocate;
     using System.ServiceModel;
     
     
