@@ -329,10 +329,14 @@ namespace WellaVo.Data.XLocate {
 	    Footprint,
 	}
 
-	/// <summary>The fields of a result that a request asks for; no caller names one yet.</summary>
+	/// <summary>
+	/// The fields of a result that a request asks for. No caller names one, so it holds UNSPECIFIED
+	/// alone: the serializer takes no enum without values.
+	/// </summary>
 	[Serializable]
 	[GeneratedCode("System.Xml", "4.6.1590.0")]
 	[XmlType(Namespace="http://xlocate.xserver.ptvag.com")]
 	public enum ResultField {
+	    UNSPECIFIED,
 	}
 }

@@ -1,6 +1,5 @@
 namespace WellaVo.Data.XRoute
 {
-    using WellaVo.Data.XLocate;
     using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;

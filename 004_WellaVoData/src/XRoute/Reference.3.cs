@@ -279,6 +279,7 @@ namespace WellaVo.Data.XRoute {
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
             get {
                 return this.extensionDataField;

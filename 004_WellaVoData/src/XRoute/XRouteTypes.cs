@@ -1,6 +1,8 @@
 // The xRoute types that the generated files name and no file holds, written from their uses:
 // enums with the values that the code names (the choice enums with the element names of their
-// choices), and data classes under the base that an XmlInclude names for them. Point and
+// choices; an enum whose values no file names holds UNSPECIFIED alone, since the serializer takes
+// no enum without values, so a response that carries another value of it cannot be read), and
+// data classes under the base that an XmlInclude names for them. Point and
 // PlainPoint are here because the callers name them in this namespace; their bases are the
 // common geometry types of XLocate/ObjRESTServices.cs, which the other xRoute files use.
 #pragma warning disable 1591
@@ -92,7 +94,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum BrunnelCode {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -100,7 +102,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum CENVersion {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -108,7 +110,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum Currency {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -126,7 +128,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum EmissionLevel {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -134,7 +136,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum ErrorCode {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -142,7 +144,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum ExpansionType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -159,7 +161,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum HBEFAVersion {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -167,7 +169,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum InfoNodeType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -175,7 +177,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum IsochroneDetail {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -277,7 +279,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum ManoeuvreGroupType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -285,7 +287,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum ManoeuvreType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -293,7 +295,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum NetworkClass {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -301,7 +303,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum NormSpeedType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -327,7 +329,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum PolygonCalculationMode {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -344,7 +346,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum RoutingDirectionType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -352,7 +354,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum RoutingParameter {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -360,7 +362,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum TimeEventType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -368,7 +370,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum TollManoeuvreType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -376,7 +378,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum TollType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -384,7 +386,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum TurnOrient {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -392,7 +394,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum TurnWeight {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -416,7 +418,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum ViaTypeEnum {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -442,7 +444,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum WayPointType {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -513,7 +515,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum itemsChoiceType1 {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
@@ -521,7 +523,7 @@ namespace WellaVo.Data.XRoute {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xroute.xserver.ptvag.com")]
     public enum itemsChoiceType3 {
-        
+        UNSPECIFIED,
     }
     
     /// <remarks/>
