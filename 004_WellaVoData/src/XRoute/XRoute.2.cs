@@ -7,7 +7,7 @@ namespace WellaVo.Data.XRoute {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public partial class RemoveException : System.SystemException {
+    public partial class RemoveException : SystemException {
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://exception.core.jabba.ptvag.com")]
@@ -16,7 +16,7 @@ namespace WellaVo.Data.XRoute {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public partial class CreateException : System.SystemException {
+    public partial class CreateException : SystemException {
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://exception.core.jabba.ptvag.com")]
@@ -32,7 +32,7 @@ namespace WellaVo.Data.XRoute {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public partial class RemoteAccessException : System.SystemException {
+    public partial class RemoteAccessException : SystemException {
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://exception.core.jabba.ptvag.com")]
@@ -40,7 +40,7 @@ namespace WellaVo.Data.XRoute {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public partial class OptimisticRollbackException : System.SystemException {
+    public partial class OptimisticRollbackException : SystemException {
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://exception.core.jabba.ptvag.com")]
@@ -48,7 +48,7 @@ namespace WellaVo.Data.XRoute {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public partial class UnexpectedException : System.SystemException {
+    public partial class UnexpectedException : SystemException {
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://exception.core.jabba.ptvag.com")]
@@ -58,7 +58,7 @@ namespace WellaVo.Data.XRoute {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public partial class DatabaseException : System.SystemException {
+    public partial class DatabaseException : SystemException {
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://exception.core.jabba.ptvag.com")]
