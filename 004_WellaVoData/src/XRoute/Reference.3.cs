@@ -1524,7 +1524,7 @@ namespace WellaVo.Data.XRoute {
         [System.Xml.Serialization.XmlElementAttribute("nHDNR", typeof(nextHopDestinationNoRoute))]
         [System.Xml.Serialization.XmlElementAttribute("nHDRO", typeof(nextHopDestinationRangeOfDriving))]
         [System.Xml.Serialization.XmlElementAttribute("messages", typeof(messages))]
-        [System.Xml.Serialization.XmlElementAttribute("tourSummary", typeof(tourSummary))]
+        [System.Xml.Serialization.XmlElementAttribute("tourSummary", typeof(TourSummary))]
         [System.Xml.Serialization.XmlElementAttribute("routingOptions", typeof(routingOptions1))]
         [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemsElementName")]
         public object[] Items {
