@@ -15,6 +15,7 @@ using Microsoft.Practices.Prism.Regions;
 using WPFLocalizeExtension;
 using WPFLocalizeExtension.Extensions;
 using Stimulsoft.Report;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Administration
 {

@@ -10,6 +10,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
 using Telerik.Windows.Controls;
 using WPFLocalizeExtension.Extensions;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Administration
 {

@@ -1,10 +1,7 @@
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Windows;
-using WellaVo.Data.Interface;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Events;
-using WellaVo.Data.ViewModel;
 using Microsoft.Win32;
 
 namespace WellaVo.Administration

@@ -114,7 +114,7 @@ namespace WellaVo.Administration {
 			// may clear it.
 			CurrentSetup item = SelectedItem;
 
-			new FormController<Setup, DatabaseSettingsForm>(DataAction.CREATE).ShowDialog();
+			new FormController<Setup, DatabaseSettingsForm>(0, DataAction.CREATE).ShowDialog();
 			LoadViewModel();
 
 			if(item != null) {
@@ -184,7 +184,7 @@ namespace WellaVo.Administration {
 				case "DocuWare.FileCabinetsAndSettings":
 					// The cabinet editor needs a live document-archive connection. Without one,
 					// only an alert is shown and nothing is edited.
-					if(!DocuWareConnection.Instance.HasConnection()) {
+					if(!DocuWareConnection.Instance.HasConnection(null)) {
 						MessageService.ShowAlertMessageByConstantName("MissingDocuWareConnectionMessage");
 					} else {
 						new FormController<Setup, FileCabinetsAndSettingsForm>(SelectedItem.Id, DataAction.EDIT).ShowDialog();

@@ -14,6 +14,7 @@ using WPFLocalizeExtension.Extensions;
 using Newtonsoft.Json;
 using WellaVo.Infrastructure.MessageService;
 using WellaVo.Data.Models;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Administration
 {

@@ -1,6 +1,5 @@
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Localization;
 using Microsoft.Practices.Prism.Commands;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;

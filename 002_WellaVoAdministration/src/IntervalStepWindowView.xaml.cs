@@ -1,4 +1,3 @@
-using WellaVo.Data.Models.Common;
 using System.Windows;
 using System.Windows.Controls;
 

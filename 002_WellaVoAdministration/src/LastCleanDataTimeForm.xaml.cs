@@ -1,8 +1,5 @@
 using System.ComponentModel.Composition;
-using WellaVo.Data.Interface;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Events;
-using WellaVo.Data.ViewModel;
 
 namespace WellaVo.Administration
 {

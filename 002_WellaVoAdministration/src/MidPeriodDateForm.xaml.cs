@@ -1,10 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using Telerik.Windows.Controls;
-using WellaVo.Data.Interface;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Events;
-using WellaVo.Data.ViewModel;
 using System.Windows.Input;
 using System.Windows.Controls;
 

@@ -12,6 +12,7 @@ using WellaVo.Infrastructure.MessageService;
 using WPFLocalizeExtension.Extensions;
 using Telerik.Windows.Controls;
 using WellaVo.Data.NumberSeries;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Administration
 {

@@ -43,8 +43,8 @@ namespace WellaVo.Administration
             {
                 if (Equals(selectedItem, value)) return;
                 SetProperty(ref selectedItem, value);
-                EditCommand.RaiseCanExecuteChanged();
-                DeleteCommand.RaiseCanExecuteChanged();
+                ((DelegateCommand)EditCommand).RaiseCanExecuteChanged();
+                ((DelegateCommand)DeleteCommand).RaiseCanExecuteChanged();
             }
         }
 

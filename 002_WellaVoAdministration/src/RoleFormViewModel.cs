@@ -8,7 +8,6 @@ using System.Data;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
-using WellaVo.Data.DbContext;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.MessageService;

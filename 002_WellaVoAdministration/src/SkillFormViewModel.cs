@@ -3,7 +3,6 @@ using System.Data.Entity;
 using System.Linq;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Modularity;
 
 namespace WellaVo.Administration
 {

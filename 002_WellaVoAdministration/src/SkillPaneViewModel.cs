@@ -4,7 +4,6 @@ using System.Data.Entity;
 using System.Linq;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Modularity;
 using Microsoft.Practices.Prism.Commands;
 
 namespace WellaVo.Administration

@@ -4,7 +4,6 @@ using WellaVo.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
 using WellaVo.Infrastructure.MessageService;
 using System.Windows;
-using WellaVo.Localization;
 using WellaVo.Data;
 using Omu.ValueInjecter;
 using Newtonsoft.Json;

@@ -1,6 +1,4 @@
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Interfaces;
-using WellaVo.Model;
 using System.ComponentModel.Composition;
 
 namespace WellaVo.Administration

@@ -18,6 +18,7 @@ namespace WellaVo.Administration
     using Telerik.Windows.Controls;
     using WPFLocalizeExtension.Extensions;
     using System.Collections.ObjectModel;
+    using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
     /// <summary>
     /// This class for working with users

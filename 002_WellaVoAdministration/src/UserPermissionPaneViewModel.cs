@@ -6,7 +6,6 @@ using WPFLocalizeExtension.Extensions;
 
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Extensions;
 
 namespace WellaVo.Administration
 {

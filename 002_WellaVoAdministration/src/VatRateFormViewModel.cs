@@ -10,7 +10,6 @@ using WPFLocalizeExtension.Extensions;
 
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Extensions;
 
 namespace WellaVo.Administration
 {

@@ -35,7 +35,7 @@ namespace WellaVo.Infrastructure
         public object FormReturnValue { get; set; }
 
         // -----------------------------------------------------------------------------
-        public FormController(TEntity editObject, DataAction dataAction, WellaVoDbContext masterDbContext,
+        public FormController(TEntity editObject, DataAction dataAction, WellaVoDbContext masterDbContext = null,
             params object[] parameters)
         // -----------------------------------------------------------------------------
         {
