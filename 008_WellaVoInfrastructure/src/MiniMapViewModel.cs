@@ -15,6 +15,7 @@ namespace WellaVo.Infrastructure
   using System.Runtime.Serialization.Formatters.Binary;
   using System.Windows;
   using System.Windows.Controls;
+  using Label = System.Windows.Controls.Label;
   using System.Windows.Input;
   using System.Windows.Media;
   using System.Windows.Shapes;
