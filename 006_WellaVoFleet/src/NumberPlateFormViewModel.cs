@@ -8,6 +8,7 @@ using System.Linq;
 using WellaVo.Infrastructure;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using WPFLocalizeExtension.Extensions;
 
 namespace WellaVo.Fleet

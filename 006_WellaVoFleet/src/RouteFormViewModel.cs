@@ -15,6 +15,8 @@ using Telerik.Windows.Controls;
 using WPFLocalizeExtension.Extensions;
 using System.Data.Entity;
 using Omu.ValueInjecter;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using Category = WellaVo.Data.Models.Category;
 
 namespace WellaVo.Fleet
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using Microsoft.Practices.Prism.Commands;
-using Service = WellaVo.Data.Service;
 using System.Data.Entity;
 using System.Linq;
 using WellaVo.Data.Models;

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using System.Data.Entity;
-using Service = WellaVo.Data.Service;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 
@@ -28,7 +27,7 @@ namespace WellaVo.Fleet
             // The selection is kept before the dialog because reloading replaces the rows;
             // afterwards the same row is selected again by id.
             var selItem = SelectedItem;
-            new FormController<Vehicle, TruckForm>(controllerViewModels:VehicleCategoryEnum.Truck).ShowDialog();
+            new FormController<Vehicle, TruckForm>(parameters: VehicleCategoryEnum.Truck).ShowDialog();
             LoadViewModel();
             if (selItem != null)
                 SelectRow(selItem.Id);
@@ -41,7 +40,7 @@ namespace WellaVo.Fleet
             if (SelectedItem == null)
                 return;
             int selItem = SelectedItem.Id;
-            new FormController<Vehicle, TruckForm>(SelectedItem.Id, DataAction.Update, controllerViewModels: VehicleCategoryEnum.Truck).ShowDialog();
+            new FormController<Vehicle, TruckForm>(SelectedItem.Id, DataAction.Update, parameters: VehicleCategoryEnum.Truck).ShowDialog();
             LoadViewModel();
             SelectRow(selItem);
         }
@@ -56,7 +55,7 @@ namespace WellaVo.Fleet
             // The id is kept before the delete dialog and reselected after reload; if the truck
             // was removed, that id may no longer be in the list.
             int selItem = SelectedItem.Id;
-            new FormController<Vehicle, TruckForm>(SelectedItem.Id, DataAction.Delete, controllerViewModels: VehicleCategoryEnum.Truck).ShowDialog();
+            new FormController<Vehicle, TruckForm>(SelectedItem.Id, DataAction.Delete, parameters: VehicleCategoryEnum.Truck).ShowDialog();
             LoadViewModel();
             SelectRow(selItem);
         }

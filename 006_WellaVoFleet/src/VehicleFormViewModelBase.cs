@@ -1124,7 +1124,7 @@ namespace WellaVo.Fleet
 
     public virtual VatRate SelectedVatRate
     {
-      get => VehicleSale.VatRate;
+      get => DbContext.VatRate.FirstOrDefault(x => x.Id == VehicleSale.VatRateId);
     }
 
     public virtual VehicleRent ActiveVehicleRent
@@ -2973,7 +2973,7 @@ namespace WellaVo.Fleet
       DepositCy = null;
       PurchaseCurrency = null;
       MonthlyPriceCurrency = null;
-      trailerCategoryId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.VehicleType, (int)VehicleTypeEnum.TrailerAndVehicle);
+      trailerCategoryId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.VehicleType, (int)VehicleCategoryEnum.Trailer);
 
       // The blob client is connected before LoadMediaData runs inside InitComponents, because
       // thumbnails are downloaded through it.

@@ -2236,7 +2236,7 @@ namespace WellaVo.Fleet
 /// Kinds of panel a PanelTag can mark; FindChild&lt;T&gt;(parent, PanelType) matches elements by
 /// this value, and GetPanelName gives a caption only for From, To and Via.
 /// </summary>
-enum PanelType
+public enum PanelType
 {
     From,
     To,

@@ -10,6 +10,7 @@ namespace WellaVo.Data.Models
     public class NumberPlateDetail : EntityBase, INotifyPropertyChanged
     {
         private int _id;
+        private string _number;
         private int? _vehicleId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -34,6 +35,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._vehicleId = value;
                 this.OnPropertyChanged(nameof(VehicleId));
+            }
+        }
+
+        public string Number
+        {
+            get { return this._number; }
+            set
+            {
+                if (string.Equals(this._number, value, StringComparison.Ordinal))
+                    return;
+                this._number = value;
+                this.OnPropertyChanged(nameof(Number));
             }
         }
 

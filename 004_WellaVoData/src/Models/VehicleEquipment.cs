@@ -10,8 +10,8 @@ namespace WellaVo.Data.Models
     public class VehicleEquipment : EntityBase, INotifyPropertyChanged
     {
         private int _id;
-        private string _horsepower;
-        private string _kw;
+        private int? _horsepower;
+        private double? _kw;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -26,24 +26,24 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Horsepower
+        public int? Horsepower
         {
             get { return this._horsepower; }
             set
             {
-                if (string.Equals(this._horsepower, value, StringComparison.Ordinal))
+                if (this._horsepower == value)
                     return;
                 this._horsepower = value;
                 this.OnPropertyChanged(nameof(Horsepower));
             }
         }
 
-        public string Kw
+        public double? Kw
         {
             get { return this._kw; }
             set
             {
-                if (string.Equals(this._kw, value, StringComparison.Ordinal))
+                if (this._kw == value)
                     return;
                 this._kw = value;
                 this.OnPropertyChanged(nameof(Kw));

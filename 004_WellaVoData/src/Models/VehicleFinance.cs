@@ -10,14 +10,14 @@ namespace WellaVo.Data.Models
     public class VehicleFinance : EntityBase, INotifyPropertyChanged
     {
         private int _id;
-        private decimal _additionalCost;
+        private decimal? _additionalCost;
         private string _costCenter;
-        private string _deposit;
+        private decimal? _deposit;
         private int? _depositCyId;
-        private string _euroTax;
+        private decimal? _euroTax;
         private DateTime _fromDate;
-        private decimal _monthlyGrossPrice;
-        private decimal _monthlyNetPrice;
+        private decimal? _monthlyGrossPrice;
+        private decimal? _monthlyNetPrice;
         private int? _monthlyPriceCurrencyId;
         private string _purchaseCurrency;
         private int? _purchaseCurrencyId;
@@ -25,7 +25,7 @@ namespace WellaVo.Data.Models
         private string _purchaseMethod;
         private int? _purchaseMethodId;
         private decimal? _purchaseNetPrice;
-        private decimal _purchaseVatRate;
+        private decimal? _purchaseVatRate;
         private int? _purchaseVatRateId;
         private decimal? _purchaseVatRateValue;
         private string _rentalContractLink;
@@ -47,7 +47,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal AdditionalCost
+        public decimal? AdditionalCost
         {
             get { return this._additionalCost; }
             set
@@ -71,12 +71,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Deposit
+        public decimal? Deposit
         {
             get { return this._deposit; }
             set
             {
-                if (string.Equals(this._deposit, value, StringComparison.Ordinal))
+                if (this._deposit == value)
                     return;
                 this._deposit = value;
                 this.OnPropertyChanged(nameof(Deposit));
@@ -95,12 +95,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string EuroTax
+        public decimal? EuroTax
         {
             get { return this._euroTax; }
             set
             {
-                if (string.Equals(this._euroTax, value, StringComparison.Ordinal))
+                if (this._euroTax == value)
                     return;
                 this._euroTax = value;
                 this.OnPropertyChanged(nameof(EuroTax));
@@ -119,7 +119,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal MonthlyGrossPrice
+        public decimal? MonthlyGrossPrice
         {
             get { return this._monthlyGrossPrice; }
             set
@@ -131,7 +131,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal MonthlyNetPrice
+        public decimal? MonthlyNetPrice
         {
             get { return this._monthlyNetPrice; }
             set
@@ -227,7 +227,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal PurchaseVatRate
+        public decimal? PurchaseVatRate
         {
             get { return this._purchaseVatRate; }
             set

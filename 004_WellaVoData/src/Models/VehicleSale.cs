@@ -20,7 +20,7 @@ namespace WellaVo.Data.Models
         private bool _secretCircle;
         private bool _showOnWebsite;
         private bool _topSecret;
-        private string _vATDeclare;
+        private bool _vATDeclare;
         private decimal? _vatRate;
         private int? _vatRateId;
         private Vehicle _vehicle;
@@ -160,12 +160,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string VATDeclare
+        public bool VATDeclare
         {
             get { return this._vATDeclare; }
             set
             {
-                if (string.Equals(this._vATDeclare, value, StringComparison.Ordinal))
+                if (this._vATDeclare == value)
                     return;
                 this._vATDeclare = value;
                 this.OnPropertyChanged(nameof(VATDeclare));
