@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 
@@ -67,8 +68,8 @@ namespace WellaVo.Fleet
 		{
 			// -1 means nothing is selected, which keeps IsModelValid false until a row is picked.
 			SelectedIndex = -1;
-			// The addresses arrive as the first parameter. Any other type leaves Addresses null.
-			Addresses = Parameters[0] as ObservableCollection<ApiAddress>;
+			// The addresses arrive as the first parameter, a list of the geocoding results.
+			Addresses = new ObservableCollection<ApiAddress>((IEnumerable<ApiAddress>)Parameters[0]);
 		}
 
 		public override void SaveChanges()

@@ -13,17 +13,17 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using WellaVo.Data;
 using WellaVo.Data.Models;
-using WellaVo.Data.Models.Extensions;
 using WellaVo.Data.NumberSeries;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.Actions;
 using WellaVo.Infrastructure.MessageService;
-using WellaVo.Infrastructure.MessageService.Messages;
 using WellaVo.Infrastructure.Persistence;
 using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Map;
 using WPFLocalizeExtension.Extensions;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using Category = WellaVo.Data.Models.Category;
 
 namespace WellaVo.Fleet
 {

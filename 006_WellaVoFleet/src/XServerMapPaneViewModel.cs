@@ -34,6 +34,8 @@ using Telerik.Windows.Controls.MaskedInput;
 using Ptv.XServer.Controls.Map.Layers;
 using Telerik.Windows.Controls.Map;
 using WPFLocalizeExtension.Extensions;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using Category = WellaVo.Data.Models.Category;
 using Polygon = Ptv.XServer.Controls.Map.Layers.Shapes.MapPolygon;
 using Point = System.Windows.Point;
 
