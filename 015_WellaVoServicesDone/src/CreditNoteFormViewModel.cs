@@ -13,7 +13,7 @@ namespace WellaVo.ServicesDone
    using WellaVo.Data.NumberSeries;
    using Infrastructure;
    using Infrastructure.MessageService;
-   using Infrastructure.ResourceLoader.ResourceLoaderProvider;
+   using static Infrastructure.ResourceLoader.ResourceLoaderProvider;
    using Microsoft.Practices.Prism.Commands;
    using Microsoft.Practices.Prism.Mvvm;
    using WPFLocalizeExtension.Extensions;

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using WellaVo.Data.Models;
 using WellaVo.Data;
 using WellaVo.Infrastructure;
-using WellaVo.Data.BusinessLogic;
 using System.Linq.Expressions;
 
 namespace WellaVo.ServicesDone

@@ -10,7 +10,6 @@ using WellaVo.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using WellaVo.Infrastructure.Filters;
 using WellaVo.Infrastructure.Persistence;
 using System.Collections.ObjectModel;
 using WellaVo.Data.Models;

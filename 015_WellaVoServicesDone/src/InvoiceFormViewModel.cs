@@ -11,7 +11,7 @@ using Microsoft.Practices.Prism.Mvvm;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.MessageService;
-using WellaVo.Infrastructure.ResourceLoader.ResourceLoaderProvider;
+using static WellaVo.Infrastructure.ResourceLoader.ResourceLoaderProvider;
 using WellaVo.Data.NumberSeries;
 using WPFLocalizeExtension.Extensions;
 

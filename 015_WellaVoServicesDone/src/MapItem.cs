@@ -713,7 +713,7 @@ namespace WellaVo.ServicesDone
 
         public string LabelHomePage => LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Homepage");
 
-        public string LabelLocationDatе => LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LocationDatе");
+        public string LabelLocationDate => LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LocationDate");
 
         public string LabelStatus => LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Status");
 

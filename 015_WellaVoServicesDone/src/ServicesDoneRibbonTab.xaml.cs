@@ -45,6 +45,12 @@ namespace WellaVo.ServicesDone
             }
         }
 
+        private void SearchText_KeyUp(object sender, KeyEventArgs e)
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
+
         private void RadMenuItemConfigure_Click(object sender, RadRoutedEventArgs e)
         {
             // This closes the report drop-down once the configure item is chosen.

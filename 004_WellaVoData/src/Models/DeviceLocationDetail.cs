@@ -16,8 +16,8 @@ namespace WellaVo.Data.Models
         private string _companyName;
         private DateTime? _entryTime;
         private bool _isBusy;
-        private decimal? _latitude;
-        private decimal? _longitude;
+        private double _latitude;
+        private double _longitude;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -104,7 +104,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal? Latitude
+        public double Latitude
         {
             get { return this._latitude; }
             set
@@ -116,7 +116,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal? Longitude
+        public double Longitude
         {
             get { return this._longitude; }
             set

@@ -11,7 +11,9 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private int _measureUnitId;
-        private decimal? _vatRate;
+        private string _name;
+        private int? _vatRateId;
+        private VatRate _vatRate;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -38,7 +40,31 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public decimal? VatRate
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (this._name == value)
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
+        public int? VatRateId
+        {
+            get { return this._vatRateId; }
+            set
+            {
+                if (this._vatRateId == value)
+                    return;
+                this._vatRateId = value;
+                this.OnPropertyChanged(nameof(VatRateId));
+            }
+        }
+
+        public virtual VatRate VatRate
         {
             get { return this._vatRate; }
             set
