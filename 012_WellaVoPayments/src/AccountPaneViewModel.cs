@@ -156,7 +156,7 @@ namespace WellaVo.Payments
             // After adding, the previously selected row is reselected; the new account is not
             // selected automatically.
             var original = this.SelectedItem;
-            (new FormController<Account, AccountForm>(0).ShowDialog());
+            new FormController<Account, AccountForm>(0).ShowDialog();
             LoadViewModel();
 
             if (original != null)

@@ -4,7 +4,6 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Controls.GridView;
 using WellaVo.Infrastructure;
-using WellaVo.Data.Domain;
 using System.Windows;
 using WellaVo.Data;
 using WellaVo.Data.Models;

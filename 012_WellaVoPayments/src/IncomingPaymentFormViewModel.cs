@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.Entity;
 using System.Linq;
 using WellaVo.Data;
-using WellaVo.Data.Attributes;
 using WellaVo.Data.Models;
 using WellaVo.Data.NumberSeries;
 using WellaVo.Infrastructure;

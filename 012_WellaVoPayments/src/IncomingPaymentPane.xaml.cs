@@ -37,6 +37,7 @@ namespace WellaVo.Payments
             // Reloads reach the grid only while this tab is active; Deactivated removes the same
             // handler.
             ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+            ViewModel.LoadViewModel();
         }
 
         private void DocumentPaneBase_Deactivated(object sender, EventArgs e)

@@ -137,7 +137,7 @@ namespace WellaVo.Payments
                 var lambda = SearchLambdaExpression as Expression<Func<PaymentDetail, bool>>;
                 // Builds the Incoming access on the search's own parameter, which lets the
                 // combined body stay valid under the same lambda parameters.
-                var type   = Expression.PropertyOrField( lambda.Parameters[ 0 ], "Incoming" );
+                Expression type = Expression.PropertyOrField( lambda.Parameters[ 0 ], "Incoming" );
 
                 // Adds "Incoming == true" to the typed search so it never returns outgoing
                 // payments.

@@ -186,7 +186,7 @@ namespace WellaVo.Payments
             // The list holds PaymentDetail rows but the form edits Payment, so edit and delete
             // pass PaymentId while reselection uses the detail Id.
             var original = this.SelectedItem;
-            (new FormController<Payment, InternalPaymentForm>(0).ShowDialog());
+            new FormController<Payment, InternalPaymentForm>(0).ShowDialog();
             LoadViewModel();
 
             if (original != null)

@@ -31,6 +31,7 @@ namespace WellaVo.Payments
         private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
         {
             ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+            ViewModel.LoadViewModel();
         }
 
         private void DocumentPaneBase_Deactivated(object sender, System.EventArgs e)

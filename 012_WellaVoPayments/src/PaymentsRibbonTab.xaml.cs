@@ -39,6 +39,12 @@ namespace WellaVo.Payments
             btnReport.IsOpen = false;
         }
 
+        private void SearchText_KeyUp( object sender, System.Windows.Input.KeyEventArgs e )
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute( e );
+        }
+
         private void RadListBox_MouseDown( object sender, System.Windows.Input.MouseButtonEventArgs e )
         {
             btnReport.IsOpen = false;

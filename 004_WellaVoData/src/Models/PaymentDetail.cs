@@ -10,13 +10,19 @@ namespace WellaVo.Data.Models
     public class PaymentDetail : EntityBase, INotifyPropertyChanged
     {
         private int _id;
-        private string _accepted;
+        private bool _accepted;
         private int? _debitorId;
         private DateTime? _documentDate;
         private bool _incoming;
         private bool _internal;
         private bool _outgoing;
         private int _paymentId;
+        private decimal _amount;
+        private string _creditorName;
+        private string _debitorName;
+        private string _no;
+        private string _reasonForPayment;
+        private decimal _unusedAmount;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -31,12 +37,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string Accepted
+        public bool Accepted
         {
             get { return this._accepted; }
             set
             {
-                if (string.Equals(this._accepted, value, StringComparison.Ordinal))
+                if (this._accepted == value)
                     return;
                 this._accepted = value;
                 this.OnPropertyChanged(nameof(Accepted));
@@ -112,6 +118,78 @@ namespace WellaVo.Data.Models
                     return;
                 this._paymentId = value;
                 this.OnPropertyChanged(nameof(PaymentId));
+            }
+        }
+
+        public decimal Amount
+        {
+            get { return this._amount; }
+            set
+            {
+                if (this._amount == value)
+                    return;
+                this._amount = value;
+                this.OnPropertyChanged(nameof(Amount));
+            }
+        }
+
+        public string CreditorName
+        {
+            get { return this._creditorName; }
+            set
+            {
+                if (string.Equals(this._creditorName, value, StringComparison.Ordinal))
+                    return;
+                this._creditorName = value;
+                this.OnPropertyChanged(nameof(CreditorName));
+            }
+        }
+
+        public string DebitorName
+        {
+            get { return this._debitorName; }
+            set
+            {
+                if (string.Equals(this._debitorName, value, StringComparison.Ordinal))
+                    return;
+                this._debitorName = value;
+                this.OnPropertyChanged(nameof(DebitorName));
+            }
+        }
+
+        public string No
+        {
+            get { return this._no; }
+            set
+            {
+                if (string.Equals(this._no, value, StringComparison.Ordinal))
+                    return;
+                this._no = value;
+                this.OnPropertyChanged(nameof(No));
+            }
+        }
+
+        public string ReasonForPayment
+        {
+            get { return this._reasonForPayment; }
+            set
+            {
+                if (string.Equals(this._reasonForPayment, value, StringComparison.Ordinal))
+                    return;
+                this._reasonForPayment = value;
+                this.OnPropertyChanged(nameof(ReasonForPayment));
+            }
+        }
+
+        public decimal UnusedAmount
+        {
+            get { return this._unusedAmount; }
+            set
+            {
+                if (this._unusedAmount == value)
+                    return;
+                this._unusedAmount = value;
+                this.OnPropertyChanged(nameof(UnusedAmount));
             }
         }
 
