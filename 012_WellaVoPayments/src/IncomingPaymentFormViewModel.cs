@@ -251,11 +251,10 @@ namespace WellaVo.Payments
             DbContext.PaymentLink.Where(x => x.PaymentId == EditObject.Id).Load();
             InvoicesPaidBy = new ObservableCollection<PaymentLink>(DbContext.PaymentLink.Local);
 
-            DbContext.GetCurrentCompany();
+            currentCompanyId = DbContext.GetCurrentCompany().Id;
             var currency = DbContext.GetMasterCompanyCurrency();
 
             CompanyCurrency = currency;
-            currentCompanyId = currency.Id;
 
             //distribute paid invoices to both collection to avoid duplicity
             foreach (var link in InvoicesPaidBy)

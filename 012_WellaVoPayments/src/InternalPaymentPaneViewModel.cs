@@ -206,7 +206,7 @@ namespace WellaVo.Payments
             var id = SelectedItem.Id;
 
             (new FormController<Payment, InternalPaymentForm>(SelectedItem.PaymentId, 
-                selectedItem.Accepted ? DataAction.Update : DataAction.Details)).ShowDialog();
+                selectedItem.Accepted ? DataAction.Details : DataAction.Update)).ShowDialog();
             LoadViewModel();
 
             SelectRow(id);
