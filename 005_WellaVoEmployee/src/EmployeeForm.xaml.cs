@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using WellaVo.Data.ViewModels;
 using Telerik.Windows.Controls.ScheduleView;
 using WPFLocalizeExtension.Extensions;
 

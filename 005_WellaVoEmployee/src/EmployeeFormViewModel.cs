@@ -11,7 +11,6 @@ using System.Windows.Input;
 using WellaVo.Data;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
-using WellaVo.Infrastructure.Annotations;
 using Microsoft.Practices.Prism.Commands;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
@@ -22,6 +21,7 @@ using WPFLocalizeExtension.Engine;
 using WPFLocalizeExtension.Extensions;
 using Filecabinet = WellaVo.Data.Models.Filecabinet;
 using Category = Telerik.Windows.Controls.Category;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Employee
 {

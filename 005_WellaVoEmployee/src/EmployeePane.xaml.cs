@@ -37,6 +37,7 @@ namespace WellaVo.Employee
             // Subscribing only while active limits grid reloads to the active pane. The
             // Deactivated handler removes this same delegate.
             ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+            ViewModel.LoadViewModel();
         }
 
         private void DocumentPaneBase_Deactivated(object sender, EventArgs e)

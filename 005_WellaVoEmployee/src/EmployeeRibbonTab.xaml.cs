@@ -39,5 +39,10 @@ namespace WellaVo.Employee
         {
             btnReport.IsOpen = false;
         }
+
+        private void SearchText_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
     }
 }

@@ -219,6 +219,7 @@ namespace WellaVo.Infrastructure
             {
                 return;
             }
+            base.Category = this.Category ?? new Category();
             ((Category)this.Category).CategoryBrush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(WorkTime.StatusType.Colour));
         }
 

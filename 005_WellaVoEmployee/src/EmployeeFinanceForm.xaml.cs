@@ -1,0 +1,36 @@
+using System.Windows;
+using System.ComponentModel.Composition;
+using Telerik.Windows.Controls;
+using WellaVo.Infrastructure;
+
+namespace WellaVo.Employee
+{
+    /// <summary>
+    /// Interaction logic for EmployeeFinanceForm.xaml
+    /// </summary>
+    [Export]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public partial class EmployeeFinanceForm : BaseWindow
+    {
+
+        public EmployeeFinanceForm()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// MEF sets this after the constructor runs, so bindings resolve only once composition
+        /// assigns DataContext. The getter returns null for any other DataContext type.
+        /// </summary>
+        [Import]
+        public EmployeeFinanceFormViewModel ViewModel 
+        {
+            get { return DataContext as EmployeeFinanceFormViewModel; }
+            set
+            {
+                DataContext = value;
+            }
+        }
+    }
+
+}
