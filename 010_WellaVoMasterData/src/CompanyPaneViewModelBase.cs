@@ -32,6 +32,8 @@ namespace WellaVo.MasterData
             this.ModuleName = "MasterData";
             this.EventHandler = (sender, e) => this.LoadViewModel();
             this.SetEmptySearchLambda();
+            // The list loads once the pane is first shown; search and the reload event refresh it.
+            this.LoadViewModel();
         }
 
         public ObservableCollection<CompanyDetail> CompanyList
