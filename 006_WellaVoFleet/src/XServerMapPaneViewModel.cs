@@ -34,6 +34,8 @@ using Telerik.Windows.Controls.MaskedInput;
 using Ptv.XServer.Controls.Map.Layers;
 using Telerik.Windows.Controls.Map;
 using WPFLocalizeExtension.Extensions;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+using Category = WellaVo.Data.Models.Category;
 using Polygon = Ptv.XServer.Controls.Map.Layers.Shapes.MapPolygon;
 using Point = System.Windows.Point;
 
@@ -2236,7 +2238,7 @@ namespace WellaVo.Fleet
 /// Kinds of panel a PanelTag can mark; FindChild&lt;T&gt;(parent, PanelType) matches elements by
 /// this value, and GetPanelName gives a caption only for From, To and Via.
 /// </summary>
-enum PanelType
+public enum PanelType
 {
     From,
     To,
