@@ -10,6 +10,7 @@ using System.Windows.Input;
 
 namespace WellaVo.Administration
 {
+	[Export]
 	[ViewExport(RegionName = "RibbonRegion")]
 	[ViewSortHint("8")]
 	[PartCreationPolicy(CreationPolicy.Shared)]

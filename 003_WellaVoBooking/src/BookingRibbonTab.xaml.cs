@@ -11,6 +11,7 @@ namespace WellaVo.Booking
     /// </summary>
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ViewSortHint("7")]
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     public partial class BookingRibbonTab : RadRibbonTab
     {

@@ -7,6 +7,7 @@ using Telerik.Windows;
 namespace WellaVo.Employee
 {
     [ViewSortHint("2")]
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class EmployeeRibbonTab

@@ -10,6 +10,7 @@ namespace WellaVo.MasterData
 {
     [PartCreationPolicy(System.ComponentModel.Composition.CreationPolicy.Shared)]
     [ViewSortHint("0")]
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     public partial class MasterDataRibbonTab : RadRibbonTab
     {

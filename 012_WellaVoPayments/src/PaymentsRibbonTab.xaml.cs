@@ -9,6 +9,8 @@ namespace WellaVo.Payments
 {
     using Infrastructure;
 
+    [Export]
+
     [ViewExport(RegionName = "RibbonRegion"), PartCreationPolicy(CreationPolicy.Shared)]
     [Microsoft.Practices.Prism.Regions.ViewSortHint("4")]
     public partial class PaymentsRibbonTab : RadRibbonTab

@@ -9,6 +9,7 @@ using Telerik.Windows;
 namespace WellaVo.Reporting
 {
     [PartCreationPolicy(CreationPolicy.Shared)]
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     [ViewSortHint("6")]
     public partial class ReportingRibbonTab : RadRibbonTab

@@ -7,6 +7,7 @@ namespace WellaVo.Sales
     /// <summary>
     /// Interaction logic for SalesRibbonTab.xaml
     /// </summary>
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     [Microsoft.Practices.Prism.Regions.ViewSortHint("1")]
     [PartCreationPolicy(CreationPolicy.Shared)]

@@ -13,6 +13,7 @@ namespace WellaVo.ServicesDone
     /// <summary>
     /// Interaction logic for ServicesDoneRibbonTab.xaml
     /// </summary>
+    [Export]
     [ViewExport(RegionName = "RibbonRegion"), PartCreationPolicy(CreationPolicy.Shared), ViewSortHint("3")]
     public partial class ServicesDoneRibbonTab : RadRibbonTab
     {

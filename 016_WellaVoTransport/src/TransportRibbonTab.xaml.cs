@@ -7,6 +7,8 @@ using Telerik.Windows.Controls;
 namespace WellaVo.Transport
 {
     
+    [Export]
+    
     [ViewExport(RegionName = "RibbonRegion"), ViewSortHint("11"), PartCreationPolicy(CreationPolicy.Shared)]
     public partial class TransportRibbonTab : RadRibbonTab
     {

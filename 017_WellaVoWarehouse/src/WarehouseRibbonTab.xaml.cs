@@ -12,6 +12,7 @@ namespace WellaVo.Warehouse
     /// </summary>
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ViewSortHint("12")]
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     public partial class WarehouseRibbonTab : RadRibbonTab
     {
