@@ -161,7 +161,7 @@ namespace WellaVo.Administration
                 // the load path in InitModel, which passes false.
                 DocuWareFieldHelper.SetSelectListFilter(this.FilterValues, this.SelectedFilterValues, value, true, this.ParentObject);
                 // Item is raised so bindings that depend on the whole edited object update too.
-                this.OnPropertyChanged(() => this.Item);
+                this.OnPropertyChanged(() => this.EditObject);
                 this.OnPropertyChanged(() => this.DocuWareField);
             }
         }
@@ -184,7 +184,7 @@ namespace WellaVo.Administration
                     return;
                 }
                 this.selectedFilterValue = value;
-                this.OnPropertyChanged(() => this.Item);
+                this.OnPropertyChanged(() => this.EditObject);
                 this.OnPropertyChanged(() => this.SelectedFilterValue);
             }
         }

@@ -11,6 +11,7 @@ namespace WellaVo.Data.Models
     {
         private int _id;
         private Country _country;
+        private string _email;
         private string _fullName;
         private bool _isDefault;
         private Country _nationality;
@@ -39,6 +40,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._country = value;
                 this.OnPropertyChanged(nameof(Country));
+            }
+        }
+
+        public string Email
+        {
+            get { return this._email; }
+            set
+            {
+                if (string.Equals(this._email, value, StringComparison.Ordinal))
+                    return;
+                this._email = value;
+                this.OnPropertyChanged(nameof(Email));
             }
         }
 
