@@ -30,6 +30,15 @@ namespace WellaVo.Administration
         {
             get { return DataContext as DatabaseSettingsPaneViewModel; }
             set { DataContext = value; }
-        }                     
+        }
+
+        /// <summary>
+        /// The pane is a shared export, so it is built once; reloading here on each activation
+        /// keeps the list current.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            this.ViewModel.LoadViewModel();
+        }
     }
 }

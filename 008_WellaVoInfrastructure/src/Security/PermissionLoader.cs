@@ -12,10 +12,10 @@ namespace WellaVo.Infrastructure.Security
     public static class PermissionLoader
     {
         /// <summary>
-        /// Counts come back through out parameters and stay zero if the database work throws before
-        /// they are set.
+        /// Counts come back through out parameters, in the order the role panes read them (all
+        /// actions, added, removed), and stay zero if the database work throws before they are set.
         /// </summary>
-        public static void RegisterCommands(out int registeredActions, out int deregisteredActions, out int actionsTotal)
+        public static void RegisterCommands(out int actionsTotal, out int registeredActions, out int deregisteredActions)
         {
             registeredActions = deregisteredActions = actionsTotal = 0;
 
