@@ -3,6 +3,7 @@ using System.ComponentModel.Composition;
 using WellaVo.Data;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.MessageService;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.Administration
 {
@@ -14,6 +15,13 @@ namespace WellaVo.Administration
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class AzureUserFormViewModel : FormViewModelBase<AzureDbUser>
     {
+        public AzureUserFormViewModel()
+        {
+            this.ViewPermissionCommand = new DelegateCommand(this.OnViewPermissionCommand, () => !this.IsNew);
+        }
+
+        public DelegateCommand ViewPermissionCommand { get; private set; }
+
         public bool IsNew
         {
             get { return this.DataAction == DataAction.Create; }
@@ -27,6 +35,7 @@ namespace WellaVo.Administration
             }
 
             this.OnPropertyChanged(() => this.IsNew);
+            this.ViewPermissionCommand.RaiseCanExecuteChanged();
         }
 
         public override void SaveChanges()
@@ -57,6 +66,11 @@ namespace WellaVo.Administration
             }
 
             this.HasError = !this.DialogResult;
+        }
+
+        private void OnViewPermissionCommand()
+        {
+            new FormController<AzureDbUser, AzureUserPermissionPane>(this.EditObject, DataAction.Update, this.DbContext).ShowDialog();
         }
 
         protected override bool IsModelValid()
