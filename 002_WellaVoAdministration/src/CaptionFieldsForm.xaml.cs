@@ -48,5 +48,13 @@ namespace WellaVo.Administration
             if (ab != null && !ab.IsDropDownOpen)
                 ab.Populate(ab.SearchText);
         }
+
+        /// <summary>
+        /// Tells the view model that the chosen fields changed, so it can check that one is left.
+        /// </summary>
+        private void AutoComplete_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            this.ViewModel.SelectedItemChangedCommand.Execute();
+        }
     }
 }

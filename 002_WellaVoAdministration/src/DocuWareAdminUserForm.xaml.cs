@@ -55,6 +55,7 @@ namespace WellaVo.Administration
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void RadPasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
         {
+            this.ViewModel.PasswordChangedCommand.Execute(this.RadPasswordBox);
         }
     }
 }

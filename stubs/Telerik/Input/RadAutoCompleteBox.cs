@@ -69,6 +69,9 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty FilteringBehaviorProperty =
             DependencyProperty.Register("FilteringBehavior", typeof(FilteringBehavior), typeof(RadAutoCompleteBox), new PropertyMetadata(new FilteringBehavior()));
 
+        public static readonly DependencyProperty SelectedItemsProperty =
+            DependencyProperty.Register("SelectedItems", typeof(IList), typeof(RadAutoCompleteBox), new PropertyMetadata(null));
+
         private HashSet<object> matches;
 
         public RadAutoCompleteBox()
@@ -107,6 +110,22 @@ namespace Telerik.Windows.Controls
         {
             get { return (FilteringBehavior)this.GetValue(FilteringBehaviorProperty); }
             set { this.SetValue(FilteringBehaviorProperty, value); }
+        }
+
+        /// <summary>In multiple selection mode each chosen item is added to this list.</summary>
+        public IList SelectedItems
+        {
+            get { return (IList)this.GetValue(SelectedItemsProperty); }
+            set { this.SetValue(SelectedItemsProperty, value); }
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (this.SelectionMode == AutoCompleteSelectionMode.Multiple && this.SelectedItem != null && this.SelectedItems != null && !this.SelectedItems.Contains(this.SelectedItem))
+            {
+                this.SelectedItems.Add(this.SelectedItem);
+            }
         }
 
         /// <summary>Searches the items for the text and opens the drop-down with the matches.</summary>
