@@ -1,0 +1,87 @@
+namespace WellaVo.Tests
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using WellaVo.Administration;
+    using WellaVo.Data.Models;
+    using Xunit;
+
+    public class AdministrationTests
+    {
+        [Fact]
+        public void DepExportNeedsBothDatesAndAnEmailAddress()
+        {
+            var export = new DepExportFormViewModel();
+            export.InitModel();
+
+            Assert.False(export.FromDateError);
+            Assert.False(export.ToDateError);
+            Assert.True(export.EmailError);
+            Assert.NotNull(export.InvalidEmailAddressToolTipMessage);
+
+            export.Email = "office@example.com";
+            Assert.False(export.EmailError);
+
+            export.FromDate = DateTime.MinValue;
+            Assert.True(export.FromDateError);
+        }
+
+        [Fact]
+        public void TestMailIsSentOnlyWithValidAddressesSubjectAndBody()
+        {
+            var check = new CheckSmtpProbe { Sender = "sender", Recipient = "to@example.com", Subject = "Test", Body = "Body" };
+            Assert.False(check.Valid);
+
+            // The form keeps an invalid mail: nothing is sent and the dialog stays open.
+            check.SaveCommand.Execute(null);
+            Assert.False(check.DialogResult);
+
+            check.Sender = "from@example.com";
+            Assert.True(check.Valid);
+            check.Subject = " ";
+            Assert.False(check.Valid);
+        }
+
+        [Fact]
+        public void SettingsFormsAcceptOnlyValidValues()
+        {
+            var email = new AdministratorEmailProbe { EditObject = new Setup { Value = "office.example.com" } };
+            Assert.False(email.Valid);
+            email.EditObject.Value = "office@example.com";
+            Assert.True(email.Valid);
+
+            var amount = new MinimumAmountProbe { Value = 0 };
+            Assert.False(amount.Valid);
+            amount.Value = 0.5m;
+            Assert.True(amount.Valid);
+        }
+
+        [Fact]
+        public void CaptionFieldsNeedOneChosenField()
+        {
+            var captions = new CaptionFieldsFormViewModel { SelectedFields = new ObservableCollection<string>() };
+
+            captions.SelectedItemChangedCommand.Execute();
+            Assert.False(captions.IsValid);
+
+            captions.SelectedFields.Add("Speed");
+            captions.SelectedItemChangedCommand.Execute();
+            Assert.True(captions.IsValid);
+        }
+
+        private class AdministratorEmailProbe : AdministratorEmailFormViewModel
+        {
+            public bool Valid => this.IsModelValid();
+        }
+
+        private class MinimumAmountProbe : MinimumAmountFormViewModel
+        {
+            public bool Valid => this.IsModelValid();
+        }
+
+        private class CheckSmtpProbe : CheckSmtpCredentialsFormViewModel
+        {
+            public bool Valid => this.IsModelValid();
+        }
+    }
+}
