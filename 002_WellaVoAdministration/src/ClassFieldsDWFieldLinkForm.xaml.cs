@@ -41,5 +41,18 @@ namespace WellaVo.Administration
                 }
             }
         }
+
+        /// <summary>
+        /// The cabinet and dialog choices reload what depends on them in the view model.
+        /// </summary>
+        private void FileCabinets_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            this.ViewModel.FileCabinteSelectionChangedCommand.Execute();
+        }
+
+        private void Dialogs_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            this.ViewModel.DialogSelectionChangedCommand.Execute();
+        }
     }
 }
