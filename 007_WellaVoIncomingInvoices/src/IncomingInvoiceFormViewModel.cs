@@ -8,6 +8,7 @@ using System.ComponentModel.Composition;
 using System.Globalization;
 using System.Linq;
 using WPFLocalizeExtension.Extensions;
+using IncomingInvoicePaymentStatus = WellaVo.Data.Models.PaymentStatus;
 
 namespace WellaVo.IncomingInvoices
 {

@@ -30,6 +30,7 @@ namespace WellaVo.IncomingInvoices
                 // Reads back through the getter, so DataContext must be set first; a null value
                 // throws here.
                 ViewModel.GridView = GridView;
+                ViewModel.LoadViewModel();
             }
         }
     }

@@ -7,6 +7,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Linq.Expressions;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.IncomingInvoices
 {
@@ -43,6 +44,12 @@ namespace WellaVo.IncomingInvoices
                 DataContext = value;
             }
         }
+        private void SearchText_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
+
         /// <summary>
         /// Closes the report drop-down after the configure entry is clicked.
         /// </summary>

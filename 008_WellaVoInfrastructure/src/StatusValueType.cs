@@ -7,6 +7,9 @@ namespace WellaVo.Infrastructure
     {
         Import = 1,
         Paid = 2,
-        Deleted = 3
+        Deleted = 3,
+
+        // An incoming invoice whose obligation is settled: it takes the paid status value.
+        Obligatory = Paid
     }
 }

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 namespace WellaVo.Data.Models
 {
-    public class IncomingInvoice : EntityBase, INotifyPropertyChanged
+    public class IncomingInvoice : EntityBase, INotifyPropertyChanged, IDocuWareDocument
     {
         private int _id;
         private bool _accepted;
