@@ -12,8 +12,10 @@ namespace WellaVo.IncomingInvoices
         public DocuWareToBookPaneViewModel()
         {
             // Selects which archive search settings this pane loads in
-            // DWIncomingInvoiceBasePaneViewModel.LoadData.
-            this.SettingName = "ToBook";
+            // DWIncomingInvoiceBasePaneViewModel.LoadData: the administration stores the to-book
+            // queue as the booking proposal, the to-check one as the vendor proposal and the
+            // to-pay one as the booked invoice.
+            this.SettingName = WellaVo.Data.IncomingInvoiceForm.BookingProposal.ToString();
         }
         #endregion
     }

@@ -12,7 +12,7 @@ namespace WellaVo.IncomingInvoices
         [ImportingConstructor]
         public DocuWareToCheckPaneViewModel()
         {
-            this.SettingName = "ToCheck";
+            this.SettingName = WellaVo.Data.IncomingInvoiceForm.VendorProposal.ToString();
         }
         #endregion
     }

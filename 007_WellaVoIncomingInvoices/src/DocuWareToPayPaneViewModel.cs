@@ -11,7 +11,7 @@ namespace WellaVo.IncomingInvoices
         [ImportingConstructor]
         public DocuWareToPayPaneViewModel()
         {
-            this.SettingName = "ToPay";
+            this.SettingName = WellaVo.Data.IncomingInvoiceForm.BookedInvoice.ToString();
         }
         #endregion
     }

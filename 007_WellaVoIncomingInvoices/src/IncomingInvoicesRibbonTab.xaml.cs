@@ -337,9 +337,9 @@ namespace WellaVo.IncomingInvoices
             {
                 // Form names are matched case-sensitively and the first match wins; a form with no
                 // entry yields null, which is passed straight to HasSettigs.
-                var incomingSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare("ToPay", x.FormName) == 0);
-                var toBookSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare("ToBook", x.FormName) == 0);
-                var toCheckSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare("ToCheck", x.FormName) == 0);
+                var incomingSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare(WellaVo.Data.IncomingInvoiceForm.BookedInvoice.ToString(), x.FormName) == 0);
+                var toBookSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare(WellaVo.Data.IncomingInvoiceForm.BookingProposal.ToString(), x.FormName) == 0);
+                var toCheckSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare(WellaVo.Data.IncomingInvoiceForm.VendorProposal.ToString(), x.FormName) == 0);
 
                 HasToPaySetting = incomingSetting.HasSettigs();
                 HasToCheckSetting = toCheckSetting.HasSettigs();
