@@ -135,8 +135,6 @@ namespace WellaVo.IncomingInvoices
                 EditObject = new IncomingInvoicePayments()
                 {
                     PaymentDate = DateTime.Now,
-                    // Unsaved payments all have Id 0; the invoice form finds them again by this.
-                    UniqueIdentifier = Guid.NewGuid().ToString(),
                     CurrencyId = this.incomingInvoice.CurrencyId,
                     Currency = this.incomingInvoice.Currency,
 

@@ -19,7 +19,8 @@ namespace WellaVo.Data.Models
         private int _incomingInvoiceId;
         private DateTime _paymentDate;
         private Category _paymentStatus;
-        private string _uniqueIdentifier;
+        // Stored and new payments alike get one, so unsaved payments (all with Id 0) are told apart.
+        private string _uniqueIdentifier = Guid.NewGuid().ToString();
         private int _paymentStatusId;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
