@@ -7,6 +7,7 @@ using Telerik.Windows;
 namespace WellaVo.Employee
 {
     [ViewSortHint("2")]
+    [Export]
     [ViewExport(RegionName = "RibbonRegion")]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class EmployeeRibbonTab
@@ -38,6 +39,11 @@ namespace WellaVo.Employee
         private void RadListBox_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             btnReport.IsOpen = false;
+        }
+
+        private void SearchText_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
         }
     }
 }

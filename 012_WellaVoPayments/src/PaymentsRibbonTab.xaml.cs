@@ -9,6 +9,8 @@ namespace WellaVo.Payments
 {
     using Infrastructure;
 
+    [Export]
+
     [ViewExport(RegionName = "RibbonRegion"), PartCreationPolicy(CreationPolicy.Shared)]
     [Microsoft.Practices.Prism.Regions.ViewSortHint("4")]
     public partial class PaymentsRibbonTab : RadRibbonTab
@@ -37,6 +39,12 @@ namespace WellaVo.Payments
         private void RadMenuItemConfigure_Click( object sender, RadRoutedEventArgs e )
         {
             btnReport.IsOpen = false;
+        }
+
+        private void SearchText_KeyUp( object sender, System.Windows.Input.KeyEventArgs e )
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute( e );
         }
 
         private void RadListBox_MouseDown( object sender, System.Windows.Input.MouseButtonEventArgs e )

@@ -13,6 +13,7 @@ namespace WellaVo.ServicesDone
     /// <summary>
     /// Interaction logic for ServicesDoneRibbonTab.xaml
     /// </summary>
+    [Export]
     [ViewExport(RegionName = "RibbonRegion"), PartCreationPolicy(CreationPolicy.Shared), ViewSortHint("3")]
     public partial class ServicesDoneRibbonTab : RadRibbonTab
     {
@@ -43,6 +44,12 @@ namespace WellaVo.ServicesDone
             {
                 DataContext = value;
             }
+        }
+
+        private void SearchText_KeyUp(object sender, KeyEventArgs e)
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
         }
 
         private void RadMenuItemConfigure_Click(object sender, RadRoutedEventArgs e)
