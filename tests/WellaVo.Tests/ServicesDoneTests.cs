@@ -23,6 +23,7 @@ namespace WellaVo.Tests
     using System.Linq.Expressions;
     using System.Reflection;
     using WellaVo.Data.Models;
+    using WellaVo.Infrastructure;
     using WellaVo.ServicesDone;
     using Xunit;
 
@@ -44,6 +45,19 @@ namespace WellaVo.Tests
                 e.ReplaceService<IDbConnectionFactory>((factory, key) => new ServicesConnectionFactory(factory));
                 e.ReplaceService<IManifestTokenResolver>((resolver, key) => new ServicesManifestTokenResolver(resolver));
             };
+        }
+
+        public ServicesDoneTests()
+        {
+            // The system categories as the program's category lookups hold them once read from the
+            // database of its connection string. This runs here, not in a type initializer, which
+            // Mono may run before the module initializer: the context's first use closes the
+            // configuration.
+            var categories = (ConcurrentDictionary<Tuple<string, int, int>, Category>)typeof(CategoryEnums)
+                .GetField("Cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            categories[Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.InvoiceStatus, 1)] = new Category { Id = 41 };
+            categories[Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.PaymentMethod, 2)] = new Category { Id = 52 };
+            categories[Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.PriceListType, 1)] = new Category { Id = 61 };
         }
 
         [Fact]
@@ -106,6 +120,43 @@ namespace WellaVo.Tests
             Assert.Null(CreditNoteGenerator.GenerateCreditNote(new ObservableCollection<ServiceRendered>(), context));
         }
 
+        [Fact]
+        public void AServiceRenderedIsSavedAtTheCurrentPricesAndLastsAtLeastTheMinimumRoundedUpToTheStep()
+        {
+            var start = new DateTime(2030, 3, 4, 8, 0, 0);
+
+            var model = Save(50);
+            Assert.Equal(30m, model.EditObject.SellPrice);
+            Assert.Equal(18m, model.EditObject.BuyPrice);
+            Assert.Equal(20m, model.EditObject.VatRateValue);
+            Assert.Equal(4, model.EditObject.MeasureUnitId);
+            Assert.True(model.DialogResult);
+            Assert.Equal(1, ((ServicesContext)model.DbContext).Saved);
+
+            // Past the minimum of 30 minutes, 50 round up to the next 15-minute step; 20 rise to the
+            // minimum; 45 lie on a step.
+            Assert.Equal(start.AddMinutes(60), model.EditObject.EndTime);
+            Assert.Equal(start.AddMinutes(30), Save(20).EditObject.EndTime);
+            Assert.Equal(start.AddMinutes(45), Save(45).EditObject.EndTime);
+
+            ServiceRenderedFormViewModel Save(int minutes)
+            {
+                var form = new ServiceRenderedFormViewModel
+                {
+                    DbContext = new ServicesContext(),
+                    DataAction = DataAction.Edit,
+                    EditObject = new ServiceRendered { ServiceId = 9, StartTime = start, EndTime = start.AddMinutes(minutes) },
+                    Services = new ObservableCollection<ServiceRenderedServiceDetail> { new ServiceRenderedServiceDetail { Id = 9, MeasureUnitId = 4, VatRate = new VatRate { Value = 20 } } },
+                    PriceListDetails = new ObservableCollection<ActivePriceListLinesDetail>
+                    {
+                        new ActivePriceListLinesDetail { ItemId = 9, MinimumQuantity = 30, MinQuantityUnitCode = "min", RoundingStep = 15, RoundingUnitCode = "min" },
+                    },
+                };
+                form.SaveChanges();
+                return form;
+            }
+        }
+
         /// <summary>
         /// The program's context with its sets held in memory; its connection is the test database,
         /// which answers the SQL that the code sends itself.
@@ -116,12 +167,6 @@ namespace WellaVo.Tests
             {
                 // Like the program's context, this one never creates its database.
                 Database.SetInitializer<ServicesContext>(null);
-                // The system categories as the program's category lookups hold them once read from
-                // the database of its connection string.
-                var categories = (ConcurrentDictionary<Tuple<string, int, int>, Category>)typeof(CategoryEnums)
-                    .GetField("Cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                categories[Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.InvoiceStatus, 1)] = new Category { Id = 41 };
-                categories[Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.PaymentMethod, 2)] = new Category { Id = 52 };
             }
 
             public ServicesContext()
@@ -141,6 +186,13 @@ namespace WellaVo.Tests
                 this.CompanyFinance.Add(new CompanyFinance { Id = 1, CompanyId = 1, VatRegNo1 = "AB", VatRegNo2 = "123", Currency = currency, CurrencyId = 5 });
             }
 
+            public int Saved { get; private set; }
+
+            public override int SaveChanges()
+            {
+                return ++this.Saved;
+            }
+
             /// <summary>Two finished services of the giver for the recipient, priced per hour with 20% VAT.</summary>
             public List<ServiceRendered> Services(int clientId, int socialWorkerId)
             {
@@ -156,8 +208,8 @@ namespace WellaVo.Tests
         }
 
         /// <summary>
-        /// The test database: answers the setup values by name and the period function with a fixed
-        /// date; it records each command.
+        /// The test database: answers the setup values by name, the price functions and the period
+        /// function with fixed values; it records each command.
         /// </summary>
         private static class ServicesDatabase
         {
@@ -175,6 +227,11 @@ namespace WellaVo.Tests
                     {
                         table.Rows.Add(int.Parse(setup.Value));
                     }
+                }
+                else if (sql.StartsWith("select dbo.GetCurrentItemSellPrice(") || sql.StartsWith("select dbo.GetCurrentItemBuyPrice("))
+                {
+                    table.Columns.Add("price", typeof(decimal));
+                    table.Rows.Add(sql.Contains("Sell") ? 30m : 18m);
                 }
                 else if (sql.StartsWith("select dbo.GetNextPeriodDate("))
                 {
