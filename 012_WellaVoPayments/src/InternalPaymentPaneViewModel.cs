@@ -186,7 +186,7 @@ namespace WellaVo.Payments
             // The list holds PaymentDetail rows but the form edits Payment, so edit and delete
             // pass PaymentId while reselection uses the detail Id.
             var original = this.SelectedItem;
-            (new FormController<Payment, InternalPaymentForm>(0).ShowDialog());
+            new FormController<Payment, InternalPaymentForm>(0).ShowDialog();
             LoadViewModel();
 
             if (original != null)
@@ -206,7 +206,7 @@ namespace WellaVo.Payments
             var id = SelectedItem.Id;
 
             (new FormController<Payment, InternalPaymentForm>(SelectedItem.PaymentId, 
-                selectedItem.Accepted ? DataAction.Update : DataAction.Details)).ShowDialog();
+                selectedItem.Accepted ? DataAction.Details : DataAction.Update)).ShowDialog();
             LoadViewModel();
 
             SelectRow(id);
