@@ -457,6 +457,8 @@ namespace WellaVo.ServicesDone
                   }
 
                   transaction.Complete();
+                  // A saved note tells the caller to reload the services list.
+                  this.DialogResult = true;
 
                   retry = false;
                }
