@@ -114,6 +114,7 @@ namespace WellaVo.Tests
             Assert.Equal(91, note.CreditNoteStatusId);
             Assert.Equal(52, note.PaymentMethodId);
             Assert.Equal(ServicesDatabase.DueDate, note.PaymentDueDate);
+            Assert.Contains(((ServicesConnection)context.Database.Connection).Commands, x => x.StartsWith("select dbo.GetNextPeriodDate(30,"));
             Assert.Equal(new int?[] { 11, 12 }, result.Item2.Select(x => x.ServiceRenderedId));
             Assert.Equal(78m, note.TotalAmount);
 
