@@ -29,6 +29,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Shapes;
 using Omu.ValueInjecter;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.MaskedInput;
 using Ptv.XServer.Controls.Map.Layers;
@@ -38,6 +39,7 @@ using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Category = WellaVo.Data.Models.Category;
 using Polygon = Ptv.XServer.Controls.Map.Layers.Shapes.MapPolygon;
 using Point = System.Windows.Point;
+using Label = System.Windows.Controls.Label;
 
 namespace WellaVo.Fleet
 {
@@ -815,7 +817,7 @@ namespace WellaVo.Fleet
                 // manually. History is only offered for items that have a telematics provider.
                 OnPropertyChanged(() => IsSeletedItem);
                 GetHistoryCommand.RaiseCanExecuteChanged();
-                HasHistotry = selectedItem != null && selectedItem.Provider != MapProvider.None;
+                HasHistotry = selectedItem != null && selectedItem.Provider != TelematicsProvider.None;
                 OnPropertyChanged("IsSeletedItem");
             }
         }

@@ -8,6 +8,19 @@ namespace WellaVo.Infrastructure
     /// </summary>
     public class GoogleDetailApi
     {
+        private string detailApiUrl = ValteMexSettings.GoogleDetailApiUrls;
+        private string apiKey = ValteMexSettings.GoogleAutocompleteApiKey;
+
+        /// <summary>
+        /// Takes the place-details URL and key from the settings as they are now, for the calls
+        /// that follow.
+        /// </summary>
+        public void Initialize()
+        {
+            this.detailApiUrl = ValteMexSettings.GoogleDetailApiUrls;
+            this.apiKey = ValteMexSettings.GoogleAutocompleteApiKey;
+        }
+
         /// <summary>
         /// Asks by place id, or by the older reference when the suggestion has no id; the
         /// suggestion's text is kept where Google gives no formatted address.
@@ -24,7 +37,7 @@ namespace WellaVo.Infrastructure
                 parameters["reference"] = suggestion.GooglePlaceReference;
             }
 
-            var json = await GoogleApi.GetAsync(ValteMexSettings.GoogleDetailApiUrls, ValteMexSettings.GoogleAutocompleteApiKey, parameters);
+            var json = await GoogleApi.GetAsync(this.detailApiUrl, this.apiKey, parameters);
             var result = json["result"];
             if (result == null)
             {

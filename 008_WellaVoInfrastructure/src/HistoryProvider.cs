@@ -15,7 +15,7 @@ namespace WellaVo.Infrastructure
         /// Picks the history source by provider. Any other value, including a combined one, returns
         /// null.
         /// </summary>
-        public List<HistoryItem> GetHistory(DateTime start, DateTime end, string plateNumber, string gatewayId, TelematicsProvider proivder ,LocationDataInfo info, string dbName)
+        public List<HistoryItem> GetHistory(DateTime start, DateTime end, string plateNumber, string gatewayId, TelematicsProvider proivder ,LocationDataInfo info = null, string dbName = null)
         {
             switch (proivder)
             {

@@ -8,6 +8,11 @@ namespace WellaVo.Infrastructure
         From = 1,
         To = 2,
         Search = 3,
-        Default = To
+        Default = To,
+        PICKUP = From,
+        DESTINATION = To,
+        DestinationPoint = To,
+        // A vehicle's own position on the road, looked up on the PTV map: neither end of a route.
+        Road = 4
     }
 }

@@ -15,6 +15,15 @@ namespace WellaVo.Infrastructure
         Geocode = Geocoding,
         ReverseGeocode = ReverseGeocoding,
         Reverse = ReverseGeocoding,
-        GetAdressfromLocation = ReverseGeocoding
+        GetAdressfromLocation = ReverseGeocoding,
+        // The fleet's map and route form: a finished geocoding or route and an error under their
+        // names; NONE is no action (the uninitialized value); GeocodeStart is a geocoding that has
+        // only begun, which MapAction does not raise.
+        NONE = Error,
+        ShowError = Error,
+        GeocodeFinish = Geocoding,
+        FIND_ROUTE = Route,
+        RouteEventAppointed = Route,
+        GeocodeStart = 4
     }
 }

@@ -10,6 +10,8 @@ namespace WellaVo.Infrastructure
         DTCO = 2,
         FMS = 3,
         Styletronic = 4,
-        All = 5
+        All = 5,
+        TRANSAM = TransAM,
+        STYLETRONIC = Styletronic
     }
 }

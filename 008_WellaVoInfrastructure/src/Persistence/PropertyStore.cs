@@ -977,7 +977,9 @@ namespace WellaVo.Infrastructure.Persistence
         {
             None,
             OpenStreetMap,
-            PtvXServerMap
+            PtvXServerMap,
+            // The telematics map keeps its quick view as the first provider's.
+            Provider1 = OpenStreetMap
         }
 
         /// <summary>
