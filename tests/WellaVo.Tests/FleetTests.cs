@@ -1,0 +1,86 @@
+namespace WellaVo.Tests
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using WellaVo.Data.Models;
+    using WellaVo.Fleet;
+    using WellaVo.Infrastructure;
+    using Xunit;
+
+    public class FleetTests
+    {
+        private static ObservableCollection<VehicleMedia> Photos(params int[] positions)
+        {
+            return new ObservableCollection<VehicleMedia>(positions.Select(p => new VehicleMedia { Id = p, Position = p, IsImage = true }));
+        }
+
+        [Fact]
+        public void MovingAPhotoSwapsItsPositionWithItsNeighbourAndStopsAtTheEnds()
+        {
+            var photos = Photos(1, 2, 3);
+
+            VehiclePhotosMoved(photos, photos[0], right: true, out var ordered);
+            Assert.Equal(new[] { 2, 1, 3 }, ordered.Select(x => x.Id));
+            Assert.Equal(new int?[] { 1, 2, 3 }, ordered.Select(x => x.Position));
+
+            VehiclePhotosMoved(ordered, ordered[2], right: false, out var back);
+            Assert.Equal(new[] { 2, 3, 1 }, back.Select(x => x.Id));
+
+            VehiclePhotosMoved(back, back[2], right: true, out var pastTheEnd);
+            VehiclePhotosMoved(back, back[0], right: false, out var beforeTheStart);
+            Assert.Null(pastTheEnd);
+            Assert.Null(beforeTheStart);
+        }
+
+        private static void VehiclePhotosMoved(ObservableCollection<VehicleMedia> photos, VehicleMedia photo, bool right, out ObservableCollection<VehicleMedia> ordered)
+        {
+            if (right)
+            {
+                VehicleMediaPositionHelper.OnMoveRightVehicleMedia(photo, null, photos, out ordered);
+            }
+            else
+            {
+                VehicleMediaPositionHelper.OnMoveLeftVehicleMedia(photo, null, photos, out ordered);
+            }
+        }
+
+        [Fact]
+        public void ANewMainPhotoLeavesItsSlotToTheFormerMainOrSendsItBehindTheOtherPhotos()
+        {
+            var formerMain = new VehicleMedia { IsMain = true };
+            var newMain = new VehicleMedia { Position = 2 };
+            VehicleMediaPositionHelper.OnMakeMainVehicleMedia(formerMain, newMain, false, 0, 3);
+            Assert.False(formerMain.IsMain);
+            Assert.Equal(2, formerMain.Position);
+            Assert.Null(newMain.Position);
+
+            // The only exposé photo becomes main: the former main goes after the 3 other photos.
+            formerMain = new VehicleMedia { IsMain = true };
+            VehicleMediaPositionHelper.OnMakeMainVehicleMedia(formerMain, new VehicleMedia { Position = 1, IsExpose = true }, true, 1, 3);
+            Assert.Equal(4, formerMain.Position);
+
+            // The photos after a removed one close the gap.
+            var photos = Photos(1, 2, 4, 5).ToList();
+            VehicleMediaPositionHelper.ReorderPosition(photos, 1, 3);
+            Assert.Equal(new int?[] { 1, 2, 3, 4 }, photos.Select(x => x.Position));
+        }
+
+        [Fact]
+        public void TheAddressChooserOffersTheGeocodingResultsTheRouteFormHandsItAsAList()
+        {
+            var results = new List<ApiAddress>
+            {
+                new ApiAddress { Address = "Hauptstrasse 1", City = "Wien" },
+                new ApiAddress { Address = "Hauptstrasse 1", City = "Graz" }
+            };
+            var chooser = new AddressChooseViewModel { Parameters = new object[] { results } };
+            chooser.InitModel();
+            Assert.Equal(2, chooser.Addresses.Count);
+
+            chooser.SelectedIndex = 1;
+            chooser.SaveChanges();
+            Assert.Same(results[1], chooser.ReturnValue);
+        }
+    }
+}
