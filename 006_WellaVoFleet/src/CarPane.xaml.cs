@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Forms;
@@ -24,6 +25,12 @@ namespace WellaVo.Fleet
         {
             get { return DataContext as CarPaneViewModel; }
             set { DataContext = value; }
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The list is read each time the pane comes to the front.
+            ViewModel.LoadViewModel();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using WellaVo.Infrastructure;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -28,6 +29,12 @@ namespace WellaVo.Fleet
             // The view model is kept only in DataContext, so the pane's XAML bindings resolve
             // against it.
             set { DataContext = value; }
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The list is read each time the pane comes to the front.
+            ViewModel.LoadViewModel();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using WellaVo.Infrastructure;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -22,6 +23,12 @@ namespace WellaVo.Fleet
         public SparePartsPane()
         {
             InitializeComponent();
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The list is read each time the pane comes to the front.
+            ViewModel.LoadViewModel();
         }
     }
 }

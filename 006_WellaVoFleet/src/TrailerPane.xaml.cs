@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using Microsoft.Practices.Prism.Commands;
@@ -26,6 +27,12 @@ namespace WellaVo.Fleet
             // Null before composition or after DataContext is set to another type.
             get { return DataContext as TrailerPaneViewModel; }
             set { DataContext = value; }
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The list is read each time the pane comes to the front.
+            ViewModel.LoadViewModel();
         }
     }
 }

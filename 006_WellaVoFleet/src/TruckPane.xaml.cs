@@ -1,3 +1,4 @@
+using System;
 using WellaVo.Infrastructure;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -33,6 +34,12 @@ namespace WellaVo.Fleet
             {
                 DataContext = value;
             }
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The list is read each time the pane comes to the front.
+            ViewModel.LoadViewModel();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
@@ -27,6 +28,12 @@ namespace WellaVo.Fleet
             // Null when DataContext holds another type.
             get { return base.DataContext as VehicleBrandPaneViewModel; }
             set { base.DataContext = value; }
+        }
+
+        private void DocumentPaneBase_Activated(object sender, EventArgs e)
+        {
+            // The list is read each time the pane comes to the front.
+            ViewModel.LoadViewModel();
         }
     }
 }
