@@ -99,5 +99,22 @@ namespace WellaVo.Booking
 					autoComplete.Populate(autoComplete.SearchText);
 			}
 		}
+
+		/// <summary>
+		/// Runs the booking dialog command that the changed element names in its Tag, with the element as
+		/// parameter (the selection and date changes of the dialog template).
+		/// </summary>
+		private void DialogCommand_Changed(object sender, System.Windows.RoutedEventArgs e)
+		{
+			var command = (sender as System.Windows.FrameworkElement)?.Tag as System.Windows.Input.ICommand;
+			if(command != null && command.CanExecute(sender))
+				command.Execute(sender);
+		}
+
+		private void AddressSearch_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+		{
+			var dialogViewModel = (sender as System.Windows.FrameworkElement)?.DataContext as CustomBookingDialogViewModel;
+			dialogViewModel?.SearchTextChangedCommand.Execute(e);
+		}
 	}
 }

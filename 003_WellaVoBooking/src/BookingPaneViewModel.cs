@@ -2,7 +2,6 @@ using WellaVo.Data;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 using WellaVo.Infrastructure.Actions;
-using WellaVo.Infrastructure.MultiTenant;
 using Microsoft.Practices.Prism.Commands;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ScheduleView;

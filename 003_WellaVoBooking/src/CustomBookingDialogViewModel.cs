@@ -22,7 +22,9 @@ namespace WellaVo.Booking
     using WellaVo.Data;
     using WellaVo.Data.NumberSeries;
     using System.Data.Entity;
+    using Microsoft.Practices.Prism;
     using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
+    using Category = WellaVo.Data.Models.Category;
 
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CustomBookingDialogViewModel : ViewModelBase, IDataErrorInfo
@@ -2656,11 +2658,11 @@ namespace WellaVo.Booking
                         {
                             // Employees who are busy or outside their work time for any occurrence
                             // of this booking are dropped.
-                            if (!ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(outputEmployeeId: contractorEmployee.Id,
+                            if (!ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(contractorId: contractorEmployee.Id,
                                                                isCompany: false,
-                                                               bookingVM: this.CurrentBookingVM,
-                                                               bookings: this.bookingsForPeriod,
-                                                               workTimes: this.workTimeForPeriod,
+                                                               booking: this.CurrentBookingVM,
+                                                               filteredBookings: this.bookingsForPeriod,
+                                                               filteredWorkTimes: this.workTimeForPeriod,
                                                                occurrences: this.currentBookingOccurrences))
                             {
                                 contratorsIdForRemove.Add(contractorEmployee.Id);
@@ -2752,11 +2754,11 @@ namespace WellaVo.Booking
 
                     // Companies unavailable for any occurrence of the booking are dropped before
                     // the selection is restored.
-                    if (!ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(outputEmployeeId: companyContrator.Id,
+                    if (!ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(contractorId: companyContrator.Id,
                                                                        isCompany: true,
-                                                                       bookingVM: this.CurrentBookingVM,
-                                                                       bookings: this.bookingsForPeriod,
-                                                                       workTimes: this.workTimeForPeriod,
+                                                                       booking: this.CurrentBookingVM,
+                                                                       filteredBookings: this.bookingsForPeriod,
+                                                                       filteredWorkTimes: this.workTimeForPeriod,
                                                                        occurrences: this.currentBookingOccurrences))
                     {
                         contratorsIdForRemove.Add(companyContrator.Id);

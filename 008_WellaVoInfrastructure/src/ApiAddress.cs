@@ -45,9 +45,9 @@ namespace WellaVo.Infrastructure
 
         public string AdministrativeAreaLevel2 { get; set; }
 
-        public double Latitude { get; set; }
+        public double? Latitude { get; set; }
 
-        public double Longitude { get; set; }
+        public double? Longitude { get; set; }
 
         public string GooglePlaceId { get; set; }
 

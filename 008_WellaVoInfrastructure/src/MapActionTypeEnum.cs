@@ -9,6 +9,8 @@ namespace WellaVo.Infrastructure
         Geocoding = 1,
         ReverseGeocoding = 2,
         Route = 3,
+        // The booking form's travel line: a finished route carries its distance.
+        Distance = Route,
         FailGeocode = Error,
         ErrorOccured = Error,
         APIError = Error,

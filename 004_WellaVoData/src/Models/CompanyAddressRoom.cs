@@ -14,6 +14,7 @@ namespace WellaVo.Data.Models
         private TimeSpan? _availableTill;
         private CompanyAddress _companyAddress;
         private int _companyAddressId;
+        private string _name;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -74,6 +75,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._companyAddressId = value;
                 this.OnPropertyChanged(nameof(CompanyAddressId));
+            }
+        }
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
             }
         }
 

@@ -14,7 +14,7 @@ namespace WellaVo.Data.Models
         private int _companyId;
         private DateTime _fromDate;
         private decimal? _kmAllowance;
-        private string _kmExemption;
+        private decimal? _kmExemption;
         private DateTime? _thruDate;
         private VatRate _vatRate;
         private int? _vatRateId;
@@ -81,12 +81,12 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public string KmExemption
+        public decimal? KmExemption
         {
             get { return this._kmExemption; }
             set
             {
-                if (string.Equals(this._kmExemption, value, StringComparison.Ordinal))
+                if (this._kmExemption == value)
                     return;
                 this._kmExemption = value;
                 this.OnPropertyChanged(nameof(KmExemption));

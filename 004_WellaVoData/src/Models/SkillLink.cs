@@ -21,7 +21,7 @@ namespace WellaVo.Data.Models
         private string _level;
         private Item _linkItem;
         private Skill _skill;
-        private int? _skillId;
+        private int _skillId;
         private string _uniqueIdentifier;
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
@@ -175,7 +175,7 @@ namespace WellaVo.Data.Models
             }
         }
 
-        public int? SkillId
+        public int SkillId
         {
             get { return this._skillId; }
             set

@@ -119,13 +119,14 @@ namespace Telerik.Windows.Controls
             set { this.SetValue(SelectedItemsProperty, value); }
         }
 
+        /// <summary>The chosen item is in SelectedItems before SelectionChanged handlers run.</summary>
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
-            base.OnSelectionChanged(e);
             if (this.SelectionMode == AutoCompleteSelectionMode.Multiple && this.SelectedItem != null && this.SelectedItems != null && !this.SelectedItems.Contains(this.SelectedItem))
             {
                 this.SelectedItems.Add(this.SelectedItem);
             }
+            base.OnSelectionChanged(e);
         }
 
         /// <summary>Searches the items for the text and opens the drop-down with the matches.</summary>
