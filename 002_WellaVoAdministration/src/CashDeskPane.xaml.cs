@@ -22,6 +22,7 @@ namespace WellaVo.Administration {
         /// </summary>
         private void DocumentPaneBase_Activated(object sender, System.EventArgs e) {
             ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+            ViewModel.LoadViewModel();
         }
 
         private void DocumentPaneBase_Deactivated(object sender, System.EventArgs e) {

@@ -36,5 +36,14 @@ namespace WellaVo.Administration
             // Assigning DataContext makes the child bindings resolve against this view model.
             set { DataContext = value; }
         }
+
+        /// <summary>
+        /// The pane is a shared export, so it is built once; reloading here on each activation
+        /// keeps the list current.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            ViewModel.LoadViewModel();
+        }
     }
 }

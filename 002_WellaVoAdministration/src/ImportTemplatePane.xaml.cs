@@ -27,5 +27,14 @@ namespace WellaVo.Administration
             // MEF sets this after the constructor, so bindings take the view model.
             set { this.DataContext = value; }
         }
+
+        /// <summary>
+        /// The pane is a shared export, so it is built once; reloading here on each activation
+        /// keeps the list current.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            ViewModel.LoadViewModel();
+        }
     }
 }

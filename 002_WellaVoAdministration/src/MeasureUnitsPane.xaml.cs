@@ -20,5 +20,14 @@ namespace WellaVo.Administration
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The pane is a shared export, so it is built once; reloading here on each activation
+        /// keeps the list current.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            ViewModel.LoadViewModel();
+        }
     }
 }

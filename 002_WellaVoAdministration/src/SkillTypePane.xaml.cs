@@ -26,5 +26,14 @@ namespace WellaVo.Administration
             // model as its DataContext.
             set { this.DataContext = value; }
         }
+
+        /// <summary>
+        /// The pane is a shared export, so it is built once; reloading here on each activation
+        /// keeps the list current.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            ViewModel.LoadViewModel();
+        }
     }
 }
