@@ -7,6 +7,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Linq.Expressions;
 using Telerik.Windows.Controls;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WellaVo.IncomingInvoices
 {
@@ -43,6 +44,12 @@ namespace WellaVo.IncomingInvoices
                 DataContext = value;
             }
         }
+        private void SearchText_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            // The selected pane filters its list when Enter is pressed in the search text.
+            this.ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
+
         /// <summary>
         /// Closes the report drop-down after the configure entry is clicked.
         /// </summary>
@@ -330,9 +337,9 @@ namespace WellaVo.IncomingInvoices
             {
                 // Form names are matched case-sensitively and the first match wins; a form with no
                 // entry yields null, which is passed straight to HasSettigs.
-                var incomingSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare("ToPay", x.FormName) == 0);
-                var toBookSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare("ToBook", x.FormName) == 0);
-                var toCheckSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare("ToCheck", x.FormName) == 0);
+                var incomingSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare(WellaVo.Data.IncomingInvoiceForm.BookedInvoice.ToString(), x.FormName) == 0);
+                var toBookSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare(WellaVo.Data.IncomingInvoiceForm.BookingProposal.ToString(), x.FormName) == 0);
+                var toCheckSetting = docuwareSettings.IncomingInvoiceSettings.FirstOrDefault(x => string.Compare(WellaVo.Data.IncomingInvoiceForm.VendorProposal.ToString(), x.FormName) == 0);
 
                 HasToPaySetting = incomingSetting.HasSettigs();
                 HasToCheckSetting = toCheckSetting.HasSettigs();
