@@ -25,6 +25,11 @@ namespace Telerik.Windows.Controls
         public static readonly RoutedUICommand EditAppointment = new RoutedUICommand("Edit appointment", "EditAppointment", typeof(RadScheduleViewCommands));
 
         public static readonly RoutedUICommand EditParentAppointment = new RoutedUICommand("Edit series", "EditParentAppointment", typeof(RadScheduleViewCommands));
+
+        /// <summary>
+        /// Opens the recurrence dialog from within an appointment dialog (handled by SchedulerDialog).
+        /// </summary>
+        public static readonly RoutedUICommand EditRecurrenceRule = new RoutedUICommand("Edit recurrence", "EditRecurrenceRule", typeof(RadScheduleViewCommands));
     }
 
     public class RadScheduleView : ScheduleViewBase
