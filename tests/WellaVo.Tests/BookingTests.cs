@@ -1,0 +1,57 @@
+namespace WellaVo.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using Telerik.Windows.Controls.ScheduleView;
+    using WellaVo.Booking;
+    using WellaVo.Data.Models;
+    using WellaVo.Infrastructure;
+    using Xunit;
+    using Booking = WellaVo.Data.Models.Booking;
+
+    public class BookingTests
+    {
+        /// <summary>
+        /// The booking dialog keeps a contractor only when a work time that customers may book
+        /// covers the booking and no other booking of theirs overlaps it.
+        /// </summary>
+        [Fact]
+        public void AContractorIsOfferedOnlyInsideABookableWorkTimeWhileFree()
+        {
+            var booking = new CustomBooking { Start = new DateTime(2026, 3, 2, 9, 0, 0), End = new DateTime(2026, 3, 2, 10, 0, 0) };
+            var occurrences = booking.GetOccurrences(booking.Start, booking.End);
+            var workTime = new WorkTime { EmployeeId = 7, FromDate = new DateTime(2026, 3, 2, 8, 0, 0), ToDate = new DateTime(2026, 3, 2, 17, 0, 0), BookableFromCustomer = true };
+            var workTimes = new List<WorkTime> { workTime };
+            var other = new Booking
+            {
+                Id = 5,
+                StartDate = new DateTime(2026, 3, 2, 9, 30, 0),
+                EndDate = new DateTime(2026, 3, 2, 10, 30, 0),
+                Attendees = new ObservableCollection<BookingAttendee> { new BookingAttendee { EmployeeId = 7 } }
+            };
+
+            Assert.True(ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(7, false, booking, new List<Booking>(), workTimes, occurrences));
+            Assert.False(ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(7, false, booking, new List<Booking> { other }, workTimes, occurrences));
+            Assert.False(ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(8, false, booking, new List<Booking>(), workTimes, occurrences));
+
+            workTime.BookableFromCustomer = false;
+            Assert.False(ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(7, false, booking, new List<Booking>(), workTimes, occurrences));
+        }
+
+        /// <summary>
+        /// The booking summary names every customer of a group booking and only the first otherwise.
+        /// </summary>
+        [Fact]
+        public void TheSummaryNamesAllCustomersOnlyForAGroupBooking()
+        {
+            var booking = new CustomBooking();
+            var customers = new ObservableCollection<Company> { new Company { Name = "Alpha" }, new Company { Name = "Beta" } };
+
+            Assert.Equal("Alpha" + Environment.NewLine, Summary.SelectedCustomersName(booking, customers));
+
+            booking.Booking.IsGroupBooking = true;
+            Assert.Equal("Alpha, Beta" + Environment.NewLine, Summary.SelectedCustomersName(booking, customers));
+        }
+    }
+}
