@@ -304,6 +304,7 @@ namespace WellaVo.Infrastructure
                     return;
                 }
                 selectedDeliverer = value;
+                EditObject.Deliverer = DbContext.Employee.Local.SingleOrDefault(x => x.Id == value?.Id);
                 OnPropertyChanged(() => SelectedDeliverer);
             }
         }
@@ -318,6 +319,7 @@ namespace WellaVo.Infrastructure
                     return;
                 }
                 selectedReceiver = value;
+                EditObject.Receiver = DbContext.Employee.Local.SingleOrDefault(x => x.Id == value?.Id);
                 OnPropertyChanged(() => SelectedReceiver);
             }
         }
@@ -457,6 +459,8 @@ namespace WellaVo.Infrastructure
             EditObject.Lines = new ObservableCollection<WarehouseGoodsNoteLine>(EditObject.Lines.OrderBy(x => x.LineNo));
             Warehouse = DbContext.Warehouse.Local;
             Employee = new ObservableCollection<EmployeeShort>(GetBeautifiedEmployees());
+            SelectedDeliverer = Employee.SingleOrDefault(x => x.Id == EditObject.Deliverer?.Id);
+            SelectedReceiver = Employee.SingleOrDefault(x => x.Id == EditObject.Receiver?.Id);
 
             if (IsClientEnable)
             {

@@ -187,11 +187,9 @@ namespace WellaVo.InstallerService.AzureBlobStorage
                 .Select(x => x.ToString())
                 .FirstOrDefault();
 
-            // Matches by substring, so the returned folder is the first whose prefix contains the
-            // version text, not necessarily the exact one; a null latestVersion makes Contains
-            // throw.
+            // The folder whose whole name is the latest version, e.g. "1.2.10/" and not "1.1.2.10/".
             var latestVersionDirectory = directoryBlob
-                .FirstOrDefault(x => (x as CloudBlobDirectory).Prefix.Contains(latestVersion));
+                .FirstOrDefault(x => new Version((x as CloudBlobDirectory).Prefix.TrimEnd('/')).ToString() == latestVersion);
 
             return (latestVersionDirectory as CloudBlobDirectory);
         }

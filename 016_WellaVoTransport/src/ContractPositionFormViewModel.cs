@@ -156,6 +156,7 @@ namespace WellaVo.Transport {
                 this.dropDefaultParcel = true;
             } else {
                 this.EditObject = this.DbContext.ContractPosition.Local.SingleOrDefault(x => x.Id == this.EditObjectId);
+                this.lastNoUsed = this.EditObject.Parcels.Any() ? this.EditObject.Parcels.Max(x => x.No) : 0;
                 // Each list leaves out the point chosen on the other side, so a position cannot
                 // load and unload at the same point.
                 this.LoadingPoints = new ObservableCollection<LoadingPoint>(this.DbContext.LoadingPoint.Local.Where(x => x.Id != this.EditObject.UnloadingPointId));
@@ -316,6 +317,7 @@ namespace WellaVo.Transport {
             }
 
             this.DbContext.Parcel.AddRange(this.EditObject.Parcels);
+            this.lastNoUsed = NumberParcels;
 
             this.OnPropertyChanged(() => Parcels);
         }

@@ -270,9 +270,8 @@ namespace WellaVo.Transport
             UpdateRowCommand = new DelegateCommand<RadGridView>(OnUpdateCargoCommand, CanExecuteUpdate);
             DeleteRowCommand = new DelegateCommand<RadGridView>(OnDeleteCargoCommand, CanDelete);
             MoveRowCommand = new DelegateCommand(OnMoveCargoCommand, () => canMoveRows);
-            // The next new position number is taken from the count of positions loaded when the
-            // form opens. It is not raised when a position is added, so two additions in a row get
-            // the same number until renumbering or the duplicate check catches it.
+            // The next new position number starts from the count of positions loaded when the
+            // form opens and is raised with each position added.
             lastPositionNumberUsed = Positions.Count;
 
             DbContext.Employee.Load();
@@ -695,6 +694,7 @@ namespace WellaVo.Transport
                 {
                     Positions.Add(position);
                     DbContext.ContractPosition.Add(position);
+                    lastPositionNumberUsed++;
                     return true;
                 }
                 // When the dialog is cancelled, the position is removed from the tracked set if
@@ -785,6 +785,11 @@ namespace WellaVo.Transport
 
             TruckNo = transport.TruckNo;
             TrailerNo = transport.TrailerNo;
+            OnPropertyChanged(() => TruckPlateNumberText);
+            OnPropertyChanged(() => TrailerPlateNumberText);
+            OnPropertyChanged(() => CompanyName);
+            OnPropertyChanged(() => Driver1Name);
+            OnPropertyChanged(() => Driver2Name);
         }
 
         public enum Selection

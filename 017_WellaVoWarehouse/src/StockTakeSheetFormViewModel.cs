@@ -651,7 +651,7 @@ namespace WellaVo.Warehouse
                     {
                         Name = o.Name,
                         MeasureUnitId = m.Id,
-                        LineNo = ++i,
+                        LineNo = i + 1,
                         OnhandQty = totalQtyDebit - totalQtyCredit,
                         ItemId = o.ItemId,
                         MeasureUnit = m,
@@ -659,11 +659,10 @@ namespace WellaVo.Warehouse
                         StockTakeSheetId = EditObject.Id,
                         StockSheet = EditObject
                     };
-                    // Items whose balance nets to zero get no line. That means LineNo can still be
-                    // consecutive, because i is incremented even for skipped lines only in the
-                    // initializer, so gaps appear when a zero line is skipped.
+                    // Items whose balance nets to zero get no line, and no line number.
                     if (r.OnhandQty != 0)
                     {
+                        i++;
                         EditObject.StockTakeSheetLines.Add(r);
                     }
                     totalQtyDebit = lineDetails[k].QuantityDebit;
@@ -684,7 +683,7 @@ namespace WellaVo.Warehouse
                     {
                         Name = o.Name,
                         MeasureUnitId = o.MeasureUnitId,
-                        LineNo = ++i,
+                        LineNo = i + 1,
                         OnhandQty = totalQtyDebit - totalQtyCredit,
                         ItemId = o.ItemId,
                         Code = o.Code,
@@ -694,6 +693,7 @@ namespace WellaVo.Warehouse
                     };
                     if (m.OnhandQty != 0)
                     {
+                        i++;
                         EditObject.StockTakeSheetLines.Add(m);
                     }
                 }
@@ -706,7 +706,7 @@ namespace WellaVo.Warehouse
                 {
                     Name = o.Name,
                     MeasureUnitId = o.MeasureUnitId,
-                    LineNo = ++i,
+                    LineNo = i + 1,
                     OnhandQty = totalQtyDebit - totalQtyCredit,
                     ItemId = o.ItemId,
                     Code = o.Code,
@@ -716,6 +716,7 @@ namespace WellaVo.Warehouse
                 };
                 if (stockTakeSheetLine.OnhandQty != 0)
                 {
+                    i++;
                     EditObject.StockTakeSheetLines.Add(stockTakeSheetLine);
                 }
             }

@@ -37,6 +37,7 @@ namespace WellaVo.Tests
         public async Task TheLatestVersionIsFoundAndDownloaded()
         {
             var client = Connect();
+            await client.UploadBlob(Encoding.UTF8.GetBytes("setup 1.1.2.10"), "1.1.2.10/setup.exe");
             await client.UploadBlob(Encoding.UTF8.GetBytes("setup 1.2.9"), "1.2.9/setup.exe");
             await client.UploadBlob(Encoding.UTF8.GetBytes("setup 1.2.10"), "1.2.10/setup.exe");
 

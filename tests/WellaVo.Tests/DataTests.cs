@@ -120,6 +120,18 @@ namespace WellaVo.Tests
             Assert.False(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "INV20300101", EndNo = "INV20300200" }));
         }
 
+        [Fact]
+        public void NumberSeriesWithASubDigitStartsAndComparesByTheMainNumber()
+        {
+            var helper = new NumberSeriesHelper("\"OF\"YYYY###.#");
+            Assert.StartsWith("OF" + DateTime.Now.Year + "100", helper.StartSequence("OF2030100.1"));
+
+            var checker = new NumberSeriesLineChecker("\"OF\"YYYY###.#");
+            var line = new NrSeriesLine { StartNo = "OF2030001.1", EndNo = "OF2030100.1" };
+            Assert.False(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "OF2030200.1", EndNo = "OF2030300.1" }));
+            Assert.True(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "OF2030050.2", EndNo = "OF2030300.1" }));
+        }
+
         private class FixedManifestTokenResolver : IManifestTokenResolver
         {
             public string ResolveManifestToken(System.Data.Common.DbConnection connection)

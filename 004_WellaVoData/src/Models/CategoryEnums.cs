@@ -54,7 +54,7 @@ namespace WellaVo.Data.Models
 
         public enum WarehouseNoteTypeNo
         {
-            GeneralIssue = 1
+            GeneralIssue = (int)WarehouseOperationEnum.GoodsIssue
         }
 
         public static Category GetCategory(CategoryTypeEnum type, int no)

@@ -91,8 +91,8 @@ namespace WellaVo.Data.Models
         UnitType = 55,
         UsageCountry = 56,
         Warehouse = 57,
-        WarehouseDocumentsType = 58,
-        WarehouseNoteType = 59,
+        WarehouseDocumentsType = WarehouseOperation,
+        WarehouseNoteType = WarehouseOperation,
         WorkCategory = 60,
         CreditNoteType = 61
     }

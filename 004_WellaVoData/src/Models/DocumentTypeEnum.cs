@@ -6,6 +6,6 @@ namespace WellaVo.Data.Models
     public enum DocumentTypeEnum
     {
         None = 0,
-        WarehouseGoodsNote = 1
+        WarehouseGoodsNote = (int)WarehouseOperationEnum.GoodsIssue
     }
 }

@@ -10,6 +10,7 @@ namespace WellaVo.Data.Models
     public class Parcel : EntityBase, INotifyPropertyChanged
     {
         private string _note;
+        private string _cargoMarks;
         private int _id;
         private decimal _cargoQty;
         private DateTime? _loadingDate;
@@ -140,6 +141,18 @@ namespace WellaVo.Data.Models
                     return;
                 this._note = value;
                 this.OnPropertyChanged(nameof(Note));
+            }
+        }
+
+        public string CargoMarks
+        {
+            get { return this._cargoMarks; }
+            set
+            {
+                if (string.Equals(this._cargoMarks, value, StringComparison.Ordinal))
+                    return;
+                this._cargoMarks = value;
+                this.OnPropertyChanged(nameof(CargoMarks));
             }
         }
 

@@ -13,7 +13,7 @@ namespace WellaVo.Data.Models
         StockTake = 3,
         Income = GoodsReceipt,
         WarehouseGoodsIssue = GoodsIssue,
-        PurchaseOrder = 4,
-        SalesReceipt = 5
+        PurchaseOrder = GoodsReceipt,
+        SalesReceipt = GoodsIssue
     }
 }

@@ -557,8 +557,8 @@ namespace WellaVo.Data.NumberSeries
         public string StartSequence(string startNumber, DateTime? documentDate = null)
         {
             
-            // The decimal value is cast to int, so any fraction is dropped.
-            int startNr = (int)nrCalculator.GetDecimalValue(startNumber, false);
+            // The main number starts the sequence; a sub-digit (".1") does not.
+            int startNr = (int)nrCalculator.GetDecimalValue(startNumber, true);
 
             return nrCalculator.StartNumberSequence(startNr, documentDate);
         }
@@ -606,15 +606,15 @@ namespace WellaVo.Data.NumberSeries
                 
             }
 
-            decimal startNumber = calculator.GetDecimalValue(seriesLine.StartNo, false);
-            decimal endNumber = calculator.GetDecimalValue(seriesLine.EndNo, false);
-            decimal newstartNumber = calculator.GetDecimalValue(newSeriesLine.StartNo, false);
-            decimal newEndNumber = calculator.GetDecimalValue(newSeriesLine.EndNo, false);
+            decimal startNumber = calculator.GetDecimalValue(seriesLine.StartNo, true);
+            decimal endNumber = calculator.GetDecimalValue(seriesLine.EndNo, true);
+            decimal newstartNumber = calculator.GetDecimalValue(newSeriesLine.StartNo, true);
+            decimal newEndNumber = calculator.GetDecimalValue(newSeriesLine.EndNo, true);
             decimal? lastUseNumber = null;
 
             if(hasLastUse)
             {
-                lastUseNumber = calculator.GetDecimalValue(seriesLine.LastNoUsed, false);
+                lastUseNumber = calculator.GetDecimalValue(seriesLine.LastNoUsed, true);
 
                 if(((hasDate && lastUseDate.Value.Date < newStartDate) ||
                     (hasDate && lastUseDate.Value.Date == newStartDate && lastUseNumber.Value < lastUseNumber)) ||
