@@ -114,7 +114,7 @@ namespace WellaVo.Administration
                 // Saved before the dialog because the reload can replace the selected object.
                 var id = SelectedTelematicsServicesCategory.Id;
                 var form = new FormController<TelematicsServicesCategory, TelematicsServicesCategoryForm>(
-                    SelectedTelematicsServicesCategory.Id);
+                    SelectedTelematicsServicesCategory.Id, DataAction.Update);
                 form.ShowDialog();
 
                 LoadViewModel(); // обновляем
