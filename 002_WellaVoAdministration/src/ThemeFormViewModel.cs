@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Data.Entity;
+using System.Linq;
 using WellaVo.Data.Models;
 using WellaVo.Infrastructure;
 
@@ -11,13 +12,14 @@ namespace WellaVo.Administration
     {
         /// <summary>
         /// The form opens in non-detail mode, and the dialog result stays false until a save sets
-        /// it.
+        /// it. A new theme is created; otherwise the theme with EditObjectId is loaded.
         /// </summary>
         public override void InitModel()
         {
             IsDetail = false;
 
             DialogResult = false;
+            EditObject = DataAction == DataAction.New ? new Themes() : DbContext.Themes.Single(x => x.Id == EditObjectId);
         }
 
         public override void SaveChanges()

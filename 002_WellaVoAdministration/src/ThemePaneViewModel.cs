@@ -36,6 +36,8 @@ namespace WellaVo.Administration
 
                 selectedTheme = value;
                 OnPropertyChanged();
+                ((DelegateCommand)EditCommand).RaiseCanExecuteChanged();
+                ((DelegateCommand)DeleteCommand).RaiseCanExecuteChanged();
             }
         }
         public ObservableCollection<Themes> Themes

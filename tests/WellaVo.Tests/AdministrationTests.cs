@@ -4,6 +4,7 @@ namespace WellaVo.Tests
     using System.Collections.ObjectModel;
     using WellaVo.Administration;
     using WellaVo.Data.Models;
+    using WellaVo.Infrastructure;
     using Xunit;
 
     public class AdministrationTests
@@ -67,6 +68,15 @@ namespace WellaVo.Tests
             captions.SelectedFields.Add("Speed");
             captions.SelectedItemChangedCommand.Execute();
             Assert.True(captions.IsValid);
+        }
+
+        [Fact]
+        public void ANewThemeFormHasAThemeToEdit()
+        {
+            var form = new ThemeFormViewModel { DataAction = DataAction.New };
+            form.InitModel();
+
+            Assert.NotNull(form.EditObject);
         }
 
         private class AdministratorEmailProbe : AdministratorEmailFormViewModel
