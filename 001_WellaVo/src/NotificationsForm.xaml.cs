@@ -5,6 +5,7 @@ using System.ComponentModel.Composition;
 namespace WellaVo
 {
   [Export]
+  [PartCreationPolicy(CreationPolicy.NonShared)]
   public partial class NotificationsForm : BaseWindow
   {
     public NotificationsForm() : base()

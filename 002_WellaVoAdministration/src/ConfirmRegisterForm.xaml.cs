@@ -10,6 +10,7 @@ namespace WellaVo.Administration
     /// Interaction logic for ConfirmRegisterForm.xaml
     /// </summary>
     [Export]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ConfirmRegisterForm : BaseWindow
     {
         public ConfirmRegisterForm()

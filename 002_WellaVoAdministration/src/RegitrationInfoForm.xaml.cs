@@ -10,6 +10,7 @@ namespace WellaVo.Administration
     /// Interaction logic for RegitrationInfoForm.xaml
     /// </summary>
     [Export]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class RegitrationInfoForm : BaseWindow
     {
         public RegitrationInfoForm()

@@ -13,7 +13,7 @@ namespace Microsoft.Practices.Prism.PubSubEvents
         /// <summary>The subscriber is called on the thread that publishes.</summary>
         PublisherThread,
 
-        /// <summary>The subscriber is called on the dispatcher of the thread that subscribed.</summary>
+        /// <summary>The subscriber is queued to the dispatcher of the thread that subscribed.</summary>
         UIThread,
 
         /// <summary>The subscriber is called on a thread-pool thread.</summary>
@@ -114,7 +114,8 @@ namespace Microsoft.Practices.Prism.PubSubEvents
                         break;
                     case ThreadOption.UIThread:
                         var dispatcher = delivery.Key.Dispatcher;
-                        if (dispatcher != null && !dispatcher.CheckAccess())
+                        // As in Prism 5, a UI-thread subscriber is always queued, never run inside Publish.
+                        if (dispatcher != null)
                         {
                             dispatcher.BeginInvoke(action, payload);
                         }

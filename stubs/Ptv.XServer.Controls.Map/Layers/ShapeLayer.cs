@@ -1,6 +1,6 @@
 // Stand-in for PTV xServer .NET (Ptv.XServer.Controls.Map): map layers. A layer keeps its name,
 // caption and shapes; ShapeCanvas keeps each shape's geographic location and anchor as attached
-// properties. Nothing is drawn.
+// properties. WpfMap shows the shapes.
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -69,16 +69,18 @@ namespace Ptv.XServer.Controls.Map.Layers.Shapes
         }
     }
 
-    /// <summary>A polygon whose points are longitude/latitude pairs.</summary>
+    /// <summary>A polygon whose points are longitude/latitude pairs, drawn where they fall on its map.</summary>
     public class MapPolygon : Shape
     {
         public PointCollection Points { get; set; } = new PointCollection();
+
+        internal WpfMap Map { get; set; }
 
         protected override Geometry DefiningGeometry
         {
             get
             {
-                var points = this.Points.ToList();
+                var points = this.Points.Select(p => this.Map == null ? p : this.Map.ToScreen(p)).ToList();
                 if (points.Count == 0)
                 {
                     return Geometry.Empty;

@@ -1,5 +1,6 @@
 // Stand-in for Telerik UI for WPF: RadButton, RadRadioButton and RadSplitButton,
-// plain WPF buttons; the split button opens its DropDownContent in a popup from its right-hand arrow part.
+// plain WPF buttons; the split button opens its DropDownContent in a popup from its right-hand arrow part
+// (a context menu given as DropDownContent opens as itself, in its own popup, below the button).
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -75,6 +76,13 @@ namespace Telerik.Windows.Controls
         private static void OnDropDownContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var button = (RadSplitButton)d;
+            if (e.NewValue is ContextMenu menu)
+            {
+                // WPF lets a context menu live only in its own popup, so it is opened in place of the button's.
+                menu.SetBinding(DataContextProperty, new System.Windows.Data.Binding("DataContext") { Source = button });
+                menu.Closed += (s, args) => button.IsOpen = false;
+                return;
+            }
             button.popup.Child = new Border
             {
                 Background = SystemColors.ControlBrush,
@@ -86,7 +94,15 @@ namespace Telerik.Windows.Controls
 
         private static void OnIsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((RadSplitButton)d).popup.IsOpen = (bool)e.NewValue;
+            var button = (RadSplitButton)d;
+            if (button.DropDownContent is ContextMenu menu)
+            {
+                menu.PlacementTarget = button;
+                menu.Placement = PlacementMode.Bottom;
+                menu.IsOpen = (bool)e.NewValue;
+                return;
+            }
+            button.popup.IsOpen = (bool)e.NewValue;
         }
 
         /// <summary>Draws the drop-down arrow over the button's right-hand part.</summary>

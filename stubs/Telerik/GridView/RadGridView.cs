@@ -1,6 +1,7 @@
 // Stand-in for Telerik UI for WPF: RadGridView, a WPF DataGrid with the grid's own editing, row, group
 // and data-loading events, its sort and group descriptors applied to the DataGrid's view, its columns
-// found by UniqueName, grouping shown as expandable groups and hierarchy rows as row details.
+// found by UniqueName, grouping shown as expandable groups and hierarchy rows as row details. Its
+// SelectionChanged is a bubbling routed event, so a child grid's change reaches the parent grid's handler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +33,9 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty HierarchyChildTemplateProperty =
             DependencyProperty.Register("HierarchyChildTemplate", typeof(DataTemplate), typeof(RadGridView), new PropertyMetadata(null, OnHierarchyChildTemplateChanged));
 
+        public static new readonly RoutedEvent SelectionChangedEvent =
+            EventManager.RegisterRoutedEvent("SelectionChanged", RoutingStrategy.Bubble, typeof(EventHandler<SelectionChangeEventArgs>), typeof(RadGridView));
+
         private readonly HashSet<object> expandedGroups = new HashSet<object>();
         private object uneditedValue;
 
@@ -55,7 +59,11 @@ namespace Telerik.Windows.Controls
 
         public new event EventHandler<GridViewPreparingCellForEditEventArgs> PreparingCellForEdit;
 
-        public new event EventHandler<SelectionChangeEventArgs> SelectionChanged;
+        public new event EventHandler<SelectionChangeEventArgs> SelectionChanged
+        {
+            add { this.AddHandler(SelectionChangedEvent, value); }
+            remove { this.RemoveHandler(SelectionChangedEvent, value); }
+        }
 
         public event EventHandler<GridViewCellValidatingEventArgs> CellValidating;
 
@@ -273,7 +281,7 @@ namespace Telerik.Windows.Controls
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            this.SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(this, e.RemovedItems, e.AddedItems));
+            this.RaiseEvent(new SelectionChangeEventArgs(this, e.RemovedItems, e.AddedItems) { RoutedEvent = SelectionChangedEvent });
         }
 
         protected override void OnMouseDoubleClick(MouseButtonEventArgs e)

@@ -1,6 +1,7 @@
 // Stand-in for Telerik UI for WPF: RadAutoCompleteBox, an editable WPF ComboBox whose typed SearchText
 // filters its items through its FilteringBehavior (items whose TextSearchPath value contains or starts
-// with the text).
+// with the text). In multiple selection mode a chosen item goes into SelectedItems and the box empties;
+// the drop-down shows chosen items in bold, and picking one of them again takes it out of SelectedItems.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,6 +75,8 @@ namespace Telerik.Windows.Controls
 
         private HashSet<object> matches;
 
+        private bool clearing;
+
         public RadAutoCompleteBox()
         {
             this.IsEditable = true;
@@ -112,21 +115,38 @@ namespace Telerik.Windows.Controls
             set { this.SetValue(FilteringBehaviorProperty, value); }
         }
 
-        /// <summary>In multiple selection mode each chosen item is added to this list.</summary>
+        /// <summary>In multiple selection mode each chosen item is added to this list, or taken out when chosen again.</summary>
         public IList SelectedItems
         {
             get { return (IList)this.GetValue(SelectedItemsProperty); }
             set { this.SetValue(SelectedItemsProperty, value); }
         }
 
-        /// <summary>The chosen item is in SelectedItems before SelectionChanged handlers run.</summary>
+        /// <summary>The chosen item is in (or out of) SelectedItems before SelectionChanged handlers run.</summary>
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
-            if (this.SelectionMode == AutoCompleteSelectionMode.Multiple && this.SelectedItem != null && this.SelectedItems != null && !this.SelectedItems.Contains(this.SelectedItem))
+            if (this.SelectionMode == AutoCompleteSelectionMode.Multiple && this.SelectedItem != null && this.SelectedItems != null)
             {
-                this.SelectedItems.Add(this.SelectedItem);
+                if (this.SelectedItems.Contains(this.SelectedItem))
+                {
+                    this.SelectedItems.Remove(this.SelectedItem);
+                }
+                else
+                {
+                    this.SelectedItems.Add(this.SelectedItem);
+                }
+                this.Dispatcher.BeginInvoke(new Action(this.ClearChoice));
             }
             base.OnSelectionChanged(e);
+        }
+
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            if (element is Control container && this.SelectionMode == AutoCompleteSelectionMode.Multiple)
+            {
+                container.FontWeight = this.SelectedItems != null && this.SelectedItems.Contains(item) ? FontWeights.Bold : FontWeights.Normal;
+            }
         }
 
         /// <summary>Searches the items for the text and opens the drop-down with the matches.</summary>
@@ -151,9 +171,20 @@ namespace Telerik.Windows.Controls
             }
         }
 
+        /// <summary>Empties the box after a choice, so the same item can be chosen again to take it out.</summary>
+        private void ClearChoice()
+        {
+            this.clearing = true;
+            this.SelectedItem = null;
+            this.Text = string.Empty;
+            this.SearchText = string.Empty;
+            this.Items.Refresh();
+            this.clearing = false;
+        }
+
         private void OnEditorTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (this.SelectedItem != null && this.Text == this.GetItemText(this.SelectedItem))
+            if (this.clearing || this.SelectedItem != null && this.Text == this.GetItemText(this.SelectedItem))
             {
                 return;
             }
