@@ -1705,7 +1705,7 @@ namespace WellaVo.Infrastructure
 
         }
 
-        private void LoadReports(WellaVoDbContext db)
+        protected void LoadReports(WellaVoDbContext db)
         {
             Reports = new ObservableCollection<Report>();
 

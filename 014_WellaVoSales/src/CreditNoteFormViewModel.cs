@@ -573,6 +573,7 @@ namespace WellaVo.Sales
                     var line = new CreditNoteLineVM(this.DbContext)
                     {
                         ItemList = this.ItemList,
+                        Calculatable = false,
                     };
 
                     line.InjectFrom(item);

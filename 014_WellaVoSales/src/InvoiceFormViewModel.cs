@@ -103,9 +103,11 @@ namespace WellaVo.Sales
 
         private Category invoiceStatusDraft;
 
-        private string buyersRequiredNotificationMessage;
+        private string buyersRequiredNotificationMessage =
+            LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:BuyersRequiredNotificationMessage", (IValueConverter)null, null);
 
-        private string paymentMethodsRequiredNotificationMessage;
+        private string paymentMethodsRequiredNotificationMessage =
+            LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:PaymentMethodsRequiredNotificationMessage", (IValueConverter)null, null);
 
         private DateTime originalDate;
 
@@ -988,6 +990,7 @@ namespace WellaVo.Sales
         /// </summary>
         public override void InitModel()
         {
+            this.invoiceStatusDraft = EnumConstants.InvoiceDraftStatus;
             // A missing or unparsable setup value leaves enableEditAfterPrint false.
             Setup enableEditAfterPrintSetup = DbContext.Setup.SingleOrDefault(x => string.Compare("Invoice.EnableEditAfterPrint", x.Name) == 0);
             if (enableEditAfterPrintSetup != null && enableEditAfterPrintSetup.Value != null)

@@ -405,8 +405,9 @@ namespace WellaVo.Sales
                     OfferLines = new ObservableCollection<OfferLineVM>();
                     foreach (var line in linesOld)
                     {
-                        var vm = new OfferLineVM(DbContext) {ItemList = ItemList};
+                        var vm = new OfferLineVM(DbContext) {ItemList = ItemList, Calculatable = false};
                         vm.InjectFrom(line);
+                        vm.Calculatable = true;
                         // Id 0 marks each copied line as new, so StoreOffer adds it instead of
                         // looking for it among the stored lines.
                         vm.Id = 0;
@@ -423,7 +424,7 @@ namespace WellaVo.Sales
                         new ObservableCollection<OfferLine>(DbContext.OfferLine.Where(x => x.OfferId == EditObject.Id).OrderBy(x => x.LineNo));
                     foreach (var line in offerLines)
                     {
-                        var vm = new OfferLineVM(DbContext);
+                        var vm = new OfferLineVM(DbContext) {Calculatable = false};
                         vm.ItemList = ItemList;
                         vm.InjectFrom(line);
                         vm.Calculatable = true;

@@ -86,6 +86,8 @@ namespace WellaVo.Sales
 
             using (var ctx = new WellaVoDbContext())
             {
+                // The reports, as the base class's load fills them: printing a receipt takes the first.
+                LoadReports(ctx);
                 // The selected receipt's id is saved before the reload, because the merge can swap
                 // out the instances the grid holds. Zero means nothing was selected.
                 var id = 0;

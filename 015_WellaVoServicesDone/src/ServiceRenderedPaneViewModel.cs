@@ -26,7 +26,6 @@ namespace WellaVo.ServicesDone
         private ObservableCollection<ServiceRendered> serviceRenderedDetail;
         private ServiceRendered selectedItem;
         private EventHandler eventHandler;
-        private DateTime endDate;
 
 
         [ImportingConstructor]
@@ -45,6 +44,7 @@ namespace WellaVo.ServicesDone
             AllFilter = true;
             MonthChecked = true;
             DayChecked = WeekChecked = false;
+            endDate = StartDate.Value.AddMonths(1).AddSeconds(-1);
             IsFilterButtonsEnable = true;
             // A reload triggered through EventHandler runs the same LoadViewModel path as the
             // filter commands.
@@ -113,12 +113,12 @@ namespace WellaVo.ServicesDone
             }
         }
 
-        public DateTime EndDate
+        public DateTime? EndDate
         {
             get { return endDate; }
             set
             {
-                if (EqualityComparer<DateTime>.Default.Equals(endDate, value))
+                if (EqualityComparer<DateTime?>.Default.Equals(endDate, value))
                 {
                     return;
                 }
@@ -152,34 +152,34 @@ namespace WellaVo.ServicesDone
                 {
                     db.ServiceRendered.Include(x => x.Client).Include(x => x.Service).Include(x => x.MeasureUnit)
                         .Include(x => x.SocialWorker).Include(x => x.Invoice).Include(x => x.CreditNote)
-                        .Where(x => x.StartTime >= StartDate.Value).Load();
+                        .Where(x => x.StartTime >= StartDate.Value && x.StartTime <= endDate).Load();
                 }
                 else if (PeriodChecked.Value && !AllFilter.Value && HasCreditNoteFilter.Value && !HasInvoiceFilter.Value)
                 {
                     db.ServiceRendered.Include(x => x.Client).Include(x => x.Service).Include(x => x.MeasureUnit)
                         .Include(x => x.SocialWorker).Include(x => x.Invoice).Include(x => x.CreditNote)
-                        .Where(x => x.StartTime >= StartDate.Value && x.CreditNoteId != null && x.InvoiceId == null)
+                        .Where(x => x.StartTime >= StartDate.Value && x.StartTime <= endDate && x.CreditNoteId != null && x.InvoiceId == null)
                         .Load();
                 }
                 else if (PeriodChecked.Value && !AllFilter.Value && !HasCreditNoteFilter.Value && HasInvoiceFilter.Value)
                 {
                     db.ServiceRendered.Include(x => x.Client).Include(x => x.Service).Include(x => x.MeasureUnit)
                         .Include(x => x.SocialWorker).Include(x => x.Invoice).Include(x => x.CreditNote)
-                        .Where(x => x.StartTime >= StartDate.Value && x.CreditNoteId == null && x.InvoiceId != null)
+                        .Where(x => x.StartTime >= StartDate.Value && x.StartTime <= endDate && x.CreditNoteId == null && x.InvoiceId != null)
                         .Load();
                 }
                 else if (PeriodChecked.Value && !AllFilter.Value && HasCreditNoteFilter.Value && HasInvoiceFilter.Value)
                 {
                     db.ServiceRendered.Include(x => x.Client).Include(x => x.Service).Include(x => x.MeasureUnit)
                         .Include(x => x.SocialWorker).Include(x => x.Invoice).Include(x => x.CreditNote)
-                        .Where(x => x.StartTime >= StartDate.Value && x.CreditNoteId != null && x.InvoiceId != null)
+                        .Where(x => x.StartTime >= StartDate.Value && x.StartTime <= endDate && x.CreditNoteId != null && x.InvoiceId != null)
                         .Load();
                 }
                 else if (!HasCreditNoteFilter.Value && !HasInvoiceFilter.Value)
                 {
                     db.ServiceRendered.Include(x => x.Client).Include(x => x.Service).Include(x => x.MeasureUnit)
                         .Include(x => x.SocialWorker).Include(x => x.Invoice).Include(x => x.CreditNote)
-                        .Where(x => x.StartTime >= StartDate.Value && x.CreditNoteId == null && x.InvoiceId == null)
+                        .Where(x => x.StartTime >= StartDate.Value && x.StartTime <= endDate && x.CreditNoteId == null && x.InvoiceId == null)
                         .Load();
                 }
             }

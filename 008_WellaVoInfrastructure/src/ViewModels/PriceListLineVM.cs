@@ -12,13 +12,13 @@ namespace WellaVo.Infrastructure.ViewModels
             GrossBuyPrice = GrossSellPrice = 0;
         }
 
-        public override decimal? GrossSellPrice => base.GrossSellPrice;
+        public override decimal? GrossSellPrice { get => base.GrossSellPrice; set => base.GrossSellPrice = value; }
 
-        public override decimal? GrossBuyPrice => base.GrossBuyPrice;
+        public override decimal? GrossBuyPrice { get => base.GrossBuyPrice; set => base.GrossBuyPrice = value; }
 
-        public override decimal SellPrice => base.SellPrice;
+        public override decimal SellPrice { get => base.SellPrice; set => base.SellPrice = value; }
 
-        public override decimal BuyPrice => base.BuyPrice;
+        public override decimal BuyPrice { get => base.BuyPrice; set => base.BuyPrice = value; }
 
         /// <summary>
         /// Throws if ItemDetail or VatRate is null. A missing rate value gives 0.

@@ -27,11 +27,23 @@ namespace WellaVo.Data.Models
             get {
                 return base.Name;
             }
+            set {
+                base.Name = value;
+            }
         }
 
         public override Item SellItem {
             get {
                 return base.SellItem;
+            }
+            set {
+                // Picking another item fills its price, VAT rate, name and unit; while a stored
+                // line is copied in, calculation is off and its stored values stay.
+                var picked = Calculatable && !Equals(base.SellItem, value);
+                base.SellItem = value;
+                if (picked) {
+                    FindUnitPrice(value);
+                }
             }
         }
 
@@ -39,11 +51,17 @@ namespace WellaVo.Data.Models
             get {
                 return base. DiscountPct;
             }
+            set {
+                base.DiscountPct = value;
+            }
         }
 
         public override decimal UnitPrice {
             get {
                 return base.UnitPrice;
+            }
+            set {
+                base.UnitPrice = value;
             }
         }
 
@@ -81,7 +99,23 @@ namespace WellaVo.Data.Models
             get {
                 return base.VatRate;
             }
+            set {
+                base.VatRate = value;
+            }
         }
+
+		/// <summary>
+		/// Fills VAT rate, unit and gross price, name and measure unit from the chosen item, at
+		/// the selling price of the first active price list that has it, or zero.
+		/// </summary>
+		private void FindUnitPrice(Item value) {
+			PriceListLine priceListLine = FindPrice(value);
+			VatRate = FindVatRate(value);
+			UnitPrice = priceListLine?.SellPrice ?? 0m;
+			GrossPrice = priceListLine == null ? 0m : priceListLine.GrossSellPrice;
+			Name = SellItem?.Name;
+			MeasureUnit = SellItem?.MeasureUnit;
+		}
 
 		/// <summary>
 		/// Returns null for no item; First throws if the item's VatRateId has no matching row.
@@ -132,11 +166,17 @@ namespace WellaVo.Data.Models
             get {
                 return base.Quantity;
             }
+            set {
+                base.Quantity = value;
+            }
         }
 
         public override decimal Amount {
             get {
                 return base.Amount;
+            }
+            set {
+                base.Amount = value;
             }
         }
     }

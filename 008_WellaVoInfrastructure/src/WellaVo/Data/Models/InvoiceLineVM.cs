@@ -21,11 +21,23 @@ namespace WellaVo.Data.Models {
             get {
                 return base.Name;
             }
+            set {
+                base.Name = value;
+            }
         }
 
         public override Item SellItem {
             get {
                 return base.SellItem;
+            }
+            set {
+                // Picking another item fills its price, VAT rate, name and unit; while a stored
+                // line is copied in, calculation is off and its stored values stay.
+                var picked = Calculatable && !Equals(base.SellItem, value);
+                base.SellItem = value;
+                if (picked) {
+                    FindUnitPrice(value);
+                }
             }
         }
 
@@ -63,17 +75,26 @@ namespace WellaVo.Data.Models {
             get {
                 return base.UnitPrice;
             }
+            set {
+                base.UnitPrice = value;
+            }
         }
 
         public override decimal DiscountPct {
             get {
                 return base.DiscountPct;
             }
+            set {
+                base.DiscountPct = value;
+            }
         }
 
         public override decimal? VatRate {
             get {
                 return base.VatRate;
+            }
+            set {
+                base.VatRate = value;
             }
         }
 
@@ -154,11 +175,17 @@ namespace WellaVo.Data.Models {
             get {
                 return base.Amount;
             }
+            set {
+                base.Amount = value;
+            }
         }
 
         public override decimal Quantity {
             get {
                 return base.Quantity;
+            }
+            set {
+                base.Quantity = value;
             }
         }
 
