@@ -1,8 +1,11 @@
 namespace WellaVo.Tests
 {
     using System;
+    using System.Collections.ObjectModel;
+    using Omu.ValueInjecter;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
+    using WellaVo.Infrastructure.ViewModels;
     using WellaVo.Sales;
     using Xunit;
 
@@ -78,6 +81,71 @@ namespace WellaVo.Tests
             model.SaveChanges();
             Assert.True(model.DialogResult);
             Assert.Equal(Tuple.Create("Credit Note", "Wrong buyer"), model.ReturnValue);
+        }
+
+        [Fact]
+        public void DocumentLinesLoadAsStoredAndPickingAnItemFillsItsNamePriceVatRateAndUnit()
+        {
+            var context = new SalesContext();
+            var hour = new MeasureUnit { Id = 4, Name = "Hour" };
+            var care = new Item { Id = 9, Name = "Home care", VatRateId = 3, MeasureUnit = hour };
+            var windows = new Item { Id = 8, Name = "Windows", VatRateId = 3 };
+            context.VatRate.Add(new VatRate { Id = 3, Value = 20 });
+            context.PriceList.Add(new PriceList { Id = 1, IsActive = true, Lines = new ObservableCollection<PriceListLine> { new PriceListLine { ItemId = 9, SellPrice = 30, GrossSellPrice = 36 } } });
+
+            var lines = new[]
+            {
+                Tuple.Create<object, object>(new OfferLineVM(context), new OfferLine { Offer = new Offer() }),
+                Tuple.Create<object, object>(new OrderLineVM(context), new OrderLine { Order = new Order() }),
+                Tuple.Create<object, object>(new InvoiceLineVM(context), new InvoiceLine { Invoice = new Invoice() }),
+                Tuple.Create<object, object>(new CreditNoteLineVM(context), new CreditNoteLine()),
+            };
+            foreach (var pair in lines)
+            {
+                // A stored line as the forms load it: calculation off while its values are copied in.
+                dynamic stored = pair.Item2;
+                stored.Name = "Windows, twice";
+                stored.SellItem = windows;
+                stored.Quantity = 2m;
+                stored.UnitPrice = 25m;
+                stored.DiscountPct = 10m;
+                stored.VatRate = 10m;
+                stored.Amount = 22.5m;
+                dynamic line = pair.Item1;
+                line.Calculatable = false;
+                StaticValueInjecter.InjectFrom(pair.Item1, stored);
+                line.Calculatable = true;
+                Assert.Equal("Windows, twice", (string)line.Name);
+                Assert.Same(windows, (Item)line.SellItem);
+                Assert.Equal(new decimal?[] { 2m, 25m, 10m, 10m, 22.5m }, new decimal?[] { line.Quantity, line.UnitPrice, line.DiscountPct, line.VatRate, line.Amount });
+
+                line.SellItem = care;
+                Assert.Equal("Home care", (string)line.Name);
+                Assert.Same(hour, (MeasureUnit)line.MeasureUnit);
+                Assert.Equal(new decimal?[] { 30m, 36m, 20m }, new decimal?[] { line.UnitPrice, line.GrossPrice, line.VatRate });
+            }
+        }
+
+        [Fact]
+        public void PriceListLinesKeepTheirPricesWhenLoadedToEditOrCopy()
+        {
+            var stored = new PriceListLine { BuyPrice = 18, SellPrice = 30, GrossBuyPrice = 21.6m, GrossSellPrice = 36 };
+
+            var line = new PriceListLineVM();
+            line.InjectFrom(stored);
+
+            Assert.Equal(new decimal?[] { 18m, 30m, 21.6m, 36m }, new[] { line.BuyPrice, line.SellPrice, line.GrossBuyPrice, line.GrossSellPrice });
+        }
+
+        /// <summary>The program's context with the price lists and VAT rates held in memory.</summary>
+        private class SalesContext : WellaVoDbContext
+        {
+            public SalesContext()
+                : base("Data Source=SalesTests;Initial Catalog=WellaVo;Integrated Security=True")
+            {
+                this.PriceList = new ServicesDoneTests.MemorySet<PriceList>();
+                this.VatRate = new ServicesDoneTests.MemorySet<VatRate>();
+            }
         }
     }
 }

@@ -387,8 +387,8 @@ namespace WellaVo.Tests
             }
         }
 
-        /// <summary>A set over a list: queries, adds and finds run in memory.</summary>
-        private class MemorySet<T> : DbSet<T>, IQueryable<T>
+        /// <summary>A set over a list: queries, adds and finds run in memory (SalesTests use it too).</summary>
+        internal class MemorySet<T> : DbSet<T>, IQueryable<T>
             where T : class
         {
             private readonly ObservableCollection<T> local = new ObservableCollection<T>();
