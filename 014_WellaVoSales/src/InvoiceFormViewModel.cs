@@ -104,10 +104,10 @@ namespace WellaVo.Sales
         private Category invoiceStatusDraft;
 
         private string buyersRequiredNotificationMessage =
-            LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:BuyersRequiredNotificationMessage", (IValueConverter)null, null);
+            LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:BuyersRequiredNotificationMessage");
 
         private string paymentMethodsRequiredNotificationMessage =
-            LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:PaymentMethodsRequiredNotificationMessage", (IValueConverter)null, null);
+            LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:PaymentMethodsRequiredNotificationMessage");
 
         private DateTime originalDate;
 
