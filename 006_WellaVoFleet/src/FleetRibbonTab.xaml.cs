@@ -11,6 +11,7 @@ using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 namespace WellaVo.Fleet
 {
     [ViewSortHint("5")]
+    [Export]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ViewExportAttribute(RegionName = "RibbonRegion")]
     public partial class FleetRibbonTab : RadRibbonTab

@@ -15,6 +15,7 @@ namespace WellaVo.IncomingInvoices
     /// Interaction logic for IncomingInvoicesRibbonTab.xaml
     /// </summary>
     [ViewSortHint("12")]
+    [Export]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ViewExport(RegionName = "RibbonRegion")]
     public partial class IncomingInvoicesRibbonTab : RadRibbonTab
