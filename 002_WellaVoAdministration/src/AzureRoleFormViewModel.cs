@@ -53,13 +53,13 @@ namespace WellaVo.Administration
         {
             // Rights can only be edited for a role that already exists in DbRole. This keeps it
             // off for a new, unsaved role. It is never allowed for HCAdmin.
-            EditRoleRightsCommand = new DelegateCommand(OnEditRoleRightsCommand, () => DbContext.DbRole.Any(r => r.Name == role.Name) && role.Name != "HCAdmin");
+            EditRoleRightsCommand = new DelegateCommand(OnEditRoleRightsCommand, () => role != null && DbContext.DbRole.Any(r => r.Name == role.Name) && role.Name != "HCAdmin");
             AddUserCommand = new DelegateCommand(OnAddUserCommand);
             // For the admin role, removal is allowed only while more than one member is listed, so
             // the role cannot be emptied. Other roles need a selected row.
-            RemoveUserCommand = new DelegateCommand(OnRemoveUserCommand, () => (selectedItem != null && IsNotAdminRole) || (roleMembers.Count > 1 && !IsNotAdminRole));
+            RemoveUserCommand = new DelegateCommand(OnRemoveUserCommand, () => (selectedItem != null && IsNotAdminRole) || (roleMembers?.Count > 1 && !IsNotAdminRole));
             // Removing all members is never offered for the admin role.
-            RemoveAllUsersCommand = new DelegateCommand(OnRemoveAllUsersCommand, () => roleMembers.Count > 0 && IsNotAdminRole);
+            RemoveAllUsersCommand = new DelegateCommand(OnRemoveAllUsersCommand, () => roleMembers?.Count > 0 && IsNotAdminRole);
         }
 
         public ICommand EditRoleRightsCommand
@@ -254,6 +254,7 @@ namespace WellaVo.Administration
             // The flag is true when no HCAdmin role exists at all, or when this role's Uid differs
             // from it.
             IsNotAdminRole = DbContext.DbRole.SingleOrDefault(r => r.Name == "HCAdmin") == null || role.Uid != DbContext.DbRole.Single(r => r.Name == "HCAdmin").Uid;
+            ((DelegateCommand)EditRoleRightsCommand).RaiseCanExecuteChanged();
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace WellaVo.Administration
 		{
 			get
 			{
-				return this.EditObject.Code;
+				return this.EditObject?.Code;
 			}
 
 			set

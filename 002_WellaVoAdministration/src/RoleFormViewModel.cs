@@ -50,18 +50,18 @@ namespace WellaVo.Administration
             // never for HCAdmin. RoleName raises CanExecuteChanged so the button follows name
             // edits.
             EditRoleRightsCommand = new DelegateCommand(OnEditRoleRightsCommand,
-                () => DbContext.DbRole.Any(r => r.Name == role.Name) && role.Name != "HCAdmin");
+                () => role != null && DbContext.DbRole.Any(r => r.Name == role.Name) && role.Name != "HCAdmin");
             AddUserCommand = new DelegateCommand(OnAddUserCommand);
             // For an ordinary role a member must be selected. For HCAdmin at least two members
             // must remain, so the last admin cannot be removed, although no selection is checked
             // in that case.
             RemoveUserCommand = new DelegateCommand(OnRemoveUserCommand,
                 () => (selectedItem != null && IsNotAdminRole) ||
-                      (roleMembers.Count > 1 && !IsNotAdminRole));
+                      (roleMembers?.Count > 1 && !IsNotAdminRole));
             // Clearing all members is offered only for non-admin roles, so HCAdmin can never be
             // emptied in one step.
             RemoveAllUsersCommand = new DelegateCommand(OnRemoveAllUsersCommand,
-                () => roleMembers.Count > 0 && IsNotAdminRole);
+                () => roleMembers?.Count > 0 && IsNotAdminRole);
         }
 
         #endregion
@@ -260,6 +260,7 @@ namespace WellaVo.Administration
             //indicates if role is HCAdmin role or not. Role which name is HCAdmin can be only one
             IsNotAdminRole = DbContext.DbRole.SingleOrDefault(r => r.Name == "HCAdmin") == null ||
                              role.Uid != DbContext.DbRole.Single(r => r.Name == "HCAdmin").Uid;
+            ((DelegateCommand)EditRoleRightsCommand).RaiseCanExecuteChanged();
         }
 
         public override void SaveChanges()

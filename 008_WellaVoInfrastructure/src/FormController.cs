@@ -80,6 +80,7 @@ namespace WellaVo.Infrastructure
             // Runs only after DbContext, EditObject, DataAction and Parameters are assigned,
             // because the model's initialisation reads them.
             viewModel.InitModel();
+            viewModel.RefreshAll();
             viewModel.CheckForMandatoryData();
 
             (form as RadWindow).Closed += FormClosed;
@@ -117,6 +118,7 @@ namespace WellaVo.Infrastructure
             viewModel.Parameters = parameters;
 
             viewModel.InitModel();
+            viewModel.RefreshAll();
             viewModel.CheckForMandatoryData();
 
             (form as RadWindow).Closed += FormClosed;

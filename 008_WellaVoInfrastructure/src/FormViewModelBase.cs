@@ -391,6 +391,15 @@ namespace WellaVo.Infrastructure
         {
         }
 
+        /// <summary>
+        /// The form binds to its view model when MEF builds it, before FormController has set it
+        /// up; after InitModel every binding reads its value again.
+        /// </summary>
+        public void RefreshAll()
+        {
+            OnPropertyChanged(string.Empty);
+        }
+
        /// <summary>
        /// Shows the collected messages at most once while IsNotificationShown stays true. The list
        /// is cleared only after it has been shown on the dispatcher.

@@ -69,6 +69,18 @@ namespace WellaVo.Tests
             Assert.True(captions.IsValid);
         }
 
+        [Fact]
+        public void RoleAndPaymentTermsButtonsCanAskTheirCommandsBeforeInitModel()
+        {
+            // A form's buttons ask CanExecute when MEF hands the view its view model, before
+            // FormController has run InitModel.
+            var role = new RoleFormViewModel();
+            var azureRole = new AzureRoleFormViewModel();
+            var commands = new[] { role.EditRoleRightsCommand, role.RemoveUserCommand, role.RemoveAllUsersCommand, azureRole.EditRoleRightsCommand, azureRole.RemoveUserCommand, azureRole.RemoveAllUsersCommand, new PaymentTermsFormViewModel().CheckCodeCommand };
+
+            Assert.All(commands, x => Assert.False(x.CanExecute(null)));
+        }
+
         private class AdministratorEmailProbe : AdministratorEmailFormViewModel
         {
             public bool Valid => this.IsModelValid();
