@@ -30,5 +30,13 @@ namespace WellaVo.Sales
                 ViewModel.GridView = GridView;
             }
         }
+
+        /// <summary>
+        /// The list is read each time the pane comes to the front.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            ViewModel.LoadViewModel();
+        }
     }
 }

@@ -36,5 +36,13 @@ namespace WellaVo.Sales
                 this.ViewModel.GridView = this.GridView;
             }
         }
+
+        /// <summary>
+        /// The list is read each time the pane comes to the front.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            this.ViewModel.LoadViewModel();
+        }
     }
 }

@@ -33,5 +33,13 @@ namespace WellaVo.Sales
                 this.DataContext = value;
             }
         }
+
+        /// <summary>
+        /// The list is read each time the pane comes to the front.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            this.ViewModel.LoadViewModel();
+        }
     }
 }

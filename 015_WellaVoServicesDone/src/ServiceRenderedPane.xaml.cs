@@ -29,6 +29,7 @@ namespace WellaVo.ServicesDone
             // Paired with the removal on deactivation, so repeated activations don't stack the
             // handler.
             ViewModel.ReloadGrid.reloadGridEvent += ViewModel.EventHandler;
+            ViewModel.LoadViewModel();
         }
 
         private void DocumentPaneBase_Deactivated(object sender, System.EventArgs e)

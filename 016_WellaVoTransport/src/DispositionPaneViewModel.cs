@@ -52,11 +52,11 @@ namespace WellaVo.Transport
             DayChecked = false;
             MonthChecked = false;
             WeekChecked = true;
-            // The pane opens on a seven-day week starting today. selectedPeriod is set directly
-            // here, so the visible range fields are not set until SetEndDate first runs.
+            // The pane opens on a seven-day week starting today; SetEndDate sets the visible range.
             StartDate = DateTime.Today;
             EndDate = DateTime.Today.AddDays(7);
             selectedPeriod = Period.Week;
+            SetEndDate();
 
             IsGrouping = false;
         }

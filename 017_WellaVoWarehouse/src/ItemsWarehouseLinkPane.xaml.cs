@@ -30,4 +30,16 @@ public partial class ItemsWarehouseLinkPane : DocumentPaneBase
 			ViewModel.GridView = GridView;
 		}
 	}
+
+	/// <summary>
+	/// The warehouses are read when the pane is first shown; reading them again would swap the
+	/// list under the chosen warehouse and clear the choice.
+	/// </summary>
+	private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+	{
+		if (ViewModel.Warehouses == null)
+		{
+			ViewModel.LoadViewModel();
+		}
+	}
 }

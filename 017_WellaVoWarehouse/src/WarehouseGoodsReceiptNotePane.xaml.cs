@@ -29,5 +29,13 @@ namespace WellaVo.Warehouse
                 this.ViewModel.GridView = GridView;
             }
         }
+
+        /// <summary>
+        /// The list is read each time the pane comes to the front.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            this.ViewModel.LoadViewModel();
+        }
     }
 }

@@ -22,5 +22,13 @@ namespace WellaVo.Warehouse
             get { return DataContext as WarehousePaneViewModel; }
             set { DataContext = value; }
         }
+
+        /// <summary>
+        /// The list is read each time the pane comes to the front.
+        /// </summary>
+        private void DocumentPaneBase_Activated(object sender, System.EventArgs e)
+        {
+            ViewModel.LoadViewModel();
+        }
     }
 }
