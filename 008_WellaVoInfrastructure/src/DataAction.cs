@@ -28,6 +28,7 @@ namespace WellaVo.Infrastructure
         UPDATE = Update,
         Modify = Update,
         DataUpdate = Update,
+        Changed = Update,
         delete = Delete,
         DELETE = Delete,
         Deleted = Delete,
@@ -37,16 +38,15 @@ namespace WellaVo.Infrastructure
         Show = View,
         Details = View,
         ReadOnly = View,
+        History = View,
+        FinanceHistory = View,
         CopyAdd = Copy,
 
         // Actions of their own that single forms tell apart.
-        History = 7,
-        FinanceHistory = 8,
         NewSetting = 9,
         Disable = 10,
         UpdateClosedRoute = 11,
         EditAccepted = 12,
-        Changed = 13,
         BeforeSave = 14,
         None = 15
     }

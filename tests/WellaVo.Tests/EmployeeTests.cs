@@ -1,6 +1,7 @@
 namespace WellaVo.Tests
 {
     using System;
+    using System.Runtime.CompilerServices;
     using WellaVo.Data.Models;
     using WellaVo.Employee;
     using WellaVo.Infrastructure;
@@ -8,6 +9,29 @@ namespace WellaVo.Tests
 
     public class EmployeeTests
     {
+        static EmployeeTests()
+        {
+            // DataTests fixes EF's provider manifest token, so a context is built without a server.
+            RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+        }
+
+        [Fact]
+        public void OkOnAnIdentityShownAsHistoryOrLeftUnchangedKeepsItsDates()
+        {
+            var identity = new EmployeeIdent { FromDate = new DateTime(2025, 3, 1) };
+            var history = new EmployeeIdentityFormViewModel { EditObject = identity, DataAction = DataAction.History, Parameters = new object[] { 7 } };
+            history.SaveChanges();
+            Assert.True(history.IsReadOnly);
+
+            using (var context = new WellaVoDbContext("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True"))
+            {
+                context.EmployeeIdent.Attach(identity);
+                new EmployeeIdentityFormViewModel { EditObject = identity, DataAction = DataAction.Edit, DbContext = context, Parameters = new object[] { 7 } }.SaveChanges();
+            }
+
+            Assert.Equal(new DateTime(2025, 3, 1), identity.FromDate);
+        }
+
         [Fact]
         public void LeasingPeriodEndsAfterItsStartAndOffersMonthlyDeliveryOnlyForAWholeMonth()
         {
