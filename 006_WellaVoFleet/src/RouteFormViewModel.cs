@@ -320,7 +320,7 @@ namespace WellaVo.Fleet
         /// </summary>
         public string AddressHint
         {
-            get => LocExtension.GetLocalizedValue<string>("ToolTipRouteAddressFormat");
+            get => LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ToolTipRouteAddressFormat");
         }
 
         /// <summary>
@@ -873,7 +873,7 @@ namespace WellaVo.Fleet
                 }
                 else
                 {
-                    WellaVo.Infrastructure.MessageService.MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("RouteCantSetQuantity"));
+                    WellaVo.Infrastructure.MessageService.MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:RouteCantSetQuantity"));
                 }
             }
         }

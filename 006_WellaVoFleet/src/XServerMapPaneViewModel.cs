@@ -1087,7 +1087,7 @@ namespace WellaVo.Fleet
             transportLayer = new ShapeLayer("TransportLayer");
             transportLayer.Caption = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LayerTransport", (IValueConverter)null, null);
             historyRouteLayer = new ShapeLayer("HistoryRouteLayer");
-            historyRouteLayer.Caption = LocExtension.GetLocalizedValue<string>("ElbeVio.Resources:Strings:LayerHistoryRoute", (IValueConverter)null, null);
+            historyRouteLayer.Caption = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LayerHistoryRoute", (IValueConverter)null, null);
 
             // Layer order sets drawing order: later layers are drawn on top, so vehicle pins
             // (transportLayer) cover history tracks, which cover the route.

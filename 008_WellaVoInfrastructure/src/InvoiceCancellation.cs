@@ -317,7 +317,7 @@ namespace WellaVo.Infrastructure
             }
             dbContext.InvoiceLine.AddRange(newInv.InvoiceLines);
             oldInv.InvoiceStatusId = invstatus_cancelled;
-            oldInv.Notes = (string.IsNullOrEmpty(oldInv.Notes) ? string.Empty : oldInv.Notes + Environment.NewLine) + LocExtension.GetLocalizedValue<string>("InvoiceCancelledText") + newInv.No;
+            oldInv.Notes = (string.IsNullOrEmpty(oldInv.Notes) ? string.Empty : oldInv.Notes + Environment.NewLine) + LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:InvoiceCancelledText") + newInv.No;
         }
     }
 }

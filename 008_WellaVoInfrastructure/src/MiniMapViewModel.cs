@@ -828,12 +828,10 @@ namespace WellaVo.Infrastructure
     }
     private void ShowRouteMethod(MapActionEventArgs e)
     {
-      // These keys use a different resource prefix than LoadRouting, so the unit labels come from
-      // a separate resource set.
-      var d = LocExtension.GetLocalizedValue<string>("ElbeVio.Resources:Strings:DayShort");
-      var h = LocExtension.GetLocalizedValue<string>("ElbeVio.Resources:Strings:HourShort");
-      var m = LocExtension.GetLocalizedValue<string>("ElbeVio.Resources:Strings:MinuteShort");
-      var s = LocExtension.GetLocalizedValue<string>("ElbeVio.Resources:Strings:SecondShort");
+      var d = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:DayShort");
+      var h = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:HourShort");
+      var m = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:MinuteShort");
+      var s = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:SecondShort");
 
       if (e.Duration.HasValue)
       {
