@@ -252,6 +252,31 @@ namespace WellaVo.Infrastructure
             }
         }
 
+        /// <summary>
+        /// Prints offers or orders through the report template of that name ("Offer", "Order").
+        /// </summary>
+        public static void PrintDocuments(IEnumerable<object> documents, string templateName)
+        {
+            try
+            {
+                using (var dbContext = new WellaVoDbContext())
+                {
+                    var report = dbContext.Report.FirstOrDefault(x => string.Compare(x.Name, templateName, true) == 0);
+                    var dlg = new PrintDialog();
+                    if (report == null || !documents.Any() || dlg.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
+                        return;
+
+                    var printReports = documents.Select(x => ReportHelper.CallPrint(report, x, false)).ToList();
+                    printReports.ForEach(x => x.Render());
+                    StiReport.PrintReports(printReports, false, 1, dlg.PrinterSettings);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageService.MessageService.ShowErrorBox(ex);
+            }
+        }
+
         public static StiReport PrintOffer(Offer offer, Report report)
         {
             if (offer == null || report == null)

@@ -336,7 +336,7 @@ namespace WellaVo.Sales
             // instead.
             var sentDocuments = SelectedItems.Select(x => x as Offer).Where(x => x.SentToEmail).ToList();
 
-            PrintDocumentAction.Print(SelectedItems.Select(x => x as Offer).Where(x => !x.SentToEmail).Select(x => x.Id).ToList(), true);
+            PrintDocumentAction.PrintDocuments(SelectedItems.Select(x => x as Offer).Where(x => !x.SentToEmail).ToList(), "Offer");
 
             if (sentDocuments.Any())
                 ShowSentDocumentMessage(sentDocuments);

@@ -69,7 +69,7 @@ namespace WellaVo.Sales
                 if (SelectedItems.Count != 0)
                 {
                     // Orders already sent by email are kept out of printing and only listed in a
-                    // message afterwards. The rest go to print by id.
+                    // message afterwards. The rest are printed as orders.
                     var sentDocuments =
                         (from x in SelectedItems.Select(x => x as Order)
                             where x.SentToEmail
@@ -77,9 +77,9 @@ namespace WellaVo.Sales
 
                     var orderPrint = (from x in SelectedItems.Select(x => x as Order)
                                       where !x.SentToEmail
-                                      select x.Id).ToList();
+                                      select x).ToList();
 
-                    PrintDocumentAction.Print(orderPrint, true);
+                    PrintDocumentAction.PrintDocuments(orderPrint, "Order");
 
                     if (sentDocuments.Any())
                     {

@@ -205,19 +205,17 @@ namespace WellaVo.Infrastructure.Persistence
                 {
                     visible = true;
 
-                    // The overflow test compares against the monitor's Width, not its right edge.
-                    // On a secondary monitor with a non-zero X origin the sum is compared to a
-                    // size, and the window is moved to Left = 0, which is on the primary monitor's
-                    // coordinate origin.
-                    if (window.Left + window.Width > workingMonitor.Width)
+                    // A window that runs past the monitor's right or bottom edge is moved to that
+                    // monitor's left or top edge and fitted to it.
+                    if (window.Left + window.Width > workingMonitor.Right)
                     {
-                        window.Left = 0;
+                        window.Left = workingMonitor.Left;
                         window.Width = workingMonitor.Width;
                     }
 
-                    if (window.Top + window.Height > workingMonitor.Height)
+                    if (window.Top + window.Height > workingMonitor.Bottom)
                     {
-                        window.Top = 0;
+                        window.Top = workingMonitor.Top;
                         window.Height = workingMonitor.Height;
                     }
 
