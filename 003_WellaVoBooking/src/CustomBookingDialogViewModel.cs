@@ -2291,8 +2291,16 @@ namespace WellaVo.Booking
             {
                 return false;
             }
-            // The last check is the entity's own framework validation, after the dialog-level
-            // rules.
+            // The booking takes its title, times and type from the dialog before the entity's own
+            // framework validation, the last check; the category name is the status id.
+            this.CurrentBooking.Title = this.CurrentBookingVM.Subject;
+            this.CurrentBooking.StartDate = this.ActualStart;
+            this.CurrentBooking.EndDate = this.ActualEnd;
+            if (this.CurrentBookingVM.Category != null)
+            {
+                this.CurrentBooking.TypeId = int.Parse(this.CurrentBookingVM.Category.CategoryName);
+            }
+
             return this.Context.Entry(this.CurrentBooking).GetValidationResult().IsValid;
         }
 

@@ -69,6 +69,10 @@ namespace WellaVo.Infrastructure
             {
                 return base.Subject;
             }
+            set
+            {
+                base.Subject = value;
+            }
         }
 
         public DateTime DateCreate
@@ -372,6 +376,10 @@ namespace WellaVo.Infrastructure
             {
                 return base.Category;
             }
+            set
+            {
+                base.Category = value;
+            }
         }
 
         public bool HasReccurence
@@ -398,6 +406,11 @@ namespace WellaVo.Infrastructure
             get
             {
                 return base.RecurrenceRule;
+            }
+            set
+            {
+                base.RecurrenceRule = value;
+                this.HasReccurence = value != null;
             }
         }
 
