@@ -116,9 +116,8 @@ namespace WellaVo.Employee
 
         protected void UpdateFinance()
         {
-            // An entity that is already tracked as modified in Edit mode is saved as it is, with
-            // no new history row.
-            if (DbContext.Entry(EditObject).State == EntityState.Modified && DataAction == DataAction.Edit)
+            // An unchanged entry in Edit mode is left as it is, so no new history row is made.
+            if (DbContext.Entry(EditObject).State == EntityState.Unchanged && DataAction == DataAction.Edit)
                 return;
 
             //das Finanzdatum wird immer als Änderungsdatum gesetzt

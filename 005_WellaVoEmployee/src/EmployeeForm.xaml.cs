@@ -81,6 +81,14 @@ namespace WellaVo.Employee
 							MessageService.ShowAlertMessage(string.Format(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:WorkTimeIntersect"), appointment.Start, appointment.End));
 							e.Cancel = true;
 						}
+						else
+						{
+							// the work time takes the appointment's dates, status (the category name is the status id) and iCal text
+							ViewModel.CurrentWorkTime.Update();
+							if (ViewModel.CurrentWorkTime.Category != null)
+								ViewModel.CurrentWorkTime.WorkTime.StatusTypeId = int.Parse(ViewModel.CurrentWorkTime.Category.CategoryName);
+							ViewModel.CurrentWorkTime.UpdateFileContent();
+						}
 					}
 				}
 			}

@@ -131,6 +131,17 @@ namespace WellaVo.MasterData
                                 occurrence.Start, occurrence.End));
                             e.Cancel = true;
                         }
+                        else
+                        {
+                            // The work time takes the appointment's dates, status (the category
+                            // name is the status id) and iCal text, so the care giver saves it.
+                            ViewModel.CurrentWorkTime.Update();
+                            if (ViewModel.CurrentWorkTime.Category != null)
+                            {
+                                ViewModel.CurrentWorkTime.WorkTime.StatusTypeId = int.Parse(ViewModel.CurrentWorkTime.Category.CategoryName);
+                            }
+                            ViewModel.CurrentWorkTime.UpdateFileContent();
+                        }
                     }
                 }
             }
