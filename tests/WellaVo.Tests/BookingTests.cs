@@ -53,5 +53,27 @@ namespace WellaVo.Tests
             booking.Booking.IsGroupBooking = true;
             Assert.Equal("Alpha, Beta" + Environment.NewLine, Summary.SelectedCustomersName(booking, customers));
         }
+
+        /// <summary>
+        /// A booking given a recurrence rule is stored as recurring, and reads back as a series from
+        /// its iCal text (a series is not locked once its first occurrence is past).
+        /// </summary>
+        [Fact]
+        public void ARecurringBookingIsSavedAndReadBackAsRecurring()
+        {
+            var category = new Telerik.Windows.Controls.Category { CategoryName = "4" };
+            var booking = new CustomBooking { Start = new DateTime(2026, 3, 2, 9, 0, 0), End = new DateTime(2026, 3, 2, 10, 0, 0), Subject = "Course", Category = category };
+            booking.RecurrenceRule = new RecurrenceRule(new RecurrencePattern { Frequency = RecurrenceFrequency.Weekly, DaysOfWeekMask = RecurrenceDays.Monday, MaxOccurrences = 4 });
+
+            booking.UpdateFileContent();
+
+            Assert.True(booking.Booking.HasRecurrence);
+            var stored = CustomBooking.CreateFromAppointment(booking.Booking, new ObservableCollection<Telerik.Windows.Controls.Category> { category }, new CustomAppointmentCalendarImporter());
+            Assert.True(stored.HasReccurence);
+
+            booking.RecurrenceRule = null;
+            booking.UpdateFileContent();
+            Assert.False(booking.Booking.HasRecurrence);
+        }
     }
 }

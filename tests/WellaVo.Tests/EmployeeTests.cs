@@ -1,6 +1,10 @@
 namespace WellaVo.Tests
 {
     using System;
+    using System.Collections.Generic;
+    using System.Data.Entity;
+    using System.Runtime.CompilerServices;
+    using WellaVo.Data;
     using WellaVo.Data.Models;
     using WellaVo.Employee;
     using WellaVo.Infrastructure;
@@ -24,6 +28,52 @@ namespace WellaVo.Tests
             form.FromDate = new DateTime(2026, 4, 5);
             Assert.Equal(new DateTime(2026, 4, 6), leasing.ThruDate);
             Assert.Single(form.TimeOfDeliveryList);
+        }
+
+        /// <summary>
+        /// The finance form leaves an unchanged entry as it is, while an edited IBAN becomes a new
+        /// entry dated from today, so the finance history grows.
+        /// </summary>
+        [Fact]
+        public void AnEditedIbanStartsANewFinanceEntryAndAnUnchangedOneStays()
+        {
+            // DataTests fixes the provider manifest token, so the model builds without a server.
+            RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+            var since = new DateTime(2026, 1, 5);
+            var finance = new EmployeeFinance { Id = 3, EmployeeId = 7, FromDate = since, Iban = "DE02120300000000202051", Bic = "BYLADEM1001" };
+            using (var context = new WellaVoDbContext("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True"))
+            {
+                context.EmployeeFinance.Attach(finance);
+                var stored = new FinanceSet();
+                context.EmployeeFinance = stored;
+                var form = new EmployeeFinanceFormViewModel { DbContext = context, EditObject = finance, DataAction = DataAction.Edit, Parameters = new object[] { 7 } };
+
+                form.SaveChanges();
+                Assert.Equal(since, finance.FromDate);
+                Assert.Empty(stored.Added);
+
+                finance.Iban = "DE89370400440532013000";
+                form.SaveChanges();
+                Assert.Equal(DateTime.Today, finance.FromDate);
+                Assert.Equal(new[] { finance }, stored.Added);
+            }
+        }
+
+        /// <summary>The stored finance entries, none besides the one edited; adds are kept.</summary>
+        private class FinanceSet : DbSet<EmployeeFinance>, IEnumerable<EmployeeFinance>
+        {
+            public List<EmployeeFinance> Added { get; } = new List<EmployeeFinance>();
+
+            public override EmployeeFinance Add(EmployeeFinance entity)
+            {
+                this.Added.Add(entity);
+                return entity;
+            }
+
+            IEnumerator<EmployeeFinance> IEnumerable<EmployeeFinance>.GetEnumerator()
+            {
+                return new List<EmployeeFinance>().GetEnumerator();
+            }
         }
     }
 }
