@@ -71,6 +71,13 @@ namespace WellaVo.Booking
 			{
 				CustomBookingLoad.LastIcalText = CustomBookingLoad.GetICallText();
 			}
+			else if(e.DialogViewModel is RecurrenceChoiceDialogViewModel)
+			{
+				// An occurrence shares its series' booking record, so the series is always edited.
+				(e.DialogViewModel as RecurrenceChoiceDialogViewModel).IsSeriesModeSelected = true;
+				e.DefaultDialogResult = true;
+				e.Cancel = true;
+			}
 		}
 
 		private void AutoComplete_GotFocus(object sender, System.Windows.RoutedEventArgs e)
