@@ -49,6 +49,8 @@ namespace WellaVo.Fleet
             // the current link stays selectable.
             DbContext.TrailersWithoutLink.Where(x => (!x.IsAttached || x.Id == Setting.TrailerId) && x.IsActive).Load();
             Trailers = DbContext.TrailersWithoutLink.Local;
+            DbContext.VatRate.Where(x => x.ThruDate == null).Load();
+            VatRates = DbContext.VatRate.Local;
         }
 
         private void OnUpdateSettingsCommand()

@@ -785,6 +785,9 @@ namespace WellaVo.Fleet
         if (!Equals(this.vehicleModel, value))
           SetProperty(ref this.vehicleModel, value, nameof(VehicleModel));
 
+        if (value != null && EditObject != null)
+          EditObject.ModelId = value.Id;
+
         OnPropertyChanged(() => ErrorModel);
       }
     }

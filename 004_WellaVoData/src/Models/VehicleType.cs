@@ -24,6 +24,20 @@ namespace WellaVo.Data.Models
             }
         }
 
+        private string _name;
+
+        public string Name
+        {
+            get { return this._name; }
+            set
+            {
+                if (string.Equals(this._name, value, StringComparison.Ordinal))
+                    return;
+                this._name = value;
+                this.OnPropertyChanged(nameof(Name));
+            }
+        }
+
         #region Events
 
         [field: NonSerialized]
