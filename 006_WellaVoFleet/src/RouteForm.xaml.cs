@@ -40,10 +40,14 @@ namespace WellaVo.Fleet
 
         private void RadAutoCompleteBox_SearchTextChanged(object sender, EventArgs e)
         {
-            var span = (sender as RadAutoCompleteBox).SearchText;
-            // Cleared or empty search text requests no suggestions.
-            if(!String.IsNullOrEmpty(span))
-                ViewModel.CallAutocompleteApi(LocationWayTypeEnum.DestinationPoint, span);
+            // The view model picks pickup or destination by the box's name; empty text requests
+            // no suggestions.
+            ViewModel.SearchTextChangedCommand.Execute(sender as RadAutoCompleteBox);
+        }
+
+        private void RadAutoCompleteBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            ViewModel.LocationSelectionChangedCommand.Execute(sender as RadAutoCompleteBox);
         }
 
         private void GridView_RowEditEnded(object sender, Telerik.Windows.Controls.GridViewRowEditEndedEventArgs e)

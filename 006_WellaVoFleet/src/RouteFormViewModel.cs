@@ -258,6 +258,7 @@ namespace WellaVo.Fleet
                 }
 
                 SetProperty(ref canExecuteCalculateRoute, value);
+                FindRouteCommand.RaiseCanExecuteChanged();
             }
         }
 

@@ -74,6 +74,8 @@ namespace Telerik.Windows.Controls
 
         private HashSet<object> matches;
 
+        public event EventHandler SearchTextChanged;
+
         public RadAutoCompleteBox()
         {
             this.IsEditable = true;
@@ -149,6 +151,7 @@ namespace Telerik.Windows.Controls
             {
                 box.Text = (string)e.NewValue;
             }
+            box.SearchTextChanged?.Invoke(box, EventArgs.Empty);
         }
 
         private void OnEditorTextChanged(object sender, TextChangedEventArgs e)
