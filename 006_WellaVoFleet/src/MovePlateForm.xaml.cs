@@ -25,5 +25,10 @@ namespace WellaVo.Fleet
             get { return DataContext as MovePlateFormViewModel; }
             set { DataContext = value; }
         }
+
+        private void CboVehicle_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ViewModel.ItemSelected.Execute(null);
+        }
     }
 }

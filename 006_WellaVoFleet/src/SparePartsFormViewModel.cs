@@ -174,8 +174,8 @@ namespace WellaVo.Fleet
         /// </summary>
         public bool DisplayTag
         {
-            // Tags are shown only for items in the Ersatz sale category; saleCategory is never
-            // assigned here, so it keeps its default unless set elsewhere.
+            // Tags are shown only for items in the Ersatz sale category, which InitModel sets for
+            // spare parts.
             get { return this.saleCategory == SaleItemCategoryEnum.Ersatz; }
         }
 
@@ -272,6 +272,7 @@ namespace WellaVo.Fleet
 
             // Spare parts are never trailers themselves, only linked to one.
             IsTrailer = false;
+            saleCategory = SaleItemCategoryEnum.Ersatz;
 
             UpdateSettingsCommand = new DelegateCommand(OnUpdateSettingsCommand);
 

@@ -2327,9 +2327,11 @@ namespace WellaVo.Fleet
         }
 
         SetProperty(ref selectedMediaData, value, nameof(SelectedMediaData));
+        SelectedMediaItems.Clear();
         if (selectedMediaData != null)
         {
           selectedMediaData.IsSelected = true;
+          SelectedMediaItems.Add(selectedMediaData);
         }
         if (value != null)
         {
@@ -2363,9 +2365,11 @@ namespace WellaVo.Fleet
           selectedExposeMediaData.IsSelected = false;
         }
         SetProperty(ref selectedExposeMediaData, value, nameof(SelectedExposeMediaData));
+        SelectedExposeMediaItems.Clear();
         if (selectedExposeMediaData != null)
         {
           selectedExposeMediaData.IsSelected = true;
+          SelectedExposeMediaItems.Add(selectedExposeMediaData);
         }
         if (value != null)
         {

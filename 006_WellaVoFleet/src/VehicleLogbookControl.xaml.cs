@@ -14,6 +14,11 @@ namespace WellaVo.Fleet
             InitializeComponent(); 
         }
 
+        private void RadAutoCompleteBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as VehicleFormViewModelBase)?.ServiceAfterSelectionChangedCommand.Execute();
+        }
+
         /// <summary>
         /// fix for radautocomplebox stop shrinking items
         /// </summary>

@@ -44,6 +44,12 @@ namespace WellaVo.Fleet {
 			}
 		}
 
+		public IEnumerable<KeyValuePair<int, string>> TelematicsProviders {
+			get {
+				return Enum.GetValues(typeof(TelematicsProvider)).Cast<TelematicsProvider>().Distinct().Select(x => new KeyValuePair<int, string>((int)x, x.ToString()));
+			}
+		}
+
 		public string DeviceText {
 			get {
 				return VehicleSettingsFormViewModel.GetTelematicsDeviceIdResourceText(this.EditObject.TelematicProvider);

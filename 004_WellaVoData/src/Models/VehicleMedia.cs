@@ -22,7 +22,7 @@ namespace WellaVo.Data.Models
         private bool _isExpose;
         private bool _isImage;
         private bool _isMain;
-        private bool _isOnTop;
+        private bool _isOnTop = true;
         private bool _isSelected;
         private byte[] _originalImage;
         private int? _position;
