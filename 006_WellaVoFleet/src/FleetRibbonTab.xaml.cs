@@ -54,6 +54,14 @@ namespace WellaVo.Fleet
         {
             btnReport.IsOpen = false;
         }
+
+        /// <summary>
+        /// Hands the key to the selected pane, which searches when Return is pressed.
+        /// </summary>
+        private void SearchText_KeyUp(object sender, KeyEventArgs e)
+        {
+            ViewModel.SelectedPaneViewModel?.KeyUpCommand.Execute(e);
+        }
     }
 
     /// <summary>

@@ -439,6 +439,13 @@ namespace WellaVo.Fleet
             {
                 return base.ShowRoute;
             }
+            set
+            {
+                base.ShowRoute = value;
+                (this.AddCommand as DelegateCommand)?.RaiseCanExecuteChanged();
+                (this.EditCommand as DelegateCommand)?.RaiseCanExecuteChanged();
+                (this.DeleteCommand as DelegateCommand)?.RaiseCanExecuteChanged();
+            }
         }
 
         /// <summary>
@@ -1550,7 +1557,7 @@ namespace WellaVo.Fleet
 
         public void ClearRoutePanels()
         {
-            this.HistoryLayer.Items.Clear();
+            this.HistoryItems?.Clear();
             this.RouteLayer.Items.Clear();
             this.WayPoints.Clear();
         }
@@ -1715,7 +1722,6 @@ namespace WellaVo.Fleet
             this.WayPoints.Clear();
 
             this.RouteLayer.Items.Clear();
-            this.HistoryLayer.Items.Clear();
             this.InformationLayer.Items.Clear();
             this.MapItems.Clear();
             this.SearchMapAssetItems.Clear();
@@ -2105,7 +2111,7 @@ namespace WellaVo.Fleet
             this.WayPoints.Clear();
             this.RouteLayer.Items.Clear();
             this.ClearRoutePanels();
-            this.HistoryLayer.Items.Clear();
+            this.HistoryItems?.Clear();
             this.SelectedRoute = null;
         }
 

@@ -874,6 +874,11 @@ namespace WellaVo.Fleet
             {
                 return base.ShowRoute;
             }
+            set
+            {
+                base.ShowRoute = value;
+                (AddCommand as DelegateCommand)?.RaiseCanExecuteChanged();
+            }
         }
 
         public Telerik.Windows.Controls.Map.Location? PickupLocation
