@@ -185,6 +185,7 @@ namespace WellaVo.Fleet
             VehiclesCommand = new DelegateCommand(OnVehiclesCommand, () => true);
             ViewFilterChangeCommand = new DelegateCommand<string>(OnViewFilterChangeExecute);
             ClearSelectionCommand = new DelegateCommand(OnClearSelectionCommand, () => SelectedRoute != null);
+            ClearRoute = new DelegateCommand(OnClearSelectionCommand);
             AddCommand = new DelegateCommand(OnAddCommand, () => ShowRoute);
             EditCommand = new DelegateCommand(OnEditCommand, () => SelectedRoute != null);
             DeleteCommand = new DelegateCommand(OnDeleteCommand, () => SelectedRoute != null);
@@ -1880,9 +1881,8 @@ namespace WellaVo.Fleet
 
         private void CalculateRoute()
         {
-            // IsBusy acts as a re-entry guard and is only cleared here on an exception. A
-            // successful run leaves it true, so later calls return early until something else
-            // resets IsBusy.
+            // IsBusy acts as a re-entry guard. The route layer clears it when xRoute answers;
+            // it is cleared here on an exception, or when a stop is missing and no route is asked.
             if (IsBusy)
             {
                 return;
@@ -1898,6 +1898,10 @@ namespace WellaVo.Fleet
                 coordinateMarkersDictionary.Clear();
                 routePoints = new List<Point>();
                 AddStopsOnMap();
+                if (PickupLocation == null || DestinationLocation == null)
+                {
+                    IsBusy = false;
+                }
             }
             catch (Exception ex)
             {

@@ -116,6 +116,7 @@ namespace WellaVo.Fleet.XServerMap
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
+                ((XServerMapPaneViewModel)this.Owner).IsBusy = false;
                 if (!string.IsNullOrEmpty(e.RouteData.ErrorMessage))
                 {
                     MessageService.ShowAlertMessage(e.RouteData.ErrorMessage);
