@@ -67,6 +67,29 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AModelChosenOnTheVehicleFormIsStoredOnTheVehicle()
+        {
+            var form = new CarFormViewModel { EditObject = new Vehicle() };
+            form.VehicleModel = new VehicleModel { Id = 7 };
+            Assert.Equal(7, form.EditObject.ModelId);
+        }
+
+        [Fact]
+        public void APictureChosenInTheGalleryOrTheExposeListIsTheOneItsMenuActsOn()
+        {
+            var form = new CarFormViewModel();
+            var exposed = new VehicleMedia { Id = 1, IsExpose = true };
+            var picture = new VehicleMedia { Id = 2 };
+
+            form.SelectedExposeMediaData = exposed;
+            Assert.Equal(new[] { exposed }, form.SelectedExposeMediaItems);
+
+            form.SelectedMediaData = picture;
+            Assert.Equal(new[] { picture }, form.SelectedMediaItems);
+            Assert.Empty(form.SelectedExposeMediaItems);
+        }
+
+        [Fact]
         public void TheAddressChooserOffersTheGeocodingResultsTheRouteFormHandsItAsAList()
         {
             var results = new List<ApiAddress>
