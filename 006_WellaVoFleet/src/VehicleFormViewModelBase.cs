@@ -785,6 +785,9 @@ namespace WellaVo.Fleet
         if (!Equals(this.vehicleModel, value))
           SetProperty(ref this.vehicleModel, value, nameof(VehicleModel));
 
+        if (value != null && EditObject != null)
+          EditObject.ModelId = value.Id;
+
         OnPropertyChanged(() => ErrorModel);
       }
     }
@@ -2324,9 +2327,11 @@ namespace WellaVo.Fleet
         }
 
         SetProperty(ref selectedMediaData, value, nameof(SelectedMediaData));
+        SelectedMediaItems.Clear();
         if (selectedMediaData != null)
         {
           selectedMediaData.IsSelected = true;
+          SelectedMediaItems.Add(selectedMediaData);
         }
         if (value != null)
         {
@@ -2360,9 +2365,11 @@ namespace WellaVo.Fleet
           selectedExposeMediaData.IsSelected = false;
         }
         SetProperty(ref selectedExposeMediaData, value, nameof(SelectedExposeMediaData));
+        SelectedExposeMediaItems.Clear();
         if (selectedExposeMediaData != null)
         {
           selectedExposeMediaData.IsSelected = true;
+          SelectedExposeMediaItems.Add(selectedExposeMediaData);
         }
         if (value != null)
         {

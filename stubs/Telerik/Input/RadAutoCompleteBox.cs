@@ -77,6 +77,8 @@ namespace Telerik.Windows.Controls
 
         private bool clearing;
 
+        public event EventHandler SearchTextChanged;
+
         public RadAutoCompleteBox()
         {
             this.IsEditable = true;
@@ -169,6 +171,7 @@ namespace Telerik.Windows.Controls
             {
                 box.Text = (string)e.NewValue;
             }
+            box.SearchTextChanged?.Invoke(box, EventArgs.Empty);
         }
 
         /// <summary>Empties the box after a choice, so the same item can be chosen again to take it out.</summary>
