@@ -199,7 +199,7 @@ namespace WellaVo.IncomingInvoices
             by.ShowDialog();
             if (currentItem != null)
             {
-                SelectedCostCenter = EditObject.IncomingInvoiceCostCenter.SingleOrDefault(x => x.Id == currentItem.Id);
+                SelectedCostCenter = EditObject.IncomingInvoiceCostCenter.SingleOrDefault(x => x.UniqueIdentifier.Equals(currentItem.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
             }
         }
 
@@ -210,7 +210,7 @@ namespace WellaVo.IncomingInvoices
             by.ShowDialog();
             if (currentItem != null)
             {
-                SelectedCostCenter = EditObject.IncomingInvoiceCostCenter.SingleOrDefault(x => x.Id == currentItem.Id);
+                SelectedCostCenter = EditObject.IncomingInvoiceCostCenter.SingleOrDefault(x => x.UniqueIdentifier.Equals(currentItem.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
             }
         }
 
@@ -342,6 +342,8 @@ namespace WellaVo.IncomingInvoices
 
                 selectedCostCenter = value;
                 OnPropertyChanged("SelectedCostCenter");
+                UpdateCostCenterCommand.RaiseCanExecuteChanged();
+                DeleteCostCenterCommand.RaiseCanExecuteChanged();
             }
         }
         public IncomingInvoicePayments SelectedPayment

@@ -120,6 +120,8 @@ namespace WellaVo.Payments
                     this.SelectedItem = this.Accounts.SingleOrDefault(x => x.Id == id);
                 }
             }
+            // The base loads the pane's report list.
+            base.LoadViewModel();
         }
 
         public override void ResetViewModel()

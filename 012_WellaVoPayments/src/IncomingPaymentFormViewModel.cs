@@ -272,6 +272,16 @@ namespace WellaVo.Payments
             if (IsReadOnly)
                 return;
 
+            // A deleted payment gives its amounts back to the invoices and takes its links along.
+            if (DataAction == DataAction.Delete)
+            {
+                OnChangeDebitor();
+                DbContext.PaymentLink.RemoveRange(removedFromPayment);
+                DbContext.Payment.Remove(EditObject);
+                base.SaveChanges();
+                return;
+            }
+
             // Must run before base.SaveChanges so the leftover payment, account and entry are
             // saved together with this payment.
             StoreUnusedAmount();

@@ -393,6 +393,17 @@ namespace WellaVo.Payments
             if (IsReadOnly)
                 return;
 
+            // A deleted payment gives its amounts back to the invoices and the account, and takes
+            // its links along.
+            if (DataAction == DataAction.Delete)
+            {
+                OnChangeDebitor();
+                DbContext.PaymentLink.RemoveRange(removedFromPayment);
+                DbContext.Payment.Remove(EditObject);
+                base.SaveChanges();
+                return;
+            }
+
             bool retry = false;
             bool failed = false;
             // The number, the account withdrawal and the invoice links are written together; if

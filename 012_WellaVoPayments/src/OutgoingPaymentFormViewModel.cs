@@ -255,6 +255,15 @@ namespace WellaVo.Payments
             DialogResult = true;
             // DialogResult is set even in read-only mode, so the dialog still closes as accepted.
             if (IsReadOnly) return;
+            // A deleted payment gives its amounts back to the credit notes and takes its links along.
+            if (DataAction == DataAction.Delete)
+            {
+                OnChangeCreditor();
+                DbContext.PaymentLink.RemoveRange(removedFromPayment);
+                DbContext.Payment.Remove(EditObject);
+                base.SaveChanges();
+                return;
+            }
             foreach (var x in CreditNotesPaidBy)
             {
                 // An Id of 0 marks a link that was created in this form and is not yet tracked as

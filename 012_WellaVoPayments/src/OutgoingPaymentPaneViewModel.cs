@@ -91,6 +91,8 @@ namespace WellaVo.Payments
                 // If the selected row is no longer in the list, the selection becomes null.
                 if (id > 0 && Payments != null) SelectedItem = Payments.SingleOrDefault(x => x.Id == id);
             }
+            // The base loads the pane's report list.
+            base.LoadViewModel();
         }
 
         public override void ResetViewModel()

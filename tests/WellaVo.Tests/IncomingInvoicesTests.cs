@@ -51,6 +51,19 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void CostCenterUpdateAndDeleteFollowTheSelection()
+        {
+            var model = new IncomingInvoiceFormViewModel { EditObject = new IncomingInvoice() };
+            var raised = 0;
+            model.UpdateCostCenterCommand.CanExecuteChanged += (sender, e) => raised++;
+            model.DeleteCostCenterCommand.CanExecuteChanged += (sender, e) => raised++;
+
+            model.SelectedCostCenter = new IncomingInvoiceCostCenter();
+            Assert.Equal(2, raised);
+            Assert.True(model.UpdateCostCenterCommand.CanExecute() && model.DeleteCostCenterCommand.CanExecute());
+        }
+
+        [Fact]
         public void CostCenterNeedsAPositiveAmount()
         {
             var model = new CostCenterFormViewModel { EditObject = new IncomingInvoiceCostCenter() };

@@ -1,7 +1,14 @@
 namespace WellaVo.Tests
 {
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Data.Entity;
+    using System.Linq;
+    using System.Linq.Expressions;
     using WellaVo.Data.Models;
+    using WellaVo.Infrastructure;
     using WellaVo.Payments;
     using Xunit;
 
@@ -92,6 +99,94 @@ namespace WellaVo.Tests
             Assert.Equal(130, second.AmountDue);
             Assert.Same(model.EditObject, model.InvoicesPaidBy[0].Payment);
             Assert.EndsWith(" A1,A2", model.ReasonForPayment);
+        }
+
+        [Fact]
+        public void DeletingAPaymentRemovesItWithItsLinksAndGivesTheAmountsBack()
+        {
+            var context = new PaymentsContext();
+            var invoice = new Invoice { Id = 7, TotalAmount = 150, AmountDue = 50, AmountPaid = 100 };
+            var paidFromAccount = new Invoice { Id = 8, TotalAmount = 60, AmountDue = 20, AmountPaid = 40 };
+            var creditNote = new CreditNote { Id = 3, TotalAmount = 80, AmountDue = 30, AmountPaid = 50 };
+            var account = new Account { Balance = 0 };
+            var incoming = Link(context, 1, invoice, null, 100);
+            var outgoing = Link(context, 2, null, creditNote, 50);
+            var fromAccount = Link(context, 3, paidFromAccount, null, 40);
+
+            new IncomingPaymentFormViewModel { DbContext = context, DataAction = DataAction.Delete, EditObject = incoming.Payment, InvoicesPaidBy = new ObservableCollection<PaymentLink> { incoming } }.SaveChanges();
+            new OutgoingPaymentFormViewModel { DbContext = context, DataAction = DataAction.Delete, EditObject = outgoing.Payment, CreditNotesPaidBy = new ObservableCollection<PaymentLink> { outgoing } }.SaveChanges();
+            new InternalPaymentFormViewModel { DbContext = context, DataAction = DataAction.Delete, EditObject = fromAccount.Payment, SelectedUserAccount = account, InvoicesPaidBy = new ObservableCollection<PaymentLink> { fromAccount } }.SaveChanges();
+
+            Assert.Empty(context.Payment.Local);
+            Assert.Empty(context.PaymentLink.Local);
+            Assert.Equal(3, context.Saved);
+            Assert.Equal(new decimal[] { 150, 0, 60, 0 }, new[] { invoice.AmountDue, invoice.AmountPaid, paidFromAccount.AmountDue, paidFromAccount.AmountPaid });
+            Assert.Equal(new decimal[] { 80, 0 }, new[] { creditNote.AmountDue, creditNote.AmountPaid });
+            Assert.Equal(40, account.Balance);
+        }
+
+        private static PaymentLink Link(PaymentsContext context, int id, Invoice invoice, CreditNote creditNote, decimal amount)
+        {
+            var payment = context.Payment.Add(new Payment { Id = id, Amount = amount });
+            return context.PaymentLink.Add(new PaymentLink { Id = id, PaymentId = id, Payment = payment, Invoice = invoice, InvoiceId = invoice?.Id, CreditNote = creditNote, CreditNoteId = creditNote?.Id, Amount = amount });
+        }
+
+        /// <summary>The program's context with the payment sets held in memory; SaveChanges only counts.</summary>
+        private class PaymentsContext : WellaVoDbContext
+        {
+            public PaymentsContext()
+                : base("Data Source=PaymentsTests;Initial Catalog=WellaVo;Integrated Security=True")
+            {
+                this.Payment = new MemorySet<Payment>();
+                this.PaymentLink = new MemorySet<PaymentLink>();
+            }
+
+            public int Saved { get; private set; }
+
+            public override int SaveChanges()
+            {
+                return ++this.Saved;
+            }
+        }
+
+        /// <summary>A set over a list: adds and removes run in memory.</summary>
+        private class MemorySet<T> : DbSet<T>, IQueryable<T>
+            where T : class
+        {
+            private readonly ObservableCollection<T> local = new ObservableCollection<T>();
+
+            public override ObservableCollection<T> Local => this.local;
+
+            Type IQueryable.ElementType => typeof(T);
+
+            Expression IQueryable.Expression => this.local.AsQueryable().Expression;
+
+            IQueryProvider IQueryable.Provider => this.local.AsQueryable().Provider;
+
+            public override T Add(T entity)
+            {
+                this.local.Add(entity);
+                return entity;
+            }
+
+            public override T Remove(T entity)
+            {
+                this.local.Remove(entity);
+                return entity;
+            }
+
+            public override IEnumerable<T> RemoveRange(IEnumerable<T> entities)
+            {
+                foreach (var entity in entities.ToList())
+                {
+                    this.local.Remove(entity);
+                }
+                return entities;
+            }
+
+            IEnumerator<T> IEnumerable<T>.GetEnumerator() => this.local.GetEnumerator();
+
+            IEnumerator IEnumerable.GetEnumerator() => this.local.GetEnumerator();
         }
     }
 }

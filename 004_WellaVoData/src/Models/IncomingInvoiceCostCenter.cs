@@ -13,6 +13,8 @@ namespace WellaVo.Data.Models
         private decimal _amount;
         private IncomingInvoice _incomingInvoice;
         private int _incomingInvoiceId;
+        // Stored and new cost centres alike get one, so unsaved cost centres (all with Id 0) are told apart.
+        private string _uniqueIdentifier = Guid.NewGuid().ToString();
 
         [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public int Id
@@ -61,6 +63,19 @@ namespace WellaVo.Data.Models
                     return;
                 this._incomingInvoiceId = value;
                 this.OnPropertyChanged(nameof(IncomingInvoiceId));
+            }
+        }
+
+        [NotMapped]
+        public string UniqueIdentifier
+        {
+            get { return this._uniqueIdentifier; }
+            set
+            {
+                if (string.Equals(this._uniqueIdentifier, value, StringComparison.Ordinal))
+                    return;
+                this._uniqueIdentifier = value;
+                this.OnPropertyChanged(nameof(UniqueIdentifier));
             }
         }
 
