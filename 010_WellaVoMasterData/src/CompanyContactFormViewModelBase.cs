@@ -306,8 +306,10 @@ namespace WellaVo.MasterData
 
 		protected virtual CompanyAddress GetAddress()
         {
-			// Reads CountryId.Value, so this throws when no country is chosen, even before the
-			// filled-up check below.
+			// Without a country there is no address to find or create.
+			if (EditObject.CountryId == null)
+				return null;
+
 			var resultSet = DbContext.CompanyAddress.Where(x => String.Compare(x.Address, this.EditObject.Address) == 0 &&
 				x.CountryId == EditObject.CountryId.Value && String.Compare(x.Zipcode, EditObject.Zipcode) == 0 &&
 				String.Compare(x.City, EditObject.City) == 0 && x.CompanyId == EditObject.CompanyId)

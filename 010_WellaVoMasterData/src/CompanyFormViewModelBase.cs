@@ -878,6 +878,12 @@ namespace WellaVo.MasterData
                 }
 
                 currency = value;
+                // The General tab's choice is the open finance record's currency.
+                if (Finance != null && value != null)
+                {
+                    Finance.Currency = value;
+                    Finance.CurrencyId = value.Id;
+                }
                 OnPropertyChanged("Currency");
             }
         }
@@ -2190,8 +2196,8 @@ namespace WellaVo.MasterData
                 sb.Append(", ");
                 sb.Append(CompanyAddress.City);
                 sb.Append(", ");
-                // The Country navigation must be loaded here, because only CountryId was checked.
-                sb.Append(CompanyAddress.Country.Name);
+                // The combo sets CountryId only, so the name is taken from the country list.
+                sb.Append(Countries.First(x => x.Id == CompanyAddress.CountryId).Name);
                 if (CompanyAddress.Zipcode != null)
                 {
                     sb.Append(", ");

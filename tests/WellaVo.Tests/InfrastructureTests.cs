@@ -144,7 +144,7 @@ namespace WellaVo.Tests
             Assert.All(context.CompanyFinance.Added, x => Assert.Equal(3, x.CurrencyId));
         }
 
-        private static Worksheet ImportCsv(string csv)
+        internal static Worksheet ImportCsv(string csv)
         {
             var provider = new CsvFormatProvider();
             provider.Settings.Delimiter = ';';
@@ -186,7 +186,7 @@ namespace WellaVo.Tests
         /// A template whose data starts on row 2, and the named constants mapped to the sheet's
         /// columns 1, 2, 3... in order; names past the sheet's columns stay unmapped.
         /// </summary>
-        private static ImportProcessingParameter Parameters(WellaVoDbContext context, Worksheet sheet, params string[] constants)
+        internal static ImportProcessingParameter Parameters(WellaVoDbContext context, Worksheet sheet, params string[] constants)
         {
             var template = new ExcelImportTemplate { Id = 1, DataStartRowIndex = 2, HasHeaders = true, HeaderRowIndex = 1 };
             var columns = sheet.UsedCellRange.ColumnCount;
@@ -203,7 +203,7 @@ namespace WellaVo.Tests
         }
 
         /// <summary>The program's context with its sets held in memory.</summary>
-        private class ImportContext : WellaVoDbContext
+        internal class ImportContext : WellaVoDbContext
         {
             public ImportContext()
                 : base("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True")
@@ -259,7 +259,7 @@ namespace WellaVo.Tests
         }
 
         /// <summary>A set over a list: queries run in memory, and AddRange records what it got.</summary>
-        private class MemorySet<T> : DbSet<T>, IQueryable<T>
+        internal class MemorySet<T> : DbSet<T>, IQueryable<T>
             where T : class
         {
             private readonly ObservableCollection<T> local = new ObservableCollection<T>();

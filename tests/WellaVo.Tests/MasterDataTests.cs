@@ -1,10 +1,56 @@
 namespace WellaVo.Tests
 {
+    using System.Linq;
+    using System.Runtime.CompilerServices;
+    using WellaVo.Data.Models;
+    using WellaVo.Infrastructure;
     using WellaVo.MasterData;
     using Xunit;
 
     public class MasterDataTests
     {
+        static MasterDataTests()
+        {
+            // The import below runs on InfrastructureTests' in-memory context, which its static
+            // constructor prepares.
+            RuntimeHelpers.RunClassConstructor(typeof(InfrastructureTests).TypeHandle);
+        }
+
+        [Fact]
+        public void ImportingCareRecipientsMakesCareRecipientsNamedByFirstAndLastName()
+        {
+            var context = new InfrastructureTests.ImportContext();
+            context.Currency.Add(new Currency { Id = 3, Code = "EUR", Name = "Euro" });
+            context.AddNumberSeries("DebitorNo", "\"PAY\"####");
+
+            var import = new ImportProcessingCompany();
+            var parameters = InfrastructureTests.Parameters(context, InfrastructureTests.ImportCsv("Client no;Name;First name;Last name\n;;Ann;Berg\n"), "ClientNo", "Name", "FirstName", "LastName", "RfId");
+            parameters.CompanyImportTemplate = ImportCompanyTypeEnum.CareRecipient;
+            parameters.ImportBehavior = ImportBehavior.OverrideAll;
+            import.ImportData(parameters);
+
+            Assert.Empty(import.ErrorList);
+            var created = context.Company.Added.Single();
+            Assert.Equal("Ann Berg", created.Name);
+            Assert.True(created.IsCareRecipient);
+            Assert.False(created.IsOrganisation);
+            Assert.True(context.CompanyContact.Local.Single().IsMainContact);
+        }
+
+        [Fact]
+        public void AContactWithoutACountryIsSavedWithoutAnAddress()
+        {
+            var context = new InfrastructureTests.ImportContext();
+            context.CompanyAddress.Add(new CompanyAddress { Address = "Annenstrasse 1", CountryId = 40 });
+            var contact = new CompanyContact { FirstName = "Ann", LastName = "Berg", Address = "Annenstrasse 1" };
+            var model = new CareRecipientContactFormViewModel { DbContext = context, DataAction = DataAction.New, EditObject = contact, Parameters = new object[] { null, null, false } };
+
+            model.SaveChanges();
+
+            Assert.Same(contact, context.CompanyContact.Local.Single());
+            Assert.Null(contact.CompanyAddress);
+        }
+
         [Fact]
         public void SubscriptionLineOfTheMainItemHoldsNoMoreThanItsMaximumUnits()
         {

@@ -15,7 +15,7 @@ namespace WellaVo.Data.Models
         Empty = None,
         CompanyCareGiver = CareGiver,
         CompanyOrganisation = Organisation,
-        CompanyCareRecipientWithEmployeeId = 5,
+        CompanyCareRecipientWithEmployeeId = CareRecipient,
         Supplier = 6
     }
 }
