@@ -7,6 +7,7 @@ namespace WellaVo.Tests
     using System.Data.Entity;
     using System.Linq;
     using System.Linq.Expressions;
+    using System.Runtime.CompilerServices;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
     using WellaVo.Payments;
@@ -14,6 +15,13 @@ namespace WellaVo.Tests
 
     public class PaymentsTests
     {
+        static PaymentsTests()
+        {
+            // DataTests fixes EF's provider manifest token in its static constructor, which must
+            // run before any context exists; the delete test builds one.
+            RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+        }
+
         [Fact]
         public void IncomingPaymentPaysTheSmallerOfDueAndUnusedAndAnEditedRowMovesTheDifference()
         {
