@@ -16,8 +16,10 @@ namespace WellaVo.Tests
         static DataTests()
         {
             // The provider manifest token is fixed, so building the model never opens the
-            // connection.
+            // connection. Every test class that builds a context runs this first, before EF's
+            // configuration is locked.
             DbConfiguration.Loaded += (sender, e) => e.ReplaceService<IManifestTokenResolver>((resolver, key) => new FixedManifestTokenResolver());
+            ServicesDoneTests.UseTheTestDatabase();
         }
 
         [Fact]

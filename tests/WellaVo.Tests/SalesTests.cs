@@ -11,6 +11,11 @@ namespace WellaVo.Tests
 
     public class SalesTests
     {
+        static SalesTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+        }
+
         [Fact]
         public void SubscriptionTemplateOffersPaymentPeriodsWithinTheContractAndChecksItsPeriods()
         {

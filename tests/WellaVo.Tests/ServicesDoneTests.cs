@@ -1,12 +1,3 @@
-namespace System.Runtime.CompilerServices
-{
-    /// <summary>Marks a method that runs when its module loads (the compiler knows it by name).</summary>
-    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
-    internal sealed class ModuleInitializerAttribute : Attribute
-    {
-    }
-}
-
 namespace WellaVo.Tests
 {
     using System;
@@ -32,12 +23,16 @@ namespace WellaVo.Tests
         /// <summary>The connection string under which the contexts of these tests reach ServicesDatabase.</summary>
         private const string TestConnectionString = "Data Source=ServicesDoneTests;Initial Catalog=WellaVo;Integrated Security=True";
 
+        static ServicesDoneTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+        }
+
         /// <summary>
-        /// Runs as the test assembly loads, before any context fixes the configuration: contexts on
-        /// the test connection string get a ServicesConnection, whose provider is SQL Server at a
-        /// fixed version; every other context keeps its own connection.
+        /// Runs from DataTests' type initializer, before any context fixes the configuration:
+        /// contexts on the test connection string get a ServicesConnection, whose provider is SQL
+        /// Server at a fixed version; every other context keeps its own connection.
         /// </summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void UseTheTestDatabase()
         {
             DbConfiguration.Loaded += (sender, e) =>
@@ -50,9 +45,7 @@ namespace WellaVo.Tests
         public ServicesDoneTests()
         {
             // The system categories as the program's category lookups hold them once read from the
-            // database of its connection string. This runs here, not in a type initializer, which
-            // Mono may run before the module initializer: the context's first use closes the
-            // configuration.
+            // database of its connection string.
             var categories = (ConcurrentDictionary<Tuple<string, int, int>, Category>)typeof(CategoryEnums)
                 .GetField("Cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             categories[Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.InvoiceStatus, 1)] = new Category { Id = 41 };
