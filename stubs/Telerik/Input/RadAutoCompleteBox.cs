@@ -1,7 +1,8 @@
 // Stand-in for Telerik UI for WPF: RadAutoCompleteBox, an editable WPF ComboBox whose typed SearchText
 // filters its items through its FilteringBehavior (items whose TextSearchPath value contains or starts
-// with the text). In multiple selection mode a chosen item goes into SelectedItems and the box empties;
-// the drop-down shows chosen items in bold, and picking one of them again takes it out of SelectedItems.
+// with the text), again when a new list is handed in; SearchTextChanged follows the text. In multiple
+// selection mode a chosen item goes into SelectedItems and the box empties; the drop-down shows chosen
+// items in bold, and picking one of them again takes it out of SelectedItems.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -162,6 +163,16 @@ namespace Telerik.Windows.Controls
                 this.Items.Filter = item => this.matches.Contains(item);
             }
             this.IsDropDownOpen = this.IsKeyboardFocusWithin && this.matches.Count > 0;
+        }
+
+        /// <summary>A list handed in after a search is searched again for the same text.</summary>
+        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+            base.OnItemsSourceChanged(oldValue, newValue);
+            if (this.matches != null)
+            {
+                this.Populate(this.SearchText);
+            }
         }
 
         private static void OnSearchTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
