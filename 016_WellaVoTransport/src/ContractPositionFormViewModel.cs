@@ -155,7 +155,8 @@ namespace WellaVo.Transport {
                 this.UnloadingPoints = this.DbContext.LoadingPoint.Local;
                 this.dropDefaultParcel = true;
             } else {
-                this.EditObject = this.DbContext.ContractPosition.Local.SingleOrDefault(x => x.Id == this.EditObjectId);
+                // A position handed in is kept: unsaved positions all have Id 0.
+                this.EditObject = this.EditObject ?? this.DbContext.ContractPosition.Local.SingleOrDefault(x => x.Id == this.EditObjectId);
                 this.lastNoUsed = this.EditObject.Parcels.Any() ? this.EditObject.Parcels.Max(x => x.No) : 0;
                 // Each list leaves out the point chosen on the other side, so a position cannot
                 // load and unload at the same point.
@@ -184,8 +185,9 @@ namespace WellaVo.Transport {
             // Moving up from the first row or down from the last does nothing.
             if (lineNo < 1 || lineNo > this.EditObject.Parcels.Count) return;
 
-            // Filters by PositionId, because Local can also hold parcels of other positions.
-            Parcel otherRow = this.DbContext.Parcel.Local.SingleOrDefault(x => x.No == lineNo && x.PositionId == this.EditObjectId);
+            // Searched among this position's own parcels: Local also holds other positions'
+            // parcels, and every unsaved position has PositionId 0.
+            Parcel otherRow = this.EditObject.Parcels.SingleOrDefault(x => x.No == lineNo);
             if (otherRow == null) return;
 
             // Swaps the two numbers by arithmetic instead of a temporary. For example, selected 3
@@ -339,7 +341,7 @@ namespace WellaVo.Transport {
 
         private void SelectRow(int rowNo) {
             if (rowNo < 0) return;
-            this.SelectedItem = this.DbContext.Parcel.Local.SingleOrDefault(x => x.No == rowNo);
+            this.SelectedItem = this.EditObject.Parcels.SingleOrDefault(x => x.No == rowNo);
         }
 
         [CommandSecurity]

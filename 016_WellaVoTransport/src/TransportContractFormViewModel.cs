@@ -665,7 +665,7 @@ namespace WellaVo.Transport
             // The parcel can only move within its own position, staying between 1 and that
             // position's parcel count.
             if (lineNo < 1 || lineNo > ParcelSelectedItem.Position.Parcels.Count) return;
-            var target = DbContext.Parcel.Local.SingleOrDefault(x => x.No == lineNo && x.PositionId == ParcelSelectedItem.PositionId);
+            var target = ParcelSelectedItem.Position.Parcels.SingleOrDefault(x => x.No == lineNo);
             if (target == null) return;
             // This swaps the parcel numbers the same way as position reordering, without a
             // temporary. The parcel collection is then rebuilt in No order so the grid shows the
@@ -711,20 +711,20 @@ namespace WellaVo.Transport
             {
                 No = parcelNo + 1,
                 PositionId = positionId,
-                Position = DbContext.ContractPosition.Local.FirstOrDefault(x => x.Id == positionId)
+                Position = ParcelSelectedItem.Position
             };
             return new FormController<Parcel, ParcelForm>(parcel, DataAction.New, DbContext).ShowDialog();
         }
 
         private bool PopUpUpdateForm()
         {
-            if (PositionSelectedItem != null && ParcelSelectedItem == null) return new FormController<ContractPosition, ContractPositionForm>(PositionSelectedItem.Id, DataAction.Update, DbContext, EditObjectId).ShowDialog();
+            if (PositionSelectedItem != null && ParcelSelectedItem == null) return new FormController<ContractPosition, ContractPositionForm>(PositionSelectedItem, DataAction.Update, DbContext, EditObjectId).ShowDialog();
             return new FormController<Parcel, ParcelForm>(ParcelSelectedItem, DataAction.Update, DbContext).ShowDialog();
         }
 
         private bool PopUpDeleteForm()
         {
-            if (PositionSelectedItem != null && ParcelSelectedItem == null) return new FormController<ContractPosition, ContractPositionForm>(PositionSelectedItem.Id, DataAction.Delete, DbContext, EditObjectId).ShowDialog();
+            if (PositionSelectedItem != null && ParcelSelectedItem == null) return new FormController<ContractPosition, ContractPositionForm>(PositionSelectedItem, DataAction.Delete, DbContext, EditObjectId).ShowDialog();
             return new FormController<Parcel, ParcelForm>(ParcelSelectedItem, DataAction.Delete, DbContext).ShowDialog();
         }
 

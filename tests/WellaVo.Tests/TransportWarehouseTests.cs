@@ -3,6 +3,7 @@ namespace WellaVo.Tests
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;
+    using System.Runtime.CompilerServices;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
     using WellaVo.Transport;
@@ -54,6 +55,55 @@ namespace WellaVo.Tests
             };
 
             Assert.Throws<Exception>(() => position.SaveCommand.Execute(null));
+        }
+
+        [Fact]
+        public void AnUnsavedPositionOpensAsHandedInAndMovesOnlyItsOwnParcels()
+        {
+            var context = new TransportContext();
+            var first = Position(context, 1);
+            var second = Position(context, 2);
+            var form = new ContractPositionFormViewModel { DbContext = context, EditObject = second, DataAction = DataAction.Update };
+
+            form.InitModel();
+            form.SelectedItem = second.Parcels[0];
+            form.MoveGridRow("DOWN");
+
+            Assert.Same(second, form.EditObject);
+            Assert.Equal(new[] { 21m, 20m }, form.Parcels.Select(x => x.CargoQty));
+            Assert.Equal(new[] { 1, 2 }, first.Parcels.Select(x => x.No));
+        }
+
+        private static ContractPosition Position(TransportContext context, int no)
+        {
+            var position = new ContractPosition { No = no, CargoQty = 30, Parcels = new ObservableCollection<Parcel>() };
+            for (var i = 0; i < 2; i++)
+            {
+                var parcel = new Parcel { No = i + 1, CargoQty = (no * 10) + i, Position = position };
+                position.Parcels.Add(parcel);
+                context.Parcel.Add(parcel);
+            }
+
+            context.ContractPosition.Add(position);
+            return position;
+        }
+
+        /// <summary>The program's context with the contract's sets held in memory.</summary>
+        private class TransportContext : WellaVoDbContext
+        {
+            static TransportContext()
+            {
+                // DataTests fixes EF's provider manifest token, so this context never connects.
+                RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+            }
+
+            public TransportContext()
+                : base("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True")
+            {
+                this.LoadingPoint = new InfrastructureTests.MemorySet<LoadingPoint>();
+                this.ContractPosition = new InfrastructureTests.MemorySet<ContractPosition>();
+                this.Parcel = new InfrastructureTests.MemorySet<Parcel>();
+            }
         }
 
         [Fact]
