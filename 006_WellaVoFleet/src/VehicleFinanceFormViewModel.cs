@@ -99,7 +99,24 @@ namespace WellaVo.Fleet
 
 
 
-        public ObservableCollection<Category> PurchaseList => CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.PurchaseMethod);
+        private ObservableCollection<Category> purchaseList;
+
+        /// <summary>
+        /// Read once, so the combo box finds its selected method again when the form's bindings
+        /// read the list anew.
+        /// </summary>
+        public ObservableCollection<Category> PurchaseList
+        {
+            get
+            {
+                if (this.purchaseList == null)
+                {
+                    this.purchaseList = CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.PurchaseMethod);
+                }
+
+                return this.purchaseList;
+            }
+        }
 
 
         public ObservableCollection<Category> UsageList => CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.UsageCountry);

@@ -20,7 +20,24 @@ namespace WellaVo.MasterData
 
         #region Enumerable
 
-        public ObservableCollection<Category> CreditNoteDeliveryMethod => CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.CreditnoteDelivery);
+        private ObservableCollection<Category> creditNoteDeliveryMethods;
+
+        /// <summary>
+        /// Read once, so the combo box finds the stored method again when the form's bindings read
+        /// the list anew.
+        /// </summary>
+        public ObservableCollection<Category> CreditNoteDeliveryMethod
+        {
+            get
+            {
+                if (this.creditNoteDeliveryMethods == null)
+                {
+                    this.creditNoteDeliveryMethods = CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.CreditnoteDelivery);
+                }
+
+                return this.creditNoteDeliveryMethods;
+            }
+        }
 
         #endregion
 

@@ -43,11 +43,24 @@ namespace WellaVo.MasterData
         /// </summary>
         public bool IsEnableCreditNoteDeliveryMethod => CurrentRecord.CreditNoteSystem && !IsReadOnly;
 
+        private ObservableCollection<Category> invoiceDeliveryMethods;
+
         /// <summary>
-        /// Builds a new collection on every read, so bindings and CheckForMandatoryData each get a
-        /// fresh list.
+        /// Read once, so the combo box finds the stored method again when the form's bindings read
+        /// the list anew.
         /// </summary>
-        public ObservableCollection<Category> InvoiceDeliveryMethod => CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.InvoiceDeliveryMethod);
+        public ObservableCollection<Category> InvoiceDeliveryMethod
+        {
+            get
+            {
+                if (this.invoiceDeliveryMethods == null)
+                {
+                    this.invoiceDeliveryMethods = CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.InvoiceDeliveryMethod);
+                }
+
+                return this.invoiceDeliveryMethods;
+            }
+        }
 
         #endregion
 

@@ -45,6 +45,7 @@ namespace WellaVo.Sales
         private int? creditNoteDeliveredBy;
         private CreditNoteGridController gridController;
         private ObservableCollection<CreditNoteLineVM> creditNoteLines;
+        private ObservableCollection<Category> creditNoteDeliveryMethods;
         private bool isSellerValid;
 
         private readonly string sellersRequiredNotificationMessage =
@@ -131,11 +132,20 @@ namespace WellaVo.Sales
             }
         }
 
+        /// <summary>
+        /// Read once, so the combo box finds the chosen method again when the form's bindings read
+        /// the list anew.
+        /// </summary>
         public ObservableCollection<Category> CreditNoteDeliveryMethod
         {
             get
             {
-                return CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.CreditDeliveryMethod);
+                if (this.creditNoteDeliveryMethods == null)
+                {
+                    this.creditNoteDeliveryMethods = CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.CreditDeliveryMethod);
+                }
+
+                return this.creditNoteDeliveryMethods;
             }
         }
 

@@ -87,6 +87,8 @@ namespace WellaVo.Sales
 
         private ObservableCollection<Category> statuses;
 
+        private ObservableCollection<Category> invoiceDeliveryMethods;
+
         private bool isDateUpdate;
 
         private bool activateSchedule;
@@ -390,11 +392,20 @@ namespace WellaVo.Sales
             }
         }
 
+        /// <summary>
+        /// Read once, so the combo box finds the chosen method again when the form's bindings read
+        /// the list anew.
+        /// </summary>
         public ObservableCollection<Category> InvoiceDeliveryMethod
         {
             get
             {
-                return CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.InvoiceDeliveryMethod);
+                if (this.invoiceDeliveryMethods == null)
+                {
+                    this.invoiceDeliveryMethods = CategoryEnums.GetCategoryTypeItems(CategoryTypeEnum.InvoiceDeliveryMethod);
+                }
+
+                return this.invoiceDeliveryMethods;
             }
         }
 
