@@ -2,10 +2,12 @@
 // filters its items through its FilteringBehavior (items whose TextSearchPath value contains or starts
 // with the text), again when a new list is handed in; SearchTextChanged follows the text. In multiple
 // selection mode a chosen item goes into SelectedItems and the box empties; the drop-down shows chosen
-// items in bold, and picking one of them again takes it out of SelectedItems.
+// items in bold, and picking one of them again takes it out of SelectedItems. The chosen item stays chosen,
+// with no selection change, when the searched list is replaced, emptied or filtered without it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -163,6 +165,19 @@ namespace Telerik.Windows.Controls
                 this.Items.Filter = item => this.matches.Contains(item);
             }
             this.IsDropDownOpen = this.IsKeyboardFocusWithin && this.matches.Count > 0;
+        }
+
+        /// <summary>
+        /// The chosen item does not depend on the searched list: a reset that leaves it out keeps it chosen and
+        /// raises no selection change; choosing another item replaces it.
+        /// </summary>
+        protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Reset && this.SelectedItem != null && !this.Items.Contains(this.SelectedItem))
+            {
+                return;
+            }
+            base.OnItemsChanged(e);
         }
 
         /// <summary>A list handed in after a search is searched again for the same text.</summary>
