@@ -1,9 +1,10 @@
 // Stands in for Telerik's RadScheduleView. The time grid is a renderer and is not rebuilt: the control is a
 // list of the occurrences that fall in the active view (day, week or month around CurrentDate), taken from
 // AppointmentsSource, recurring series expanded. Selecting one sets SelectedAppointment; double-click or
-// Enter edits it, Delete removes it from the source, and RadScheduleViewCommands create and edit
-// appointments through the same dialogs and events as the original (AppointmentCreating,
-// AppointmentEditing, ShowDialog, DialogClosing), shown in windows from the dialog host factory.
+// Enter edits it, a double-click in the empty part creates one, Delete removes it from the source, and
+// RadScheduleViewCommands create and edit appointments through the same dialogs and events as the original
+// (AppointmentCreating, AppointmentEditing, ShowDialog, DialogClosing), shown in windows from the dialog
+// host factory.
 namespace Telerik.Windows.Controls
 {
     using System;
@@ -15,7 +16,9 @@ namespace Telerik.Windows.Controls
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
     using System.Windows.Input;
+    using System.Windows.Media;
     using Telerik.Windows.Controls.ScheduleView;
 
     public static class RadScheduleViewCommands
@@ -88,7 +91,20 @@ namespace Telerik.Windows.Controls
                     this.SelectedAppointment = (this.SelectedItem as Occurrence)?.Appointment;
                 }
             };
-            this.MouseDoubleClick += (sender, e) => this.Edit(null, false);
+            this.MouseDoubleClick += (sender, e) =>
+            {
+                // A double-click on an occurrence edits it; one in the view's empty part, its free time,
+                // creates an appointment through the dialog. The scroll bar only scrolls.
+                var source = e.OriginalSource as DependencyObject;
+                if (source != null && this.ContainerFromElement(source) != null)
+                {
+                    this.Edit(null, false);
+                }
+                else if (!IsInScrollBar(source))
+                {
+                    this.CreateWithDialog();
+                }
+            };
         }
 
         public event EventHandler<AppointmentCreatingEventArgs> AppointmentCreating;
@@ -241,6 +257,16 @@ namespace Telerik.Windows.Controls
             }
 
             view.Refresh();
+        }
+
+        private static bool IsInScrollBar(DependencyObject element)
+        {
+            while (element is Visual && !(element is ScrollBar))
+            {
+                element = VisualTreeHelper.GetParent(element);
+            }
+
+            return element is ScrollBar;
         }
 
         private void SyncActiveViewDefinition()
