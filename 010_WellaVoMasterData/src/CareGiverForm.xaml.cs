@@ -150,6 +150,16 @@ namespace WellaVo.MasterData
         {
             CustomRecurrenceDialogLoader.LoadDataContext(sender as Grid);
         }
+
+        private void recurrenceDialogOK_Click(object sender, RoutedEventArgs e)
+        {
+            ((RecurrenceDialogViewModel)((FrameworkElement)sender).DataContext).Confirm();
+        }
+
+        private void recurrenceDialogCancel_Click(object sender, RoutedEventArgs e)
+        {
+            ((RecurrenceDialogViewModel)((FrameworkElement)sender).DataContext).Cancel();
+        }
         #endregion
     }
 }
