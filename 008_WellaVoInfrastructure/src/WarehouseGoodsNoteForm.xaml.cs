@@ -49,6 +49,9 @@ namespace WellaVo.Infrastructure
                     if (ViewModel.DbContext.ChangeTracker.HasChanges() || (newLinesCount > 0))
                     {
                         cancelExit = !AskExitUnsaved().Value;
+                        // A handled Escape is not taken as the Cancel button's access key, so
+                        // answering No keeps the form open.
+                        e.Handled = cancelExit;
                     }
                 }
             }

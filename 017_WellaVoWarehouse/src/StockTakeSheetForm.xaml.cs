@@ -61,7 +61,12 @@ namespace WellaVo.Warehouse
                     // Lines with Id 0 are not yet saved and count as unsaved changes.
                     bool newRows = (ViewModel.EditObject.StockTakeSheetLines.Count(x => x.Id == 0) > 0);
                     if (ViewModel.DbContext.ChangeTracker.HasChanges() | newRows)
+                    {
                         this.cancelExit = !AskExitUnsaved().Value;
+                        // Handled on PreviewKeyDown, the key down that follows is handled too, so
+                        // the Cancel button's access key does not close the form after a No.
+                        e.Handled = this.cancelExit;
+                    }
                 }
             }
             // Called on key down and key up so the add tooltip follows Shift.
