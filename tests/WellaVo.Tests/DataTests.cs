@@ -93,6 +93,26 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void ABookedGoodsNoteSavedAgainPutsItsLinesInTheLedgerOnce()
+        {
+            using (var context = new WellaVoDbContext("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True")
+            {
+                Category = new ServicesDoneTests.MemorySet<Category>(),
+                WarehouseLedger = new ServicesDoneTests.MemorySet<WarehouseLedger>(),
+            })
+            {
+                context.Category.Add(new Category { Id = 3, CategoryTypeId = (int)CategoryTypeEnum.WarehouseNoteType, No = (int)WarehouseOperationEnum.GoodsReceipt });
+                var note = new WarehouseGoodsNote { Id = 5, NoteType = 3 };
+                note.Lines = new System.Collections.ObjectModel.ObservableCollection<WarehouseGoodsNoteLine> { new WarehouseGoodsNoteLine { ItemId = 1, Quantity = 2 }, new WarehouseGoodsNoteLine { ItemId = 2, Quantity = 3 } };
+
+                note.Booked(context);
+                note.Booked(context);
+
+                Assert.Equal(new decimal[] { 2, 3 }, context.WarehouseLedger.Local.Select(x => x.QuantityDebit));
+            }
+        }
+
+        [Fact]
         public void PaymentTermsGiveTheDueDateAndTheDiscountOfTheDayPaid()
         {
             var calculator = new PaymentTermsCalculator();

@@ -204,10 +204,16 @@ namespace WellaVo.Data.Models
         /// <summary>
         /// Books the note into the warehouse ledger: one entry for each line, on the debit side for a
         /// receipt and on the credit side for an issue. The note type's number is its warehouse
-        /// operation.
+        /// operation. A note already in the ledger is not booked again, so a booked note can be
+        /// saved again (to cancel it, say).
         /// </summary>
         public void Booked(WellaVoDbContext context)
         {
+            if (context.WarehouseLedger.Any(x => x.GoodsNoteId == this.Id))
+            {
+                return;
+            }
+
             var noteType = context.Category.Single(x => x.Id == this.NoteType);
             var operation = (WarehouseOperationEnum)noteType.No;
             var isIssue = operation == WarehouseOperationEnum.GoodsIssue || operation == WarehouseOperationEnum.SalesReceipt;
