@@ -53,6 +53,9 @@ namespace WellaVo.Administration
             }
         }
 
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public ExcelImportTemplate SelectedItem => SelectedTemplate;
+
         private ObservableCollection<ExcelImportTemplate> templateList;
 
         public ObservableCollection<ExcelImportTemplate> TemplateList

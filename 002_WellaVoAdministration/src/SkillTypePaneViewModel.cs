@@ -52,6 +52,9 @@ namespace WellaVo.Administration
             }
         }
 
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public SkillType SelectedItem => SelectedSkillType;
+
         /// <summary>
         /// Reloads categories from the database into the existing collection rather than replacing
         /// it, so bindings keep the same instance.

@@ -69,6 +69,9 @@ namespace WellaVo.Administration {
                 ((DelegateCommand)DeleteCommand).RaiseCanExecuteChanged();
             }
         }
+
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public Tag SelectedItem => SelectedTag;
         void SelectRow(int id) {
             // Each read of Tags runs a new query and yields new instances, so the row is found
             // again by Id instead of by reference.

@@ -43,6 +43,9 @@ namespace WellaVo.Administration {
             }
         }
 
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public TagType SelectedItem => SelectedTagType;
+
         protected override void LoadData(WellaVoDbContext db) {
             if (TagTypes == null)
                 TagTypes = new ObservableCollection<TagType>();

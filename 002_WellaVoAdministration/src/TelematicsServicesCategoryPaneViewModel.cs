@@ -59,6 +59,9 @@ namespace WellaVo.Administration
             }
         }
 
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public TelematicsServicesCategory SelectedItem => SelectedTelematicsServicesCategory;
+
         #region Methods
 
         protected override void LoadData(WellaVoDbContext db)

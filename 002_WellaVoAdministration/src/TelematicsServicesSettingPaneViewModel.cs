@@ -138,6 +138,9 @@ namespace WellaVo.Administration
             }
         }
 
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public TelematicsServicesSetting SelectedItem => this.SelectedTelematicsServicesSetting;
+
         #endregion
 
         #region Methods

@@ -40,6 +40,9 @@ namespace WellaVo.Administration
                 ((DelegateCommand)DeleteCommand).RaiseCanExecuteChanged();
             }
         }
+
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public Themes SelectedItem => SelectedTheme;
         public ObservableCollection<Themes> Themes
         {
             get => themes;

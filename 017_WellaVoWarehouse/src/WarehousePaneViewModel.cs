@@ -55,6 +55,9 @@ namespace WellaVo.Warehouse
             }
         }
 
+        /// <summary>The selected row, under the name the Report button fills the report's variables from.</summary>
+        public Data.Models.Warehouse SelectedItem => this.SelectedWarehouse;
+
         /// <summary>
         /// Reloads stores into the existing collection rather than replacing it, so bindings to
         /// Warehouses stay attached.
