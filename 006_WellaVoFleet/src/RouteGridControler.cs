@@ -170,7 +170,7 @@ namespace WellaVo.Fleet
             // Edits made in any editor other than the numeric input trigger a recalculation.
             if (e.EditingElement != null && e.EditingElement.GetType() != typeof(RadMaskedNumericInput))
             {
-                vm = e.Cell.Value as RouteServiceLinkVM;
+                vm = e.Cell.DataContext as RouteServiceLinkVM;
                 vm.Calculate();
             }
 
@@ -180,7 +180,7 @@ namespace WellaVo.Fleet
                 return;
             }
 
-            vm = e.Cell.Value as RouteServiceLinkVM;
+            vm = e.Cell.DataContext as RouteServiceLinkVM;
             
             if (vm == null || vm.PriceListService == null||
                 vm.PriceListService.MeasureUnit == null || 
