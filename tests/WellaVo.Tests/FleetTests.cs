@@ -3,6 +3,7 @@ namespace WellaVo.Tests
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
+    using System.Reflection;
     using WellaVo.Data.Models;
     using WellaVo.Fleet;
     using WellaVo.Infrastructure;
@@ -10,6 +11,11 @@ namespace WellaVo.Tests
 
     public class FleetTests
     {
+        static FleetTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+        }
+
         private static ObservableCollection<VehicleMedia> Photos(params int[] positions)
         {
             return new ObservableCollection<VehicleMedia>(positions.Select(p => new VehicleMedia { Id = p, Position = p, IsImage = true }));
@@ -87,6 +93,19 @@ namespace WellaVo.Tests
             form.SelectedMediaData = picture;
             Assert.Equal(new[] { picture }, form.SelectedMediaItems);
             Assert.Empty(form.SelectedExposeMediaItems);
+        }
+
+        [Fact]
+        public void TheTelematicsMapOpensOnTheFourSourcesItsRibbonStartsWithChecked()
+        {
+            var context = new ServicesDoneTests.ServicesContext();
+            var getData = typeof(MapAssetItemAction).GetMethod("GetData", BindingFlags.NonPublic | BindingFlags.Static);
+
+            // MapPane's first load asks for TelematicsProvider.Omnitracs.
+            Assert.Empty((IEnumerable<LocationDataInfo>)getData.Invoke(null, new object[] { TelematicsProvider.Omnitracs, context }));
+            Assert.Equal(
+                "select * from LocationDataInfo where (CashDeskId is not null) OR (Provider = 8 and TelematicsDeviceId is not null) OR (Provider = 2 and TelematicsDeviceId is not null) OR (TransAmId is not null)",
+                ((ServicesDoneTests.ServicesConnection)context.Database.Connection).Commands.Single());
         }
 
         [Fact]

@@ -155,7 +155,7 @@ namespace WellaVo.Tests
         /// The program's context with its sets held in memory; its connection is the test database,
         /// which answers the SQL that the code sends itself.
         /// </summary>
-        private class ServicesContext : WellaVoDbContext
+        internal class ServicesContext : WellaVoDbContext
         {
             static ServicesContext()
             {
@@ -227,6 +227,14 @@ namespace WellaVo.Tests
                     table.Columns.Add("price", typeof(decimal));
                     table.Rows.Add(sql.Contains("Sell") ? 30m : 18m);
                 }
+                else if (sql.StartsWith("select * from LocationDataInfo where ("))
+                {
+                    // No vehicle has a position yet: the view's columns and no rows.
+                    foreach (var property in typeof(LocationDataInfo).GetProperties())
+                    {
+                        table.Columns.Add(property.Name);
+                    }
+                }
                 else if (sql.StartsWith("select dbo.GetNextPeriodDate("))
                 {
                     table.Columns.Add("date", typeof(DateTime));
@@ -271,7 +279,7 @@ namespace WellaVo.Tests
             }
         }
 
-        private class ServicesConnection : DbConnection
+        internal class ServicesConnection : DbConnection
         {
             private ConnectionState state = ConnectionState.Closed;
 

@@ -21,7 +21,7 @@ namespace WellaVo.Data.Models
         IDEM = Idem,
         TomTom = 16,
         Holux = 32,
-        Omnitracs = 64,
+        Omnitracs = TransAM | Styletronic | CashDesk | Idem,
         PP = 128
     }
 }
