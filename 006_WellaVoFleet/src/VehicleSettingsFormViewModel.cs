@@ -58,7 +58,7 @@ namespace WellaVo.Fleet {
 
 		public int? TelematicProvider {
 			get {
-				if (this.DataAction == DataAction.NewSetting) {
+				if (this.DataAction == DataAction.NewSetting || this.IsReadOnly) {
 					return this.Settings.TelematicProvider;
 				}
 				else {
@@ -88,7 +88,7 @@ namespace WellaVo.Fleet {
 				}
 				this.SetProperty(ref this.settings, value, nameof(this.Settings));
 				// This goes through TelematicProvider, which writes to EditObject and may propose
-				// a device code.
+				// a device code; read-only, it already reads Settings, so nothing is written.
 				this.TelematicProvider = value?.TelematicProvider;
 				// In NewSetting mode both getters read Settings, so the bound fields must re-read
 				// after it changes.

@@ -109,6 +109,18 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void SteppingThroughAVehiclesSettingsHistoryShowsEachRecordAndLeavesTheCurrentSettingAsItIs()
+        {
+            var current = new VehicleSetting { TelematicProvider = (int)TelematicsProvider.Idem };
+            var form = new VehicleSettingsFormViewModel { DataAction = DataAction.Display, EditObject = current };
+
+            // "<" shows the previous record as Settings.
+            form.Settings = new VehicleSetting { TelematicProvider = (int)TelematicsProvider.Styletronic };
+            Assert.Equal((int)TelematicsProvider.Styletronic, form.TelematicProvider);
+            Assert.Equal((int)TelematicsProvider.Idem, current.TelematicProvider);
+        }
+
+        [Fact]
         public void TheAddressChooserOffersTheGeocodingResultsTheRouteFormHandsItAsAList()
         {
             var results = new List<ApiAddress>
