@@ -1,3 +1,7 @@
+// Mono's test host on Arm64 has crashed at times while test classes ran side by side, so they run one
+// after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WellaVo.Tests
 {
     using System;
