@@ -101,8 +101,8 @@ namespace WellaVo.Tests
         {
             using (var context = new WellaVoDbContext("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True")
             {
-                Category = new ServicesDoneTests.MemorySet<Category>(),
-                WarehouseLedger = new ServicesDoneTests.MemorySet<WarehouseLedger>(),
+                Category = new MemorySet<Category>(),
+                WarehouseLedger = new MemorySet<WarehouseLedger>(),
             })
             {
                 context.Category.Add(new Category { Id = 3, CategoryTypeId = (int)CategoryTypeEnum.WarehouseNoteType, No = (int)WarehouseOperationEnum.GoodsReceipt });

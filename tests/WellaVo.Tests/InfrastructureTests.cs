@@ -1,13 +1,11 @@
 namespace WellaVo.Tests
 {
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Data.Entity;
     using System.IO;
     using System.Linq;
-    using System.Linq.Expressions;
     using System.Runtime.CompilerServices;
     using System.Text;
     using DocumentFormat.OpenXml;
@@ -255,59 +253,6 @@ namespace WellaVo.Tests
                 this.NrSeriesLink.Add(new NrSeriesLink { Id = id, EntityId = id, NrSeriesId = id });
                 this.NrSeries.Add(new NrSeries { Id = id, Name = entityName, Pattern = pattern });
                 this.NrSeriesLine.Add(new NrSeriesLine { Id = id, NrSeriesId = id, IsOpen = true, StartDate = DateTime.Today.AddDays(-1), StartNo = "PAY0001", EndNo = "PAY9999", IncrementBy = 1 });
-            }
-        }
-
-        /// <summary>A set over a list: queries run in memory, and AddRange records what it got.</summary>
-        internal class MemorySet<T> : DbSet<T>, IQueryable<T>
-            where T : class
-        {
-            private readonly ObservableCollection<T> local = new ObservableCollection<T>();
-
-            public List<T> Added { get; } = new List<T>();
-
-            public override ObservableCollection<T> Local
-            {
-                get { return this.local; }
-            }
-
-            Type IQueryable.ElementType
-            {
-                get { return typeof(T); }
-            }
-
-            Expression IQueryable.Expression
-            {
-                get { return this.local.AsQueryable().Expression; }
-            }
-
-            IQueryProvider IQueryable.Provider
-            {
-                get { return this.local.AsQueryable().Provider; }
-            }
-
-            public override T Add(T entity)
-            {
-                this.local.Add(entity);
-                return entity;
-            }
-
-            public override IEnumerable<T> AddRange(IEnumerable<T> entities)
-            {
-                var list = entities.ToList();
-                this.Added.AddRange(list);
-                list.ForEach(x => this.local.Add(x));
-                return list;
-            }
-
-            IEnumerator<T> IEnumerable<T>.GetEnumerator()
-            {
-                return this.local.GetEnumerator();
-            }
-
-            IEnumerator IEnumerable.GetEnumerator()
-            {
-                return this.local.GetEnumerator();
             }
         }
     }

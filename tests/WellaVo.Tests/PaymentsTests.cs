@@ -1,12 +1,10 @@
 namespace WellaVo.Tests
 {
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Data.Entity;
     using System.Linq;
-    using System.Linq.Expressions;
     using System.Runtime.CompilerServices;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
@@ -155,46 +153,6 @@ namespace WellaVo.Tests
             {
                 return ++this.Saved;
             }
-        }
-
-        /// <summary>A set over a list: adds and removes run in memory.</summary>
-        private class MemorySet<T> : DbSet<T>, IQueryable<T>
-            where T : class
-        {
-            private readonly ObservableCollection<T> local = new ObservableCollection<T>();
-
-            public override ObservableCollection<T> Local => this.local;
-
-            Type IQueryable.ElementType => typeof(T);
-
-            Expression IQueryable.Expression => this.local.AsQueryable().Expression;
-
-            IQueryProvider IQueryable.Provider => this.local.AsQueryable().Provider;
-
-            public override T Add(T entity)
-            {
-                this.local.Add(entity);
-                return entity;
-            }
-
-            public override T Remove(T entity)
-            {
-                this.local.Remove(entity);
-                return entity;
-            }
-
-            public override IEnumerable<T> RemoveRange(IEnumerable<T> entities)
-            {
-                foreach (var entity in entities.ToList())
-                {
-                    this.local.Remove(entity);
-                }
-                return entities;
-            }
-
-            IEnumerator<T> IEnumerable<T>.GetEnumerator() => this.local.GetEnumerator();
-
-            IEnumerator IEnumerable.GetEnumerator() => this.local.GetEnumerator();
         }
     }
 }

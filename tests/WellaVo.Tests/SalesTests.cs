@@ -148,8 +148,8 @@ namespace WellaVo.Tests
             public SalesContext()
                 : base("Data Source=SalesTests;Initial Catalog=WellaVo;Integrated Security=True")
             {
-                this.PriceList = new ServicesDoneTests.MemorySet<PriceList>();
-                this.VatRate = new ServicesDoneTests.MemorySet<VatRate>();
+                this.PriceList = new MemorySet<PriceList>();
+                this.VatRate = new MemorySet<VatRate>();
             }
         }
     }

@@ -1,7 +1,6 @@
 namespace WellaVo.Tests
 {
     using System;
-    using System.Collections;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -11,7 +10,6 @@ namespace WellaVo.Tests
     using System.Data.Entity.Infrastructure;
     using System.Data.SqlClient;
     using System.Linq;
-    using System.Linq.Expressions;
     using System.Reflection;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
@@ -385,42 +383,6 @@ namespace WellaVo.Tests
             {
                 this.connection.Commands.Add(this.CommandText);
                 return ServicesDatabase.Answer(this.connection, this.CommandText, this.DbParameterCollection).CreateDataReader();
-            }
-        }
-
-        /// <summary>A set over a list: queries, adds and finds run in memory (SalesTests use it too).</summary>
-        internal class MemorySet<T> : DbSet<T>, IQueryable<T>
-            where T : class
-        {
-            private readonly ObservableCollection<T> local = new ObservableCollection<T>();
-
-            public override ObservableCollection<T> Local => this.local;
-
-            Type IQueryable.ElementType => typeof(T);
-
-            Expression IQueryable.Expression => this.local.AsQueryable().Expression;
-
-            IQueryProvider IQueryable.Provider => this.local.AsQueryable().Provider;
-
-            public override T Add(T entity)
-            {
-                this.local.Add(entity);
-                return entity;
-            }
-
-            public override T Find(params object[] keyValues)
-            {
-                return this.local.SingleOrDefault(x => Equals(((dynamic)x).Id, keyValues[0]));
-            }
-
-            IEnumerator<T> IEnumerable<T>.GetEnumerator()
-            {
-                return this.local.GetEnumerator();
-            }
-
-            IEnumerator IEnumerable.GetEnumerator()
-            {
-                return this.local.GetEnumerator();
             }
         }
     }

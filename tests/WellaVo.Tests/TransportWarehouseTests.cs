@@ -100,9 +100,9 @@ namespace WellaVo.Tests
             public TransportContext()
                 : base("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True")
             {
-                this.LoadingPoint = new InfrastructureTests.MemorySet<LoadingPoint>();
-                this.ContractPosition = new InfrastructureTests.MemorySet<ContractPosition>();
-                this.Parcel = new InfrastructureTests.MemorySet<Parcel>();
+                this.LoadingPoint = new MemorySet<LoadingPoint>();
+                this.ContractPosition = new MemorySet<ContractPosition>();
+                this.Parcel = new MemorySet<Parcel>();
             }
         }
 
