@@ -4,6 +4,7 @@ namespace WellaVo.Tests
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Reflection;
+    using System.Runtime.CompilerServices;
     using WellaVo.Data.Models;
     using WellaVo.Fleet;
     using WellaVo.Infrastructure;
@@ -13,7 +14,8 @@ namespace WellaVo.Tests
     {
         static FleetTests()
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
+            // DataTests fixes EF's provider manifest token, so the map's context never connects.
+            RuntimeHelpers.RunClassConstructor(typeof(DataTests).TypeHandle);
         }
 
         private static ObservableCollection<VehicleMedia> Photos(params int[] positions)
