@@ -73,13 +73,13 @@ namespace WellaVo.Administration
         {
             var theme = SelectedTheme;
 
-            // No list refresh happens here, so the Themes collection only picks up a new row the
-            // next time LoadData runs.
             var formController = new FormController<Themes, ThemeForm>(
                 0,
                 DataAction.New);
 
             formController.ShowDialog();
+
+            LoadViewModel();
 
             if (theme != null)
             {
@@ -103,6 +103,8 @@ namespace WellaVo.Administration
 
             formController.ShowDialog();
 
+            LoadViewModel();
+
             SelectRow(id);
         }
 
@@ -121,6 +123,8 @@ namespace WellaVo.Administration
                 DataAction.Delete);
 
             formController.ShowDialog();
+
+            LoadViewModel();
 
             // If the delete went through, this match fails and the selection is cleared.
             SelectRow(id);
