@@ -126,7 +126,8 @@ namespace WellaVo.Administration
 
             LoadViewModel();
 
-            // If the delete went through, this match fails and the selection is cleared.
+            // The reload is queued, so this match still finds the row; if the delete went through,
+            // LoadData's own lookup by Id then clears the selection.
             SelectRow(id);
         }
 
