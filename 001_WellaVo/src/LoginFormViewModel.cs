@@ -443,6 +443,7 @@ namespace WellaVo
         {
             var passwordBox = parameter as IconTextBoxControl;
             if (IsPasswordChanged || (!string.IsNullOrWhiteSpace(passwordBox.Password) &&
+                                      string.Compare(passwordBox.Password, "******") != 0 &&
                                       string.Compare(passwordBox.Password, Password) != 0))
             {
                 Password = passwordBox.Password;
@@ -521,7 +522,17 @@ namespace WellaVo
                     CloseAction?.Invoke();
                 });
                 
-            });
+            }).ContinueWith(t =>
+            {
+                Application.Current.Dispatcher.Invoke(() =>
+                {
+                    Mouse.OverrideCursor = null;
+                    ProgressBarVisibility = false;
+                    IsGridEnable = true;
+                    EnableCloseButton = true;
+                    App.HandleException(t.Exception);
+                });
+            }, TaskContinuationOptions.OnlyOnFaulted);
 
         }
 
