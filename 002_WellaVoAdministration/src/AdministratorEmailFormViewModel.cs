@@ -29,7 +29,7 @@ namespace WellaVo.Administration
             }
             else
             {
-                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.[\w\-]+)*\.(\w){2,})$");
                 return regex.IsMatch(this.EditObject.Value);
             }
         }

@@ -800,7 +800,7 @@ namespace WellaVo.Infrastructure
                 user.DbName = userName;
             }
 
-            var emailPattern = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var emailPattern = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.[\w\-]+)*\.(\w){2,})$");
             if (string.IsNullOrWhiteSpace(email))
             {
                 email = userName;
