@@ -127,10 +127,13 @@ namespace WellaVo.Administration
                 this.PrevRecordCommand = new DelegateCommand(this.OnPrevRecordCommand, this.CanPrevRecordCommand);
                 this.NextRecordCommand = new DelegateCommand(this.OnNextRecordCommand, this.CanNextRecordCommand);
 
-                // Browsing starts at the newest link. An empty history makes the index -1 and the
-                // indexer throws.
+                // Browsing starts at the newest link. An empty history makes the index -1 and no
+                // link is shown.
                 this.Position = history.Count - 1;
-                this.CashDeskLink = history[this.Position];
+                if (this.Position >= 0)
+                {
+                    this.CashDeskLink = history[this.Position];
+                }
             }
         }
 
