@@ -174,7 +174,7 @@ namespace WellaVo.Administration {
             if (string.IsNullOrWhiteSpace(text)) {
                 return false;
             }
-            var regex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$");
+            var regex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.[\\w\\-]+)*\\.(\\w){2,})$");
             return regex.IsMatch(text);
         }
     }
