@@ -627,7 +627,7 @@ namespace WellaVo.Administration
 				}
 				else
 				{
-					var fileCabiniet = FileCabinets.FirstOrDefault(x => string.Compare(x.Id, EditObject.FileCabinetId) == 0);
+					var fileCabiniet = FileCabinets?.FirstOrDefault(x => string.Compare(x.Id, EditObject.FileCabinetId) == 0);
 					if (fileCabiniet != null)
 					{
 						FileDialogs = DocuwareConnectionHelper.GetStoreDialogs(fileCabiniet.Name, ValteMexSettings.DocuwareOrganisationName, null);
@@ -852,9 +852,9 @@ namespace WellaVo.Administration
 			var selectedFileCabinet = FileCabinets.FirstOrDefault(x => string.Compare(x.Id, EditObject.FileCabinetId) == 0);
 			if (selectedFileCabinet != null)
 			{
-				// Dialogs are refetched only when the cabinet changed; a dialog change keeps the
-				// current dialog list.
-				if (!isDialog)
+				// Dialogs are refetched when the cabinet changed or the dialog was cleared; any
+				// other dialog change keeps the current dialog list.
+				if (!isDialog || string.IsNullOrEmpty(EditObject.DialogId))
 				{
 					FileDialogs = DocuwareConnectionHelper.GetStoreDialogs(selectedFileCabinet.Name, ValteMexSettings.DocuwareOrganisationName, null);
 				}
