@@ -50,8 +50,9 @@ namespace WellaVo.Administration {
 			EditObject = DataAction == DataAction.CREATE ? (new Setup()) : DbContext.Setup.Local.Single(x => x.Id == EditObjectId);
 
 			// Encrypted values are decrypted for display, then shown either as text or as the
-			// UTF-8 bytes of the plaintext.
-			if(EditObject.IsEncrypted) {
+			// UTF-8 bytes of the plaintext. An encrypted entry saved without a blob is read like
+			// an unencrypted one.
+			if(EditObject.IsEncrypted && EditObject.BlobValue != null) {
 				if(EditObject.IsText) {
 					TextValue = LoadBlob();
 				} else {
@@ -151,9 +152,9 @@ namespace WellaVo.Administration {
 			if(EditObject.IsBlob && !EditObject.IsText) {
 				EditObject.BlobValue = BlobByteValue;
 			}
-			// Encryption runs last so it wraps the final bytes. If EditObject.BlobValue is null at
-			// this point, GetString throws.
-			if(EditObject.IsEncrypted) {
+			// Encryption runs last so it wraps the final bytes. It is skipped when EditObject.BlobValue
+			// is null at this point.
+			if(EditObject.IsEncrypted && EditObject.BlobValue != null) {
 				UpdateBlob(EditObject.BlobValue);
 			}
 			
