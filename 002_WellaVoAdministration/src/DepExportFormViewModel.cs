@@ -279,7 +279,14 @@ namespace WellaVo.Administration
                 return false;
             }
 
-            return Regex.IsMatch(this.Email, EmailRegEx, RegexOptions.IgnoreCase);
+            try
+            {
+                return Regex.IsMatch(this.Email, EmailRegEx, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(100));
+            }
+            catch (RegexMatchTimeoutException)
+            {
+                return false;
+            }
         }
     }
 }
