@@ -744,10 +744,13 @@ namespace WellaVo.Administration
         {
             DocuWareSettingsJson result = null;
             // A missing row or an empty blob yields a fresh settings object of type "None". It has
-            // no invoice entries and no modules list.
+            // the three empty invoice entries and an empty modules list.
             if (docuwareSetup == null || docuwareSetup.BlobValue == null || docuwareSetup.BlobValue.Length == 0)
             {
-                result = new DocuWareSettingsJson { ConnectionType = "None" };
+                result = new DocuWareSettingsJson { ConnectionType = "None", Modules = new ObservableCollection<DocuWareModuleJson>(), IncomingInvoiceSettings = new ObservableCollection<DocuWareIncomingInvoiceJson>() };
+                result.IncomingInvoiceSettings.Add(new DocuWareIncomingInvoiceJson { FormName = IncomingInvoiceForm.VendorProposal.ToString() });
+                result.IncomingInvoiceSettings.Add(new DocuWareIncomingInvoiceJson { FormName = IncomingInvoiceForm.BookingProposal.ToString() });
+                result.IncomingInvoiceSettings.Add(new DocuWareIncomingInvoiceJson { FormName = IncomingInvoiceForm.BookedInvoice.ToString() });
                 return result;
             }
             // The blob is UTF-8 text of an encrypted JSON document. SaveChanges writes it with the
@@ -1304,16 +1307,16 @@ namespace WellaVo.Administration
         }
 
         /// <summary>
-        /// A chosen cabinet without a chosen dialog fails validation. The dialogs start as empty
-        /// objects rather than null, so their Id can be read.
+        /// A chosen cabinet without a chosen dialog fails validation. A null dialog counts as not
+        /// chosen.
         /// </summary>
         private bool VerifyFileCabinetAndDialog()
         {
-            if (!string.IsNullOrWhiteSpace(ToCheckSelectedFileCabinet) && string.IsNullOrWhiteSpace(ToCheckSelectedDialog.Id))
+            if (!string.IsNullOrWhiteSpace(ToCheckSelectedFileCabinet) && (ToCheckSelectedDialog == null || string.IsNullOrWhiteSpace(ToCheckSelectedDialog.Id)))
                 return false;
-            if (!string.IsNullOrWhiteSpace(ToBookSelectedFileCabinet) && string.IsNullOrWhiteSpace(ToBookSelectedDialog.Id))
+            if (!string.IsNullOrWhiteSpace(ToBookSelectedFileCabinet) && (ToBookSelectedDialog == null || string.IsNullOrWhiteSpace(ToBookSelectedDialog.Id)))
                 return false;
-            if (!string.IsNullOrWhiteSpace(ToPaySelectedFileCabinet) && string.IsNullOrWhiteSpace(ToPaySelectedDialog.Id))
+            if (!string.IsNullOrWhiteSpace(ToPaySelectedFileCabinet) && (ToPaySelectedDialog == null || string.IsNullOrWhiteSpace(ToPaySelectedDialog.Id)))
                 return false;
             return true;
         }
@@ -1412,7 +1415,7 @@ namespace WellaVo.Administration
         private void OnChangeFileCabintetCommand(DocuWareModuleJson obj)
         {
             var fields = DocuwareConnectionHelper.GetAllFieldsForCabinet(obj.FileCabinet, null, ValteMexSettings.DocuwareOrganisationName, "DW");
-            obj.AllSearchFields = new ObservableCollection<DocuWareItem>(fields);
+            obj.AllSearchFields = new ObservableCollection<DocuWareItem>(fields ?? new List<DocuWareItem>());
             obj.SearchField = null;
         }
 
