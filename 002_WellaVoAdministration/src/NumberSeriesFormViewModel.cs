@@ -153,10 +153,9 @@ namespace WellaVo.Administration
             {
                 // Read-only only when editing and a line of this series has both a last number and
                 // a last date used; changing the pattern after numbers were issued would mismatch
-                // them. SingleOrDefault throws if two such lines are loaded, so at most one line
-                // per series may carry usage.
+                // them. Any number of lines per series may carry usage.
                 return DataAction == WellaVo.Infrastructure.DataAction.Edit &&
-                             DbContext.NrSeriesLine.Local.SingleOrDefault(x => x.NrSeriesId == EditObject.Id && !string.IsNullOrWhiteSpace(x.LastNoUsed) && x.LastDateUsed != null) != null;
+                             DbContext.NrSeriesLine.Local.Any(x => x.NrSeriesId == EditObject.Id && !string.IsNullOrWhiteSpace(x.LastNoUsed) && x.LastDateUsed != null);
             }
         }
 
@@ -543,14 +542,13 @@ namespace WellaVo.Administration
 
         private void SelectRow(int id)
         {
-            // SingleOrDefault throws if two lines share an id; new unsaved lines all share zero,
-            // so more than one pending add can throw here.
-            this.SelectedItem = this.NrSeriesLines.SingleOrDefault(x => x.Id == id);
+            // New unsaved lines all share zero, so the first line with the id is selected.
+            this.SelectedItem = this.NrSeriesLines.FirstOrDefault(x => x.Id == id);
         }
 
         private void SelectDetail(int id)
         {
-            this.SelectedEntity = this.NrSeriesLinkEntities.SingleOrDefault(x => x.Id == id);
+            this.SelectedEntity = this.NrSeriesLinkEntities.FirstOrDefault(x => x.Id == id);
         }
 
         private bool ValidatePattern()
