@@ -341,7 +341,13 @@ namespace WellaVo.Administration
             // materialized before the loop.
             foreach (string userName in DbContext.DbRoleMapping.Where(r => r.RoleName == Role.Name).Select(r => r.UserName).ToList())
             {
-                RemoveUserFromRole(userName);
+                if (!RemoveUserFromRole(userName))
+                {
+                    // The role keeps its links and rights, since the drop would fail while a
+                    // member remains. This runs off the UI thread, so the message is shown there.
+                    Application.Current.Dispatcher.Invoke(() => WellaVo.Infrastructure.MessageService.MessageService.ShowAlertMessage(string.Format("{0} {1}", LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:UnableAddUserToDMSGroupMessage"), userName)));
+                    return;
+                }
             }
             // Only the first link for the role is removed.
             var toRemove = DbContext.DWGroupDbRoleLink.FirstOrDefault(x => x.RoleId == Role.Uid);
@@ -394,14 +400,9 @@ namespace WellaVo.Administration
 
         private bool IsLoginExisting(string loginName)
         {
-            string dbUsername = ApplicationSettings.SqlUsername;
-
             string sql = "select name from sys.database_principals where name = {0}";
-            if (ExecSql(sql, dbUsername ?? string.Empty) != -1)
-            {
-                return true;
-            }
-            return false;
+            // The query returns one row for each matching principal.
+            return DbContext.Database.SqlQuery<string>(sql, loginName).Any();
         }
 
         private int ExecSql(string sql, params object[] parameters)
@@ -433,6 +434,8 @@ namespace WellaVo.Administration
         private void OnRemoveUserCommand()
         {
             var mapping = SelectedItem;
+            if (mapping == null)
+                return;
             roleMembers.Remove(mapping);
             // The entity is only marked Deleted in the tracker. The SQL DROP MEMBER happens on
             // save.

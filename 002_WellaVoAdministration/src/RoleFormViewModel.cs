@@ -313,7 +313,12 @@ namespace WellaVo.Administration
             //remove all members from the role
             foreach (string userName in DbContext.DbRoleMapping.Where(r => r.RoleName == Role.Name).Select(r => r.UserName).ToList())
             {
-                RemoveUserFromRole(userName);
+                if (!RemoveUserFromRole(userName))
+                {
+                    string message = "WellaVo.Resources:Strings:UnableAddUserToDMSGroupMessage".GetLocalizedValue<string>();
+                    MessageService.ShowAlertMessage($"{message} {userName}");
+                    return;
+                }
             }
 
             DWGroupDbRoleLink dWGroupDbRoleLink = DbContext.DWGroupDbRoleLink.FirstOrDefault(x => x.RoleId == Role.Uid);
@@ -391,12 +396,8 @@ namespace WellaVo.Administration
         private bool IsLoginExisting(string loginName)
         {
             string sqlToExec = string.Format("select loginname from master.dbo.syslogins where name = '{0}'", EscapeLiteral(loginName));
-            // ExecuteSqlCommand returns the affected row count, and a SELECT reports -1. Under
-            // that rule this check always returns false.
-            if (ExecSql(sqlToExec, null) != -1)
-                return true;
-
-            return false;
+            // The query returns one row for each matching login.
+            return DbContext.Database.SqlQuery<string>(sqlToExec).Any();
         }
 
         private int ExecSql(string sql, string db)
@@ -437,6 +438,8 @@ namespace WellaVo.Administration
         private void OnRemoveUserCommand()
         {
             var userToRemove = SelectedItem;
+            if (userToRemove == null)
+                return;
             roleMembers.Remove(userToRemove);
             DbContext.DbRoleMapping.Remove(userToRemove);
         }
