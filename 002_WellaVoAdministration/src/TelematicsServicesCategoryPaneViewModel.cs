@@ -20,7 +20,7 @@ namespace WellaVo.Administration
         private TelematicsServicesCategory selectedTelematicsServicesCategory;
         private ObservableCollection<TelematicsServicesCategory> telematicsServicesCategories;
 
-        private bool canDeleteAndAdd;
+        private bool canDeleteAndAdd = true;
         #endregion
 
         #region Constructors
