@@ -29,9 +29,10 @@ namespace WellaVo.Administration
 
         public TelematicsServicesSettingPaneViewModel()
         {
-            // Add and Delete both hang on canDeleteAndAdd, and nothing in this class ever sets it,
-            // so both commands stay disabled as long as it keeps its default of false.
-            this.AddCommand = new DelegateCommand(this.OnAddCommand, () => this.canDeleteAndAdd);
+            // Add becomes available once a category is selected. Delete hangs on canDeleteAndAdd,
+            // and nothing in this class ever sets it, so Delete stays disabled as long as it keeps
+            // its default of false.
+            this.AddCommand = new DelegateCommand(this.OnAddCommand, () => this.SelectedTelematicsServicesCategory != null);
             // Edit becomes available once a setting is selected and does not depend on
             // canDeleteAndAdd.
             this.EditCommand = new DelegateCommand(this.OnEditCommand, () => this.SelectedTelematicsServicesSetting != null);
