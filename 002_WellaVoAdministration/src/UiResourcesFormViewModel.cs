@@ -456,8 +456,11 @@ namespace WellaVo.Administration
             var paramVal = Parameters[0] as string;
             EditObject = DbContext.Setup.FirstOrDefault(x => string.Compare(paramVal, x.Name, true) == 0);
             // The blob holds the encrypted key as UTF-8 text, which is decoded before decrypting.
-            // A null blob makes GetString throw, so the setting must already hold a value.
-            ApiKey = new Crypto().Decrypt(System.Text.Encoding.UTF8.GetString(EditObject.BlobValue));
+            // A null blob leaves the key empty so a first key can be entered.
+            if (EditObject.BlobValue != null)
+            {
+                ApiKey = new Crypto().Decrypt(System.Text.Encoding.UTF8.GetString(EditObject.BlobValue));
+            }
         }
 
         public override void SaveChanges()
