@@ -797,12 +797,12 @@ namespace WellaVo.Administration
                     DbContext.DbUserLink.Add(DbUserLink);
                 }
 
-                // A user without a linked employee is treated as external.
-                IsExternalUser = DbUserLink.EmployeeId == null;
-
                 isHcAppUser = DbUserLink.IsWellaVoAppUser;
                 isMobileUser = DbUserLink.IsMobileUser;
                 canCreateUsers = DbUserLink.CanCreateUsers;
+
+                // A user without a linked employee is treated as external.
+                IsExternalUser = DbUserLink.EmployeeId == null;
             }
             this.User = this.EditObject;
 
