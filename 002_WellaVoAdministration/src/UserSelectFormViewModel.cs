@@ -135,9 +135,8 @@ namespace WellaVo.Administration
                 // Saving mapped users. AppUser.
                 List<AppUser> mappedUsers = (from u in this.usersList where u.IsMapped select u.User).ToList();
 
-                // Max throws on an empty DbRoleMapping table, since the column is a non-nullable
-                // int.
-                int maxNum = this.DbContext.DbRoleMapping.Max(r => r.UserId);
+                // Max is taken over a nullable int, so an empty DbRoleMapping table gives 0.
+                int maxNum = this.DbContext.DbRoleMapping.Max(r => (int?)r.UserId) ?? 0;
                 for (int i = 0; i < mappedUsers.Count(); i++)
                 {
                     // Mappings are only added to the context; nothing is saved to the database in
