@@ -704,7 +704,7 @@ namespace WellaVo.Booking
                     break;
             }
 
-            SearchAddressProviderBase.Initialize();
+            SearchAddressProviderBase?.Initialize();
         }
         #endregion
     }
