@@ -61,13 +61,14 @@ namespace WellaVo.Booking
                 }
                 else
                 {
+                    bool covered = false;
                     foreach (var wt in interWorkTimes)
                     {
-                        // One non-bookable work time among the matches rejects the whole check,
-                        // even if another one covers the occurrence.
+                        // Non-bookable work times are skipped; another one may still cover the
+                        // occurrence.
                         if (!wt.BookableFromCustomer)
                         {
-                            return false;
+                            continue;
                         }
 
                         if (wt.HasRecurrence)
@@ -84,19 +85,29 @@ namespace WellaVo.Booking
                                 {
                                     if (valids.Any(x => x.Start <= bookingVM.Start && x.End >= bookingVM.End))
                                     {
-                                        continue;
+                                        covered = true;
+                                        break;
                                     }
                                 }
                                 // Reached when the recurring work time has no occurrence fully
                                 // covering the booking, or none at all in the window.
-                                return false;
+                                continue;
                             }
 
                         }
+                        else
+                        {
+                            covered = true;
+                            break;
+                        }
+                    }
+                    if (!covered)
+                    {
+                        return false;
                     }
                     // проверка за Booking-VM дали се сече с позволения интервал
-                    interBooks = books.Where(x => (bookingVM.Start <= x.StartDate && bookingVM.End >= x.StartDate) ||
-                    (bookingVM.Start <= x.EndDate && bookingVM.End >= x.EndDate) || x.HasRecurrence).ToList();
+                    interBooks = books.Where(x => (x.StartDate <= bookingVM.End && x.EndDate >= bookingVM.Start) ||
+                    x.HasRecurrence).ToList();
 
                     // Any one-off booking that overlaps fails at once; recurring ones fail only if
                     // they produce an occurrence inside this occurrence's span.

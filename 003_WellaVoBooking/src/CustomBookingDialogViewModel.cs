@@ -1990,11 +1990,10 @@ namespace WellaVo.Booking
                 x.HasRecurrence == true).ToList();
 
             // The booking being edited and cancelled bookings are left out; recurring bookings are
-            // always taken and the others only when their start or end falls inside the span.
+            // always taken and the others only when they overlap the span.
             this.bookingsForPeriod = this.Context.Booking.Include(x => x.Attendees).Where(x => x.Id != this.CurrentBooking.Id &&
                         x.IsCancel == false &&
-                        ((startDate <= x.StartDate && this.endDateReccurence >= x.StartDate) ||
-                        (startDate <= x.EndDate && this.endDateReccurence >= x.EndDate) || x.HasRecurrence == true)).ToList();
+                        ((x.StartDate <= this.endDateReccurence && x.EndDate >= startDate) || x.HasRecurrence == true)).ToList();
         }
 
         public void SearchAddressProviderBase_SearchCompleted(object sender, EventArgs e)
