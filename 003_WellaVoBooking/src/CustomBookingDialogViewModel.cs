@@ -2011,7 +2011,7 @@ namespace WellaVo.Booking
             }
             else
             {
-                this.Addresses.Clear();
+                this.Addresses?.Clear();
             }
         }
 
@@ -2376,9 +2376,9 @@ namespace WellaVo.Booking
                 customersAttendees.Clear();
                 for (int i = 0; i < companiesIdForRemove.Count; i++)
                 {
-                    // The lookup is by company id alone; SingleOrDefault throws if the same
-                    // company appears more than once among the attendees.
-                    var attendee = allAttendees.SingleOrDefault(x => x.CompanyId == companiesIdForRemove[i]);
+                    // The lookup is by company id and role, so a company that is both customer
+                    // and contractor is matched only in the role being processed.
+                    var attendee = allAttendees.SingleOrDefault(x => x.CompanyId == companiesIdForRemove[i] && x.IsClient == isClient);
 
                     if (attendee != null)
                     {
@@ -3658,11 +3658,13 @@ namespace WellaVo.Booking
         private void DeleteCompanyContactAttendees(WellaVoDbContext context, List<MailDocumentAndReceiver> deletedAttendes, List<BookingAttendee> companyContactsAttendees, List<int> attendeesIdForRemove)
         {
             companyContactsAttendees.Clear();
+            var bookingId = CurrentBooking.Id;
             for (int i = 0; i < attendeesIdForRemove.Count; i++)
             {
-                // This query runs against the whole attendee table without filtering by booking,
-                // unlike the other attendee comparisons.
-                var attendee = context.BookingAttendee.SingleOrDefault(x => x.CompanyContactId == attendeesIdForRemove[i]);
+                var contactId = attendeesIdForRemove[i];
+                // This query is limited to the current booking's attendees, like the other
+                // attendee comparisons.
+                var attendee = context.BookingAttendee.SingleOrDefault(x => x.CompanyContactId == contactId && x.BookingId == bookingId);
                 if (attendee != null)
                 {
                     if (CurrentBooking.NotifyCompany == true)
