@@ -95,13 +95,19 @@ namespace WellaVo.Booking
                     return;
                 }
 
-                // Unhooked only after a successful save, so the shared search provider stops
+                // Unhooked after a successful save, so the shared search provider stops
                 // calling into this model.
                 model.SearchAddressProviderBase.SearchCompleted -= model.SearchAddressProviderBase_SearchCompleted;
                 model.MapAction.MapActionFinish -= model.MapAction_MapActionFinish;
 
                 bookingViewModel = null;
                 return;
+            }
+            // A booking dialog closed without saving no longer listens to the shared search provider.
+            CustomBookingDialogViewModel closedModel = dialogViewModel?.AdditionalData as CustomBookingDialogViewModel;
+            if (closedModel != null && closedModel.SearchAddressProviderBase != null)
+            {
+                closedModel.SearchAddressProviderBase.SearchCompleted -= closedModel.SearchAddressProviderBase_SearchCompleted;
             }
             // check for recurrence
             if (closeDialogEventArgs.DialogViewModel is RecurrenceDialogViewModel && closeDialogEventArgs.DialogResult == true)
