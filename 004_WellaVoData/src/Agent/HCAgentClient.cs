@@ -334,6 +334,8 @@ namespace WellaVo.Data.Agent
                 while (howManyBytes - bytesRead > 0)
                 {
                     int numberOfBytes = inputStream.Read(buffer, 0, howManyBytes - bytesRead);
+                    if (numberOfBytes == 0)
+                        throw new EndOfStreamException();
                     bytesRead += numberOfBytes;
                     memoryStream.Write(buffer, 0, numberOfBytes);
                 }
