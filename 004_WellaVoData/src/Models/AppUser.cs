@@ -227,7 +227,7 @@ namespace WellaVo.Data.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public AppUser()
