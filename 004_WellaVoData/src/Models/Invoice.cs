@@ -757,7 +757,7 @@ namespace WellaVo.Data.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public virtual void OnPropertyChanged(string propertyName)
