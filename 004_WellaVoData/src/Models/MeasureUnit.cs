@@ -183,7 +183,7 @@ namespace WellaVo.Data.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         #region INotifyPropertyChanged Members
