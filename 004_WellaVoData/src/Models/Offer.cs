@@ -697,7 +697,7 @@ namespace WellaVo.Data.Models
                 var offerLineVatRate = offerLine.VatRate ?? decimal.Zero;
                 TotalAmount += Math.Round((offerLine.Amount + offerLineVatAmount)* offerLine.Quantity, 6, MidpointRounding.AwayFromZero);
 
-                this.TotalAmountWithoutDiscount += Math.Round(offerLine.UnitPrice * (offerLineVatRate / 100) * offerLine.Quantity, 6, MidpointRounding.AwayFromZero);
+                this.TotalAmountWithoutDiscount += Math.Round(offerLine.UnitPrice * (1 + offerLineVatRate / 100) * offerLine.Quantity, 6, MidpointRounding.AwayFromZero);
             }
 
             NetAmount = netAmount;

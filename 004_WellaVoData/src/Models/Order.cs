@@ -711,7 +711,7 @@ namespace WellaVo.Data.Models
                 var orderLineVatRate = orderLine.VatRate ?? decimal.Zero;
                 TotalAmount += Math.Round((orderLine.Amount + orderLineVatAmount)* orderLine.Quantity, 6, MidpointRounding.AwayFromZero);
 
-                this.TotalAmountWithoutDiscount += Math.Round(orderLine.UnitPrice * (orderLineVatRate / 100) * orderLine.Quantity, 6, MidpointRounding.AwayFromZero);
+                this.TotalAmountWithoutDiscount += Math.Round(orderLine.UnitPrice * (1 + orderLineVatRate / 100) * orderLine.Quantity, 6, MidpointRounding.AwayFromZero);
             }
 
             NetAmount = netAmount;
