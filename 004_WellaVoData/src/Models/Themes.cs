@@ -159,7 +159,7 @@ namespace WellaVo.Data.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         #endregion
