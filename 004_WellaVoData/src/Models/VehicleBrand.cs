@@ -196,7 +196,7 @@ namespace WellaVo.Data.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode(); ;
+            return this.Id.GetHashCode();
         }
 
 

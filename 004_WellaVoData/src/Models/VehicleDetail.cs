@@ -442,7 +442,7 @@ namespace WellaVo.Data.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode(); ;
+            return this.Id.GetHashCode();
         }
 
 
