@@ -617,8 +617,8 @@ namespace WellaVo.Data.NumberSeries
                 lastUseNumber = calculator.GetDecimalValue(seriesLine.LastNoUsed, true);
 
                 if(((hasDate && lastUseDate.Value.Date < newStartDate) ||
-                    (hasDate && lastUseDate.Value.Date == newStartDate && lastUseNumber.Value < lastUseNumber)) ||
-                    lastUseNumber.Value < lastUseNumber)
+                    (hasDate && lastUseDate.Value.Date == newStartDate && lastUseNumber.Value < newstartNumber)) ||
+                    lastUseNumber.Value < newstartNumber)
                 {
                     hasIgnoreDate = true;
                 }
