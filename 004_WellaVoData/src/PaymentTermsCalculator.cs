@@ -87,7 +87,7 @@ namespace WellaVo.Data
 
             foreach (DiscountDays discountDays1 in discountDays)
             {
-                if (discountDays1.Date >= date)
+                if (discountDays1.Date >= date.Date)
                 {
                     return discountDays1.Discount;
                 }
@@ -188,7 +188,7 @@ namespace WellaVo.Data
                 discountDate = MoveToNextMonth(discountDate);
                 if (hasEom)
                 {
-                    discountDate = discountDate.AddMonths(1);
+                    discountDate = MoveToNextMonth(discountDate.AddDays(1));
                 }
             }
             else if (discountDate.Day <= 25 && hasEom)
@@ -229,7 +229,7 @@ namespace WellaVo.Data
                 tentativePaymentDate = MoveToNextMonth(tentativePaymentDate);
                 if (hasEom)
                 {
-                    tentativePaymentDate = tentativePaymentDate.AddMonths(1);
+                    tentativePaymentDate = MoveToNextMonth(tentativePaymentDate.AddDays(1));
                 }
             }
             else if (tentativePaymentDate.Day <= 25 && hasEom)
