@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using WellaVo.Data.Agent;
 using WellaVo.Data.Helpers;
@@ -153,7 +154,7 @@ namespace WellaVo.Data
 
         public bool CancelBooking(int bookingId, string message)
         {
-            return HttpClientHelper<bool>.HttpPut(BuildApiUrl(string.Format(CancelBookingUrl, bookingId, message)), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
+            return HttpClientHelper<bool>.HttpPut(BuildApiUrl(string.Format(CancelBookingUrl, bookingId, Uri.EscapeDataString(message))), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
         }
 
         public string MapUserToDatabases(List<UserObject> blobs)
