@@ -155,11 +155,12 @@ namespace WellaVo.Employee
             PrevRecordCommand = new DelegateCommand(OnPrevRecordCommand, () => Position > 0);
             NextRecordCommand = new DelegateCommand(OnNextRecordCommand, () => Position < history.Count - 1);
 
-            // Paging starts on the newest record, the last by FromDate. With no history, index -1
-            // throws on the next line.
+            // Paging starts on the newest record, the last by FromDate. With no history no
+            // record is shown.
             Position = history.Count - 1;
 
-            Address = history[Position];
+            if (Position >= 0)
+                Address = history[Position];
         }
 
         public override void CheckForMandatoryData()
