@@ -97,10 +97,10 @@ namespace WellaVo.Employee
             PrevRecordCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnPrevRecordCommand, () => this.Position > 0);
             NextRecordCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnNextRecordCommand, () => this.Position < this.history.Count - 1);
             // Position is set after both commands exist, because its setter raises
-            // CanExecuteChanged on them. With no history rows, Position becomes -1 and the indexer
-            // below throws.
+            // CanExecuteChanged on them. With no history rows, Position becomes -1 and no record
+            // is shown.
             Position = history.Count - 1;
-            Finance = history[Position];
+            Finance = history.Count > 0 ? history[Position] : null;
         }
 
         public override void SaveChanges()

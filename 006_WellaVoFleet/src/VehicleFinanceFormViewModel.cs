@@ -419,9 +419,9 @@ namespace WellaVo.Fleet
                     () => Position < history.Count - 1);
 
                 // Browsing starts at the newest record. With no history Position becomes -1 and
-                // the indexing that follows throws.
+                // the edited record is shown instead.
                 Position = history.Count - 1;
-                Finance = history[Position];
+                Finance = history.Count > 0 ? history[Position] : EditObject;
                 DepositCurrency = DbContext.Currency.ToList().Find(x => x.Id==Finance.DepositCyId);
                 PurchaseCurrency = DbContext.Currency.ToList().Find(x => x.Id == Finance.PurchaseCurrencyId);
                 MonthlyPriceCurrency = DbContext.Currency.ToList().Find(x => x.Id == Finance.MonthlyPriceCurrencyId); 

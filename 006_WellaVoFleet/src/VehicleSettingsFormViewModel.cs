@@ -182,10 +182,10 @@ namespace WellaVo.Fleet {
 				// DelegateCommand.
 				this.PrevRecordCommand = new DelegateCommand(this.OnPrevRecordCommand, () => this.Position > 0);
 				this.NextRecordCommand = new DelegateCommand(this.OnNextRecordCommand, () => this.Position < this.history.Count - 1);
-				// Start at the newest record. This needs at least one loaded setting for the
-				// vehicle, since an empty list gives an index of -1.
+				// Start at the newest record. With no loaded setting for the vehicle the index is
+				// -1 and the edited setting is shown instead.
 				this.Position = this.history.Count - 1;
-				this.Settings = this.history[this.Position];
+				this.Settings = this.history.Count > 0 ? this.history[this.Position] : this.EditObject;
 			}
 			else {
 				this.Settings = this.EditObject;
