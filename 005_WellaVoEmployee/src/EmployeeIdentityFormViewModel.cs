@@ -146,8 +146,8 @@ namespace WellaVo.Employee
             // 0 and 1.
             NextRecordCommand = new DelegateCommand(OnNextRecordCommand, () => Position < history.Count - 1);
             // Move the position to the end
-            Position = history.Count - 1;
-            Identity = history[Position];
+            Position = Math.Max(history.Count - 1, 0);
+            Identity = history.ElementAtOrDefault(Position);
         }
 
         public override void SaveChanges()
