@@ -98,7 +98,7 @@ namespace WellaVo.Employee
             NextRecordCommand = new DelegateCommand(OnNextRecordCommand, () => Position < history.Count - 1);
             // Viewing starts at the newest record, since history is sorted by FromDate ascending.
             Position = history.Count - 1;
-            Insurance = history[Position];
+            Insurance = history.Count > 0 ? history[Position] : null;
         }
 
         public override void SaveChanges()
