@@ -106,7 +106,7 @@ namespace WellaVo.Employee
             }
             set
             {
-                if (this.discount == value)
+                if (this.Discount == value)
                 {
                     return;
                 }
