@@ -409,8 +409,10 @@ namespace WellaVo.Fleet
                     return;
                 }
 
-                // The closing assignment found below is this same tracked object, then the very
-                // row just added, so that step closes today's new row.
+                // The new assignment is a separate row, so the closing step below finds only the
+                // stored open assignment.
+                CurrentVehicleNumberPlate = new VehicleNumberPlate();
+                CurrentVehicleNumberPlate.NumberPlateId = plateNumberId;
                 CurrentVehicleNumberPlate.FromDate = DateTime.Today;
                 CurrentVehicleNumberPlate.ThruDate = null;
                 CurrentVehicleNumberPlate.VehicleId = CurrentVehicle.Id;
@@ -490,15 +492,18 @@ namespace WellaVo.Fleet
                         .OrderBy(x => x.FromDate).ToList();
 
                 // Starts at the newest assignment. The field is set directly because the commands
-                // the setter raises do not exist yet. A plate with no history gives -1, and
-                // history[-1] throws.
+                // the setter raises do not exist yet. A plate with no history gives -1 and shows
+                // no assignment.
                 position = history.Count - 1;
                 PrevRecordCommand = new DelegateCommand(OnPrevRecordCommand, () => Position > 0);
                 NextRecordCommand = new DelegateCommand(OnNextRecordCommand, () => Position < history.Count - 1);
 
-                CurrentVehicleNumberPlate = history[Position];
-                // CurrentVehicle stays null if the assignment's vehicle no longer exists.
-                CurrentVehicle = DbContext.VehicleInfoDetail.SingleOrDefault(x => x.Id == CurrentVehicleNumberPlate.VehicleId);
+                if (history.Count > 0)
+                {
+                    CurrentVehicleNumberPlate = history[Position];
+                    // CurrentVehicle stays null if the assignment's vehicle no longer exists.
+                    CurrentVehicle = DbContext.VehicleInfoDetail.SingleOrDefault(x => x.Id == CurrentVehicleNumberPlate.VehicleId);
+                }
             }
 
             SetHeaderText();
