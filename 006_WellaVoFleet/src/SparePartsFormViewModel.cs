@@ -186,13 +186,12 @@ namespace WellaVo.Fleet
         {
             get
             {
-                // Throws when no link is selected, since TagLink is dereferenced without a null
-                // check.
-                return this.TagLink.Level;
+                // Returns null when no link is selected.
+                return this.TagLink?.Level;
             }
             set
             {
-                if (Equals(this.SelectedTagLevel, value))
+                if (this.TagLink == null || Equals(this.SelectedTagLevel, value))
                 {
                     return;
                 }
