@@ -136,6 +136,7 @@ namespace WellaVo.Fleet
                 if (value != null)
                 {
                     ParseTagLevels();
+                    SelectedLevel = null;
                 }
                 else
                 {
@@ -350,7 +351,10 @@ namespace WellaVo.Fleet
         void ParseTagLevels()
         {
             if (SelectedTag == null || string.IsNullOrWhiteSpace(SelectedTag.Levels))
+            {
+                Levels = new System.Collections.ObjectModel.ObservableCollection<string>();
                 return;
+            }
 
             // Levels are stored comma separated; for example "A,,B" gives the choices A and B
             // because empty entries are dropped.
