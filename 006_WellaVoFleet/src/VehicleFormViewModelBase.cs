@@ -1575,10 +1575,10 @@ namespace WellaVo.Fleet
 
         if (VehicleService.ServiceAfterKilometers)
         {
-          // The starting kilometers are stamped only when telematics data exists. Without it,
-          // whatever InitialKilometers already held is kept. The next-service value is taken from
+          // The starting kilometers are stamped only when telematics data exists and no start
+          // reading is stored yet. Otherwise, whatever InitialKilometers already held is kept. The next-service value is taken from
           // the field last computed by the VehicleNextServiceKilometers getter.
-          if (telematicsData != null)
+          if (telematicsData != null && VehicleService.InitialKilometers == null)
             VehicleService.InitialKilometers = currentVehicleKilometers;
           VehicleService.NextServiceKilometers = vehicleNextServiceKilometers;
         }
@@ -1785,13 +1785,13 @@ namespace WellaVo.Fleet
     }
 
     /// <summary>
-    /// The gross price shown is rebuilt from the stored net price and the VAT rate. The finance
+    /// The gross price shown is rebuilt from the stored net price and the VAT rate when VAT is declared. The finance
     /// panel stays disabled for new vehicles, commission vehicles and vehicles without an owner.
     /// The sale currency is always reset to the master company currency.
     /// </summary>
     protected virtual void InitSales()
     {
-      if (VehicleSale.VatRateId != null)
+      if (VehicleSale.VatRateId != null && VehicleSale.VATDeclare)
         GrossSellPrice = VehicleSale.Price.CalculateGrossPrice(FindVatRateValue(VehicleSale.VatRateId).GetValueOrDefault());
       else
         GrossSellPrice = VehicleSale.Price;
