@@ -57,7 +57,8 @@ namespace WellaVo.Fleet
         public static void OnDeleteVehicelMedia(VehicleMedia currentObject, WellaVoDbContext context, Vehicle editObject)
         {
             var index = -1;
-            // Throws if the deleted photo has no position, which is the case for the main photo.
+            // A photo with no position, which is the case for the main photo, needs no renumbering.
+            if (!currentObject.Position.HasValue) return;
             int i = currentObject.Position.Value;
 
             // Positions are renumbered only within the same group, exposed images or other
