@@ -1557,6 +1557,7 @@ namespace WellaVo.Fleet
             addressResultGrid.Children.Add(addressLabel);
             addressResultGrid.Children.Add(latMaskedNumeric);
             addressResultGrid.Children.Add(lonMaskedNumeric);
+            parentGrid.Children.Add(addressResultGrid);
         }
 
         private void ClearMapItems()
