@@ -96,7 +96,9 @@ namespace WellaVo.Infrastructure.Actions
                     ? LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Created")
                     : LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Updated");
 
-                // This path has no try/catch, so an exception ends the task without being shown.
+                // As in SendOffers, any failure is shown to the user instead of ending the task silently.
+                try
+                {
                 using (var context = new WellaVoDbContext())
                 {
                     context.GetDatabaseName();
@@ -119,6 +121,11 @@ namespace WellaVo.Infrastructure.Actions
                     {
                         Data.WebApiClient.Instance.SendOfferEmail(booking.Id, documents);
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    MessageService.MessageService.ShowErrorBox(ex);
                 }
             });
         }
