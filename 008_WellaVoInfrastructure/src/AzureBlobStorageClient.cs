@@ -49,7 +49,7 @@ namespace WellaVo.Infrastructure
         /// <summary>
         /// Connect to Microsoft.WindowsAzure.Storage's container
         /// </summary>
-        public async void Connect(string connectionString, string containerName)
+        public void Connect(string connectionString, string containerName)
         {
             // TryParse fills storageAccount, so the short-circuit order matters: an empty string
             // throws before parsing is attempted.
@@ -66,18 +66,18 @@ namespace WellaVo.Infrastructure
             // public blob access.
             if (cloudBlobContainer.Exists())
                 return;
-            // Connect is async void, so exceptions after this await cannot be caught by the caller
-            // and the caller cannot wait for creation to finish.
-            await cloudBlobContainer.CreateAsync();
-            await cloudBlobContainer.SetPermissionsAsync(new BlobContainerPermissions { PublicAccess = BlobContainerPublicAccessType.Blob });
+            // Creation runs synchronously, so the container exists when Connect returns and any
+            // exception reaches the caller.
+            cloudBlobContainer.Create();
+            cloudBlobContainer.SetPermissions(new BlobContainerPermissions { PublicAccess = BlobContainerPublicAccessType.Blob });
         }
 
         /// <summary>
         /// Delete the container.
         /// </summary>
-        public async void DropContainer()
+        public void DropContainer()
         {
-            await cloudBlobContainer.DeleteAsync();
+            cloudBlobContainer.Delete();
         }
 
         /// <summary>
