@@ -216,7 +216,7 @@ namespace WellaVo.Infrastructure
 				if (constantValue == null)
 					DbLink.ConstantText = null;
 				else if ((FieldType == DWFieldType.DT || FieldType == DWFieldType.Date) && constantValue is DateTime)
-					DbLink.ConstantText = ((DateTime)constantValue).ToString(DatePattern);
+					DbLink.ConstantText = ((DateTime)constantValue).ToString(DatePattern, CultureInfo.InvariantCulture);
 				else if (FieldType == DWFieldType.Double || (FieldType == DWFieldType.Int && constantValue is double))
 					DbLink.ConstantText = ((double)constantValue).ToString(CultureInfo.InvariantCulture);
 				else
@@ -414,9 +414,9 @@ namespace WellaVo.Infrastructure
 			{
 				double result = 0;
 
-				// AllowDecimalPoint alone rejects signs and thousands separators, so "-3" or
-				// "1,000" are not parsed.
-				if (double.TryParse(DbLink.ConstantText, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out result))
+				// AllowDecimalPoint and AllowLeadingSign reject thousands separators, so
+				// "1,000" is not parsed.
+				if (double.TryParse(DbLink.ConstantText, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out result))
 				{
 					ConstantValue = result;
 				}

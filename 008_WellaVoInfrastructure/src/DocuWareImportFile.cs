@@ -544,8 +544,8 @@ namespace WellaVo.Infrastructure
 
         /// <summary>
         /// Constant texts are parsed by the archive field type: dates must be "dd-MM-yyyy HH:mm"
-        /// and numbers use invariant culture with only a decimal point, e.g. "12.50". Text that
-        /// fails to parse yields null and the field is skipped.
+        /// and numbers use invariant culture with a decimal point and an optional leading sign,
+        /// e.g. "-12.50". Text that fails to parse yields null and the field is skipped.
         /// </summary>
         private static object GetFreeTextValue(DocuWareItem docuWareField, string rawValue)
         {
@@ -562,7 +562,7 @@ namespace WellaVo.Infrastructure
             else if (documentField == DWFieldType.Decimal || documentField == DWFieldType.Numeric)
             {
                 double result = 0.0;
-                if(double.TryParse(rawValue, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out result))
+                if(double.TryParse(rawValue, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out result))
                 {
                     value = result;
                 }
