@@ -508,6 +508,8 @@ namespace WellaVo.Infrastructure
                 }
                 // Category names are matched case-insensitively. The brush is then taken from the
                 // matched category, because the imported category carries only the name.
+                if (customAppointment.Category == null)
+                    return (CustomBooking)null;
                 Category category = categories.FirstOrDefault<Category>((Func<Category, bool>)(x => string.Compare(x.CategoryName, customAppointment.Category.CategoryName, true) == 0));
                 if (category == null)
                     return (CustomBooking)null;
