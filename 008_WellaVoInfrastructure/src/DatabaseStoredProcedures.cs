@@ -6,6 +6,7 @@ namespace WellaVo.Infrastructure
     using System.Data;
     using System.Data.Entity;
     using System.Data.Entity.Validation;
+    using System.Data.SqlClient;
     using System.Linq;
     using System.Windows.Input;
 
@@ -65,7 +66,7 @@ namespace WellaVo.Infrastructure
                         CategoryTypeEnum.PaymentMethod,
                         (int)PaymentMethodEnum.BankTransfer);
 
-                    int nextPeriodDays;
+                    int nextPeriodDays = 0;
                     Decimal minSum = 0;
                     Setup nextPeriodSetup = null;
                     Setup minSumSetup = null;
@@ -85,8 +86,7 @@ namespace WellaVo.Infrastructure
                     }
 
                     // The setting counts as failed when it is missing, blank or not an integer.
-                    // The parsed day count is checked here, but the rest of this method never
-                    // reads it.
+                    // The parsed day count gives the payment due date of every document.
                     var nextPeriodfailed = nextPeriodSetup == null || string.IsNullOrWhiteSpace(nextPeriodSetup.Value) || !int.TryParse(
                                     nextPeriodSetup.Value,
                                     out nextPeriodDays);
@@ -123,6 +123,15 @@ namespace WellaVo.Infrastructure
                         RadWindow.Alert(alerErrorMsg);
                         return;
                     }
+
+                    // Payment due date is the number of due days counted from today, as the
+                    // database function computes it.
+                    DateTime now = DateTime.Now;
+                    DateTime paymentDueDate = context.Database.SqlQuery<DateTime>(
+                                                  "select dbo.GetNextPeriodDate(@days, @date)",
+                                                  new SqlParameter("@days", nextPeriodDays),
+                                                  new SqlParameter("@date", $"{now.Year}-{now.Month}-{now.Day}"))
+                                              .FirstOrDefault();
 
                     List<CompanyFinance> companyInfoList = null;
 
@@ -202,7 +211,8 @@ namespace WellaVo.Infrastructure
                                     companyInfo,
                                     documentLines,
                                     buyerVatNo,
-                                    minSum);
+                                    minSum,
+                                    paymentDueDate);
                             }
                             else
                             {
@@ -216,7 +226,8 @@ namespace WellaVo.Infrastructure
                                     companyInfo,
                                     documentLines,
                                     buyerVatNo,
-                                    minSum);
+                                    minSum,
+                                    paymentDueDate);
                             }
                         }
                         catch (Exception ex)
@@ -393,11 +404,15 @@ namespace WellaVo.Infrastructure
                                 "InvoiceDraftNo",
                                 true);
 
-                            // Reads the client's finance record without filtering on ThruDate, so
-                            // it may not be the current record.
+                            // Reads the client's current finance record. A client without one is
+                            // skipped.
                             CompanyFinance buyerInfo = context.CompanyFinance.Include(x => x.Company)
                                 .Include(x => x.PaymentTerms).Where(
-                                    x => x.CompanyId == (clientRoutes.Key.Value)).FirstOrDefault();
+                                    x => x.CompanyId == (clientRoutes.Key.Value) && x.ThruDate == null).FirstOrDefault();
+                            if (buyerInfo == null)
+                            {
+                                continue;
+                            }
 
                             buyerVatNo = null;
                             if (buyerInfo.HasVatRegistration && !string.IsNullOrEmpty(buyerInfo.VatRegNo1)
@@ -449,10 +464,6 @@ namespace WellaVo.Infrastructure
                                     invoiceLines.Add(invoiceLine);
                                     lineNo++;
                                 }
-
-                                // Links each route to the invoice. After saving, the InvoiceId
-                                // filter keeps the route out of later runs.
-                                route.Invoice = invoice;
                             }
 
                             invoice.InvoiceLines = invoiceLines;
@@ -465,6 +476,13 @@ namespace WellaVo.Infrastructure
                             }
 
                             context.Invoice.Add(invoice);
+
+                            // Links each route to the invoice. After saving, the InvoiceId
+                            // filter keeps the route out of later runs.
+                            foreach (Route route in clientRoutes.Value)
+                            {
+                                route.Invoice = invoice;
+                            }
                         }
                     }
 
@@ -492,7 +510,8 @@ namespace WellaVo.Infrastructure
             CompanyFinance buyerInfo,
             List<DocumentLineInfo> documentLines,
             string buyerVatNo,
-            decimal minSum)
+            decimal minSum,
+            DateTime paymentDueDate)
         {
             // The draft number is taken before the total is known, so a document that falls below
             // the minimum still uses up a number.
@@ -502,8 +521,6 @@ namespace WellaVo.Infrastructure
                 context,
                 "InvoiceDraftNo",
                 true);
-            // PaymentDueDate is set to the current time here. The due-day setting is not applied
-            // on this path.
             Invoice invoice = new Invoice()
                                {
                                    No = invoiceNumber,
@@ -520,7 +537,7 @@ namespace WellaVo.Infrastructure
                                    InvoiceStatusId = draftInvoicerCategory.Id,
                                    ReminderNo = 0,
                                    DateOfPayment = DateTime.Now,
-                                   PaymentDueDate = DateTime.Now
+                                   PaymentDueDate = paymentDueDate
                                };
 
             ObservableCollection<InvoiceLine> invoiceLines = new ObservableCollection<InvoiceLine>();
@@ -548,9 +565,6 @@ namespace WellaVo.Infrastructure
                     invoiceLine.Calculate();
                     invoiceLines.Add(invoiceLine);
                     invoiceLine.Calculate();
-                    // Links the rendered service to this invoice so the line is not returned as
-                    // open in a later run once changes are saved.
-                    serviceRendered.Invoice = invoice;
                 }
             }
 
@@ -567,6 +581,12 @@ namespace WellaVo.Infrastructure
             // The lines are attached after the invoice is added, as a new collection built from
             // the calculated lines.
             invoice.InvoiceLines = new ObservableCollection<InvoiceLine>(invoiceLines);
+            // Links each rendered service to this invoice so its line is not returned as
+            // open in a later run once changes are saved.
+            foreach (var invoiceLine in invoiceLines)
+            {
+                context.ServiceRendered.First(x => x.Id == invoiceLine.ServiceRenderedId).Invoice = invoice;
+            }
         }
 
         private static void CreateCreditNote(
@@ -579,7 +599,8 @@ namespace WellaVo.Infrastructure
             CompanyFinance sellerInfo,
             List<DocumentLineInfo> documentLines,
             string sellerVatNo,
-            decimal minSum)
+            decimal minSum,
+            DateTime paymentDueDate)
         {
             string creditNoteNumber = NumberSeriesDatabaseHelper.GetNumberSeries(
                 true,
@@ -605,7 +626,7 @@ namespace WellaVo.Infrastructure
                                          CreditNoteStatusId = draftCNCategory.Id,
                                          ReminderNo = 0,
                                          DateOfPayment = DateTime.Now,
-                                         PaymentDueDate = DateTime.Now
+                                         PaymentDueDate = paymentDueDate
                                      };
 
             ObservableCollection<CreditNoteLine> creditNoteLines = new ObservableCollection<CreditNoteLine>();
@@ -613,6 +634,11 @@ namespace WellaVo.Infrastructure
             foreach (var line in documentLines)
             {
                 var serviceRendered = context.ServiceRendered.FirstOrDefault(x => x.Id == line.ServiceRenderedId);
+                if (serviceRendered == null)
+                {
+                    continue;
+                }
+
                 CreditNoteLine creditNoteLine = new CreditNoteLine()
                                                  {
                                                      LineNo = line.LineNo,
@@ -628,9 +654,6 @@ namespace WellaVo.Infrastructure
                 creditNoteLine.Calculate();
                 creditNoteLines.Add(creditNoteLine);
                 creditNoteLine.Calculate();
-                // Links the rendered service to the credit note so it is not billed again after
-                // saving. Unlike the invoice path, there is no check that the record was found.
-                serviceRendered.CreditNote = creditNote;
             }
 
             creditNote.Calculate(creditNoteLines);
@@ -642,6 +665,12 @@ namespace WellaVo.Infrastructure
 
             context.CreditNote.Add(creditNote);
             creditNote.CreditNoteLines = new ObservableCollection<CreditNoteLine>(creditNoteLines);
+            // Links each rendered service to the credit note so it is not billed again after
+            // saving. Lines whose record was not found are skipped above.
+            foreach (var creditNoteLine in creditNoteLines)
+            {
+                context.ServiceRendered.First(x => x.Id == creditNoteLine.ServiceRenderedId).CreditNote = creditNote;
+            }
         }
     }
 }
