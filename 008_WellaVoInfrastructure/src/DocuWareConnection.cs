@@ -152,12 +152,13 @@ namespace WellaVo.Infrastructure
         /// <param name="password">The password.</param>
         public void Initilialize(string url, string database, string user, string password)
         {
-            // If any value is null or empty, the connection is dropped, but HasDocuWareConnection,
-            // User and Database keep their previous values.
+            // If any value is null or empty, the connection is dropped and HasDocuWareConnection is
+            // cleared, but User and Database keep their previous values.
             if (string.IsNullOrEmpty( url ) || string.IsNullOrEmpty( database ) || string.IsNullOrEmpty( user ) ||
                 string.IsNullOrEmpty( password ))
             {
                 connection = null;
+                HasDocuWareConnection = false;
                 return;
             }
             // Database and User are set before the connection is created, so if Create throws they
