@@ -28,9 +28,11 @@ namespace WellaVo.Infrastructure
                     continue;
                 if (string.Compare(link.Constant.PropertyName, "Currency", true) == 0)
                     continue;
-                // Archive field ids are matched ignoring case; if no field matches, dwField is
-                // null and the next line throws.
+                // Archive field ids are matched ignoring case; if no field matches, the link is
+                // skipped.
                 var dwField = docuWareFields.FirstOrDefault(x => 0 == string.Compare(x.Id, link.DWFieldName, true));
+                if (dwField == null)
+                    continue;
                 // The field type string must name a DWFieldType member exactly, otherwise
                 // Enum.Parse throws.
                 DWFieldType dwFieldTypw = (DWFieldType)Enum.Parse(typeof(DWFieldType), dwField.Type);
