@@ -156,6 +156,7 @@ namespace WellaVo.Infrastructure
             var documentNrSeriesName = InvoiceNumberSeries;
 
             Exception exception = null;
+            DocumentNumberLink pendingLink = null;
 
             // Each pass assigns the numbers, queues the link and saves. A failed save falls
             // through to the catch and the whole assignment is repeated with fresh numbers.
@@ -209,6 +210,7 @@ namespace WellaVo.Infrastructure
 
                             docNrLink.DocumentNo = document.No;
                             context.DocumentNumberLink.Add(docNrLink);
+                            pendingLink = docNrLink;
                         }
                     }
                     else if (action == DataAction.Update)
@@ -245,6 +247,7 @@ namespace WellaVo.Infrastructure
 
                             docNrLink.DocumentNo = document.No;
                             context.DocumentNumberLink.Add(docNrLink);
+                            pendingLink = docNrLink;
                         }
                     }
                     context.SaveChanges();
@@ -252,6 +255,11 @@ namespace WellaVo.Infrastructure
                 }
                 catch (Exception ex)
                 {
+                    if (pendingLink != null)
+                    {
+                        context.DocumentNumberLink.Remove(pendingLink);
+                        pendingLink = null;
+                    }
                     var documentType = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Invoice");
                     if (IsCreditNote)
                         documentType = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:CreditNote");
@@ -329,6 +337,7 @@ namespace WellaVo.Infrastructure
 
             Exception exception = null;
             Tuple<string, string> noSeries = null;
+            DocumentNumberLink pendingLink = null;
 
             do
             {
@@ -339,7 +348,7 @@ namespace WellaVo.Infrastructure
                 {
                     if (action == DataAction.Add)
                     {
-                        documentNrSeriesName = IsCreditNote ? CreditNoteNumberSeries : InvoiceDraftNumberSeries;
+                        documentNrSeriesName = IsCreditNote ? CreditNoteDraftNumberSeries : InvoiceDraftNumberSeries;
 
                         var invoice = document as Invoice;
                         // The helper returns a pair: Item2 is the number, and Item1 is a resource
@@ -380,7 +389,7 @@ namespace WellaVo.Infrastructure
                                 docNrLink.Invoice = document;
 
                                 noSeries = NumberSeriesDatabaseHelper.GetNumberSeriesByDocDate(true, modifyDate, context, documentNrSeriesName, docNrLink.Invoice.Date, docNrLink.Invoice, docNrLink.Invoice.PaymentMethodId, docNrLink.Invoice.InvoiceStatusId, true);
-                                if (String.IsNullOrEmpty(noSeries.Item2) && tryUpdateDocumentStatus)
+                                if (String.IsNullOrEmpty(noSeries.Item2))
                                     throw new Exception(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:" + noSeries.Item1));
 
                                 numberSeries = noSeries.Item2;
@@ -390,6 +399,7 @@ namespace WellaVo.Infrastructure
                             
                             docNrLink.DocumentNo = document.No;
                             context.DocumentNumberLink.Add(docNrLink);
+                            pendingLink = docNrLink;
                         }
                     }
                     else if (action == DataAction.Update)
@@ -423,6 +433,7 @@ namespace WellaVo.Infrastructure
 
                             docNrLink.DocumentNo = document.No;
                             context.DocumentNumberLink.Add(docNrLink);
+                            pendingLink = docNrLink;
                         }
                     }
                     context.SaveChanges();
@@ -430,6 +441,11 @@ namespace WellaVo.Infrastructure
                 }
                 catch (Exception ex)
                 {
+                    if (pendingLink != null)
+                    {
+                        context.DocumentNumberLink.Remove(pendingLink);
+                        pendingLink = null;
+                    }
                     // As in GenerateNumberSeries, an error containing "exceeded" reloads the
                     // document and rethrows without using up a retry.
                     if (ex.Message.ToLower().Contains("exceeded"))
