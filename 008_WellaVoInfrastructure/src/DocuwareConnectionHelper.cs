@@ -141,11 +141,10 @@ namespace WellaVo.Infrastructure
             if (module != null && !string.IsNullOrEmpty(module.FileCabinet))
             {
                 fileCabinetName = module.FileCabinet;
-                // If no organisation matches the name, FirstOrDefault returns null and the chained
-                // call throws. That throw happens outside the try block above, so it reaches the
-                // caller rather than coming back as an error tuple.
+                // If no organisation matches the name, the chained lookup yields null and is
+                // handled below like a missing cabinet.
                 var boxCabinet = connection.Organizations.FirstOrDefault(x => string.Compare(x.Name, docuwareOrganisationName, true) == 0)
-                    .GetFileCabinetsFromFilecabinetsRelation().FileCabinet.FirstOrDefault(x => string.Compare(fileCabinetName, x.Name, true) == 0);
+                    ?.GetFileCabinetsFromFilecabinetsRelation().FileCabinet.FirstOrDefault(x => string.Compare(fileCabinetName, x.Name, true) == 0);
 
                 // The cache records whether the module's archive exists, whether or not it was
                 // found. Other code can then read ApplicationSettings.DocuwareModules without
@@ -327,15 +326,15 @@ namespace WellaVo.Infrastructure
         {
             var connection = DocuWareConnection.Instance.GetDocuwareConnection(database);
 
-            var org = connection.Organizations.FirstOrDefault(x => string.Compare(x.Name, organisationName, true) == 0);
+            var org = connection?.Organizations.FirstOrDefault(x => string.Compare(x.Name, organisationName, true) == 0);
             if (org == null)
             {
                 return null;
             }
 
             // The user name is compared with both the account name and the e-mail address, with
-            // case taken into account. A null return means the organisation was not found, not
-            // that the user is missing.
+            // case taken into account. A null return means the connection or organisation was
+            // not found, not that the user is missing.
             if (org.GetUsersFromUsersRelation().User.FirstOrDefault(x => string.Compare(x.Name, userName) == 0 || string.Compare(x.EMail, userName) == 0) != null)
             {
                 return true;
@@ -595,7 +594,7 @@ namespace WellaVo.Infrastructure
                 // returns its id in the same round trip. QUOTENAME stops the group name from being
                 // read as SQL inside the dynamic statement. A null result means no principal id
                 // was found, and that group is then left without a link.
-                var role = context.Database.SqlQuery<short?>("if USER_ID(@name) is null BEGIN DECLARE @sql nvarchar(max) = N'CREATE ROLE ' + QUOTENAME(@name); EXEC(@sql); END; select USER_ID(@name);", new SqlParameter("@name", group.Name)).Single();
+                var role = context.Database.SqlQuery<short?>("if USER_ID(@name) is null BEGIN DECLARE @sql nvarchar(max) = N'CREATE ROLE ' + QUOTENAME(@name); EXEC(@sql); END; select CAST(USER_ID(@name) AS smallint);", new SqlParameter("@name", group.Name)).Single();
                 if (role.HasValue)
                 {
                     var right = new DWGroupDbRoleLink { RoleId = role.Value, DWGroupId = group.Id };
@@ -703,9 +702,8 @@ namespace WellaVo.Infrastructure
             }
             else
             {
-                // Throws if dialogId names no dialog in the cabinet, because the FirstOrDefault
-                // result is used without a null check.
-                result = fileCabinet.GetDialogInfosFromDialogsRelation().Dialog.FirstOrDefault(x => string.Compare(x.Id, dialogId) == 0).GetDialogFromSelfRelation().PostToSelectListRelationForSelectListResult(new SelectListExpression { FieldName = fieldName });
+                // If dialogId names no dialog in the cabinet, the result stays null.
+                result = fileCabinet.GetDialogInfosFromDialogsRelation().Dialog.FirstOrDefault(x => string.Compare(x.Id, dialogId) == 0)?.GetDialogFromSelfRelation().PostToSelectListRelationForSelectListResult(new SelectListExpression { FieldName = fieldName });
             }
 
             if (result != null)
