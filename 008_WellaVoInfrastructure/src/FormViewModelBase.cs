@@ -510,6 +510,8 @@ namespace WellaVo.Infrastructure
         private void TranslateCommandExecute()
         {
             var t = Keyboard.FocusedElement as TextBox;
+            if (t == null)
+                return;
             var trans = TranslationService.Translate(t.Text);
             t.Text = t.Text + trans;
         }
