@@ -177,8 +177,8 @@ namespace WellaVo.Infrastructure.Forms
 
         protected virtual void MainAreaTabChanged(MainAreaTabChangedEventArgs e)
         {
-            // SelectedPaneViewModel must be set before any pane event arrives, or this throws.
-            string viewModelName = SelectedPaneViewModel.GetType().Name;
+            // Until SelectedPaneViewModel is set, no view model name matches the added pane.
+            string viewModelName = SelectedPaneViewModel == null ? string.Empty : SelectedPaneViewModel.GetType().Name;
             Type paneType = e.Pane.GetType();
 
             if (e.Action == PaneAction.Added)
