@@ -48,7 +48,11 @@ namespace WellaVo.Infrastructure
                 List<TelematicsDeviceInfo> data = new List<TelematicsDeviceInfo>(query);
                 foreach (var item in data)
                 {
-                    items.Add(HistoryItem.CreateItemFrom(item));
+                    HistoryItem historyItem = HistoryItem.CreateItemFrom(item);
+                    if (historyItem != null)
+                    {
+                        items.Add(historyItem);
+                    }
                 }
             }
 

@@ -30,7 +30,7 @@ namespace WellaVo.Infrastructure
             using (var context = new WellaVoDbContext())
             {
                 return context.Database.SqlQuery<TelematicsDeviceInfo>(SqlQuery, new SqlParameter("@start", start), new SqlParameter("@end", end),
-                    new SqlParameter("@plateNo", (object)info.TelematicsPlateNumber ?? DBNull.Value)).ToList().Select(HistoryItem.CreateItemFrom).ToList();
+                    new SqlParameter("@plateNo", (object)info.TelematicsPlateNumber ?? DBNull.Value)).ToList().Select(HistoryItem.CreateItemFrom).Where(x => x != null).ToList();
             }
         }
     }
