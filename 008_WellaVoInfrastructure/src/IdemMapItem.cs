@@ -23,15 +23,10 @@ namespace WellaVo.Infrastructure
 
         protected override void SetEntryTime()
         {
-            bool isDaylightSavingTime = TimeZone.CurrentTimeZone.IsDaylightSavingTime(DateTime.Now);
             // The device time is stored in UTC and shown in local time.
             if (Data.UniversalDeviceTime != null)
             {
                 DateTime localeTime = Data.UniversalDeviceTime.Value.ToLocalTime();
-                if (isDaylightSavingTime)
-                {
-                    localeTime = localeTime.AddHours(-1);
-                }
 
                 UniversalEntryTime = localeTime;
                 EntryTime = localeTime.ToString(CultureInfo.CurrentCulture);

@@ -31,19 +31,9 @@ namespace WellaVo.Infrastructure
         /// </summary>
         protected override void SetEntryTime()
         {
-            // DST is taken from the local clock now, not at the time of the reading.
-            bool daylightSavingTime = TimeZone.CurrentTimeZone.IsDaylightSavingTime(DateTime.Now);
-
             if (this.Data.UniversalDeviceTime != null)
             {
                 DateTime entryTime = ((DateTime)this.Data.UniversalDeviceTime).ToLocalTime();
-
-                if (daylightSavingTime)
-                {
-                    // While local DST is in effect one hour is taken off after the local
-                    // conversion, e.g. 10:00 UTC in UTC+1 with DST shows 11:00, not 12:00.
-                    entryTime = entryTime.AddHours(-1);
-                }
 
                 this.UniversalEntryTime = entryTime;
                 this.EntryTime = entryTime.ToString(CultureInfo.CurrentCulture);

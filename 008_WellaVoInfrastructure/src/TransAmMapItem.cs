@@ -29,22 +29,13 @@ namespace WellaVo.Infrastructure
 
 
         /// <summary>
-        /// Shows the entry time in local time, moved back one hour when the current local time is
-        /// in daylight saving time.
+        /// Shows the entry time in local time.
         /// </summary>
         protected override void SetEntryTime()
         {
-            // DST is judged from the current time, not from the entry time, so an entry recorded
-            // in the other season is shifted the same way.
-            bool isDST = TimeZone.CurrentTimeZone.IsDaylightSavingTime(DateTime.Now);
             if (Data.TransAMEntryTime.HasValue)
             {
                 var universalEntryTime = Data.TransAMEntryTime.Value.ToLocalTime();
-
-                if (isDST)
-                {
-                    universalEntryTime = universalEntryTime.AddHours(-1);
-                }
 
                 EntryTime = universalEntryTime.ToString(CultureInfo.CurrentCulture);
                 UniversalEntryTime = universalEntryTime;
