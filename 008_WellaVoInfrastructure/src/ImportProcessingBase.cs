@@ -50,8 +50,8 @@ namespace WellaVo.Infrastructure
 
         protected bool IsRowEmpty(Worksheet sheet, int row)
         {
-            // The upper bound is exclusive, so the last used column is not checked.
-            for (int i = sheet.UsedCellRange.FromIndex.ColumnIndex; i < sheet.UsedCellRange.ToIndex.ColumnIndex; i++)
+            // The upper bound is inclusive, so the last used column is checked too.
+            for (int i = sheet.UsedCellRange.FromIndex.ColumnIndex; i <= sheet.UsedCellRange.ToIndex.ColumnIndex; i++)
             {
                 if (sheet.Cells[row, i].GetValue().Value.ResultValueType != CellValueType.Empty)
                 {
@@ -180,6 +180,12 @@ namespace WellaVo.Infrastructure
                                 propertyInfo.SetValue(obj, DefaultString);
                             }
                         }
+                    }
+                    catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex.InnerException is FormatException)
+                    {
+                        // Values that cannot be converted to the property type are left unset and
+                        // reported as wrong data.
+                        AddError(row, column, ErrorType.WrongDataType, ex.Message);
                     }
                 }
             }
