@@ -135,6 +135,11 @@ namespace WellaVo.Infrastructure
             {
                 ProcessingRow(processingRowParams, row, ref lineNo);
             }
+
+            foreach (var line in NewPriceListLines.Where(x => x.PriceListDetail == null))
+            {
+                line.PriceListDetail = priceListEntity;
+            }
             // The list is added to the context only when it is new. A reused list, and the old
             // list closed by CopyPriceListAndLines, are already tracked by the context, so their
             // changes are saved without being added.
@@ -249,6 +254,11 @@ namespace WellaVo.Infrastructure
                                 }
                             case nameof(Item.ExternalCode):
                                 {
+                                    if (string.IsNullOrWhiteSpace(value))
+                                    {
+                                        continue;
+                                    }
+
                                     externalCode = value;
                                     continue;
                                 }
