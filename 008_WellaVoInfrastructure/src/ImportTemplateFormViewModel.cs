@@ -206,11 +206,11 @@ namespace WellaVo.Infrastructure
 
             if (DataAction == DataAction.Delete)
             {
-                // Only unsaved links are detached here. Saved links are assumed to be removed with
-                // the template when it is deleted.
+                // Only saved links are removed here. Unsaved links were never added to the
+                // context, so there is nothing to remove for them.
                 foreach (var excelColumnLink in ExcelColumnContantLinks)
                 {
-                    if (excelColumnLink.DbLink.Id == 0)
+                    if (excelColumnLink.DbLink.Id > 0)
                         DbContext.ExcelImportLink.Remove(excelColumnLink.DbLink);
                 }
                 DbContext.ExcelImportTemplate.Remove(EditObject);
