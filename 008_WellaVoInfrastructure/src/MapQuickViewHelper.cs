@@ -1,5 +1,6 @@
 namespace WellaVo.Infrastructure
 {
+    using System;
     using System.Globalization;
     using System.Linq;
     using System.Windows;
@@ -174,15 +175,15 @@ namespace WellaVo.Infrastructure
                 case TelematicsEnumTransAM.Engine:
                     return null;
                 case TelematicsEnumTransAM.UsedSatellites:
-                    // Culture-dependent ToString; a decimal value may not parse back as a number
-                    // under a culture with a decimal comma.
+                    // Culture-dependent ToString for the whole count; the decimal values below use
+                    // invariant culture so ServiceItem can parse them back as numbers.
                     return mapAssetItem.Data?.TransAmUsedSatellites.ToString();
                 case TelematicsEnumTransAM.Temperature:
-                    return mapAssetItem.Data?.TransAmV8Temperature.ToString();
+                    return mapAssetItem.Data == null ? null : Convert.ToString(mapAssetItem.Data.TransAmV8Temperature, CultureInfo.InvariantCulture);
                 case TelematicsEnumTransAM.SensorBattery:
-                    return mapAssetItem.Data?.TransAmV9SensorBattery.ToString();
+                    return mapAssetItem.Data == null ? null : Convert.ToString(mapAssetItem.Data.TransAmV9SensorBattery, CultureInfo.InvariantCulture);
                 case TelematicsEnumTransAM.RejoinBackoff:
-                    return mapAssetItem.Data?.TransAmV7.ToString();
+                    return mapAssetItem.Data == null ? null : Convert.ToString(mapAssetItem.Data.TransAmV7, CultureInfo.InvariantCulture);
                 default:
                     return null;
             }
