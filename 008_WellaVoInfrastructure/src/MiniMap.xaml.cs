@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using Telerik.Windows.Controls;
 using System.Collections.ObjectModel;
@@ -81,15 +82,18 @@ namespace WellaVo.Infrastructure
 
         /// <summary>
         /// Rebuilds the panel at once, then again on every add, remove or reset in the new
-        /// collection. A null value throws on the subscription, and the handler on a replaced
-        /// collection is never removed.
+        /// collection. A null value empties the panel and is not subscribed, and the handler on a
+        /// replaced collection is never removed.
         /// </summary>
         private static void OnWayPointItemBindingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var uc = d as MiniMap;
             uc.ViewModel.WayPoints = e.NewValue as ObservableCollection<WayPointItem>;
             uc.ViewModel.BuildPanelContainer();
-            uc.ViewModel.WayPoints.CollectionChanged += (s, x) => MyItemsSource_CollectionChanged(s, x, uc);
+            if (uc.ViewModel.WayPoints != null)
+            {
+                uc.ViewModel.WayPoints.CollectionChanged += (s, x) => MyItemsSource_CollectionChanged(s, x, uc);
+            }
         }
 
         private static void OnHistoryPointItemBindingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -218,12 +222,12 @@ namespace WellaVo.Infrastructure
 
 
         /// <summary>
-        /// Keeps 30 pixels of the control's height free for the stop list; below 30 MaxHeight turns
-        /// negative.
+        /// Keeps 30 pixels of the control's height free for the stop list; below 30 MaxHeight is
+        /// held at zero.
         /// </summary>
         private void miniMap_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            ScrollView.MaxHeight = miniMap.ActualHeight - 30;
+            ScrollView.MaxHeight = Math.Max(0, miniMap.ActualHeight - 30);
         }
         /// <summary>
         /// All three commands are enabled only when a transport is selected, so a null TransportId

@@ -428,6 +428,7 @@ namespace WellaVo.Infrastructure
     public void BuildPanelContainer()
     {
       PanelContainer.Children.Clear();
+      if (WayPoints == null) { return; }
       if (WayPoints.Count > 0)
       {
         AddRoutePointPanel(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:From") + ": " + this.WayPoints[0].Caption, FromPointName, false, WayPoints[0].Location.Latitude, WayPoints[0].Location.Longitude, WayPoints[0].Type);
