@@ -161,6 +161,7 @@ namespace WellaVo.Infrastructure
           this.MiniMap.RouteLayer.Items.Clear();
           this.routeResponseResultSummaryTimeInSeconds = null;
           this.routeResponseResultSummaryDistance = null;
+          this.routeResponseResultRoutePathPoints = new LocationCollection();
           this.MiniMap.TollInfoPanel.Children.Clear();
           if (this.MiniMap.MapItems != null) { this.MiniMap.MapItems.Clear(); }
           if (this.MiniMap.WayPoints != null) { this.MiniMap.WayPoints.Clear(); }
@@ -292,10 +293,11 @@ namespace WellaVo.Infrastructure
           ShapeFill = new MapShapeFill()
           { Stroke = new SolidColorBrush(Colors.Red), StrokeThickness = 2 }
         };
-        // These are read back so that a later save without recomputing writes the same distance
-        // and time again.
+        // These are read back so that a later save without recomputing writes the same path,
+        // distance and time again.
         this.routeResponseResultSummaryTimeInSeconds = routeInfo.Time;
         this.routeResponseResultSummaryDistance = routeInfo.Distance;
+        this.routeResponseResultRoutePathPoints = locationCollection;
         PolyLineToHistoryPoints(locationCollection);
 
         this.RouteLayer.Items.Add(polyLineData);
@@ -307,7 +309,7 @@ namespace WellaVo.Infrastructure
         var s = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:SecondShort");
 
         // Example: 93784 s is 1 day 02:03:04. Durations under a day omit the day part.
-        var time = TimeSpan.FromSeconds(routeResponseResultSummaryTimeInSeconds.Value);
+        var time = TimeSpan.FromSeconds(routeResponseResultSummaryTimeInSeconds.GetValueOrDefault());
         string timeSpanStr;
         if (time.Days > 0)
         {
@@ -354,8 +356,8 @@ namespace WellaVo.Infrastructure
 
     public void OnSaveTransport()
     {
-      // Saves the path of the last computed route. If no route was computed since the view model
-      // was created, the collection is empty and an empty path is stored.
+      // Saves the path of the last computed or loaded route. If there is none for this transport,
+      // the collection is empty and an empty path is stored.
       if (!TransportId.HasValue || routeResponseResultRoutePathPoints == null || WayPoints == null) { return; }
 
       using (WellaVoDbContext dbContext = new WellaVoDbContext())
@@ -385,10 +387,9 @@ namespace WellaVo.Infrastructure
           else
           {
             routeInfo = dbContext.TransportRoute.Single(x => x.Id == routeInfo.Id);
-            // Distance and time are narrowed to whole numbers here. The new-row branch above
-            // stores them as they are.
-            routeInfo.Distance = (int)this.routeResponseResultSummaryDistance.Value;
-            routeInfo.Time = (int)this.routeResponseResultSummaryTimeInSeconds.Value;
+            // Distance and time are stored as they are, as in the new-row branch above.
+            routeInfo.Distance = this.routeResponseResultSummaryDistance;
+            routeInfo.Time = this.routeResponseResultSummaryTimeInSeconds;
             routeInfo.RouteObject = memoryStream.ToArray();
             routeInfo.TransportId = this.TransportId;
           }
@@ -656,6 +657,7 @@ namespace WellaVo.Infrastructure
 
       // The handler detaches itself after one click, so a crosshair pick applies to exactly one
       // map click. CancelMapClick uses the stored handler to undo a pending pick.
+      if (handler != null) { RadMap.MapMouseClick -= handler; }
       handler = (ps, p) => { RadMap_MapMouseClick(ps, p, name); RadMap.MapMouseClick -= handler; Mouse.OverrideCursor = Cursors.Arrow; };
 
       RadMap.MapMouseClick += handler;
@@ -669,9 +671,9 @@ namespace WellaVo.Infrastructure
       {
         m.Background = new SolidColorBrush(Colors.White);
         var loc = FindLocation((m.Parent) as Grid);
-        // The value from the edited panel is written to the selected stop, not to the stop that
-        // owns the edited input.
-        if (selectedWayPoint < WayPoints.Count && selectedWayPoint >= 0) { WayPoints[selectedWayPoint.Value].Location = new Location(loc.Latitude, loc.Longitude); }
+        // The value from the edited panel is written to the stop that owns the edited input.
+        int index = PanelContainer.Children.IndexOf((m.Parent) as Grid);
+        if (index < WayPoints.Count && index >= 0) { WayPoints[index].Location = new Location(loc.Latitude, loc.Longitude); }
         RadMap.Center = loc;
         MiniMap.WayPoints = WayPoints;
       }
@@ -685,7 +687,8 @@ namespace WellaVo.Infrastructure
       {
         m.Background = new SolidColorBrush(Colors.White);
         var loc = FindLocation((m.Parent) as Grid);
-        if (selectedWayPoint < WayPoints.Count && selectedWayPoint >= 0) { WayPoints[selectedWayPoint.Value].Location = new Location(loc.Latitude, loc.Longitude); }
+        int index = PanelContainer.Children.IndexOf((m.Parent) as Grid);
+        if (index < WayPoints.Count && index >= 0) { WayPoints[index].Location = new Location(loc.Latitude, loc.Longitude); }
         RadMap.Center = loc;
         MiniMap.WayPoints = WayPoints;
       }
