@@ -27,15 +27,27 @@ namespace WellaVo.Infrastructure
             data = new ReverseGeocodingResponse();
             // A null task skips ResponseProcessing, and then no completion event is raised for
             // this call.
-            var task = xlocate.findAddressByTextAsync(address, null, new SearchOptionBase[]
+            findAddressByTextResponse response;
+            try
             {
-                new SearchOption{param = SearchParameter.ResultListMax, value = "0"},
-                new SearchOption{param=SearchParameter.MultiLanguage, value = GetLanguage()}
-            }, null, null, GetLatLonContext());
-            if (task != null)
-            {
-                ResponseProcessing(await task, wayType);
+                var task = xlocate.findAddressByTextAsync(address, null, new SearchOptionBase[]
+                {
+                    new SearchOption{param = SearchParameter.ResultListMax, value = "0"},
+                    new SearchOption{param=SearchParameter.MultiLanguage, value = GetLanguage()}
+                }, null, null, GetLatLonContext());
+                if (task == null)
+                {
+                    return;
+                }
+                response = await task;
             }
+            catch (Exception ex)
+            {
+                data.ErrorMessage = ex.Message;
+                OnGeocodingCompleted(string.Empty, wayType);
+                return;
+            }
+            ResponseProcessing(response, wayType);
         }
 
         public override ReverseGeocodingResponse GetGeocodeData()
