@@ -98,7 +98,7 @@ namespace WellaVo.Infrastructure
 
             var dd = locateClient.findLocation(l, new SearchOptionBase[]
                       {
-                      new SearchOption{param = SearchParameter.ResultListMax, value = "0"},
+                      new SearchOption{param = SearchParameter.ResultListMax, value = "1"},
                       new SearchOption{param=SearchParameter.MultiLanguage, value = GetLanguage()}
                       }, null, null, context);
             // Only the first hit is kept; an empty list clears the previous result so that GetData
