@@ -20,29 +20,34 @@ namespace WellaVo.Infrastructure
 
         public async override void Search(string address, LocationWayTypeEnum wayType)
         {
-            this.searchResponse = new SearchResponse { WayType = wayType };
+            var current = new SearchResponse { WayType = wayType };
+            this.searchResponse = current;
             try
             {
                 var json = await GoogleApi.GetAsync(ValteMexSettings.GoogleAutocompleteUrls, ValteMexSettings.GoogleAutocompleteApiKey,
                     new Dictionary<string, string> { { "input", address } });
-                this.searchResponse.Addesses = json["predictions"].Select(x => new ApiAddress
+                current.Addesses = json["predictions"].Select(x => new ApiAddress
                 {
                     Address = (string)x["description"],
                     FormattedAddress = (string)x["description"],
                     GooglePlaceId = (string)x["place_id"],
                     GooglePlaceReference = (string)x["reference"],
                 }).ToList();
-                if (this.searchResponse.Addesses.Count == 0)
+                if (current.Addesses.Count == 0)
                 {
-                    this.searchResponse.Error = new Exception(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:AddressNotFound"));
+                    current.Error = new Exception(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:AddressNotFound"));
                 }
             }
             catch (Exception e)
             {
-                this.searchResponse.Error = e;
+                current.Error = e;
             }
 
-            this.OnSearchCompleted(string.Empty);
+            // A reply to an older search is dropped, so it cannot fill the newer search's response.
+            if (this.searchResponse == current)
+            {
+                this.OnSearchCompleted(string.Empty);
+            }
         }
 
         public override SearchResponse GetData()

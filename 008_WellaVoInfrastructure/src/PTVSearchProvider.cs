@@ -45,7 +45,8 @@ namespace WellaVo.Infrastructure
         {
             // Replaced before the call, so GetData returns an empty response while the search is
             // running.
-            searchResponse = new SearchResponse();
+            var current = new SearchResponse();
+            searchResponse = current;
             // At most five suggestions are requested; no language option is sent, unlike the
             // geocoding provider.
             var task = xlocate.findAddressByTextAsync(
@@ -60,7 +61,24 @@ namespace WellaVo.Infrastructure
             // search.
             if (task != null)
             {
-                ResponseProcessing(await task, wayType);
+                findAddressByTextResponse response;
+                try
+                {
+                    response = await task;
+                }
+                catch (System.Exception ex)
+                {
+                    if (searchResponse == current)
+                    {
+                        current.Error = ex;
+                        OnSearchCompleted(string.Empty);
+                    }
+                    return;
+                }
+                if (searchResponse == current)
+                {
+                    ResponseProcessing(response, wayType);
+                }
             }
         }
 
