@@ -1454,8 +1454,8 @@ namespace WellaVo.Infrastructure
                 {
                     foreach (var textBox in textboxes)
                     {
-                        var bb = textBox.GetBindingExpression(TextBox.TextProperty).ParentBinding;
-                        if(!string.IsNullOrWhiteSpace(bb.Path.Path) && !bindings.Contains(bb.Path.Path))
+                        var bb = textBox.GetBindingExpression(TextBox.TextProperty)?.ParentBinding;
+                        if(bb != null && !string.IsNullOrWhiteSpace(bb.Path.Path) && !bindings.Contains(bb.Path.Path))
                             bindings.Add(bb.Path.Path);
                     }
                 }
@@ -1647,16 +1647,20 @@ namespace WellaVo.Infrastructure
             loadingData = true;
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                PrepareDocuware();
-                using (var db = new WellaVoDbContext())
+                try
                 {
-                    LoadReports(db);
-                    LoadData(db);
+                    PrepareDocuware();
+                    using (var db = new WellaVoDbContext())
+                    {
+                        LoadReports(db);
+                        LoadData(db);
+                    }
                 }
-
-                // The flag is reset only when the load finishes normally; an exception in LoadData
-                // leaves it set and blocks later loads.
-                loadingData = false;
+                finally
+                {
+                    // The flag is reset when the load ends, whether it finished normally or not.
+                    loadingData = false;
+                }
             }), DispatcherPriority.Background);
         }
 
@@ -1818,7 +1822,9 @@ namespace WellaVo.Infrastructure
             {
                 // Collection properties are expanded into "Name[].Member" candidates for their
                 // element type. Non-generic collections are skipped.
-                if (pp.PropertyType.GetInterface("ICollection") != null)
+                if (pp.PropertyType.GetInterface("ICollection") != null
+                    || pp.PropertyType.GetInterface("ICollection`1") != null
+                    || (pp.PropertyType.IsGenericType && pp.PropertyType.GetGenericTypeDefinition() == typeof(ICollection<>)))
                 {
                     Type[] p = pp.PropertyType.GetGenericArguments();
                     if (p == null || p.Length != 1)
@@ -2224,6 +2230,10 @@ namespace WellaVo.Infrastructure
             if (string.Compare("about:blank", uri) != 0)
             {
                 web.LoadCompleted += Web_LoadCompleted;
+            }
+            else
+            {
+                IsLoading = false;
             }
 
             web.Navigate(uri);
