@@ -74,8 +74,8 @@ namespace WellaVo.Infrastructure
         /// <summary>
         /// discounts keeps the order in which the pairs appear in the code. The first discount
         /// whose deadline falls on or after the given date wins, so codes are expected to list
-        /// their shortest period first. The date comparison includes time of day, while discount
-        /// dates are at midnight.
+        /// their shortest period first. Only the calendar day of the given date is compared, since
+        /// discount dates are at midnight.
         /// </summary>
         public int GetDiscount(DateTime date, DateTime invoiceDate, string termCode)
         {
@@ -89,7 +89,7 @@ namespace WellaVo.Infrastructure
             var hasEOM = HasEOM(termCode);
             foreach (DiscountDays dis in discounts)
             {
-                if (dis.Date >= date)
+                if (dis.Date >= date.Date)
                 {
                     return dis.Discount;
                 }
@@ -209,9 +209,9 @@ namespace WellaVo.Infrastructure
                 result = MoveToNextMonth(result);
                 if (hasEom)
                 {
-                    // AddMonths clamps the day to the target month's length. For example, 31
-                    // January becomes 28 or 29 February, not the end of March.
-                    result = result.AddMonths(1);
+                    // Step into the following month and take its last day. For example, 31
+                    // January becomes 28 or 29 February, and 28 February becomes 31 March.
+                    result = MoveToNextMonth(result.AddDays(1));
                 }
             }
             else if (result.Day <= 25 && hasEom)
@@ -263,7 +263,7 @@ namespace WellaVo.Infrastructure
                 result = MoveToNextMonth(result);
                 if (hasEom)
                 {
-                    result = result.AddMonths(1);
+                    result = MoveToNextMonth(result.AddDays(1));
                 }
             }
             else if (result.Day <= 25 && hasEom)
