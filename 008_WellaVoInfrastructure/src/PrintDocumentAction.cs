@@ -107,10 +107,13 @@ namespace WellaVo.Infrastructure
                             // DocuWare.
                             markAsSent = entity.InvoiceStatusId == cdStatusSent;
                             // A null report means no report template was found or numbering
-                            // failed; the item is skipped, but any status change already made to
-                            // the tracked entity is still saved later.
+                            // failed; the item is skipped and the changes already made to the
+                            // tracked entity are discarded.
                             if (report == null)
+                            {
+                                dbContext.Entry(entity).Reload();
                                 continue;
+                            }
 
                             dbContext.CompanyFinance.Where(x => x.CompanyId == entity.Buyer.Id && x.ThruDate == null).Load();
                             var buyerfinance = dbContext.CompanyFinance.Where(x => x.CompanyId == entity.Buyer.Id && x.ThruDate == null).FirstOrDefault();
@@ -132,7 +135,10 @@ namespace WellaVo.Infrastructure
                             report = PrintCreditNote(entity, dbContext, cdStatusSent, numberSeriesLinesIdCache);
                             markAsSent = entity.CreditNoteStatusId == cdStatusSent;
                             if (report == null)
+                            {
+                                dbContext.Entry(entity).Reload();
                                 continue;
+                            }
 
                             dbContext.CompanyFinance.Where(x => x.CompanyId == entity.Seller.Id && x.ThruDate == null).Load();
                             // For credit notes the delivery method is read from the seller's
