@@ -61,9 +61,9 @@ namespace WellaVo.Infrastructure
 
         public static int GetSkontopz(string paymentTermCode, DateTime invoiceDate)
         {
-            // Discounts are looked up for the current date, not the invoiceDate argument; only the
+            // Discounts are looked up for the invoiceDate argument; only the
             // first discount is used and 0 is returned when there is none.
-            var discount = termsCalculator.GetDiscounts(paymentTermCode, DateTime.Now).FirstOrDefault();
+            var discount = termsCalculator.GetDiscounts(paymentTermCode, invoiceDate).FirstOrDefault();
             if (discount == null)
             {
                 return 0;
@@ -76,9 +76,9 @@ namespace WellaVo.Infrastructure
         {
             // Uses a fresh calculator instead of the shared instance.
             PaymentTermsCalculator td = new PaymentTermsCalculator();
-            // Like GetSkontopz, this evaluates against the current date and returns the days of
+            // Like GetSkontopz, this evaluates against the invoice date and returns the days of
             // the first discount, or 0.
-            var discount = td.GetDiscounts(paymentTermCode, DateTime.Now).FirstOrDefault();
+            var discount = td.GetDiscounts(paymentTermCode, invoiceDate).FirstOrDefault();
             if(discount == null)
             {
                 return 0;
