@@ -114,12 +114,11 @@ namespace WellaVo.Infrastructure
 				{
 					var employee = context.Employee.Find(service.EmployeeId);
 					service.EmployeeName = employee?.FullName;
-					// This value is always overwritten by the company branch below, so an employee
-					// row ends up named after the company, or after the main company when
-					// CompanyName is blank.
+					// Employee rows are named after the employee; other rows are named after the
+					// company, or after the main company when CompanyName is blank.
 					service.ItemCompanyEmployeeName = employee?.FullName + " - " + service.SkillName + " - " + item.Name;
 				}
-				if (string.IsNullOrWhiteSpace(service.CompanyName))
+				else if (string.IsNullOrWhiteSpace(service.CompanyName))
 					service.ItemCompanyEmployeeName = mainCopmanyName + " - " + service.SkillName + " - " + item.Name;
 				else
 					service.ItemCompanyEmployeeName = service.CompanyName + " - " + service.SkillName + " - " + item.Name;
