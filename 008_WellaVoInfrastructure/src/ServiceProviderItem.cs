@@ -65,11 +65,13 @@ namespace WellaVo.Infrastructure
                 this.SetProperty(ref this.setting, value);
                 if (this.setting != null)
                 {
-                    // Copies the text into the linked QuickViewItem, so a non-null setting
-                    // assigned while QuickViewItem is null throws NullReferenceException.
-                    this.QuickViewItem.ServiceText = this.setting.Name;
-                    this.QuickViewItem.IconResourceName = this.setting.IconName;
-                    this.QuickViewItem.ServiceDescription = this.setting.Description;
+                    // Copies the text into the linked QuickViewItem, when one is linked.
+                    if (this.QuickViewItem != null)
+                    {
+                        this.QuickViewItem.ServiceText = this.setting.Name;
+                        this.QuickViewItem.IconResourceName = this.setting.IconName;
+                        this.QuickViewItem.ServiceDescription = this.setting.Description;
+                    }
                     this.DeserializeAdditionalSetting();
                 }
             }
