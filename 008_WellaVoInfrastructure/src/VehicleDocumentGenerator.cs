@@ -143,7 +143,7 @@ namespace WellaVo.Infrastructure
                         SellerName = seller.Name,
                         PaymentTermsId = buyerCompanyFinance.PaymentTermsId,
                         PaymentMethodId = paymentMethod.Id,
-                        CurrencyId = sellerCompanyFinance.CurrencyId,
+                        CurrencyId = sellerCompanyFinance != null ? sellerCompanyFinance.CurrencyId : buyerCompanyFinance.CurrencyId,
                         InvoiceStatusId = invoiceStatus.Id,
                         ReminderNo = 0,
                         DateOfPayment = DateTime.Now,
@@ -285,7 +285,7 @@ namespace WellaVo.Infrastructure
                         SellerName = seller.Name,
                         PaymentTermsId = buyerCompanyFinance.PaymentTermsId,
                         PaymentMethodId = paymentMethod.Id,
-                        CurrencyId = sellerCompanyFinance.CurrencyId,
+                        CurrencyId = sellerCompanyFinance != null ? sellerCompanyFinance.CurrencyId : buyerCompanyFinance.CurrencyId,
                         OfferStatusId = offerStatus.Id,
                         Notes = vehicleDetail.VIN
                     };
