@@ -147,7 +147,10 @@ namespace WellaVo.Infrastructure
             Image origialImage;
             using (var ms = new MemoryStream(origialImageBytes))
             {
-                origialImage = new Bitmap(ms);
+                using (var sourceImage = new Bitmap(ms))
+                {
+                    origialImage = new Bitmap(sourceImage);
+                }
             }
 
             // The cast to int truncates, so odd sizes keep the larger half. For example, a width
@@ -187,7 +190,10 @@ namespace WellaVo.Infrastructure
             Image origialImage;
             using (var ms = new MemoryStream(origialImageBytes))
             {
-                origialImage = new Bitmap(ms);
+                using (var sourceImage = new Bitmap(ms))
+                {
+                    origialImage = new Bitmap(sourceImage);
+                }
             }
 
             var width = origialImage.Size.Width - (int)(origialImage.Size.Width * percentage);
