@@ -70,7 +70,8 @@ namespace WellaVo.Infrastructure
                 {
                     return null;
                 }
-                return DbContext.CompanyFinance.SingleOrDefault(x => x.CompanyId == Supplier.Id && x.ThruDate == null).Currency;
+                var finance = DbContext.CompanyFinance.SingleOrDefault(x => x.CompanyId == Supplier.Id && x.ThruDate == null);
+                return finance != null ? finance.Currency : null;
             }
 
         }
@@ -554,6 +555,10 @@ namespace WellaVo.Infrastructure
                     }
                     catch
                     {
+                        if (reloadLine)
+                        {
+                            throw;
+                        }
                         retryReload = true;
                         reloadLine = true;
                     }
