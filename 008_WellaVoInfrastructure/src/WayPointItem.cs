@@ -34,7 +34,7 @@ namespace WellaVo.Infrastructure
 
             if (iconBrush != null)
                 IconColor = iconBrush;
-            else
+            else if (IconColor == null)
                 IconColor = Application.Current.Resources["LightGrayBrush"] as SolidColorBrush;
 
             // Both null and true get the RouteBegin geometry; only false gets RouteEnd.
