@@ -123,6 +123,8 @@ namespace WellaVo.Data.Models {
 				? priceListService.VatRateValue.Value
 				: 0m;
 			Quantity = 0m;
+			Calculate();
+			OnPropertyChanged("QuantityVM");
 		}
 
 		/// <summary>
