@@ -29,10 +29,10 @@ namespace WellaVo.InstallerService.AzureBlobStorage
 
         /// <summary>
         /// Must run before any other member, since every operation uses the container set here.
-        /// Being async void, callers cannot await it, and failures after the first await are not
-        /// returned to them.
+        /// It runs synchronously, so the container is ready and any failure reaches the caller
+        /// when it returns.
         /// </summary>
-        public async void Connect(string connectionString, string containerName)
+        public void Connect(string connectionString, string containerName)
         {
             // TryParse fills storageAccount as a side effect; the whitespace check runs first.
             if (String.IsNullOrWhiteSpace(connectionString) || !CloudStorageAccount.TryParse(connectionString, out storageAccount))
@@ -55,18 +55,18 @@ namespace WellaVo.InstallerService.AzureBlobStorage
 
             if (isContainerExist) return;
 
-            await cloudBlobContainer.CreateAsync();
+            cloudBlobContainer.Create();
 
             // creates public access
-            await cloudBlobContainer.SetPermissionsAsync(new BlobContainerPermissions
+            cloudBlobContainer.SetPermissions(new BlobContainerPermissions
             {
                 PublicAccess = BlobContainerPublicAccessType.Blob
             });
         }
 
-        public async void DropContainer()
+        public void DropContainer()
         {
-            await cloudBlobContainer.DeleteAsync();
+            cloudBlobContainer.Delete();
         }
 
         public async Task UploadFile(string localFilePath)
