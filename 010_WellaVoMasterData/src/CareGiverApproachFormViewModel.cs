@@ -87,7 +87,7 @@ namespace WellaVo.MasterData
 
         public decimal? KmAllowance
         {
-            get => CurrentRecord.KmAllowance;
+            get => CurrentRecord?.KmAllowance;
             set
             {
                 if (KmAllowance == value)
@@ -104,7 +104,7 @@ namespace WellaVo.MasterData
 
         public int? VatRateId
         {
-            get => CurrentRecord.VatRateId;
+            get => CurrentRecord?.VatRateId;
             set
             {
                 if (VatRateId == value)
@@ -174,7 +174,9 @@ namespace WellaVo.MasterData
             NextRecordCommand = new DelegateCommand(OnNextRecordCommand,
                 () => Position < companyApproachHistory.Count - 1);
             PrevRecordCommand = new DelegateCommand(OnPrevRecordCommand, () => Position > 0);
-            // Opens on the newest period; with an empty history, index -1 throws.
+            // Opens on the newest period; with an empty history, no record is shown.
+            if (companyApproachHistory.Count == 0)
+                return;
             Position = companyApproachHistory.Count - 1;
             CurrentRecord = companyApproachHistory[Position];
         }
