@@ -22,12 +22,12 @@ namespace WellaVo.MasterData
         }
 
         /// <summary>
-        /// When the change removes anything, the address is cleared, even if an item was also added
-        /// in the same change.
+        /// When the change adds nothing, the address is cleared; an item added in the same change
+        /// as a removal sets the address.
         /// </summary>
         private void RadAutoCompleteBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.RemovedItems != null && e.RemovedItems.Count > 0)
+            if (e.AddedItems == null || e.AddedItems.Count == 0)
             {
                 ViewModel.SetAddress(null);
             }
