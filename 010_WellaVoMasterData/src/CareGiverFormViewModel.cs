@@ -785,7 +785,7 @@ namespace WellaVo.MasterData
                 var skillLink = this.DbContext.SkillLink.Where(x => (x.SkillId == skillId) && (x.ItemId == item.Id)).SingleOrDefault();
                 if (skillLink != null)
                 {
-                    bool exists = this.DbContext.CompanyServiceLink.Any(x => (x.ItemId == item.Id));
+                    bool exists = this.DbContext.CompanyServiceLink.Any(x => (x.ItemId == item.Id) && (x.CompanyId == this.EditObject.Id));
                     if (!exists)
                     {
                         var service = new ServiceForCompany
@@ -827,9 +827,8 @@ namespace WellaVo.MasterData
                 // The lines are loaded into the context first, so that Local also holds lines
                 // added earlier in this session. Those are counted when the next number is taken.
                 this.DbContext.PriceListLine.Where(x => x.PriceListId == listId.Value).Load();
-                // Max over an empty sequence of a non-nullable number throws. A list with no lines
-                // fails here.
-                var lastLineNo = this.DbContext.PriceListLine.Local.Where(x => x.PriceListId == listId.Value).ToList().Max(x => x.LineNo);
+                // A list with no lines yields zero, so its first line gets LineNo 1.
+                var lastLineNo = this.DbContext.PriceListLine.Local.Where(x => x.PriceListId == listId.Value).Select(x => x.LineNo).DefaultIfEmpty().Max();
                 priceListLine.LineNo = ++lastLineNo;
 
                 priceListLine.ItemId = item.Id;
