@@ -31,9 +31,9 @@ namespace WellaVo.MasterData
 
         private void RadAutoCompleteBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Any removal clears the address, even alongside an addition; otherwise the first
+            // No added item clears the address; otherwise the first
             // added item is used, null if not a CompanyAddress.
-            if (e.RemovedItems != null && e.RemovedItems.Count > 0)
+            if (e.AddedItems == null || e.AddedItems.Count == 0)
             {
                 ViewModel.SetAddress(null);
             }
