@@ -504,8 +504,8 @@ namespace WellaVo.MasterData
             // the user entered.
             if (mapActionType == MapActionTypeEnum.Geocode)
             {
-                EditObject.Latitude = Convert.ToDecimal(response.Latitude);
-                EditObject.Longitude = Convert.ToDecimal(response.Longitude);
+                Latitude = Convert.ToDecimal(response.Latitude);
+                Longitude = Convert.ToDecimal(response.Longitude);
                 ReverseGeocodingCommand.RaiseCanExecuteChanged();
             }
 
