@@ -30,14 +30,13 @@ namespace WellaVo.MasterData
 
         private void RadAutoCompleteBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Any removed item clears the address and returns, even if the same event also adds a
-            // new item.
-            if (e.RemovedItems != null && e.RemovedItems.Count > 0)
+            // A removed item with no added item clears the address and returns.
+            if (e.RemovedItems != null && e.RemovedItems.Count > 0 && (e.AddedItems == null || e.AddedItems.Count == 0))
             {
                 ViewModel.SetAddress(null);
                 return;
             }
-            // Reached only when nothing was removed. A first added item that isn't a
+            // Reached when nothing was removed or an item was added. A first added item that isn't a
             // CompanyAddress sets null.
             ViewModel.SetAddress(e.AddedItems[0] as CompanyAddress);
         }
