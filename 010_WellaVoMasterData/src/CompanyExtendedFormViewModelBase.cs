@@ -643,10 +643,10 @@ namespace WellaVo.MasterData
 			this.CmrPolicy = new ObservableCollection<CmrPolicy>(this.DbContext.CmrPolicy.Local);
 
 			// The whole Subhaulier table is materialised before filtering, so the date filter runs
-			// in memory. Only records with no ThruDate or a ThruDate on or before today are kept,
+			// in memory. Only records with no ThruDate or a ThruDate on or after today are kept,
 			// the newest FromDate wins, and with no match a fresh Subhaulier is used, so
 			// SubHaulier is never null after this line.
-			this.SubHaulier = this.DbContext.Subhaulier.ToList().Where(x => x.CompanyId == this.Company.Id && (x.ThruDate == null || x.ThruDate <= DateTime.Today)).OrderByDescending(x => x.FromDate)
+			this.SubHaulier = this.DbContext.Subhaulier.ToList().Where(x => x.CompanyId == this.Company.Id && (x.ThruDate == null || x.ThruDate >= DateTime.Today)).OrderByDescending(x => x.FromDate)
 				.FirstOrDefault() ?? new Subhaulier();
 
 			// A policy counts as valid when it has no expiry date or expires today or later; for
