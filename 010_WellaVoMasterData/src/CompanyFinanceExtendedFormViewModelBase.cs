@@ -242,9 +242,9 @@ namespace WellaVo.MasterData
         /// </summary>
         private void SetIsValid()
         {
-            // Reads EditObject, not CurrentRecord, so in history mode the check uses the edited
-            // object's flag.
-            if (!EditObject.HasVatRegistration)
+            // Reads CurrentRecord, so in history mode the check uses the displayed record's
+            // flag.
+            if (!CurrentRecord.HasVatRegistration)
             {
                 // Assigns VatRegNo1 together with VatNumber and VatRegNo2 together with
                 // CountryCode, the reverse of the pairing the properties use; both end up empty,
