@@ -235,10 +235,9 @@ namespace WellaVo.MasterData
                 financeHistory = new List<CompanyFinance>(DbContext.CompanyFinance.Local.Where(x => x.CompanyId == (int)Parameters[0]).OrderBy(x => x.FromDate));
                 PrevRecordCommand = new DelegateCommand(OnPrevRecordCommand, () => Position > 0);
                 NextRecordCommand = new DelegateCommand(OnNextRecordCommand, () => Position < financeHistory.Count - 1);
-                // Opens on the newest version; with no history Count is 0, Position becomes -1 and
-                // the indexer throws.
+                // Opens on the newest version; with no history the edited object is shown instead.
                 Position = financeHistory.Count - 1;
-                CurrentRecord = financeHistory[Position];                   
+                CurrentRecord = financeHistory.Count > 0 ? financeHistory[Position] : EditObject;
             }
 
             MasterCompanyCurrency = DbContext.GetMasterCompanyCurrency();
