@@ -555,8 +555,8 @@ namespace WellaVo.MasterData
 
                 if (TagLink == null)
                 {
-                    // Unlike the skill link, this new tag link gets no UniqueIdentifier.
-                    TagLink = new TagLink { ItemId = EditObject.Id, Item = EditObject };
+                    // Like the skill link, this new tag link gets the item's UniqueIdentifier.
+                    TagLink = new TagLink { ItemId = EditObject.Id, Item = EditObject, UniqueIdentifier = EditObject.UniqueIdentifier };
                 }
                 else
                 {
@@ -912,7 +912,7 @@ namespace WellaVo.MasterData
             TagLink.TagId = SelectedTag.Id;
             TagLink.Tag = SelectedTag;
             // Levels is a comma list; "A,,B" gives "A" and "B" because empty entries are dropped.
-            TagLevels = new List<string>(TagLink.Tag.Levels.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            TagLevels = string.IsNullOrWhiteSpace(TagLink.Tag.Levels) ? new List<string>() : new List<string>(TagLink.Tag.Levels.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
             OnPropertyChanged(() => SelectedTagLevel);
             firstCallSelectedTag = false;
         }

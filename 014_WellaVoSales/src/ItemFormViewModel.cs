@@ -926,8 +926,8 @@ namespace WellaVo.Sales
 			this.SkillLink.SkillId = this.SelectedSkill.Id;
 			this.SkillLink.Skill = this.SelectedSkill;
 			// Levels are stored as one comma-separated string; "A,,B" gives the list A, B because
-			// empty entries are dropped.
-			this.SkillLevel = new List<string>(
+			// empty entries are dropped. A skill without levels gives an empty list.
+			this.SkillLevel = string.IsNullOrWhiteSpace(this.SkillLink.Skill.Levels) ? new List<string>() : new List<string>(
 				this.SkillLink.Skill.Levels.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
 			// SkillLink itself does not change here, so the level binding is refreshed by hand
 			// after the list of levels is replaced.
