@@ -245,8 +245,8 @@ namespace WellaVo.MasterData
 
                 if (value != null)
                 {
-                    // A skill whose Levels text is null or blank leaves the current Levels
-                    // collection as it was.
+                    // A skill whose Levels text is null or blank gets an empty Levels
+                    // collection and no selected level.
                     this.ParseSkillLevels();
                 }
                 else
@@ -494,6 +494,8 @@ namespace WellaVo.MasterData
         {
             if (this.SelectedSkill == null || string.IsNullOrWhiteSpace(this.SelectedSkill.Levels))
             {
+                this.Levels = new ObservableCollection<string>();
+                this.SelectedLevel = null;
                 return;
             }
 
