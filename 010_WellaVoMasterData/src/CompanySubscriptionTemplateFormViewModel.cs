@@ -102,9 +102,9 @@ namespace WellaVo.MasterData
                 // template count once. The customer ids are materialized before Distinct, which
                 // runs in memory.
                 int customersCount = DbContext.Subscription.Where(x => x.SubscriptionTemplateId == SelectedSubscriptionTemplate.Id).Select(x => x.CustomerId).ToList().Distinct().ToList().Count;
-                // Example: with MaximumCustomers 5, five distinct customers pass and six are
+                // Example: with MaximumCustomers 5, four distinct customers pass and five are
                 // rejected.
-                if (customersCount > SelectedSubscriptionTemplate.MaximumCustomers)
+                if (customersCount >= SelectedSubscriptionTemplate.MaximumCustomers)
                 {
                     // This message is a fixed English string rather than a localized resource.
                     NotificationService.ShowNotification("The maximum number of customers is reached for the selected subscription template.", "NotificationInvalidData", "InvalidData");
