@@ -125,11 +125,12 @@ namespace WellaVo.Employee
 
                 SetProperty(ref _selectedSkill, value, () => SelectedSkill);
 
-                // Levels are refilled from the chosen skill's comma-separated list; with no skill
-                // both the list and the chosen level are cleared so a stale level cannot be saved.
+                // Levels are refilled from the chosen skill's comma-separated list; any change
+                // clears the chosen level so a stale level cannot be saved.
                 if (value != null)
                 {
                     ParseSkillLevels();
+                    SelectedLevel = null;
                 }
                 else
                 {
@@ -293,6 +294,7 @@ namespace WellaVo.Employee
         {
             if (SelectedSkill == null || string.IsNullOrWhiteSpace(SelectedSkill.Levels))
             {
+                Levels = new ObservableCollection<string>();
                 return;
             }
 

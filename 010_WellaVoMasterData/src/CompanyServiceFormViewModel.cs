@@ -832,8 +832,12 @@ namespace WellaVo.MasterData
             if (selectedSkill != null && !string.IsNullOrWhiteSpace(selectedSkill.Levels))
             {
                 // Levels is a comma list; "1,2,,3" gives "1", "2" and "3". When Levels is empty,
-                // SkillLevel keeps whatever list it held before.
+                // SkillLevel offers no levels.
                 SkillLevel = new ObservableCollection<string>(selectedSkill.Levels.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+            else
+            {
+                SkillLevel = new ObservableCollection<string>();
             }
             OnPropertyChanged(() => SelectedLevel);
             firstCallSelectedSkill = false;

@@ -246,8 +246,9 @@ namespace WellaVo.MasterData
                 if (value != null)
                 {
                     // A skill whose Levels text is null or blank gets an empty Levels
-                    // collection and no selected level.
+                    // collection; any new skill starts with no selected level.
                     this.ParseSkillLevels();
+                    this.SelectedLevel = null;
                 }
                 else
                 {
@@ -495,7 +496,6 @@ namespace WellaVo.MasterData
             if (this.SelectedSkill == null || string.IsNullOrWhiteSpace(this.SelectedSkill.Levels))
             {
                 this.Levels = new ObservableCollection<string>();
-                this.SelectedLevel = null;
                 return;
             }
 

@@ -146,6 +146,7 @@ namespace WellaVo.MasterData
                 if (value != null)
                 {
                     ParseSkillLevels();
+                    SelectedLevel = null;
                 }
                 else
                 {
@@ -396,9 +397,10 @@ namespace WellaVo.MasterData
         /// </summary>
         private void ParseSkillLevels()
         {
-            // A skill with no level text leaves Levels untouched and adds no choices.
+            // A skill with no level text empties Levels and adds no choices.
             if (SelectedSkill == null || string.IsNullOrWhiteSpace(SelectedSkill.Levels))
             {
+                Levels = new ObservableCollection<string>();
                 return;
             }
 
