@@ -88,10 +88,10 @@ namespace WellaVo.MasterData
                 history = DbContext.School.Where(x => x.CompanyId == EditObject.CompanyId).ToList().OrderBy(x => x.FromDate).ToList();
                 NextRecordCommand = new DelegateCommand(OnNextRecordCommand, () => Position < history.Count - 1);
                 PrevRecordCommand = new DelegateCommand(OnPrevRecordCommand, () => Position > 0);
-                // Starts on the newest entry; an empty history gives Position -1 and the indexing
-                // below throws.
+                // Starts on the newest entry; an empty history gives Position -1 and shows the
+                // edited object instead.
                 Position = history.Count - 1;
-                School = history[Position];
+                School = Position >= 0 ? history[Position] : EditObject;
             }
             else
                 School = EditObject;
