@@ -13,7 +13,7 @@ namespace WellaVo.NumberSeries
         public static void GetNextNumber(SqlString pattern, SqlString lastNoUsed, SqlInt32 incrementBy, out SqlString nextNumber)
         {
             NumberSeriesCalculator calculator = new NumberSeriesCalculator(pattern.Value);
-            nextNumber = calculator.GetNextNumber(lastNoUsed.Value, incrementBy.Value, true);
+            nextNumber = lastNoUsed.IsNull ? calculator.StartNumberSequence() : calculator.GetNextNumber(lastNoUsed.Value, incrementBy.Value, true);
         }
     }
 }
