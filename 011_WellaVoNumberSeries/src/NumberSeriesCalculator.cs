@@ -85,13 +85,13 @@ namespace WellaVo.NumberSeries
 
             InitIndex(DateParts.Day, "[D]{2}");
 
-            this.decimalMainPartStartIndex = this.Pattern.IndexOf('#');
+            this.decimalMainPartStartIndex = this.IndexOfCounterChar(false);
 
             if (this.decimalMainPartStartIndex != -1)
             {
                 // The counter runs from the first '#' to the last one, so any characters between
                 // them, including a '.', count towards its length.
-                this.decimalMainPartLength = this.Pattern.LastIndexOf('#') - this.decimalMainPartStartIndex + 1;
+                this.decimalMainPartLength = this.IndexOfCounterChar(true) - this.decimalMainPartStartIndex + 1;
 
                 // With a sub-counter, for "###.#" the point is at offset 3, so the main part
                 // becomes 3 digits and the sub-digit sits 4 characters after the first '#'.
@@ -833,6 +833,23 @@ namespace WellaVo.NumberSeries
         }
 
         
+        private int IndexOfCounterChar(bool last)
+        {
+            int found = -1;
+            for (int i = 0; i < this.Pattern.Length; i++)
+            {
+                if (this.Pattern[i] == '#' && !IsIndexInsideConstant(i))
+                {
+                    if (!last)
+                    {
+                        return i;
+                    }
+                    found = i;
+                }
+            }
+            return found;
+        }
+
         private bool IsIndexInsideConstant(int index)
         {
             foreach (var element in constantInfo)
