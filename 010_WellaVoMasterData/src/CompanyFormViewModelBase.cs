@@ -2534,8 +2534,8 @@ namespace WellaVo.MasterData
                 {
                     if (!String.IsNullOrWhiteSpace(Finance.DebitorNo) && debitorNoAdded)
                     {
-                        // Commits the number reserved at load. Errors are retried with no limit,
-                        // so a lasting failure loops forever.
+                        // Commits the number reserved at load. An error is retried once; a second
+                        // one is passed on.
                         Finance.DebitorNo = NumberSeriesDatabaseHelper.GetNumberSeries(true, false, DbContext, NrSeriesEntityDebitorName, true);
                     }
 
@@ -2543,6 +2543,8 @@ namespace WellaVo.MasterData
                 }
                 catch
                 {
+                    if (retry)
+                        throw;
                     retry = true;
                 }
             }
@@ -2561,6 +2563,8 @@ namespace WellaVo.MasterData
                 }
                 catch
                 {
+                    if (retry)
+                        throw;
                     retry = true;
                 }
             }

@@ -54,6 +54,7 @@ namespace WellaVo.Payments
         {
             DialogResult = true;
             bool tryAgain = false;
+            bool retried = false;
 
             switch (DataAction)
             {
@@ -69,9 +70,10 @@ namespace WellaVo.Payments
             {
                 try
                 {
-                    // The number is fetched again on every attempt; after a failure tryAgain is
+                    // For a new account the number is fetched again on every attempt; after a failure tryAgain is
                     // passed as true so the helper can correct the series before the retry.
-                    EditObject.No = NumberSeriesDatabaseHelper.GetNumberSeries(true, tryAgain, DbContext, "UserAccountNo");
+                    if (DataAction == DataAction.New)
+                        EditObject.No = NumberSeriesDatabaseHelper.GetNumberSeries(true, tryAgain, DbContext, "UserAccountNo");
                     // Cleared before saving so that only an exception from the save or the fetch
                     // causes another round.
                     tryAgain = false;
@@ -79,8 +81,10 @@ namespace WellaVo.Payments
                 }
                 catch // if neeeded it number series will be fixed.
                 {
-                    // Any exception repeats the loop without limit, so a failure that keeps
-                    // recurring blocks here indefinitely.
+                    // The first exception repeats the loop once; a failure that recurs is passed on.
+                    if (retried)
+                        throw;
+                    retried = true;
                     tryAgain = true;
                 }
             } while (tryAgain);

@@ -414,8 +414,7 @@ namespace WellaVo.Payments
                 if (DataAction == DataAction.New)
                 {
                     // The final payment number is only taken at save time. After a failure the
-                    // helper is called again with retry set, and the loop keeps going until a
-                    // number comes back.
+                    // helper is called once more with retry set; a second failure is passed on.
                     do
                     {
                         try
@@ -425,6 +424,8 @@ namespace WellaVo.Payments
                         }
                         catch
                         {
+                            if (retry)
+                                throw;
                             retry = failed = true;
                         }
                     } while (failed);
@@ -456,6 +457,8 @@ namespace WellaVo.Payments
                         }
                         catch
                         {
+                            if (retry)
+                                throw;
                             retry = failed = true;
                         }
                     } while (failed);
