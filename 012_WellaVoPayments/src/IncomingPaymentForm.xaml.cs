@@ -51,11 +51,13 @@ namespace WellaVo.Payments
             decimal decVal;
             // An unparsable old value leaves decVal at zero.
             decimal.TryParse(e.OldValue.ToString(), out decVal);
+            decimal newVal;
+            decimal.TryParse(System.Convert.ToString(e.NewValue), out newVal);
             // A row may take up to the unused amount plus what it held before the edit, since that
             // old amount is freed. Example: unused 50 and old 30 allow up to 80, still capped by
             // the invoice total.
-            e.IsValid = _PaymentLink.Amount <= ViewModel.EditObject.UnusedAmount + decVal && 
-                        _PaymentLink.Amount <= _PaymentLink.Invoice.TotalAmount;
+            e.IsValid = newVal <= ViewModel.EditObject.UnusedAmount + decVal && 
+                        newVal <= _PaymentLink.Invoice.TotalAmount;
             if(!e.IsValid)
             {
                 e.ErrorMessage = ViewModel.ErrorMessage;

@@ -62,10 +62,12 @@ namespace WellaVo.Payments
             decimal d;
             // If the old value fails to parse, d stays 0 and adds no headroom.
             decimal.TryParse(e.OldValue.ToString(), out d);            
+            decimal newValue;
+            decimal.TryParse(System.Convert.ToString(e.NewValue), out newValue);
             // The amount may not exceed the unused balance plus the cell's previous value, because
             // that value is already counted as used, nor the credit note's total. Example: unused
             // 100, previous 30, so up to 130 passes.
-            e.IsValid = item.Amount <= ViewModel.EditObject.UnusedAmount + d && item.Amount <= item.CreditNote.TotalAmount;
+            e.IsValid = newValue <= ViewModel.EditObject.UnusedAmount + d && newValue <= item.CreditNote.TotalAmount;
 
             if (!e.IsValid)
                 e.ErrorMessage = ViewModel.ErrorMessage;
