@@ -52,11 +52,13 @@ namespace WellaVo.Payments
             Decimal oldCellValue;
             // If the old value does not parse, nothing is added back.
             Decimal.TryParse(e.OldValue.ToString(), out oldCellValue);
+            Decimal newCellValue;
+            Decimal.TryParse(Convert.ToString(e.NewValue), out newCellValue);
   
             // The previous amount is added back because it already counts as used: with 100 unused
             // and 30 previously assigned, up to 130 is accepted.
-            e.IsValid = paymentLink.Amount <= ViewModel.EditObject.UnusedAmount + oldCellValue &&
-                paymentLink.Amount <= paymentLink.Invoice.TotalAmount;
+            e.IsValid = newCellValue <= ViewModel.EditObject.UnusedAmount + oldCellValue &&
+                newCellValue <= paymentLink.Invoice.TotalAmount;
             if (!e.IsValid)
             {
                 e.ErrorMessage = ViewModel.ErrorMessage;
