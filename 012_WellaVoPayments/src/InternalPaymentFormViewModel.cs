@@ -599,15 +599,16 @@ namespace WellaVo.Payments
 
         /// <summary>
         /// Undoes every applied link when the debtor changes, returning each amount to the unused
-        /// balance and to the account, with the same arithmetic as removing one row. The links are
-        /// queued for deletion.
+        /// balance and to the account, with the same arithmetic as removing one row. The saved links
+        /// are queued for deletion.
         /// </summary>
         public void OnChangeDebitor()
         {
             
             foreach (var link in InvoicesPaidBy)
             {
-                removedFromPayment.Add(link);
+                if (link.Id > 0)
+                    removedFromPayment.Add(link);
                 EditObject.UnusedAmount += link.Amount;
                 link.Invoice.AmountDue = link.Invoice.TotalAmount -
                     (link.Invoice.AmountPaid - link.Amount);
