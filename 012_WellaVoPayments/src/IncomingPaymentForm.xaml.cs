@@ -48,6 +48,9 @@ namespace WellaVo.Payments
         {
             var row = e.Cell.ParentOfType<GridViewRow>();
             PaymentLink _PaymentLink = row.Item as PaymentLink;
+            // Ctrl+Z validates a row that is not in edit mode, and its item is null.
+            if (_PaymentLink == null)
+                return;
             decimal decVal;
             // An unparsable old value leaves decVal at zero.
             decimal.TryParse(e.OldValue.ToString(), out decVal);

@@ -49,6 +49,9 @@ namespace WellaVo.Payments
         private void myGridView_CellValidating(object sender, GridViewCellValidatingEventArgs e)
         {
             var paymentLink = ((GridViewRow)e.Cell.ParentOfType<GridViewRow>()).Item as Data.Models.PaymentLink;
+            // Ctrl+Z validates a row that is not in edit mode, and its item is null.
+            if (paymentLink == null)
+                return;
             Decimal oldCellValue;
             // If the old value does not parse, nothing is added back.
             Decimal.TryParse(e.OldValue.ToString(), out oldCellValue);

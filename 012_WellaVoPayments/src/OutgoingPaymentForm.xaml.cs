@@ -59,6 +59,8 @@ namespace WellaVo.Payments
             PaymentLink item = ((GridViewRow)e.Cell.ParentOfType<GridViewRow>()).Item as PaymentLink;
 
             // If pressing Ctrl+Z the item the row is not in edit mode and the item is null.
+            if (item == null)
+                return;
             decimal d;
             // If the old value fails to parse, d stays 0 and adds no headroom.
             decimal.TryParse(e.OldValue.ToString(), out d);            
