@@ -526,8 +526,8 @@ namespace WellaVo.Payments
             }
             else
             {
-                // After a payer change the paid list starts empty; the old links were already
-                // queued by OnChangeDebitor.
+                // After a payer change the paid list starts empty; the old saved links were
+                // already queued by OnChangeDebitor.
                 InvoicesPaidBy = new ObservableCollection<PaymentLink>();
                 EditObject.Accepted = false;
             }
@@ -547,14 +547,15 @@ namespace WellaVo.Payments
 
         /// <summary>
         /// Moves every amount of the current paid links back to UnusedAmount and restores each
-        /// invoice, so that none of it is booked against the new payer's invoices. Links are queued
-        /// for deletion whatever their Id.
+        /// invoice, so that none of it is booked against the new payer's invoices. Saved links (Id
+        /// above zero) are queued for deletion; unsaved ones are just dropped.
         /// </summary>
         public void OnChangeDebitor()
         {
             foreach (var invoice in InvoicesPaidBy)
             {
-                removedFromPayment.Add(invoice);
+                if (invoice.Id > 0)
+                    removedFromPayment.Add(invoice);
                 EditObject.UnusedAmount += invoice.Amount;
                 // Same restore as removing one row: total 100, paid 60, link 40 gives due 80, then
                 // paid 20.

@@ -408,11 +408,11 @@ namespace WellaVo.Payments
         {
             foreach (var link in CreditNotesPaidBy)
             {
-                removedFromPayment.Add(link);
+                if (link.Id > 0) removedFromPayment.Add(link);
                 EditObject.UnusedAmount += link.Amount;
                 // Same rebuild of AmountDue as a single row removal, done before AmountPaid is
-                // reduced. Every link goes on the removal list, including links that were never
-                // saved. SaveChanges passes that whole list to RemoveRange.
+                // reduced. Only links that were saved go on the removal list, as in a single row
+                // removal. SaveChanges passes that whole list to RemoveRange.
                 link.CreditNote.AmountDue = link.CreditNote.TotalAmount - (link.CreditNote.AmountPaid - link.Amount);
                 link.CreditNote.AmountPaid -= link.Amount;
                 link.Amount = 0;
