@@ -99,7 +99,9 @@ namespace WellaVo.Reporting
 
             var selectedReports = this.DbContext.ReportContextLink.Where(x => x.ReportContext.Name == EditObject.Name).ToList();
 
-            foreach (var report in reports)
+            RecordReportsStates();
+
+            foreach (var report in oldReportsStates)
             {
                 // Links are added only for newly checked reports and removed only for unchecked
                 // ones; unchanged rows are left alone.
@@ -128,9 +130,9 @@ namespace WellaVo.Reporting
         private void SetReportsStates()
         {
             var selectedReports = this.DbContext.ReportContextLink.Where(x => x.ReportContext.Name == EditObject.Name).ToList();
-            // Checked states are accumulated before the list is cleared so user choices survive
-            // refiltering; entries are never removed here.
-            oldReportsStates.AddRange(reports.Where(x => x.Checked).ToList());
+            // States are recorded before the list is cleared so user choices survive
+            // refiltering; each report keeps only its latest entry.
+            RecordReportsStates();
             var allReports = new ObservableCollection<Report>(DbContext.Report.OrderBy(x => x.Name));
 
             if (!string.IsNullOrEmpty(SearchText))
@@ -151,12 +153,24 @@ namespace WellaVo.Reporting
                 }
                 else
                 {
-                    // FirstOrDefault picks the earliest stored entry for this Id, since the
-                    // accumulated list can hold several.
+                    // The recorded list holds one entry per Id, carrying its latest state.
                     reportVm.Checked = oldReportsStates.FirstOrDefault(x => x.Id == report.Id).Checked;
                 }
 
                 reports.Add(reportVm);
+            }
+        }
+
+        private void RecordReportsStates()
+        {
+            foreach (var report in reports)
+            {
+                var oldState = oldReportsStates.FirstOrDefault(x => x.Id == report.Id);
+                if (oldState != null)
+                {
+                    oldReportsStates.Remove(oldState);
+                }
+                oldReportsStates.Add(report);
             }
         }
 
