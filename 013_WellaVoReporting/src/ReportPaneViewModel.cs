@@ -434,8 +434,8 @@ namespace WellaVo.Reporting
                 using (var reader = new BinaryReader(stream))
                 {
                     var fileLength = new FileInfo(file).Length;
-                    // The cast to int limits imports to files under 2 GB. The file is read as
-                    // UTF-8 text in both formats.
+                    // The cast to int limits imports to files under 2 GB. A .mrt file is read as
+                    // UTF-8 text and any other file as raw packed bytes.
                     data = reader.ReadBytes((int)fileLength);                   
                     var dataString = Encoding.UTF8.GetString(data);
                     var report = new StiReport();
@@ -445,7 +445,7 @@ namespace WellaVo.Reporting
                     }
                     else
                     {  
-                        report.LoadPackedReportFromString(dataString);
+                        report.LoadPackedReport(data);
                     }
 
                     try
