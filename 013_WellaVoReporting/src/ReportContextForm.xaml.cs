@@ -9,7 +9,7 @@ namespace WellaVo.Reporting
     /// Interaction logic for ReportContextForm.xaml
     /// </summary>
     [Export]
-    [PartCreationPolicy(CreationPolicy.Shared)]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ReportContextForm : BaseWindow
     {
         public ReportContextForm()

@@ -10,6 +10,7 @@ using Microsoft.Practices.Prism.Commands;
 
 namespace WellaVo.Reporting
 {
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     [Export]
     public class ReportContextFormViewModel : FormViewModelBase<ReportContext>
     {

@@ -7,7 +7,7 @@ namespace WellaVo.Reporting
 	/// <summary>
 	/// Interaction logic for SendDocumentForm.xaml
 	/// </summary>
-	[PartCreationPolicy(CreationPolicy.Shared)]
+	[PartCreationPolicy(CreationPolicy.NonShared)]
 	[Export]
 	public partial class SendDocumentForm : BaseWindow
 	{

@@ -4,7 +4,7 @@ using System.ComponentModel.Composition;
 namespace WellaVo.ServicesDone
 {
     [Export]
-    [PartCreationPolicy(CreationPolicy.Shared)]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class DeviceLocationFilterForm : BaseWindow
     {
         public DeviceLocationFilterForm()

@@ -13,6 +13,7 @@ using WPFLocalizeExtension.Extensions;
 
 namespace WellaVo.ServicesDone
 {
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     [Export]
     public class DeviceLocationFilterFormViewModel : BindableBase
     {
