@@ -197,7 +197,7 @@ namespace WellaVo.Sales
 
             set
             {
-                if (Nullable.Equals(paymentDueDate, value))
+                if (Nullable.Equals(EditObject.PaymentDueDate, value))
                 {
                     return;
                 }
@@ -216,7 +216,7 @@ namespace WellaVo.Sales
 
             set
             {
-                if (Nullable.Equals(amountPaid, value))
+                if (Nullable.Equals(EditObject.AmountPaid, value))
                 {
                     return;
                 }
@@ -734,9 +734,8 @@ namespace WellaVo.Sales
                     return;
                 }
 
-                // Calls the base save directly; the override of SaveChanges in this class is not
-                // invoked here.
-                base.SaveChanges();
+                // Calls the override of SaveChanges in this class, which ends with the base save.
+                SaveChanges();
             }
             catch (Exception exception)
             {
