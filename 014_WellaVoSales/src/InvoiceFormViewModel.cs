@@ -89,7 +89,7 @@ namespace WellaVo.Sales
 
         private ObservableCollection<Category> invoiceDeliveryMethods;
 
-        private bool isDateUpdate;
+        private bool isDateUpdate = true;
 
         private bool activateSchedule;
 
@@ -474,7 +474,7 @@ namespace WellaVo.Sales
 
             set
             {
-                if (DateTime.Equals(this.paymentDueDate, value))
+                if (DateTime.Equals(this.EditObject.PaymentDueDate, value))
                 {
                     return;
                 }
@@ -496,7 +496,7 @@ namespace WellaVo.Sales
 
             set
             {
-                if (decimal.Equals(this.amountPaid, value))
+                if (decimal.Equals(this.EditObject.AmountPaid, value))
                 {
                     return;
                 }
