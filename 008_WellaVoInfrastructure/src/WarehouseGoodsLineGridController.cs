@@ -197,7 +197,7 @@ namespace WellaVo.Infrastructure
             // Only edits from an autocomplete box are handled. A fractional Pieces quantity is
             // rounded down, for example 2.7 becomes 2.
             if (e.EditingElement.GetType() != typeof(RadAutoCompleteBox)) return;
-                WarehouseGoodsNoteLine line = e.Cell.Value as WarehouseGoodsNoteLine;
+                WarehouseGoodsNoteLine line = e.Cell.ParentRow.Item as WarehouseGoodsNoteLine;
             if ((line != null) && (line.LineMeasureUnit != null) && 
                 (String.Compare(line.LineMeasureUnit.Name, "Pieces", true) == 0) && 
                 (line.Quantity - Math.Floor(line.Quantity) != 0)) line.Quantity = Math.Floor(line.Quantity);

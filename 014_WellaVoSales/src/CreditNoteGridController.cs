@@ -234,7 +234,7 @@ namespace WellaVo.Sales
                 return;
             }
 
-            CreditNoteLineVM row = e.Cell.Value as CreditNoteLineVM;
+            CreditNoteLineVM row = e.Cell.ParentRow.Item as CreditNoteLineVM;
             if (row == null || row.MeasureUnit == null || String.Compare(row.MeasureUnit.Name, "Pieces", true) != 0)
             {
                 return;

@@ -244,7 +244,7 @@ namespace WellaVo.Sales
             // Only edits finished in the auto-complete editor are handled here.
             if (e.EditingElement.GetType() != typeof(RadAutoCompleteBox))
                 return;
-            var orderDetail = e.Cell.Value as InvoiceLineVM;
+            var orderDetail = e.Cell.ParentRow.Item as InvoiceLineVM;
 
             if (orderDetail == null)
                 return;

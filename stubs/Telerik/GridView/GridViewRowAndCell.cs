@@ -1,5 +1,5 @@
 // Stand-in for Telerik UI for WPF: GridViewRow, the grid's WPF DataGridRow (RadRowItem), and GridViewCell, the element
-// each grid column shows in its cells (its value, its column, whether it is being edited, and the focus
+// each grid column shows in its cells (its value, its column, the row that holds it, whether it is being edited, and the focus
 // of the DataGridCell around it).
 using System.Windows;
 using System.Windows.Controls;
@@ -58,6 +58,11 @@ namespace Telerik.Windows.Controls.GridView
         public GridViewColumn Column { get; }
 
         public bool IsInEditMode { get; }
+
+        public RadRowItem ParentRow
+        {
+            get { return this.ParentOfType<RadRowItem>(); }
+        }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
