@@ -289,7 +289,12 @@ namespace WellaVo.Sales
 
         private void ParseTagLevels()
         {
-            if (SelectedTag == null || string.IsNullOrWhiteSpace(SelectedTag.Levels)) { return; }
+            if (SelectedTag == null || string.IsNullOrWhiteSpace(SelectedTag.Levels))
+            {
+                Levels = new ObservableCollection<string>();
+                SelectedLevel = null;
+                return;
+            }
 
             // Levels are stored as one comma-separated string; "1,,2" gives two entries because
             // empty pieces are dropped, but surrounding spaces are kept.
