@@ -1156,7 +1156,7 @@ namespace WellaVo.Sales
 
             if (string.IsNullOrWhiteSpace(this.EditObject.BuyerName))
             {
-                this.EditObject.BuyerName = this.EditObject.Buyer.Name;
+                this.EditObject.BuyerName = (this.EditObject.Buyer ?? this.DbContext.Company.Single(x => x.Id == this.EditObject.BuyerId)).Name;
             }
 
             ObservableCollection<InvoiceLine> lines = this.GetInvoiceLines();

@@ -525,7 +525,7 @@ namespace WellaVo.Sales
             }
             if (string.IsNullOrWhiteSpace(EditObject.BuyerName))
             {
-                EditObject.BuyerName = EditObject.Buyer.Name;
+                EditObject.BuyerName = (EditObject.Buyer ?? DbContext.Company.Single(x => x.Id == EditObject.BuyerId)).Name;
             }
             var lines = GetOfferLines();
 

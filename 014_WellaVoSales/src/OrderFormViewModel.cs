@@ -589,7 +589,7 @@ namespace WellaVo.Sales
 
             if (string.IsNullOrWhiteSpace(this.EditObject.BuyerName))
             {
-                this.EditObject.BuyerName = this.EditObject.Buyer.Name;
+                this.EditObject.BuyerName = (this.EditObject.Buyer ?? this.DbContext.Company.Single(x => x.Id == this.EditObject.BuyerId)).Name;
             }
 
             // Create a list of OrderLine from the OrderLines
