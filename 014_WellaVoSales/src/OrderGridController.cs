@@ -190,7 +190,7 @@ namespace WellaVo.Sales
             if (e.EditingElement.GetType() != typeof(RadAutoCompleteBox))
                 return;
 
-            OrderLineVM line = e.Cell.Value as OrderLineVM;
+            OrderLineVM line = e.Cell.ParentRow.Item as OrderLineVM;
             if (line == null)
                 return;
             if (line.MeasureUnit == null)
