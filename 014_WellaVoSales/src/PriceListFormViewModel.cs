@@ -120,12 +120,23 @@ namespace WellaVo.Sales
 
             else if (DataAction == DataAction.Edit)
             {
-                foreach (var cline in EditObject.Lines)
+                foreach (var cline in EditObject.Lines.ToList())
                 {
-                    // A line with no match in PriceListLines gives null here, which is then passed
-                    // to InjectFrom.
+                    // A line with no match in PriceListLines was removed from the grid and is
+                    // deleted.
                     var line = PriceListLines.SingleOrDefault(x => x.Id == cline.Id);
+                    if (line == null)
+                    {
+                        DbContext.PriceListLine.Remove(cline);
+                        continue;
+                    }
                     cline.InjectFrom(line);
+                }
+                foreach (var line in PriceListLines.Where(x => x.Id == 0))
+                {
+                    var newLine = new PriceListLine();
+                    newLine.InjectFrom(line);
+                    EditObject.Lines.Add(newLine);
                 }
             }
 
