@@ -134,7 +134,7 @@ namespace WellaVo.Sales
             LoadViewModel();
             // The item captured before the dialog is restored, not a new record; the null check
             // keeps item.Id from throwing when nothing was selected.
-            if (SelectedItem != null) SelectRow(item.Id); // Restore SelectedItem after Refresh
+            if (item != null) SelectRow(item.Id); // Restore SelectedItem after Refresh
         }
 
         [CommandSecurity]
