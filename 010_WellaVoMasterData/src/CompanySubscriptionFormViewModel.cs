@@ -415,7 +415,7 @@ namespace WellaVo.MasterData
                 if (String.Equals(renewalPeriodString, value, StringComparison.Ordinal))
                     return;
                 SetProperty(ref renewalPeriodString, value);
-                RenewalPeriod = renewalPeriods.FirstOrDefault(x => x.Value == InvoicePeriod).Value;
+                RenewalPeriod = value != null && renewalPeriods.ContainsKey(value) ? renewalPeriods[value] : (int?)null;
             }
         }
 

@@ -518,10 +518,9 @@ namespace WellaVo.Sales
                 }
 
                 SetProperty(ref renewalPeriodString, value, "RenewalPeriodString");
-                // The lookup matches on InvoicePeriod, not on the chosen text, so RenewalPeriod
-                // becomes the invoice period when one of the seeded periods equals it, and 0 when
-                // none does; the selected string does not affect the result.
-                RenewalPeriod = renewalPeriods.FirstOrDefault(x => x.Value == InvoicePeriod).Value;
+                // The lookup matches on the chosen text, so RenewalPeriod becomes the months value
+                // of the selected period, and null when no text is chosen.
+                RenewalPeriod = value != null && renewalPeriods.ContainsKey(value) ? renewalPeriods[value] : (int?)null;
             }
         }
 
@@ -577,14 +576,6 @@ namespace WellaVo.Sales
                 SeedSubscriptionPeriods(renewalPeriods);
             }
 
-            // Runs before EditObject is loaded, so RenewalPeriod still holds whatever was set
-            // earlier; the key is looked up from EditObject.RenewalPeriod, the stored months
-            // value.
-            if (RenewalPeriod != null)
-            {
-                RenewalPeriodString = renewalPeriods.FirstOrDefault(x => x.Value == EditObject.RenewalPeriod).Key;
-            }
-
             if (!RenewalPeriodsList.Any())
             {
                 RenewalPeriodsList = new ObservableCollection<string>(renewalPeriods.Select(x => x.Key));
@@ -615,6 +606,12 @@ namespace WellaVo.Sales
                 ValidTo = EditObject.ValidTo;
                 TestPeriod = EditObject.TestPeriod;
                 RenewalPeriod = EditObject.RenewalPeriod;
+                // Runs after EditObject is loaded; the key is looked up from
+                // EditObject.RenewalPeriod, the stored months value.
+                if (RenewalPeriod != null)
+                {
+                    RenewalPeriodString = renewalPeriods.FirstOrDefault(x => x.Value == EditObject.RenewalPeriod).Key;
+                }
                 InvoicePeriod = EditObject.InvoicePeriod;
                 // ContractPeriod is assigned last so the payment periods are filtered once the
                 // other fields are in place. Each setter raises the validation properties, so the
