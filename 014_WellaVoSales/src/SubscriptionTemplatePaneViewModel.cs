@@ -149,6 +149,7 @@ namespace WellaVo.Sales
             SelectedItem = SubscriptionTemplates.SingleOrDefault(x => x.Id == id);
         }
 
+        [CommandSecurity]
         private void OnDeleteCommand()
         {
             if (SelectedItem == null)
