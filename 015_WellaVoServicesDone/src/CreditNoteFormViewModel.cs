@@ -367,7 +367,7 @@ namespace WellaVo.ServicesDone
          // The caregiver id is used as a Company key to get the customer name, so a caregiver
          // without a matching Company row makes customer null.
          Company customer = DbContext.Company.Find(SelectedCareGiver.Value);
-         string customerName = customer.Name;
+         string customerName = customer?.Name ?? string.Empty;
 
          MessageService.ShowAlertMessage(string.Format(
             LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:CreditNoteHasBeenGenerated"),
@@ -429,7 +429,6 @@ namespace WellaVo.ServicesDone
 
          // Number assignment, the insert of note and lines, and the linking of services commit
          // together; without Complete the scope rolls everything back on dispose.
-         using (TransactionScope transaction = new TransactionScope())
          {
             // Added once outside the loop; each retry only draws a new number and resaves the same
             // tracked entities.
@@ -437,6 +436,7 @@ namespace WellaVo.ServicesDone
 
             do
             {
+               using (TransactionScope transaction = new TransactionScope())
                try
                {
                   data.Item1.No =
@@ -465,10 +465,14 @@ namespace WellaVo.ServicesDone
                catch
                {
                   // After a failure the next attempt forces a new number series; up to 5 attempts
-                  // are made, after which the exception is swallowed and nothing commits.
+                  // are made, after which the exception is passed on and nothing commits.
                   forceCreate = retry = true;
 
                   maxRetries--;
+                  if (maxRetries <= 0)
+                  {
+                     throw;
+                  }
                }
             }
             while (retry && maxRetries > 0);
@@ -494,8 +498,16 @@ namespace WellaVo.ServicesDone
 
       private void OkCommandExecute()
       {
-         // Saves before closing; the dialog closes even when every save attempt failed.
-         this.SaveChanges();
+         // Saves before closing; the dialog stays open and shows the error when every save attempt failed.
+         try
+         {
+            this.SaveChanges();
+         }
+         catch (Exception ex)
+         {
+            MessageService.ShowAlertMessage(ex.Message);
+            return;
+         }
          if (this.CloseAction != null)
          {
             this.CloseAction();
