@@ -363,6 +363,13 @@ namespace WellaVo.ServicesDone
             data = CreditNoteGenerator.GenerateCreditNote(ServicesRendered, DbContext);
          }
 
+         // No note is generated for a caregiver without a current finance record.
+         if (data == null)
+         {
+            MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:MissingCompanyFinanceDataInvoice"));
+            return;
+         }
+
          string fromCompanyName = DbContext.GetCurrentCompany().Name;
          // The caregiver id is used as a Company key to get the customer name, so a caregiver
          // without a matching Company row makes customer null.

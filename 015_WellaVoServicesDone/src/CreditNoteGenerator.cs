@@ -29,8 +29,10 @@ namespace WellaVo.ServicesDone
             int partyId = input[0].SocialWorkerId; 
             Company party = dbContext.Company.Find(partyId);
             CompanyFinance fParty = GetCompanyFinance(partyId, dbContext);
-            // If the worker has no current finance record, fParty is null and this throws. If no
+            // If the worker has no current finance record, no note is generated. If no
             // terms match, the note simply has no payment terms.
+            if (fParty == null)
+                return null;
             PaymentTerms terms =
                 dbContext.PaymentTerms.FirstOrDefault(x => x.Id == fParty.PaymentTermsId);
             Tuple<Category, Category> cats = GetCategories(dbContext);
