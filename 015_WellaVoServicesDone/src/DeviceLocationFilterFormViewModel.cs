@@ -187,14 +187,14 @@ namespace WellaVo.ServicesDone
         }
 
         /// <summary>
-        /// Saves only unchecked entries of the current filtered view, so items hidden by the search
-        /// are not stored as excluded. Then sets the owner's dialog result and closes; SetOwner
+        /// Saves unchecked entries of the whole list, including items hidden by the search.
+        /// Then sets the owner's dialog result and closes; SetOwner
         /// must be called before saving.
         /// </summary>
         private void OkCommandExecute()
         {
             var store = new PropertyStore(GetType().Assembly.GetName().Name);
-            var list = filteredCompany.Where(n => !n.IsChecked).Select(n => n.CompanyId).ToList();
+            var list = GetUnChecked();
 
             store.SaveLocationsFilter(list, NodeName);
 
