@@ -255,6 +255,7 @@ namespace WellaVo.ServicesDone
                 // here; the list reload below only runs on a real change.
                 SetProperty(ref careRecipientId, value, () => CareRecipientId);
                 OnPropertyChanged(() => IsCareRecipientSelected);
+                invoceAndLines = null;
                 // Zero or a negative id counts as no recipient and clears the list, though
                 // IsCareRecipientSelected still reports true for it.
                 if (careRecipientId.HasValue && careRecipientId.Value > 0)
@@ -263,9 +264,11 @@ namespace WellaVo.ServicesDone
                 }
                 else
                 {
-                    // ServiceRenderedList is null until the first FillServiceRendered, so clearing
-                    // before any recipient was loaded throws.
-                    ServiceRenderedList.Clear();
+                    // ServiceRenderedList is null until the first FillServiceRendered, so a fresh
+                    // empty list replaces it here.
+                    ServiceRenderedList = new ObservableCollection<ServiceRendered>();
+                    Total = Decimal.Zero;
+                    GenerateCommand.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -498,6 +501,11 @@ namespace WellaVo.ServicesDone
     {
         // Uses the shared form context, not dbContext, so the invoice entities are tracked by the
         // context OK saves with.
+        if (!CareRecipientId.HasValue)
+        {
+            MessageService.ShowAlertMessage(careRecipientRequiredNotificationMessage);
+            return false;
+        }
         invoceAndLines = InvoiceGenerator.Generate(CareRecipientId.Value, context, ServiceRenderedList.ToList());
 
         MessageService.ShowAlertMessage(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:InvoiceGenerated"));
