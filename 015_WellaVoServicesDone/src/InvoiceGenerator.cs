@@ -32,7 +32,7 @@ namespace WellaVo.ServicesDone
 
             var sellerFinance = wellaVoContext.CompanyFinance.Where(x => x.CompanyId == seller.Id && x.ThruDate == null).SingleOrDefault();
             // At most one open finance record (no ThruDate) per company, or SingleOrDefault
-            // throws. The buyer may have none; the seller must, since sellerFinance is not
+            // throws. The buyer may have none, and so may the seller; both are
             // null-checked.
             var buyerFinance = wellaVoContext.CompanyFinance.Where(x => x.CompanyId == buyer.Id && x.ThruDate == null).SingleOrDefault();
 
@@ -40,7 +40,7 @@ namespace WellaVo.ServicesDone
             var paymentMethodId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.PaymentMethod, 2);
             // A VAT number is kept only when both parts are present; the two parts are
             // concatenated, e.g. "AB" and "123" give "AB123".
-            var sellerVatRegNo = string.IsNullOrWhiteSpace(sellerFinance.VatRegNo1) || string.IsNullOrWhiteSpace(sellerFinance.VatRegNo2)? null: (sellerFinance.VatRegNo1 + sellerFinance.VatRegNo2);
+            var sellerVatRegNo = sellerFinance == null || string.IsNullOrWhiteSpace(sellerFinance.VatRegNo1) || string.IsNullOrWhiteSpace(sellerFinance.VatRegNo2)? null: (sellerFinance.VatRegNo1 + sellerFinance.VatRegNo2);
             var buyerVatRegNo = buyerFinance == null || string.IsNullOrWhiteSpace(buyerFinance.VatRegNo1) || string.IsNullOrWhiteSpace(buyerFinance.VatRegNo2) ? null : (buyerFinance.VatRegNo1 + buyerFinance.VatRegNo2);
             var dueDate = GetDueDate(wellaVoContext, "DueDay.Invoice");
 
