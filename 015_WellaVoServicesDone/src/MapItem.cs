@@ -556,6 +556,7 @@ namespace WellaVo.ServicesDone
                 SetProperty(ref isBusy, value);
 
                 OnPropertyChanged(() => First);
+                UpdateInfo();
                 OnPropertyChanged("First");
             }
         }
