@@ -395,9 +395,9 @@ namespace WellaVo.ServicesDone
             }
 
             // apply the min duration
-            if (minQuantityDuration > originalDurationTime)
+            if (minQuantityDuration > durationTime)
             {
-                EditObject.EndTime = EditObject.StartTime.Add(new TimeSpan(0, (int)minQuantityDuration, 0));
+                EditObject.EndTime = EditObject.StartTime.Add(new TimeSpan(0, (int)MeasureUnitConverterHelper.ConvertTo(theSmallerMeasureUnit, "min", minQuantityDuration), 0));
                 return;
             }
 
@@ -411,8 +411,8 @@ namespace WellaVo.ServicesDone
                 durationTime -= remainderTime - roundingDuration;
             }
 
-            // Whole minutes only. Any fraction left in durationTime is dropped.
-            EditObject.EndTime = EditObject.StartTime.Add(new TimeSpan(0, (int)durationTime, 0));
+            // Converted back to minutes. Whole minutes only; any fraction of a minute is dropped.
+            EditObject.EndTime = EditObject.StartTime.Add(new TimeSpan(0, (int)MeasureUnitConverterHelper.ConvertTo(theSmallerMeasureUnit, "min", durationTime), 0));
         }
     }
 }
