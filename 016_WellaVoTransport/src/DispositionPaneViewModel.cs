@@ -539,9 +539,9 @@ namespace WellaVo.Transport
                 Header = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Warning"),
                 Closed = (confirmDialog, eventArgs) => { dialogResult = eventArgs.DialogResult; }
             });
-            // Only an explicit false result returns here. A true or null result goes on to release
-            // the parcel.
-            if (dialogResult.HasValue && !dialogResult.Value) return;
+            // Only an explicit true result goes on to release the parcel. A false or null result
+            // returns here.
+            if (dialogResult != true) return;
             {
                 var parcelId = SelectedParcel.ParcelId;
                 var transportId = SelectedTransport != null ? SelectedTransport.TransportId : 0;
