@@ -311,8 +311,8 @@ namespace WellaVo.Transport
                 bool saved = false, error = false;
                 DbContext.Transport.Add(EditObject);
                 // Each pass draws a fresh number before saving. If a save throws, the next pass
-                // asks the number series for a number with the error flag set, and the loop runs
-                // again until a save finishes without an exception.
+                // asks the number series for a number with the error flag set; if that save throws
+                // as well, the exception is rethrown.
                 do
                 {
                     try 
@@ -323,6 +323,8 @@ namespace WellaVo.Transport
                     }
                     catch
                     {
+                        if (error)
+                            throw;
                         error = saved = true;
                     }
                 } while (saved);
