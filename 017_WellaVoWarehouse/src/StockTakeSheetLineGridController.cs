@@ -212,7 +212,7 @@ namespace WellaVo.Warehouse
         {
             if (e.EditingElement.GetType() != typeof(RadAutoCompleteBox)) return;
 
-            var lineItem = e.Cell.Value as StockTakeSheetLine;
+            var lineItem = e.Cell.ParentRow.Item as StockTakeSheetLine;
 
             if (lineItem == null) return;
 
