@@ -48,6 +48,20 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void SubscriptionTemplateRenewsForThePeriodChosenAndNotAtAllWhenSwitchedOff()
+        {
+            var model = new SubscriptionTemplateFormViewModel { DataAction = DataAction.New, Parameters = new object[0] };
+            model.InitModel();
+
+            model.AutomaticRenewal = true;
+            model.RenewalPeriodString = model.RenewalPeriodsList[3];
+            Assert.Equal(12, model.RenewalPeriod);
+
+            model.AutomaticRenewal = false;
+            Assert.Null(model.RenewalPeriod);
+        }
+
+        [Fact]
         public void SubscriptionLineMainItemIsOneFixedUnitWithinItsMaximum()
         {
             var model = new SubscriptionLineTemplateFormViewModel();
