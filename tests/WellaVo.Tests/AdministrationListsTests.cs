@@ -58,6 +58,17 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void ASeriesWithTwoUsedPeriodsKeepsItsPatternReadOnly()
+        {
+            var context = new InfrastructureTests.ImportContext();
+            context.NrSeriesLine.Add(new NrSeriesLine { Id = 1, NrSeriesId = 1, LastNoUsed = "INV20290042", LastDateUsed = new DateTime(2029, 12, 30) });
+            context.NrSeriesLine.Add(new NrSeriesLine { Id = 2, NrSeriesId = 1, LastNoUsed = "INV20300007", LastDateUsed = new DateTime(2030, 1, 8) });
+            var form = new NumberSeriesFormViewModel { DbContext = context, DataAction = DataAction.Edit, EditObject = new NrSeries { Id = 1 } };
+
+            Assert.True(form.PatternReadOnly);
+        }
+
+        [Fact]
         public void SystemMeasureUnitsCannotBeChanged()
         {
             var form = new MeasureUnitsFormViewModel { DataAction = DataAction.Update, EditObject = new MeasureUnit { IsSystem = true } };
