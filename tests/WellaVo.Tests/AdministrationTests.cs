@@ -58,6 +58,13 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void TheAdministratorEmailMayHaveASubdomainAndALongTopLevelDomain()
+        {
+            var email = new AdministratorEmailProbe { EditObject = new Setup { Value = "admin@mail.my-firm.info" } };
+            Assert.True(email.Valid);
+        }
+
+        [Fact]
         public void CaptionFieldsNeedOneChosenField()
         {
             var captions = new CaptionFieldsFormViewModel { SelectedFields = new ObservableCollection<string>() };
