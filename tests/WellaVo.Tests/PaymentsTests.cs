@@ -131,6 +131,18 @@ namespace WellaVo.Tests
             Assert.Equal(40, account.Balance);
         }
 
+        [Fact]
+        public void SavingAnEditedAccountKeepsItsNumber()
+        {
+            var context = new AccountsContext();
+            context.AddNumberSeries("UserAccountNo", "\"PAY\"####");
+            var account = new Account { Id = 4, No = "A-4" };
+
+            new AccountFormViewModel { DbContext = context, DataAction = DataAction.Edit, EditObject = account }.SaveChanges();
+
+            Assert.Equal("A-4", account.No);
+        }
+
         private static PaymentLink Link(PaymentsContext context, int id, Invoice invoice, CreditNote creditNote, decimal amount)
         {
             var payment = context.Payment.Add(new Payment { Id = id, Amount = amount });
@@ -152,6 +164,15 @@ namespace WellaVo.Tests
             public override int SaveChanges()
             {
                 return ++this.Saved;
+            }
+        }
+
+        /// <summary>The import tests' context with its number series; SaveChanges writes nothing.</summary>
+        private class AccountsContext : InfrastructureTests.ImportContext
+        {
+            public override int SaveChanges()
+            {
+                return 0;
             }
         }
     }
