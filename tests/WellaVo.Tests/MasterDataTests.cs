@@ -52,6 +52,20 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void SwitchingToASkillWithoutLevelsDropsTheOldSkillsLevels()
+        {
+            var context = new InfrastructureTests.ImportContext { SkillLink = new MemorySet<SkillLink>() };
+            var model = new ContactSkillFormViewModel { DbContext = context, EditObject = new SkillLink { ContactId = 1 } };
+            model.SelectedSkill = new Skill { Id = 1, Levels = "Basic,Expert" };
+            model.SelectedLevel = "Expert";
+
+            model.SelectedSkill = new Skill { Id = 2, Levels = "" };
+
+            Assert.Empty(model.Levels);
+            Assert.Null(model.SelectedLevel);
+        }
+
+        [Fact]
         public void SubscriptionLineOfTheMainItemHoldsNoMoreThanItsMaximumUnits()
         {
             var line = new CompanySubscriptionLineFormViewModel { MaxMainItemUnits = 0 };
