@@ -1,5 +1,6 @@
 namespace WellaVo.Tests
 {
+    using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -120,6 +121,30 @@ namespace WellaVo.Tests
             form.Settings = new VehicleSetting { TelematicProvider = (int)TelematicsProvider.Styletronic };
             Assert.Equal((int)TelematicsProvider.Styletronic, form.TelematicProvider);
             Assert.Equal((int)TelematicsProvider.Idem, current.TelematicProvider);
+        }
+
+        [Fact]
+        public void MovingAPlateToAnotherVehicleEndsTheOldAssignmentAndOpensANewOne()
+        {
+            using (var context = new WellaVoDbContext("Data Source=WellaVoTests;Initial Catalog=WellaVo;Integrated Security=True"))
+            {
+                context.NumberPlate = new MemorySet<NumberPlate>();
+                context.VehicleNumberPlate = new MemorySet<VehicleNumberPlate>();
+                context.NumberPlate.Add(new NumberPlate { Id = 5, Number = "W-123" });
+                var old = new VehicleNumberPlate { Id = 1, NumberPlateId = 5, VehicleId = 8, FromDate = new DateTime(2020, 1, 2) };
+                context.VehicleNumberPlate.Add(old);
+                var form = new MovePlateFormViewModel { DbContext = context, EditObject = new VehicleInfoDetail { Id = 8 }, DataAction = DataAction.Update, Parameters = new object[] { 5 } };
+                form.InitModel();
+
+                form.CurrentVehicle = new VehicleInfoDetail { Id = 9 };
+                form.SaveChanges();
+
+                Assert.Equal(8, old.VehicleId);
+                Assert.Equal(DateTime.Today.AddDays(-1), old.ThruDate);
+                var moved = context.VehicleNumberPlate.Local.Single(x => x.ThruDate == null);
+                Assert.Equal(9, moved.VehicleId);
+                Assert.Equal(DateTime.Today, moved.FromDate);
+            }
         }
 
         [Fact]
