@@ -53,6 +53,19 @@ namespace WellaVo.Tests
             Assert.Single(form.TimeOfDeliveryList);
         }
 
+        [Fact]
+        public void ADiscountTakenOffALeasingLineRaisesItsGrossPriceAgain()
+        {
+            var line = new EmployeeLeasingLine { NetPrice = 100m, Discount = 10, GrossPrice = 90m };
+            var form = new EmployeeLeasingLineFormViewModel { EditObject = line, DataAction = DataAction.Edit };
+            form.NetPrice = line.NetPrice;
+
+            form.Discount = 0;
+
+            Assert.Equal(0, line.Discount);
+            Assert.Equal(100m, line.GrossPrice);
+        }
+
         /// <summary>
         /// The finance form leaves an unchanged entry as it is, while an edited IBAN becomes a new
         /// entry dated from today, so the finance history grows.
