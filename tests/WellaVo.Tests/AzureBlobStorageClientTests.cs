@@ -2,7 +2,6 @@ namespace WellaVo.Tests
 {
     using System;
     using System.Text;
-    using System.Threading;
     using System.Threading.Tasks;
     using Microsoft.WindowsAzure.Storage;
     using WellaVo.InstallerService.AzureBlobStorage;
@@ -22,13 +21,9 @@ namespace WellaVo.Tests
             var client = AzureBlobStorageClient.GetInstance();
             client.Connect(ConnectionString, containerName);
 
-            // Connect is async void: wait until the container it creates is there.
+            // Connect returns once the container it creates is there.
             var container = CloudStorageAccount.Parse(ConnectionString).CreateCloudBlobClient()
                 .GetContainerReference(containerName.ToLower().Replace('_', '-').Replace(' ', '-'));
-            for (var i = 0; i < 100 && !container.Exists(); i++)
-            {
-                Thread.Sleep(100);
-            }
             Assert.True(container.Exists());
             return client;
         }
@@ -57,6 +52,15 @@ namespace WellaVo.Tests
 
             Assert.Contains("already exists", error.Message);
             Assert.Equal("first", Encoding.UTF8.GetString(await client.DownloadFile("setup.exe")));
+        }
+
+        [Fact]
+        public void DroppingAContainerThatIsGoneFailsToTheCaller()
+        {
+            var client = Connect();
+            client.DropContainer();
+
+            Assert.Throws<StorageException>(() => client.DropContainer());
         }
     }
 }
