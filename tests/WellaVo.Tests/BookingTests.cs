@@ -75,5 +75,19 @@ namespace WellaVo.Tests
             booking.UpdateFileContent();
             Assert.False(booking.Booking.HasRecurrence);
         }
+
+        /// <summary>
+        /// A stored booking without a category is left out of the calendar instead of failing
+        /// the whole load.
+        /// </summary>
+        [Fact]
+        public void ABookingWithoutACategoryIsLeftOutWhenRead()
+        {
+            var booking = new CustomBooking { Start = new DateTime(2026, 3, 2, 9, 0, 0), End = new DateTime(2026, 3, 2, 10, 0, 0), Subject = "Course" };
+            booking.UpdateFileContent();
+
+            var categories = new ObservableCollection<Telerik.Windows.Controls.Category> { new Telerik.Windows.Controls.Category { CategoryName = "4" } };
+            Assert.Null(CustomBooking.CreateFromAppointment(booking.Booking, categories, new CustomAppointmentCalendarImporter()));
+        }
     }
 }
