@@ -84,6 +84,22 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AReportCheckedAndThenHiddenByTheSearchIsStillLinked()
+        {
+            var context = new ReportContext();
+            var model = new ReportContextFormViewModel { DbContext = context, Parameters = new object[] { new InvoicePaneViewModel() } };
+
+            model.InitModel();
+            model.Reports[2].Checked = true;
+            model.SearchText = "inv";
+            Assert.Equal(new[] { "Invoice" }, model.Reports.Select(x => x.Name));
+            model.SaveCommand.Execute(null);
+
+            var link = Assert.Single(context.ReportContextLink.Local);
+            Assert.Equal(1, link.ReportId);
+        }
+
+        [Fact]
         public void DocumentsAreSentWithAChoiceOfTheReportsLinkedToTheScreen()
         {
             var context = new ReportContext();
