@@ -84,6 +84,19 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AnInvoiceIsGeneratedWhileTheCompanyHasOnlyClosedFinanceRecords()
+        {
+            var context = new ServicesContext();
+            context.CompanyFinance.Local.Single(x => x.CompanyId == 1).ThruDate = new DateTime(2029, 12, 31);
+
+            var invoice = InvoiceGenerator.Generate(2, context, context.Services(2, 7)).Item1;
+
+            Assert.Equal("Care Ltd", invoice.SellerName);
+            Assert.Null(invoice.SellerVatNo);
+            Assert.Equal(5, invoice.CurrencyId);
+        }
+
+        [Fact]
         public void ACreditNoteFromServicesHasTheCareGiverSellToTheCompanyUnderItsTermsAndSystemCategories()
         {
             var context = new ServicesContext();
