@@ -126,6 +126,15 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void ACareGiverWithoutAnOpenFinanceRecordGetsNoCreditNote()
+        {
+            var context = new ServicesContext();
+            var services = new ObservableCollection<ServiceRendered>(context.Services(2, 7));
+
+            Assert.Null(CreditNoteGenerator.GenerateCreditNote(services, context));
+        }
+
+        [Fact]
         public void AServiceRenderedIsSavedAtTheCurrentPricesAndLastsAtLeastTheMinimumRoundedUpToTheStep()
         {
             var start = new DateTime(2030, 3, 4, 8, 0, 0);
