@@ -255,5 +255,13 @@ namespace WellaVo.Tests
                 this.NrSeriesLine.Add(new NrSeriesLine { Id = id, NrSeriesId = id, IsOpen = true, StartDate = DateTime.Today.AddDays(-1), StartNo = "PAY0001", EndNo = "PAY9999", IncrementBy = 1 });
             }
         }
+
+        [Fact]
+        public void EndOfMonthTermsMoveALateInvoiceToTheNextMonthsLastDayAndTheDiscountHoldsAllDay()
+        {
+            var calculator = new PaymentTermsCalculator();
+            Assert.Equal(new DateTime(2030, 4, 30), calculator.GetPaymentDate(new DateTime(2030, 2, 28), "net 30 eom"));
+            Assert.Equal(2, calculator.GetDiscount(new DateTime(2030, 3, 15, 14, 0, 0), new DateTime(2030, 3, 5), "2/10 net 30"));
+        }
     }
 }
