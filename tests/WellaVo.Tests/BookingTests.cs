@@ -40,6 +40,32 @@ namespace WellaVo.Tests
         }
 
         /// <summary>
+        /// A contractor stays available when a bookable work time covers the booking, whatever other
+        /// work times they have, and is busy when another booking spans the whole of it.
+        /// </summary>
+        [Fact]
+        public void AContractorIsJudgedByTheWorkTimeThatCoversTheBookingAndByAnyBookingAroundIt()
+        {
+            var booking = new CustomBooking { Start = new DateTime(2026, 3, 2, 9, 0, 0), End = new DateTime(2026, 3, 2, 10, 0, 0) };
+            var occurrences = booking.GetOccurrences(booking.Start, booking.End);
+            var workTimes = new List<WorkTime>
+            {
+                new WorkTime { EmployeeId = 7, FromDate = new DateTime(2026, 3, 2, 8, 0, 0), ToDate = new DateTime(2026, 3, 2, 17, 0, 0), BookableFromCustomer = true },
+                new WorkTime { EmployeeId = 7, FromDate = new DateTime(2026, 3, 7, 8, 0, 0), ToDate = new DateTime(2026, 3, 7, 12, 0, 0), HasRecurrence = true }
+            };
+            var around = new Booking
+            {
+                Id = 5,
+                StartDate = new DateTime(2026, 3, 2, 8, 0, 0),
+                EndDate = new DateTime(2026, 3, 2, 11, 0, 0),
+                Attendees = new ObservableCollection<BookingAttendee> { new BookingAttendee { EmployeeId = 7 } }
+            };
+
+            Assert.True(ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(7, false, booking, new List<Booking>(), workTimes, occurrences));
+            Assert.False(ContractorHelper.CheckWorkTimeCompanyEmployIsAvailable(7, false, booking, new List<Booking> { around }, workTimes, occurrences));
+        }
+
+        /// <summary>
         /// The booking summary names every customer of a group booking and only the first otherwise.
         /// </summary>
         [Fact]
