@@ -17,6 +17,15 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AHashInsideTheFixedTextIsNoPartOfTheCounter()
+        {
+            var calculator = new NumberSeriesCalculator("\"NO#\"####");
+
+            Assert.True(calculator.IsPatternValid());
+            Assert.Equal("NO#0042", calculator.GetNextNumber("NO#0041"));
+        }
+
+        [Fact]
         public void NumbersThatDoNotFitThePatternAreRefused()
         {
             var calculator = new NumberSeriesCalculator("\"INV\"YYYY####");
