@@ -131,6 +131,20 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AnOrderDiscountIsTheGrossListPriceLessTheGrossTotal()
+        {
+            var order = new Order();
+            order.Calculate(new System.Collections.ObjectModel.ObservableCollection<OrderLine>
+            {
+                new OrderLine { UnitPrice = 100m, Amount = 90m, VatRate = 20m, VatAmount = 18m, Quantity = 1m }
+            });
+
+            Assert.Equal(108m, order.TotalAmount);
+            Assert.Equal(120m, order.TotalAmountWithoutDiscount);
+            Assert.Equal(12m, order.DiscountAmount);
+        }
+
+        [Fact]
         public void NumberSeriesHelpersCompareNumbersAndFindOverlappingLines()
         {
             var helper = new NumberSeriesHelper("\"INV\"YYYY####");
