@@ -26,6 +26,15 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void TheProcedureGivesTheFirstNumberOfASeriesNotUsedYet()
+        {
+            System.Data.SqlTypes.SqlString next;
+            WellaVo.NumberSeries.NumberSeries.GetNextNumber("\"INV\"####", System.Data.SqlTypes.SqlString.Null, 1, out next);
+
+            Assert.Equal("INV0001", next.Value);
+        }
+
+        [Fact]
         public void NumbersThatDoNotFitThePatternAreRefused()
         {
             var calculator = new NumberSeriesCalculator("\"INV\"YYYY####");
