@@ -31,7 +31,7 @@ namespace WellaVo.Fleet
             ModuleName = "Fleet";
         }
 
-        public static string LoadImagesText { get; } = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LoadImages");
+        public static string LoadImagesText { get; } = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LoadImages");
 
         protected VehicleDetail selectedItem;
         private VehicleCategoryEnum _vehicleCategory;
