@@ -128,8 +128,8 @@ namespace WellaVo.IncomingInvoices
         public void OnAddPaymentsCommand()
         {
             IncomingInvoicePayments tempCI = SelectedPayment;
-            var by = new FormController<IncomingInvoicePayments, PaymentsForm>(null, DataAction.Create, DbContext, new object[] { EditObject });
-            by.ShowDialog();
+            var formController = new FormController<IncomingInvoicePayments, PaymentsForm>(null, DataAction.Create, DbContext, new object[] { EditObject });
+            formController.ShowDialog();
             if (tempCI != null)
             {
 
@@ -163,8 +163,8 @@ namespace WellaVo.IncomingInvoices
                 action = DataAction.Modify;
             }
 
-            var by = new FormController<IncomingInvoicePayments, PaymentsForm>(SelectedPayment, action, DbContext, new object[] { EditObject });
-            by.ShowDialog();
+            var formController = new FormController<IncomingInvoicePayments, PaymentsForm>(SelectedPayment, action, DbContext, new object[] { EditObject });
+            formController.ShowDialog();
             // This tests the selection as it is after the dialog closes, but tempCI still holds
             // the payment from before it opened.
             if (SelectedPayment?.Id == 0)
@@ -180,23 +180,23 @@ namespace WellaVo.IncomingInvoices
 
         public void OnDeletePaymentsCommand()
         {
-            var by = new FormController<IncomingInvoicePayments, PaymentsForm>(SelectedPayment, DataAction.Delete, DbContext, new object[] { EditObject });
-            by.ShowDialog();
+            var formController = new FormController<IncomingInvoicePayments, PaymentsForm>(SelectedPayment, DataAction.Delete, DbContext, new object[] { EditObject });
+            formController.ShowDialog();
             AddPaymentsCommand.RaiseCanExecuteChanged();
 
         }
 
         public void OnDeleteCostCenterCommand()
         {
-            var by = new FormController<IncomingInvoiceCostCenter, CostCenterForm>(SelectedCostCenter, DataAction.Delete, DbContext, new object[] { EditObject });
-            by.ShowDialog();
+            var formController = new FormController<IncomingInvoiceCostCenter, CostCenterForm>(SelectedCostCenter, DataAction.Delete, DbContext, new object[] { EditObject });
+            formController.ShowDialog();
         }
 
         public void OnUpdateCostCenterCommand()
         {
             IncomingInvoiceCostCenter currentItem = SelectedCostCenter;
-            var by = new FormController<IncomingInvoiceCostCenter, CostCenterForm>(SelectedCostCenter, DataAction.Modify, DbContext, new object[] { EditObject });
-            by.ShowDialog();
+            var formController = new FormController<IncomingInvoiceCostCenter, CostCenterForm>(SelectedCostCenter, DataAction.Modify, DbContext, new object[] { EditObject });
+            formController.ShowDialog();
             if (currentItem != null)
             {
                 SelectedCostCenter = EditObject.IncomingInvoiceCostCenter.SingleOrDefault(x => x.UniqueIdentifier.Equals(currentItem.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
@@ -206,8 +206,8 @@ namespace WellaVo.IncomingInvoices
         public void OnAddCostCenterCommand()
         {
             IncomingInvoiceCostCenter currentItem = SelectedCostCenter;
-            var by = new FormController<IncomingInvoiceCostCenter, CostCenterForm>(null, DataAction.Create, DbContext, new object[] { EditObject });
-            by.ShowDialog();
+            var formController = new FormController<IncomingInvoiceCostCenter, CostCenterForm>(null, DataAction.Create, DbContext, new object[] { EditObject });
+            formController.ShowDialog();
             if (currentItem != null)
             {
                 SelectedCostCenter = EditObject.IncomingInvoiceCostCenter.SingleOrDefault(x => x.UniqueIdentifier.Equals(currentItem.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
