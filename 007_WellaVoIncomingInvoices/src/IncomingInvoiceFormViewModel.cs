@@ -127,21 +127,21 @@ namespace WellaVo.IncomingInvoices
         /// </summary>
         public void OnAddPaymentsCommand()
         {
-            IncomingInvoicePayments tempCI = SelectedPayment;
+            IncomingInvoicePayments previousPayment = SelectedPayment;
             var formController = new FormController<IncomingInvoicePayments, PaymentsForm>(null, DataAction.Create, DbContext, new object[] { EditObject });
             formController.ShowDialog();
-            if (tempCI != null)
+            if (previousPayment != null)
             {
 
                 // An unsaved payment still has Id 0, so it is matched by UniqueIdentifier. A saved
                 // one is matched by Id.
-                if (tempCI.Id == 0)
+                if (previousPayment.Id == 0)
                 {
-                    SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.UniqueIdentifier.Equals(tempCI.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
+                    SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.UniqueIdentifier.Equals(previousPayment.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
                 }
                 else
                 {
-                    SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.Id == tempCI.Id);
+                    SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.Id == previousPayment.Id);
                 }
             }
             // A new payment changes the paid sum, so CanAddPayments is evaluated again.
@@ -150,7 +150,7 @@ namespace WellaVo.IncomingInvoices
 
         public void OnUpdatePaymentsCommand()
         {
-            IncomingInvoicePayments tempCI = SelectedPayment;
+            IncomingInvoicePayments previousPayment = SelectedPayment;
             DataAction action;
             // Payments in Done status open read-only, and the delete command is disabled for them
             // in the constructor.
@@ -165,15 +165,15 @@ namespace WellaVo.IncomingInvoices
 
             var formController = new FormController<IncomingInvoicePayments, PaymentsForm>(SelectedPayment, action, DbContext, new object[] { EditObject });
             formController.ShowDialog();
-            // This tests the selection as it is after the dialog closes, but tempCI still holds
-            // the payment from before it opened.
+            // This tests the selection as it is after the dialog closes, but previousPayment still
+            // holds the payment from before it opened.
             if (SelectedPayment?.Id == 0)
             {
-                SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.UniqueIdentifier.Equals(tempCI.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
+                SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.UniqueIdentifier.Equals(previousPayment.UniqueIdentifier, StringComparison.OrdinalIgnoreCase));
             }
             else
             {
-                SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.Id == tempCI.Id);
+                SelectedPayment = EditObject.IncomingInvoicePayments.SingleOrDefault(x => x.Id == previousPayment.Id);
             }
             AddPaymentsCommand.RaiseCanExecuteChanged();
         }
