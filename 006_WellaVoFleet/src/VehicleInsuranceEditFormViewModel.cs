@@ -170,7 +170,7 @@ namespace WellaVo.Fleet
             DialogResult = false;
             // Parameters[0] must be a Category whose No maps to VehicleInsuranceTypeEnum; anything
             // else throws here.
-            var sele = (VehicleInsuranceTypeEnum) ((Category) Parameters[0]).No;
+            var insuranceType = (VehicleInsuranceTypeEnum) ((Category) Parameters[0]).No;
 
             Currency = DbContext.GetMasterCompanyCurrency();
 
@@ -186,7 +186,7 @@ namespace WellaVo.Fleet
             }
 
             // An unlisted type leaves HeaderText null.
-            switch (sele)
+            switch (insuranceType)
             {
                 case VehicleInsuranceTypeEnum.Casco:
                     HeaderText = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:CascoPolicy");

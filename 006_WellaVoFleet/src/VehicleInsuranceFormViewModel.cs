@@ -143,7 +143,7 @@ namespace WellaVo.Fleet
             DialogResult = false;
             // Parameters[0] is both cast to the enum via No and kept as a Category; both uses
             // assume it is a Category.
-            var sele = (VehicleInsuranceTypeEnum)((Category)Parameters[0]).No;
+            var insuranceType = (VehicleInsuranceTypeEnum)((Category)Parameters[0]).No;
             InsuranceCategory = Parameters[0] as Category;
             // Must run before the commands exist; it relies on InsuranceCategory being set on the
             // line above.
@@ -155,7 +155,7 @@ namespace WellaVo.Fleet
 
             Currency = DbContext.GetMasterCompanyCurrency();
 
-            switch (sele)
+            switch (insuranceType)
             {
                 case VehicleInsuranceTypeEnum.Casco:
                     HeaderText = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:CascoPolicy");
