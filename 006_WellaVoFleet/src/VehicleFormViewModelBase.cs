@@ -1471,9 +1471,9 @@ namespace WellaVo.Fleet
       {
         if (VehicleServiceKilometers != null && currentVehicleKilometers != null)
         {
-          var temp = VehicleService.InitialKilometers ?? currentVehicleKilometers;
-          double? skiID = temp + VehicleServiceKilometers - currentVehicleKilometers;
-          vehicleNextServiceKilometers = (int)skiID.Value;
+          var startKilometers = VehicleService.InitialKilometers ?? currentVehicleKilometers;
+          double? remainingKilometers = startKilometers + VehicleServiceKilometers - currentVehicleKilometers;
+          vehicleNextServiceKilometers = (int)remainingKilometers.Value;
           return $"{vehicleNextServiceKilometers} km";
         }
         return null;
