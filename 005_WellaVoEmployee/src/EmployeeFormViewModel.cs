@@ -1205,8 +1205,8 @@ namespace WellaVo.Employee
             formController.ShowDialog();
             // After editing, the history button depends on whether any tracked record for this
             // employee exists.
-            List<EmployeeInsurance> showContactHistoryButton = new List<EmployeeInsurance>(DbContext.EmployeeInsurance.Local.Where(x => x.EmployeeId == EditObject.Id));
-            EnableInsuranceHistoryButton = showContactHistoryButton.Count() > 0;
+            List<EmployeeInsurance> insurances = new List<EmployeeInsurance>(DbContext.EmployeeInsurance.Local.Where(x => x.EmployeeId == EditObject.Id));
+            EnableInsuranceHistoryButton = insurances.Count() > 0;
         }
 
         private void OnDisplayEmployeeIdentityHistory()
@@ -1219,16 +1219,16 @@ namespace WellaVo.Employee
         {
             var formController = new FormController<EmployeeIdent, EmployeeIdentityForm>(EmployeeIdentity, DataAction.Edit, DbContext, EditObject.Id);
             formController.ShowDialog();
-            List<EmployeeIdent> showContactHistoryButton = new List<EmployeeIdent>(DbContext.EmployeeIdent.Local.Where(x => x.EmployeeId == EditObject.Id));
-            EnableIdentityHistoryButton = showContactHistoryButton.Count() > 0;
+            List<EmployeeIdent> identities = new List<EmployeeIdent>(DbContext.EmployeeIdent.Local.Where(x => x.EmployeeId == EditObject.Id));
+            EnableIdentityHistoryButton = identities.Count() > 0;
         }
 
         private void OnEditEmployeeFinance()
         {
             var formController = new FormController<EmployeeFinance, EmployeeFinanceForm>(EmployeeFinance, DataAction.Edit, DbContext, EditObject.Id);
             formController.ShowDialog();
-            List<EmployeeFinance> showContactHistoryButton = new List<EmployeeFinance>(DbContext.EmployeeFinance.Local.Where(x => x.EmployeeId == EditObject.Id));
-            EnableFinanceHistoryButton = showContactHistoryButton.Count() > 0;
+            List<EmployeeFinance> finances = new List<EmployeeFinance>(DbContext.EmployeeFinance.Local.Where(x => x.EmployeeId == EditObject.Id));
+            EnableFinanceHistoryButton = finances.Count() > 0;
         }
 
         private void OnDisplayEmployeeFinanceHistory()
@@ -1247,8 +1247,8 @@ namespace WellaVo.Employee
         {
             var formController = new FormController<EmployeeAddress, EmployeeAddressForm>(EmployeeAddress, DataAction.Edit, DbContext, EditObject.Id);
             formController.ShowDialog();
-            List<EmployeeAddress> showContactHistoryButton = new List<EmployeeAddress>(DbContext.EmployeeAddress.Local.Where(x => x.EmployeeId == EditObject.Id));
-            EnableContactHistoryButton = showContactHistoryButton.Count() > 0;
+            List<EmployeeAddress> addresses = new List<EmployeeAddress>(DbContext.EmployeeAddress.Local.Where(x => x.EmployeeId == EditObject.Id));
+            EnableContactHistoryButton = addresses.Count() > 0;
         }
 
         private void UpdateDb()
