@@ -645,7 +645,7 @@ namespace WellaVo.Employee
             var line = new EmployeeLeasingLine() { EmployeeLeasing = EditObject, EmployeeLeasingId = EditObject.Id, IsAdditionalCost = isAc };
 
             // Remember the current selection so it can be restored after the lists are rebuilt.
-            var line2 = isAc ? SelectedAdditionalCostLine : SelectedLine;
+            var previousSelection = isAc ? SelectedAdditionalCostLine : SelectedLine;
             var controller = new FormController<EmployeeLeasingLine, EmployeeLeasingLineForm>(line, DataAction.New, DbContext);
             var result = controller.ShowDialog();
             if (result == true)
@@ -658,11 +658,11 @@ namespace WellaVo.Employee
             }
             if (!isAc)
             {
-                SelectedLine = line2;
+                SelectedLine = previousSelection;
             }
             else
             {
-                SelectedAdditionalCostLine = line2;
+                SelectedAdditionalCostLine = previousSelection;
             }
         }
 
