@@ -268,13 +268,13 @@ namespace WellaVo.Infrastructure
 
         private CloudBlobDirectory GetLatestVersionDirectory(IEnumerable<IListBlobItem> blobList)
         {
-            var hola =
+            var directories =
                 blobList
                     .Where((blobItem, type) => blobItem is CloudBlobDirectory)
                     .ToList();
 
             var latestVersion =
-                hola
+                directories
                     .Select(x => (x as CloudBlobDirectory).Prefix.TrimEnd('/'))
                     .Select(x => new Version(x))
                     .OrderByDescending(x => x)
@@ -285,7 +285,7 @@ namespace WellaVo.Infrastructure
             // whose prefix contains it is returned, which may not be the exact one when prefixes
             // overlap.
             return
-                hola
+                directories
                     .FirstOrDefault(x => (x as CloudBlobDirectory).Prefix.Contains(latestVersion)) as CloudBlobDirectory;
         }
 
