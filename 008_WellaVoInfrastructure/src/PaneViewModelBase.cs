@@ -1471,12 +1471,12 @@ namespace WellaVo.Infrastructure
         public Expression<Func<T, bool>> GetLambdaExpression<T>()
         {
             var pname = "x";
-            Expression zq = null;
-            var zz = SearchTextProcess(SearchFilterText, typeof(T));
-            if (zz == null) return null;
+            Expression condition = null;
+            var candidates = SearchTextProcess(SearchFilterText, typeof(T));
+            if (candidates == null) return null;
             ParameterExpression parameter = Expression.Parameter(typeof(T), pname);
             List<string> bindings = GetColumnListFromGrid();
-            foreach (Tuple<string, string, Type> t in zz)
+            foreach (Tuple<string, string, Type> t in candidates)
             {
                 Expression q;
                 string pp = t.Item1;
@@ -1490,20 +1490,20 @@ namespace WellaVo.Infrastructure
                 }
 
                 if (q == null) continue;
-                if (zq == null)
+                if (condition == null)
                 {
-                    zq = q;
+                    condition = q;
                 }
                 else
                 {
                     // OrElse joins the conditions, so a row matches when any single column matches
                     // the text.
-                    zq = Expression.OrElse(zq, q);
+                    condition = Expression.OrElse(condition, q);
                 }
             }
 
-            if (zq == null) return null;
-            var d = Expression.Lambda<Func<T, bool>>(zq, new[] { parameter });
+            if (condition == null) return null;
+            var d = Expression.Lambda<Func<T, bool>>(condition, new[] { parameter });
             return d;
         }
 
