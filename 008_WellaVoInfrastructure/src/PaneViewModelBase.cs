@@ -1503,8 +1503,7 @@ namespace WellaVo.Infrastructure
             }
 
             if (condition == null) return null;
-            var d = Expression.Lambda<Func<T, bool>>(condition, new[] { parameter });
-            return d;
+            return Expression.Lambda<Func<T, bool>>(condition, new[] { parameter });
         }
 
         /// <summary>
