@@ -148,7 +148,7 @@ namespace WellaVo.Infrastructure
             {
                 // Dictionaries are compared by reference. Adding to or removing from the current
                 // dictionary raises no notification; only assigning a different instance does.
-                if (object.Equals((object)this.selectedCompanies, (object)value))
+                if (object.Equals(this.selectedCompanies, value))
                     return;
                 this.selectedCompanies = value;
                 this.OnPropertyChanged("SelectedCompanies");
@@ -163,7 +163,7 @@ namespace WellaVo.Infrastructure
             }
             set
             {
-                if (object.Equals((object)this.selectedLecturerCompanies, (object)value))
+                if (object.Equals(this.selectedLecturerCompanies, value))
                     return;
                 this.selectedLecturerCompanies = value;
                 this.OnPropertyChanged("SelectedLecturerCompanies");
@@ -178,7 +178,7 @@ namespace WellaVo.Infrastructure
             }
             set
             {
-                if (object.Equals((object)this.selectedEmployees, (object)value))
+                if (object.Equals(this.selectedEmployees, value))
                     return;
                 this.selectedEmployees = value;
                 this.OnPropertyChanged("SelectedEmployees");
@@ -193,7 +193,7 @@ namespace WellaVo.Infrastructure
             }
             set
             {
-                if (object.Equals((object)this.maxCapacity, (object)value))
+                if (object.Equals(this.maxCapacity, value))
                     return;
                 this.maxCapacity = value;
                 this.OnPropertyChanged("MaxCapacity");
@@ -208,7 +208,7 @@ namespace WellaVo.Infrastructure
             }
             set
             {
-                if (object.Equals((object)this.minCapacity, (object)value))
+                if (object.Equals(this.minCapacity, value))
                     return;
                 this.minCapacity = value;
                 this.OnPropertyChanged("MinCapacity");
@@ -223,7 +223,7 @@ namespace WellaVo.Infrastructure
             }
             set
             {
-                if (object.Equals((object)this.booking, (object)value))
+                if (object.Equals(this.booking, value))
                     return;
 
                 // CompanyAttendees, EmployeeAttendees and Id are computed from the booking, so
