@@ -530,7 +530,7 @@ namespace WellaVo.Infrastructure
             {
                 // This is a reference comparison. If EditObject is not an EntityBase, the cast
                 // gives null, no entry matches, and the result is false.
-                if (item.Entity != (object)((object)EditObject as EntityBase))
+                if (item.Entity != (EditObject as EntityBase))
                     continue;
 
                 return item.State == EntityState.Modified || item.State == EntityState.Added || item.State == EntityState.Deleted;
