@@ -139,7 +139,7 @@ namespace WellaVo.Infrastructure
         public static void ImportDocumentWithReceiptToDocuWare(int? receiptId, IDocuWareDocument document, int documentId, Category documentCategory, WellaVoDbContext context, string organisationName, bool hasPaidStatus, string language)
         {
             // Category number 5 of the field-type categories is the one used for receipts below.
-            var receiptType = CategoryEnums.GetCategory(context, WellaVo.Data.Models.CategoryTypeEnum.DocuwareFieldsType, 5);
+            var receiptType = CategoryEnums.GetCategory(context, WellaVo.Data.Models.CategoryTypeEnum.DocuwareFieldsType, (int)DocuwareFieldsType.Receipt);
 
             var fileBytes = ReportHelper.GetDocumentBytesByType((DocuwareFieldsType)documentCategory.No, document as EntityBase, context);
             if(fileBytes == null)
