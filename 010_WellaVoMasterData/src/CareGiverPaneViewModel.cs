@@ -48,9 +48,9 @@ namespace WellaVo.MasterData
                 var paramExpression = s1Expression?.Parameters[0];
                 // The care-giver test is ANDed in front of the search text, so a search never
                 // widens the list beyond care givers.
-                var asOne = Expression.PropertyOrField(paramExpression, IsCareGiver);
+                var isCareGiverExpr = Expression.PropertyOrField(paramExpression, IsCareGiver);
 
-                SearchLambdaExpression = Expression.Lambda<Func<CompanyDetail, bool>>(Expression.AndAlso(asOne, s1Expression?.Body), paramExpression);
+                SearchLambdaExpression = Expression.Lambda<Func<CompanyDetail, bool>>(Expression.AndAlso(isCareGiverExpr, s1Expression?.Body), paramExpression);
             }
             else
             {

@@ -48,14 +48,14 @@ namespace WellaVo.MasterData
 
                 var s1Expression = SearchLambdaExpression as Expression<Func<CompanyDetail, bool>>;
                 var paramExpression = s1Expression?.Parameters[0];
-                Expression asOne = Expression.PropertyOrField(paramExpression, "IsCareGiver");
-                Expression asTwo = Expression.PropertyOrField(paramExpression, "IsCareRecipient");
+                Expression isCareGiverExpr = Expression.PropertyOrField(paramExpression, "IsCareGiver");
+                Expression isCareRecipientExpr = Expression.PropertyOrField(paramExpression, "IsCareRecipient");
                 // CompanyId is compared against the current company so the user's own company
                 // never appears in the list.
                 var member = (MemberExpression)Expression.PropertyOrField(paramExpression, CompanyIdText);
                 var isOrg = Expression.PropertyOrField(paramExpression, "IsOrganisation");
-                asOne = Expression.Not(asOne);
-                asTwo = Expression.Not(asTwo);
+                isCareGiverExpr = Expression.Not(isCareGiverExpr);
+                isCareRecipientExpr = Expression.Not(isCareRecipientExpr);
                 // The constant is captured when Enter is pressed; masterCompanyId must already be
                 // set by LoadData or the exclusion compares against 0.
                 var idConstValue = Expression.Constant(masterCompanyId);
@@ -69,7 +69,7 @@ namespace WellaVo.MasterData
 
                 // Final shape: !IsCareGiver && !IsCareRecipient && (!IsOrganisation && (CompanyId
                 // != master && search)), so search text only narrows the ordinary-company set.
-                SearchLambdaExpression = Expression.Lambda<Func<CompanyDetail, bool>>(Expression.AndAlso(Expression.AndAlso(asOne, asTwo), s1Expression?.Body), paramExpression);
+                SearchLambdaExpression = Expression.Lambda<Func<CompanyDetail, bool>>(Expression.AndAlso(Expression.AndAlso(isCareGiverExpr, isCareRecipientExpr), s1Expression?.Body), paramExpression);
             }
             else
             {
