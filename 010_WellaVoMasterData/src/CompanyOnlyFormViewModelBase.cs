@@ -29,7 +29,7 @@ namespace WellaVo.MasterData
         ///     Main contact is the lead contact person in a company. Only one contact can be main contact per company.
         /// </summary>
         protected CompanyContact mainContact;
-        private ObservableCollection<TimeZone> tx;
+        private ObservableCollection<TimeZone> timeZones;
         private string errorMessage = string.Empty;
 
         /// <summary>
@@ -108,17 +108,17 @@ namespace WellaVo.MasterData
         {
             get
             {
-                return tx;
+                return timeZones;
             }
 
             set
             {
-                if (Equals(tx, value))
+                if (Equals(timeZones, value))
                 {
                     return;
                 }
 
-                tx = value;
+                timeZones = value;
                 OnPropertyChanged("TimeZones");
             }
         }
