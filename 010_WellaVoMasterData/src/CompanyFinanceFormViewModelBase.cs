@@ -192,7 +192,7 @@ namespace WellaVo.MasterData
 
         public override void InitModel()
         {
-            invoiceDelivery = CategoryEnums.GetCategory(CategoryTypeEnum.InvoiceDeliveryMethod, 2);
+            invoiceDelivery = CategoryEnums.GetCategory(CategoryTypeEnum.InvoiceDeliveryMethod, (int)InvoiceDeliveryEnum.Email);
             IsDetail = true;
             DialogResult = false;
             // A CompanyId of 0 marks an object that has not been tied to a company yet.
