@@ -505,7 +505,7 @@ namespace WellaVo.MasterData
 			DialogResult = true;
 
 			// if we have more than one main contact
-			if (((object[])Parameters)[1] is CompanyContact companyContact)
+			if (Parameters[1] is CompanyContact companyContact)
             {
 				if (companyContact.Id != EditObject.Id || (companyContact.Id == EditObject.Id && EditObject.Id == 0))
                 {
@@ -556,9 +556,9 @@ namespace WellaVo.MasterData
 
 			// Parameters must be an object array with a bool at index 2 and a contact or null at
 			// index 1; anything else throws here.
-			var isCloned = (bool) ((object[])Parameters)[2];
+			var isCloned = (bool) Parameters[2];
 
-			var parentContact = (CompanyContact) ((object[])Parameters)[1];
+			var parentContact = (CompanyContact) Parameters[1];
 			var currentlyUsedMainContact = parentContact != null && parentContact.IsMainContact;
 
 			// A contact that is already main stays main. Otherwise it becomes main only when the

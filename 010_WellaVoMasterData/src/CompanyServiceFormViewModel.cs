@@ -473,7 +473,7 @@ namespace WellaVo.MasterData
                 // When EditObjectId is 0 and the action is not Add, index 0 of Parameters must
                 // hold a ServiceForCompany; its Item becomes the edited object, and its Id may
                 // still be 0 if it was never saved.
-                ServiceForCompany item = (Parameters as object[])[0] as ServiceForCompany;
+                ServiceForCompany item = Parameters[0] as ServiceForCompany;
                 EditObject = item.Item;
                 EditObjectId = EditObject.Id;
             }
@@ -504,7 +504,7 @@ namespace WellaVo.MasterData
 
             // Parameters must be an object array with at least two entries; index 1 is a nullable
             // skill id and, when null, no existing skill link is looked up for a saved item.
-            var skillId =  (Parameters as object[])[1] != null ? (int?)(Parameters as object[])[1] : null;
+            var skillId =  Parameters[1] != null ? (int?)Parameters[1] : null;
 
             if (DataAction == DataAction.Add)
             {   //new item

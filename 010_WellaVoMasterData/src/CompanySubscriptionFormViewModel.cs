@@ -581,7 +581,7 @@ namespace WellaVo.MasterData
         {
             // Parameters is an object array: index 0 is the customer id for every action, and
             // index 1 (the template id) is read only when creating.
-            int customerId = (int)((object[])Parameters)[0]; // 0 - customer id
+            int customerId = (int)Parameters[0]; // 0 - customer id
 
             IsDetail = true;
             DialogResult = false;
@@ -592,7 +592,7 @@ namespace WellaVo.MasterData
             // template values; on update or delete it reads the stored subscription.
             if (DataAction == DataAction.Create)
             {
-                int subscriptionTemplateId = (int)((object[])Parameters)[1]; // 1 - template id
+                int subscriptionTemplateId = (int)Parameters[1]; // 1 - template id
 
                 SubscriptionTemplate subscriptionTemplate = DbContext.SubscriptionTemplate.SingleOrDefault(x => x.Id == subscriptionTemplateId);
                 MapFromSubscriptionTemplate(customerId, subscriptionTemplateId, subscriptionTemplate);

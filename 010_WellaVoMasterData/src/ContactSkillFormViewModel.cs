@@ -297,7 +297,7 @@ namespace WellaVo.MasterData
         {
             IsDetail = true;
             DialogResult = false;
-            CompanyContact = (CompanyContact)((object[])Parameters)[2];
+            CompanyContact = (CompanyContact)Parameters[2];
             if (CompanyContact.SkillLinks == null)
             {
                 CompanyContact.SkillLinks = new ObservableCollection<SkillLink>();
@@ -305,7 +305,7 @@ namespace WellaVo.MasterData
 
             if (DataAction == DataAction.INSERT)
             {
-                var contactId = (int)((object[])Parameters)[0];
+                var contactId = (int)Parameters[0];
             
 
                 EditObject = new SkillLink {ContactId = contactId, Contact = CompanyContact };

@@ -80,7 +80,7 @@ namespace WellaVo.MasterData
             DialogResult = false;
             // Parameters carries the company id as the first element of an object array; any other
             // shape throws here.
-            EditObject.CompanyId = (int)((object[])this.Parameters)[0];
+            EditObject.CompanyId = (int)this.Parameters[0];
             // filling the range slider
             if (IsReadOnly)
             {

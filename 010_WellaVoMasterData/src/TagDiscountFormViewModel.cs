@@ -448,7 +448,7 @@ namespace WellaVo.MasterData
             DialogResult = false;
             // Parameters holds the owning Company at index 0 and, for anything other than New, the
             // existing link at index 1.
-            var parentObject = (Company)((object[])Parameters)[0];
+            var parentObject = (Company)Parameters[0];
             if (DataAction == DataAction.New)
             {
                 EditObject = new TagDiscountLink();
@@ -458,7 +458,7 @@ namespace WellaVo.MasterData
             else
             {
                 originalData = new TagDiscountLink();
-                EditObject = (TagDiscountLink)((object[])Parameters)[1];
+                EditObject = (TagDiscountLink)Parameters[1];
                 // The order matters: each setter clears the selections below it, so type goes
                 // first and level last.
                 SelectedTagType = EditObject.Tag.Type;
