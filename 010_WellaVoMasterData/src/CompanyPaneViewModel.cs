@@ -52,7 +52,7 @@ namespace WellaVo.MasterData
                 Expression isCareRecipientExpr = Expression.PropertyOrField(paramExpression, "IsCareRecipient");
                 // CompanyId is compared against the current company so the user's own company
                 // never appears in the list.
-                var member = (MemberExpression)Expression.PropertyOrField(paramExpression, CompanyIdText);
+                var member = Expression.PropertyOrField(paramExpression, CompanyIdText);
                 var isOrg = Expression.PropertyOrField(paramExpression, "IsOrganisation");
                 isCareGiverExpr = Expression.Not(isCareGiverExpr);
                 isCareRecipientExpr = Expression.Not(isCareRecipientExpr);
@@ -97,7 +97,7 @@ namespace WellaVo.MasterData
             var s1Expression = SearchLambdaExpression as Expression<Func<CompanyDetail, bool>>;
             // Organisations are excluded on top of the care-giver and care-recipient exclusions.
             s1Expression = Expression.Lambda<Func<CompanyDetail, bool>>(Expression.AndAlso(Expression.Not(isOrgExpr),s1Expression?.Body), companyDetailParameterExpression);
-            var member = (MemberExpression)Expression.PropertyOrField(companyDetailParameterExpression, CompanyIdText);
+            var member = Expression.PropertyOrField(companyDetailParameterExpression, CompanyIdText);
             // With masterCompanyId 7 the result is x => x.CompanyId != 7 && (!x.IsOrganisation &&
             // (!x.IsCareGiver && !x.IsCareRecipient)).
             SearchLambdaExpression = Expression.Lambda<Func<CompanyDetail, bool>>(Expression.AndAlso(Expression.NotEqual(member, Expression.Constant(masterCompanyId)), s1Expression?.Body), companyDetailParameterExpression);
