@@ -149,8 +149,7 @@ namespace WellaVo.MasterData
 
         public override void InitModel()
         {
-            var parameters = Parameters;
-            var companyId = (int)parameters[0];
+            var companyId = (int)Parameters[0];
 
             DbContext.VatRate.Load();
             VatRates = DbContext.VatRate.Local;
