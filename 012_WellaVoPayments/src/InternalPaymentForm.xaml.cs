@@ -35,7 +35,7 @@ namespace WellaVo.Payments
             {
                 return;
             }
-            var paymentLink = ((GridViewRow)e.Cell.ParentOfType<GridViewRow>()).Item as Data.Models.PaymentLink;
+            var paymentLink = e.Cell.ParentOfType<GridViewRow>().Item as Data.Models.PaymentLink;
 
             ViewModel.CalculateChange(paymentLink);
         }
@@ -48,7 +48,7 @@ namespace WellaVo.Payments
         }
         private void myGridView_CellValidating(object sender, GridViewCellValidatingEventArgs e)
         {
-            var paymentLink = ((GridViewRow)e.Cell.ParentOfType<GridViewRow>()).Item as Data.Models.PaymentLink;
+            var paymentLink = e.Cell.ParentOfType<GridViewRow>().Item as Data.Models.PaymentLink;
             // Ctrl+Z validates a row that is not in edit mode, and its item is null.
             if (paymentLink == null)
                 return;

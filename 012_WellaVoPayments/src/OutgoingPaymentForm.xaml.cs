@@ -41,7 +41,7 @@ namespace WellaVo.Payments
             {
                 return;
             }
-            PaymentLink newValue = ((GridViewRow)e.Cell.ParentOfType<GridViewRow>()).Item as PaymentLink;
+            PaymentLink newValue = e.Cell.ParentOfType<GridViewRow>().Item as PaymentLink;
             ViewModel.CalculateChange(newValue);
 
         }
@@ -56,7 +56,7 @@ namespace WellaVo.Payments
 
         private void myGridView_CellValidating(object sender, GridViewCellValidatingEventArgs e)
         {
-            PaymentLink item = ((GridViewRow)e.Cell.ParentOfType<GridViewRow>()).Item as PaymentLink;
+            PaymentLink item = e.Cell.ParentOfType<GridViewRow>().Item as PaymentLink;
 
             // If pressing Ctrl+Z the item the row is not in edit mode and the item is null.
             if (item == null)
