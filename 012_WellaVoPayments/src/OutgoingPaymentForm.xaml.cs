@@ -41,8 +41,8 @@ namespace WellaVo.Payments
             {
                 return;
             }
-            PaymentLink newValue = e.Cell.ParentOfType<GridViewRow>().Item as PaymentLink;
-            ViewModel.CalculateChange(newValue);
+            PaymentLink paymentLink = e.Cell.ParentOfType<GridViewRow>().Item as PaymentLink;
+            ViewModel.CalculateChange(paymentLink);
 
         }
 
