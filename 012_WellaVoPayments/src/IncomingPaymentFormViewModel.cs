@@ -302,8 +302,7 @@ namespace WellaVo.Payments
 
         protected override bool IsModelValid()
         {
-            var state = DbContext.Entry(EditObject);
-            return state.GetValidationResult().IsValid;
+            return DbContext.Entry(EditObject).GetValidationResult().IsValid;
         }
         #endregion
 
