@@ -28,7 +28,7 @@ namespace WellaVo.Warehouse
 
         private WarehouseGoodsNote selectedItem;
         private int categoryId;
-        private System.Collections.ObjectModel.ObservableCollection<WarehouseGoodsNote> ch;
+        private System.Collections.ObjectModel.ObservableCollection<WarehouseGoodsNote> warehouseNoteDetail;
 
         public WarehouseGoodsIssueNotePaneViewModel()
         {
@@ -45,11 +45,11 @@ namespace WellaVo.Warehouse
 
         public System.Collections.ObjectModel.ObservableCollection<WarehouseGoodsNote> WarehouseNoteDetail
         {
-            get { return ch; }
+            get { return warehouseNoteDetail; }
             set
             {
-                if (Equals(ch, value)) return;
-                ch = value;
+                if (Equals(warehouseNoteDetail, value)) return;
+                warehouseNoteDetail = value;
                 OnPropertyChanged("WarehouseNoteDetail");
             }
         }

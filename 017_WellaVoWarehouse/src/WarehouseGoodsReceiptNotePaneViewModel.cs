@@ -25,7 +25,7 @@ namespace WellaVo.Warehouse
         private const string NrSeriesEntityName = "WarehouseGoodsNoteReceipt";
         private WarehouseGoodsNote selectedItem;
         private int categoryId;
-        private ObservableCollection<WarehouseGoodsNote> co;
+        private ObservableCollection<WarehouseGoodsNote> warehouseNoteDetail;
         /// <summary>
         /// Both messages are format strings that receive the number series entity name.
         /// </summary>
@@ -51,15 +51,15 @@ namespace WellaVo.Warehouse
 
         public ObservableCollection<WarehouseGoodsNote> WarehouseNoteDetail
         {
-            get { return co; }
+            get { return warehouseNoteDetail; }
             set
             {
-                if (Equals(co, value))
+                if (Equals(warehouseNoteDetail, value))
                 {
                     return;
                 }
 
-                co = value;
+                warehouseNoteDetail = value;
                 OnPropertyChanged(nameof(WarehouseNoteDetail));
             }
         }
