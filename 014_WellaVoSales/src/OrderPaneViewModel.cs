@@ -30,7 +30,7 @@ namespace WellaVo.Sales
         private ObservableCollection<Order> offerList;
         private bool inPrintMode;
 
-        private System.EventHandler kt;
+        private System.EventHandler eventHandler;
 
         private string companyFinanceRequiredNotificationMessage = WPFLocalizeExtension.Extensions.LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:CompanyFinanceRequiredNotificationMessage");
         private string numberSeriesHasExpiredNotificationMessage = WPFLocalizeExtension.Extensions.LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:NumberSeriesHasExpiredNotificationMessage");
@@ -119,17 +119,17 @@ namespace WellaVo.Sales
         {
             get
             {
-                return kt;
+                return eventHandler;
             }
             set
             {
                 // Returns early when the handler is unchanged, so no change notification is
                 // raised.
-                if (Equals(kt, value))
+                if (Equals(eventHandler, value))
                 {
                     return;
                 }
-                kt = value;
+                eventHandler = value;
 
                 this.OnPropertyChanged("EventHandler");
             }

@@ -23,7 +23,7 @@ namespace WellaVo.ServicesDone
         private bool isCareGiver;
         private ObservableCollection<ListItem> allCompany;
         private string nodeName;
-        private DelegateCommand temp;
+        private DelegateCommand saveCommand;
         private Action closeAction;
 
         public DeviceLocationFilterFormViewModel()
@@ -83,17 +83,17 @@ namespace WellaVo.ServicesDone
         {
             get
             {
-                return temp;
+                return saveCommand;
             }
 
             set
             {
-                if (object.Equals(temp, value))
+                if (object.Equals(saveCommand, value))
                 {
                     return;
                 }
 
-                temp = value;
+                saveCommand = value;
 
                 OnPropertyChanged("SaveCommand");
             }

@@ -17,7 +17,7 @@ namespace WellaVo.Transport
     {
         private LoadingPoint selectedItem;
 
-        ObservableCollection<LoadingPoint> gs;
+        ObservableCollection<LoadingPoint> loadingPointList;
 
         [ImportingConstructor]
         public LoadingPointPaneViewModel()
@@ -33,11 +33,11 @@ namespace WellaVo.Transport
 
         public ObservableCollection<LoadingPoint> LoadingPointList
         {
-            get => gs;
+            get => loadingPointList;
             set
             {
-                if (Equals(gs, value)) return;
-                gs = value;
+                if (Equals(loadingPointList, value)) return;
+                loadingPointList = value;
                 OnPropertyChanged("LoadingPointList");
             }
         }
