@@ -27,7 +27,7 @@ namespace WellaVo.Sales
         private const string NrSeriesEntityOrderNoName = "OrderNo";
         private const string NrSeriesEntityInvoiceDraftName = "InvoiceDraftNo";
         private Order selectedItem;
-        private ObservableCollection<Order> offerList;
+        private ObservableCollection<Order> orderList;
         private bool inPrintMode;
 
         private System.EventHandler eventHandler;
@@ -144,7 +144,7 @@ namespace WellaVo.Sales
         {
             get
             {
-                return offerList;
+                return orderList;
             }
             set
             {
@@ -152,7 +152,7 @@ namespace WellaVo.Sales
                 {
                     return;
                 }
-                SetProperty(ref offerList, value);
+                SetProperty(ref orderList, value);
             }
         }
 

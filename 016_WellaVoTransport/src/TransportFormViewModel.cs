@@ -129,15 +129,15 @@ namespace WellaVo.Transport
             }
         }
 
-        private string _parcelHeader;
+        private string _transportHeader;
 
         public string TransportHeader
         {
-            get { return _parcelHeader; }
+            get { return _transportHeader; }
             set
             {
-                if (string.Equals(_parcelHeader, value, StringComparison.Ordinal)) return;
-                _parcelHeader = value;
+                if (string.Equals(_transportHeader, value, StringComparison.Ordinal)) return;
+                _transportHeader = value;
                 OnPropertyChanged();
             }
         }
