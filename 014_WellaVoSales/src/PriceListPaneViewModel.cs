@@ -176,13 +176,13 @@ namespace WellaVo.Sales
         [CommandSecurity]
         private void OnAddCommand()
         {
-            var lvm = new Category();
+            var category = new Category();
             var saveSelectedItem = SelectedItem;
-            // The category dialog fills lvm, and its Id then seeds the new price list form.
-            var fc = new FormController<Item, ItemCategoryForm>(0, DataAction.Add, null, lvm);
+            // The category dialog fills category, and its Id then seeds the new price list form.
+            var fc = new FormController<Item, ItemCategoryForm>(0, DataAction.Add, null, category);
             if (fc.ShowDialog())
             {
-                new FormController<PriceList, PriceListForm>(0, DataAction.Add, null, lvm.Id).ShowDialog();
+                new FormController<PriceList, PriceListForm>(0, DataAction.Add, null, category.Id).ShowDialog();
                 LoadViewModel();
             }
             // The earlier selection is restored even when the category dialog is cancelled.

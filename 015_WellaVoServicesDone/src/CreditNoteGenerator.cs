@@ -188,38 +188,38 @@ namespace WellaVo.ServicesDone
             {
                 // A fresh context per worker keeps the Local cache limited to that worker's
                 // services.
-                using (WellaVoDbContext ll = new WellaVoDbContext())
+                using (WellaVoDbContext dbContext = new WellaVoDbContext())
                 {
                     using (TransactionScope scope = new TransactionScope())
                     {
                         // Only services that ended before the period end, are flagged for credit
                         // notes and have no credit note yet are loaded, so a rerun never credits a
                         // service twice.
-                        ll.ServiceRenderedDetail.Where(x => x.SocialWorkerId == socialWorker.Id && x.EndTime < periodEnd && x.CreditNoteId == null && x.CreditNoteSystem).Load();
+                        dbContext.ServiceRenderedDetail.Where(x => x.SocialWorkerId == socialWorker.Id && x.EndTime < periodEnd && x.CreditNoteId == null && x.CreditNoteSystem).Load();
                         // The tracked ServiceRendered set is read here, which holds the rows just
                         // loaded through ServiceRenderedDetail. Every row is assumed to belong to
                         // this worker.
-                        ObservableCollection<ServiceRendered> toBeInvoiced = new ObservableCollection<ServiceRendered>(ll.ServiceRendered.Local);
+                        ObservableCollection<ServiceRendered> toBeInvoiced = new ObservableCollection<ServiceRendered>(dbContext.ServiceRendered.Local);
 
 
-                        Tuple<CreditNote, ObservableCollection<CreditNoteLine>> result = GenerateCreditNote(toBeInvoiced, ll);
+                        Tuple<CreditNote, ObservableCollection<CreditNoteLine>> result = GenerateCreditNote(toBeInvoiced, dbContext);
                         // Notes whose amount due falls below the minimum are skipped. The scope is
                         // not completed, so nothing is saved and the services stay open for a
                         // later run.
                         if (result == null || result.Item1 == null || result.Item2 == null || result.Item1.AmountDue < miminum) continue;
 
-                        ll.CreditNote.Add(result.Item1);                        
+                        dbContext.CreditNote.Add(result.Item1);                        
                         // The number is taken inside the transaction, after the note is added, so
                         // it is drawn only for notes that are actually saved.
-                        result.Item1.No = WellaVo.Data.NumberSeries.NumberSeriesDatabaseHelper.GetNumberSeries(true, false, ll, "CreditNote", true);
-                        ll.CreditNoteLine.AddRange(result.Item2);
+                        result.Item1.No = WellaVo.Data.NumberSeries.NumberSeriesDatabaseHelper.GetNumberSeries(true, false, dbContext, "CreditNote", true);
+                        dbContext.CreditNoteLine.AddRange(result.Item2);
                         // SaveChanges must run before the update so the database has assigned the
                         // credit note Id.
-                        ll.SaveChanges();
+                        dbContext.SaveChanges();
                         int creditNoteId = result.Item1.Id;
                         if (creditNoteId > 0)
                         {
-                            creditNoteId = UpdateCreditNoteIds(creditNoteId, ll, toBeInvoiced);
+                            creditNoteId = UpdateCreditNoteIds(creditNoteId, dbContext, toBeInvoiced);
                         }
                         // Completing the scope commits the note, its lines and the service links
                         // together. Each worker gets a separate context and transaction, so a
