@@ -664,12 +664,12 @@ namespace WellaVo.Sales
             issuingInvoice.Add(after);
         }
 
-        private void SeedSubscriptionPeriods(Dictionary<string, int> рeriods)
+        private void SeedSubscriptionPeriods(Dictionary<string, int> periods)
         {
-            рeriods.Add(perMonth, 1);
-            рeriods.Add(perQuarter, 3);
-            рeriods.Add(halfAYear, 6);
-            рeriods.Add(perYear, 12);
+            periods.Add(perMonth, 1);
+            periods.Add(perQuarter, 3);
+            periods.Add(halfAYear, 6);
+            periods.Add(perYear, 12);
         }
 
         private void OnAddSubscriptionLineCommand()
