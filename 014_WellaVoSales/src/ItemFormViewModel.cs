@@ -22,7 +22,7 @@ namespace WellaVo.Sales
 	{
 		#region Private Fields
 
-		private string vatRatesRequiredNotificationMessage = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:VatRatesRequiredNotificationMessage");
+		private string vatRatesRequiredNotificationMessage = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:VatRatesRequiredNotificationMessage");
 		private SaleItemCategoryEnum saleCategory;
 		private Category category;
 		private FilecabinetUsage fileCabinetUsage;
@@ -586,8 +586,8 @@ namespace WellaVo.Sales
 			this.saleCategory = (SaleItemCategoryEnum)(int)this.Parameters[0];
 
 			// Setup icon paramenters
-			this.NoImageText = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:NoImageText");
-			this.LogoLabel = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Picture");
+			this.NoImageText = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:NoImageText");
+			this.LogoLabel = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:Picture");
 
 			if (this.DataAction == DataAction.New)
 			{
@@ -745,11 +745,11 @@ namespace WellaVo.Sales
 			switch (saleCategory)
 			{
 				case SaleItemCategoryEnum.Service:
-					this.HeaderText = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ServiceForm");
+					this.HeaderText = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ServiceForm");
 					break;
 
 				case SaleItemCategoryEnum.Product:
-					this.HeaderText = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ProductForm");
+					this.HeaderText = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ProductForm");
 					break;
 			}
 

@@ -64,7 +64,7 @@ namespace WellaVo.Sales
 
                         // New lists get one line per non-system item in the chosen category,
                         // numbered from 1 in Local order.
-                        DbContext.Item.Where(x => ((int) x.CategoryId) == EditObject.TypeId && !x.IsSystem).Load();
+                        DbContext.Item.Where(x => x.CategoryId == EditObject.TypeId && !x.IsSystem).Load();
                         int lineNo = 1;
                         // Every generated line starts in the master company currency.
                         var currency = DbContext.GetMasterCompanyCurrency();

@@ -58,7 +58,7 @@ namespace WellaVo.Sales
                 SetProperty(ref selectedItem, value);
                 ((DelegateCommand) this.EditCommand).RaiseCanExecuteChanged();
                 ((DelegateCommand) this.DeleteCommand).RaiseCanExecuteChanged();
-                ((DelegateCommand) this.CopyCommand).RaiseCanExecuteChanged();
+                this.CopyCommand.RaiseCanExecuteChanged();
             }
         }
 
