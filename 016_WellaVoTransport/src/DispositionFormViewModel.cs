@@ -179,7 +179,7 @@ namespace WellaVo.Transport
             Client = contract.Client.Name;
             // Parameters must be an object array whose first item is a boxed int. Any other shape
             // throws here.
-            transportId = (int)((object[])Parameters)[0];
+            transportId = (int)Parameters[0];
 
             // Only looks up the task number when the parcel already has a transport. This runs
             // before the reassignment below, so TransportTaskNo shows the parcel's current

@@ -68,7 +68,7 @@ namespace WellaVo.Transport
             string parentName = parentObject.GetType().Name;
             string file = parentObject.GetType().Assembly.GetName().Name;
             var propertyStore = new PropertyStore(file);
-            propertyStore.SaveGrid((RadGridView)grid, parentName);
+            propertyStore.SaveGrid(grid, parentName);
         }
         private void ButtonUpClicked(object sender, System.Windows.RoutedEventArgs e)
         {

@@ -114,7 +114,7 @@ namespace WellaVo.Warehouse {
 
             // Parameters must be an object array whose first element is a boxed int warehouse id,
             // or this cast throws.
-            SelectedWarehousesId = (int)((object[])Parameters)[0];
+            SelectedWarehousesId = (int)Parameters[0];
 
             AddCommand = new DelegateCommand<ItemVM>(OnAddCommand);
             // The SelectedCellLink setter raises CanExecuteChanged, so Delete follows the
