@@ -694,8 +694,7 @@ namespace WellaVo.Sales
 
 		protected override bool IsModelValid()
 		{
-			var x = this.DbContext.Entry(this.EditObject).GetValidationResult();
-			return x.IsValid;
+			return this.DbContext.Entry(this.EditObject).GetValidationResult().IsValid;
 		}
 
 		#endregion Overrides

@@ -157,8 +157,7 @@ namespace WellaVo.ServicesDone
 
             ids = ids.TrimEnd(',');
             sql = string.Format(sql, creditNoteId, ids);
-            int recs = dbContext.Database.ExecuteSqlCommand(sql);
-            return recs;
+            return dbContext.Database.ExecuteSqlCommand(sql);
         }
 
         public static decimal GetMiminumCreditNoteAmount(WellaVoDbContext dbContext)

@@ -91,8 +91,7 @@ namespace WellaVo.Transport
         {
             get
             {
-                var text = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:InvalidDateParcel");
-                return text;
+                return LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:InvalidDateParcel");
             }
         }
 
