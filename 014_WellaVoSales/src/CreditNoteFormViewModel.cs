@@ -30,7 +30,7 @@ namespace WellaVo.Sales
     [Export]
     public class CreditNoteFormViewModel : GridModel<CreditNote, CreditNoteLine, CreditNoteLineVM>
     {
-        private readonly Category creditNoteStatusDraft = CategoryEnums.GetCategory(CategoryTypeEnum.CreditNoteStatus, 1);
+        private readonly Category creditNoteStatusDraft = CategoryEnums.GetCategory(CategoryTypeEnum.CreditNoteStatus, (int)CreditNoteStatusEnum.Draft);
         private decimal? amountPaid;
         private DateTime? paymentDueDate;
         private string creditNoteTitle;
@@ -484,7 +484,7 @@ namespace WellaVo.Sales
         {
             get
             {
-                return EditObject.CreditNoteStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.CreditNoteStatus, 4);
+                return EditObject.CreditNoteStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.CreditNoteStatus, (int)CreditNoteStatusEnum.Cancelled);
             }
         }
 
@@ -500,7 +500,7 @@ namespace WellaVo.Sales
         {
             get
             {
-                return EditObject.CreditNoteStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.CreditNoteStatus, 2);
+                return EditObject.CreditNoteStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.CreditNoteStatus, (int)CreditNoteStatusEnum.Printed);
             }
         }
 
@@ -896,7 +896,7 @@ namespace WellaVo.Sales
 
         private void InitCreateAction()
         {
-            var statusDraft = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.CreditNoteStatus, 1);
+            var statusDraft = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.CreditNoteStatus, (int)CreditNoteStatusEnum.Draft);
             var today = DateTime.Now;
             var buyer = DbContext.GetCurrentCompany();
             EditObject = new CreditNote

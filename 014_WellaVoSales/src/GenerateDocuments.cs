@@ -23,7 +23,7 @@ namespace WellaVo.Sales
             if (offer == null || offerLines == null || offerLines.Count == 0)
                 return;
 
-            var orderStatus = CategoryEnums.GetCategory(CategoryTypeEnum.OrderStatus, 1);
+            var orderStatus = CategoryEnums.GetCategory(CategoryTypeEnum.OrderStatus, (int)OrderStatusEnum.Draft);
             var paymentMethod = CategoryEnums.GetCategoryById(offer.PaymentMethodId);
             var seller = context.Company.Where(x => x.Id == offer.SellerId).FirstOrDefault();
             var buyer = context.Company.Where(x => x.Id == offer.BuyerId).FirstOrDefault();
@@ -108,7 +108,7 @@ namespace WellaVo.Sales
             if (order == null || orderLines == null || orderLines.Count == 0)
                 return;
 
-            var invoiceStatus = CategoryEnums.GetCategory(CategoryTypeEnum.InvoiceStatus, 1);
+            var invoiceStatus = CategoryEnums.GetCategory(CategoryTypeEnum.InvoiceStatus, (int)InvoiceStatusEnum.Draft);
             var paymentMethod = CategoryEnums.GetCategoryById(order.PaymentMethodId);
             var seller = context.Company.Where(x => x.Id == order.SellerId).FirstOrDefault();
             var buyer = context.Company.Where(x => x.Id == order.BuyerId).FirstOrDefault();

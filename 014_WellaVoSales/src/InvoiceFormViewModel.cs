@@ -866,7 +866,7 @@ namespace WellaVo.Sales
         {
             get
             {
-                return this.EditObject.InvoiceStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, 4);
+                return this.EditObject.InvoiceStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, (int)InvoiceStatusEnum.Cancelled);
             }
         }
 
@@ -876,7 +876,7 @@ namespace WellaVo.Sales
         {
             get
             {
-                return this.EditObject.InvoiceStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, 2);
+                return this.EditObject.InvoiceStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, (int)InvoiceStatusEnum.Printed);
             }
         }
 
@@ -884,7 +884,7 @@ namespace WellaVo.Sales
         {
             get
             {
-                return this.EditObject.InvoiceStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, 3);
+                return this.EditObject.InvoiceStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, (int)InvoiceStatusEnum.Booked);
             }
         }
 
@@ -1473,7 +1473,7 @@ namespace WellaVo.Sales
 
         private void InitCreateAction()
         {
-            int invoiceStatusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, 1);
+            int invoiceStatusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, (int)InvoiceStatusEnum.Draft);
             this.EditObject.InvoiceStatusId = invoiceStatusId;
             this.EditObject.Date = DateTime.Today;
             this.EditObject.DateOfPayment = DateTime.Today;

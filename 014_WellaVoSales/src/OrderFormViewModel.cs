@@ -395,14 +395,14 @@ namespace WellaVo.Sales
         /// </summary>
         public bool IsLocked => this.IsCanceled || this.IsPrinted;
 
-        public bool IsCanceled => this.EditObject.OrderStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, 4);
+        public bool IsCanceled => this.EditObject.OrderStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, (int)OrderStatusEnum.Cancelled);
 
         public bool IsCanceledOnStatus => this.IsCanceled;
 
         /// <summary>
         /// Gets a value indicating whether is printed.
         /// </summary>
-        public bool IsPrinted => this.EditObject.OrderStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, 2);
+        public bool IsPrinted => this.EditObject.OrderStatusId == CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, (int)OrderStatusEnum.Printed);
 
         /// <summary>
         /// Gets the notes text.
@@ -448,7 +448,7 @@ namespace WellaVo.Sales
             this.OrderLines = new ObservableCollection<OrderLineVM>();
             if (this.DataAction == DataAction.Create)
             {
-                var statusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, 1);
+                var statusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, (int)OrderStatusEnum.Draft);
 
                 this.EditObject = new Order
                                       {
@@ -834,7 +834,7 @@ namespace WellaVo.Sales
         /// </summary>
         private void InitCreateAction()
         {
-            var statusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, 1);
+            var statusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.OrderStatus, (int)OrderStatusEnum.Draft);
 
             this.EditObject = new Order { OrderStatusId = statusId, Date = DateTime.Now };
 
