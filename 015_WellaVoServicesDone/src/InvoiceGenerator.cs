@@ -36,8 +36,8 @@ namespace WellaVo.ServicesDone
             // null-checked.
             var buyerFinance = wellaVoContext.CompanyFinance.Where(x => x.CompanyId == buyer.Id && x.ThruDate == null).SingleOrDefault();
 
-            var invoiceStatusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, 1);
-            var paymentMethodId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.PaymentMethod, 2);
+            var invoiceStatusId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceStatus, (int)InvoiceStatusEnum.Draft);
+            var paymentMethodId = CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.PaymentMethod, (int)PaymentMethodEnum.BankTransfer);
             // A VAT number is kept only when both parts are present; the two parts are
             // concatenated, e.g. "AB" and "123" give "AB123".
             var sellerVatRegNo = sellerFinance == null || string.IsNullOrWhiteSpace(sellerFinance.VatRegNo1) || string.IsNullOrWhiteSpace(sellerFinance.VatRegNo2)? null: (sellerFinance.VatRegNo1 + sellerFinance.VatRegNo2);
