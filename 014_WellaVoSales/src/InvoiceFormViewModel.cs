@@ -1537,8 +1537,8 @@ namespace WellaVo.Sales
                 return false;
             }
 
-            // Reminders need delivery method No 2 from the delivery-method category list.
-            if (this.buyerFinanceInfo.InvoiceDeliveryMethod != CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceDeliveryMethod, 2))
+            // Reminders need the e-mail delivery method from the delivery-method category list.
+            if (this.buyerFinanceInfo.InvoiceDeliveryMethod != CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.InvoiceDeliveryMethod, (int)InvoiceDeliveryEnum.Email))
             {
                 this.ReminderErrorText = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:InvoiceDeliveryMethodNotEmail", (IValueConverter)null, null);
                 return false;
