@@ -26,8 +26,8 @@ namespace WellaVo.Administration
 		/// </summary>
 		private String code;
 		private String errorPatternCode;
-		private DelegateCommand tc;
-		private DelegateCommand td;
+		private DelegateCommand checkCodeCommand;
+		private DelegateCommand helpCommand;
 
 		public PaymentTermsFormViewModel()
 		{
@@ -41,17 +41,17 @@ namespace WellaVo.Administration
 		{
 			get
 			{
-				return tc;
+				return checkCodeCommand;
 			}
 
 			set
 			{
-				if (Equals(tc, value))
+				if (Equals(checkCodeCommand, value))
 				{
 					return;
 				}
 
-				tc = value;
+				checkCodeCommand = value;
 				OnPropertyChanged("CheckCodeCommand");
 			}
 		}
@@ -60,17 +60,17 @@ namespace WellaVo.Administration
 		{
 			get
 			{
-				return td;
+				return helpCommand;
 			}
 
 			set
 			{
-				if (Equals(td, value))
+				if (Equals(helpCommand, value))
 				{
 					return;
 				}
 
-				td = value;
+				helpCommand = value;
 				OnPropertyChanged("HelpCommand");
 			}
 		}

@@ -18,7 +18,7 @@ namespace WellaVo.Administration
 	public class PaymentTermsPaneViewModel : PaneViewModelBase
 	{
 		private PaymentTerms selectedItem;
-		private ObservableCollection<PaymentTerms> tf;
+		private ObservableCollection<PaymentTerms> paymentTerms;
 
 		public PaymentTermsPaneViewModel()
 		{
@@ -32,17 +32,17 @@ namespace WellaVo.Administration
 		{
 			get
 			{
-				return tf;
+				return paymentTerms;
 			}
 
 			set
 			{
-				if (Equals(tf, value))
+				if (Equals(paymentTerms, value))
 				{
 					return;
 				}
 
-				tf = value;
+				paymentTerms = value;
 				OnPropertyChanged("PaymentTerms");
 			}
 		}

@@ -32,12 +32,12 @@ namespace WellaVo.Administration
 
         public ObservableCollection<Position> Positions
         {
-            get { return tl; }
+            get { return positions; }
             set
             {
                 // Replacing the collection with the same instance raises no change notification.
-                if (Equals(tl, value)) return;
-                tl = value;
+                if (Equals(positions, value)) return;
+                positions = value;
                 OnPropertyChanged("Positions");
             }
         }
@@ -142,7 +142,7 @@ namespace WellaVo.Administration
         #region Fields
 
         private Position selectedItem;
-        private ObservableCollection<Position> tl;
+        private ObservableCollection<Position> positions;
 
         #endregion
     }

@@ -19,7 +19,7 @@ namespace WellaVo.Administration
 
         private VatRateDetail selectedItem;
 
-        private System.Collections.ObjectModel.ObservableCollection<VatRateDetail> adr;
+        private System.Collections.ObjectModel.ObservableCollection<VatRateDetail> vatRates;
         public VatRatePaneViewModel()
         {
             AddCommand = new DelegateCommand(OnAddCommand);
@@ -33,16 +33,16 @@ namespace WellaVo.Administration
         {
             get
             {
-                return adr;
+                return vatRates;
             }
             set
             {
-                if (Object.Equals(adr, value))
+                if (Object.Equals(vatRates, value))
                 {
                     return;
                 }
 
-                adr = value;
+                vatRates = value;
                 OnPropertyChanged(nameof(VatRates));
             }
         }
