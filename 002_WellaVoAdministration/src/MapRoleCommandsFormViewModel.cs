@@ -92,24 +92,24 @@ namespace WellaVo.Administration
             var registeredPermissions = DbContext.ActionPermission.Local.Select(r => r.ActionId).ToList();
             // Every form action without a permission row gets a new row, denied by default, so the
             // form lists every action.
-            foreach (var fa in DbContext.FormAction.Where(a => !registeredPermissions.Contains(a.Id)).ToList())
+            foreach (var formAction in DbContext.FormAction.Where(a => !registeredPermissions.Contains(a.Id)).ToList())
             {
-                var role = new ActionPermission();
+                var permission = new ActionPermission();
                 var action = new FormAction();
                 // A detached copy of the action is shown in the row rather than the tracked
                 // entity.
-                action.InjectFrom(fa);
-                role.FormAction = action;
-                role.RoleId = (int) Role.Uid;
-                role.ActionId = fa.Id;
-                role.IsAllowed = false;
+                action.InjectFrom(formAction);
+                permission.FormAction = action;
+                permission.RoleId = (int) Role.Uid;
+                permission.ActionId = formAction.Id;
+                permission.IsAllowed = false;
 
-                models.Add(role);
+                models.Add(permission);
 
                 // The navigation is cleared before Add so the context does not also attach the
                 // copied FormAction; models keeps the row but loses its FormAction.
-                role.FormAction = null;
-                DbContext.ActionPermission.Add(role);
+                permission.FormAction = null;
+                DbContext.ActionPermission.Add(permission);
             }
 
             return models.Cast<ActionPermission>();
@@ -117,8 +117,8 @@ namespace WellaVo.Administration
 
         private void OnCheckAllCommand()
         {
-            foreach (var ap in actionPermissionsList)
-                ap.IsAllowed = IsAllChecked;
+            foreach (var permission in actionPermissionsList)
+                permission.IsAllowed = IsAllChecked;
         }
 
         public override void SaveChanges()
