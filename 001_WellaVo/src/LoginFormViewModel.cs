@@ -1075,10 +1075,10 @@ namespace WellaVo
 
         private bool ChangePassword()
         {
-            var cr = new Crypto();
-            var obj = GetPasswordRestoreObject();
-            obj.NewPassword = cr.Encrypt(obj.NewPassword);
-            var result = WebApiClient.Instance.ChangePassword(obj);
+            var crypto = new Crypto();
+            var passwordRestore = GetPasswordRestoreObject();
+            passwordRestore.NewPassword = crypto.Encrypt(passwordRestore.NewPassword);
+            var result = WebApiClient.Instance.ChangePassword(passwordRestore);
             if (result)
             {
                 MessageService.ShowAlertMessage(passwordHasBeenChanged, Parent);

@@ -163,12 +163,12 @@ namespace WellaVo.Administration
                 // The open link (null ThruDate) is closed on yesterday, so the new link starting
                 // today does not overlap it. For example, a save on 10 March closes the previous
                 // link on 9 March.
-                var ss = this.DbContext.CashDeskLink.ToList().Find(x =>
+                var openLink = this.DbContext.CashDeskLink.ToList().Find(x =>
                         x.CashDeskDeviceId == this.EditObject.CashDeskDeviceId
                         && x.ThruDate == null);
-                if (ss != null)
+                if (openLink != null)
                 {
-                    ss.ThruDate = DateTime.Today.AddDays(-1);
+                    openLink.ThruDate = DateTime.Today.AddDays(-1);
                 }
             }
         }

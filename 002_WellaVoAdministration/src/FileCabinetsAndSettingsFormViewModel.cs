@@ -768,11 +768,11 @@ namespace WellaVo.Administration
             }
             if (result.Modules != null && result.Modules.Count > 0)
             {
-                foreach (DocuWareModuleJson b in result.Modules)
+                foreach (DocuWareModuleJson module in result.Modules)
                 {
                     // Spaces are stripped from module names on load. For example, "Incoming
                     // Invoices" becomes "IncomingInvoices".
-                    b.Name = b.Name.Replace(" ", string.Empty);
+                    module.Name = module.Name.Replace(" ", string.Empty);
                 }
             }
             return result;
@@ -1412,11 +1412,11 @@ namespace WellaVo.Administration
         /// Changing a module's cabinet reloads its field list and resets the chosen search field,
         /// since the old field may not exist in the new cabinet.
         /// </summary>
-        private void OnChangeFileCabintetCommand(DocuWareModuleJson obj)
+        private void OnChangeFileCabintetCommand(DocuWareModuleJson module)
         {
-            var fields = DocuwareConnectionHelper.GetAllFieldsForCabinet(obj.FileCabinet, null, ValteMexSettings.DocuwareOrganisationName, "DW");
-            obj.AllSearchFields = new ObservableCollection<DocuWareItem>(fields ?? new List<DocuWareItem>());
-            obj.SearchField = null;
+            var fields = DocuwareConnectionHelper.GetAllFieldsForCabinet(module.FileCabinet, null, ValteMexSettings.DocuwareOrganisationName, "DW");
+            module.AllSearchFields = new ObservableCollection<DocuWareItem>(fields ?? new List<DocuWareItem>());
+            module.SearchField = null;
         }
 
         private List<DocuWareDialog> GetDialogsByCabinet(string fileCabinet)
