@@ -109,7 +109,7 @@ namespace WellaVo.Administration
 
             // Parameters must be an object array whose first element is the boxed int device id;
             // any other shape throws here.
-            var deviceId = (int) ((object[]) this.Parameters)[0];
+            var deviceId = (int) this.Parameters[0];
 
             if (!this.IsReadOnly)
             {
@@ -151,7 +151,7 @@ namespace WellaVo.Administration
             var localDate = this.EditObject.FromDate;
             this.EditObject.FromDate = DateTime.Today;
             this.EditObject.ThruDate = null;
-            this.EditObject.CashDeskDeviceId = (int) ((object[]) this.Parameters)[0];
+            this.EditObject.CashDeskDeviceId = (int) this.Parameters[0];
 
             // Matching on device and original FromDate tells whether the edited object is already
             // a stored row; only a new link is added.

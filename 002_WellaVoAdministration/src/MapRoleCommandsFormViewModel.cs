@@ -100,7 +100,7 @@ namespace WellaVo.Administration
                 // entity.
                 action.InjectFrom(formAction);
                 permission.FormAction = action;
-                permission.RoleId = (int) Role.Uid;
+                permission.RoleId = Role.Uid;
                 permission.ActionId = formAction.Id;
                 permission.IsAllowed = false;
 
@@ -112,7 +112,7 @@ namespace WellaVo.Administration
                 DbContext.ActionPermission.Add(permission);
             }
 
-            return models.Cast<ActionPermission>();
+            return models;
         }
 
         private void OnCheckAllCommand()

@@ -197,7 +197,7 @@ namespace WellaVo.Administration
                     this._regitrationInfoForm = ServiceLocator.Current.GetInstance<RegitrationInfoForm>();
                     this._regitrationInfoForm.ViewModel.InitModel();
 
-                    string msgString = (string)LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ActionsRegistrationInfoMessage");
+                    string msgString = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:ActionsRegistrationInfoMessage");
 
                     this._regitrationInfoForm.ViewModel.DialogMessage = string.Format(msgString, commandCount, insertedCommands, deletedCommands);
 

@@ -143,7 +143,7 @@ namespace WellaVo.Administration
                     // this method.
                     this.DbContext.DbRoleMapping.Add(new DbRoleMapping
                     {
-                        RoleId = (int)this.Role.Uid,
+                        RoleId = this.Role.Uid,
                         UserId = maxNum + i + 1,
                         RoleName = this.Role.Name,
                         UserName = mappedUsers[i].Name
