@@ -675,8 +675,7 @@ namespace WellaVo
             {
                 try
                 {
-                    var userName = access.GetUserName();
-                    CurrentUserName = userName;
+                    CurrentUserName = access.GetUserName();
                     result = true;
                     this.connectionString = connectionString;
                     WellaVoDbContext.ConnectionString = connectionString;

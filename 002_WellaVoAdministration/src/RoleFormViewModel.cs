@@ -384,8 +384,7 @@ namespace WellaVo.Administration
 
         private IEnumerable<DbRoleMapping> LoadMembers(string roleName)
         {
-            var roleMembers = DbContext.DbRoleMapping.Where(r => r.RoleName == roleName);
-            return roleMembers;
+            return DbContext.DbRoleMapping.Where(r => r.RoleName == roleName);
         }
 
         private bool IsRoleExisting(string role)
