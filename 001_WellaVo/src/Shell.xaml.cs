@@ -253,9 +253,9 @@ namespace WellaVo
             // any other type would throw here.
             foreach (RadDocumentPane p in new List<object>(RegionManager.Regions["MainRegion"].Views))
             {
-                if (((p as RadPane).DataContext?.GetType().GetInterfaces().Contains(typeof(IMapPaneViewModel))) == true)
+                if ((p.DataContext?.GetType().GetInterfaces().Contains(typeof(IMapPaneViewModel))) == true)
                 {
-                    ((p as RadPane).DataContext as IMapPaneViewModel).SaveQuickView();
+                    (p.DataContext as IMapPaneViewModel).SaveQuickView();
                 }
                 // Grid settings are stored under the assembly of the pane's type, with the pane's
                 // type name as a key, so two panes of the same type share one saved grid layout.
