@@ -266,10 +266,10 @@ namespace WellaVo
                     pstore.SaveGrid(grid, p.GetType().Name);
                     // A grid can contain nested grids, for example in its hierarchy rows. Only the
                     // first of these is saved, under the same pane key as the outer grid.
-                    List<RadGridView> l = new List<RadGridView>(VisualAndLogicalTreeHelper.FindVisualChildren<RadGridView>(grid));
-                    if (l.Count > 0)
+                    List<RadGridView> nestedGrids = new List<RadGridView>(VisualAndLogicalTreeHelper.FindVisualChildren<RadGridView>(grid));
+                    if (nestedGrids.Count > 0)
                     {
-                        pstore.SaveGrid(l[0], p.GetType().Name);
+                        pstore.SaveGrid(nestedGrids[0], p.GetType().Name);
                     }
                 }
 
