@@ -373,8 +373,8 @@ namespace WellaVo
             IconBrushes = new List<Tuple<string, string, SolidColorBrush>>();
             // The Default entry carries this fixed colour; its key "Default" is what SelectedColor
             // stores when chosen.
-            Color selectedColor = (Color)ColorConverter.ConvertFromString("#FF0099FF");
-            IconBrushes.Add(new Tuple<string, string, SolidColorBrush>("Default", "Default", new SolidColorBrush(selectedColor)));
+            Color defaultColor = (Color)ColorConverter.ConvertFromString("#FF0099FF");
+            IconBrushes.Add(new Tuple<string, string, SolidColorBrush>("Default", "Default", new SolidColorBrush(defaultColor)));
 
 
             foreach (PropertyInfo info in properties)
