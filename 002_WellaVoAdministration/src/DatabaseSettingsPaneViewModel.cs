@@ -21,7 +21,7 @@ namespace WellaVo.Administration {
 		#region fields
 
 		private CurrentSetup selectedItem;
-		private ObservableCollection<CurrentSetup> units;
+		private ObservableCollection<CurrentSetup> databaseSettings;
 
 		#endregion
 
@@ -38,7 +38,7 @@ namespace WellaVo.Administration {
 		#region properties
 
 		public ObservableCollection<CurrentSetup> DatabaseSettings {
-			get { return units; }
+			get { return databaseSettings; }
 			set {
 				// An equal collection skips SetProperty, so no change notification is raised and
 				// the grid is not rebound.
@@ -46,7 +46,7 @@ namespace WellaVo.Administration {
 					return;
 				}
 
-				SetProperty(ref units, value);
+				SetProperty(ref databaseSettings, value);
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace WellaVo.Administration {
         /// <summary>
         /// This field backs TagTypes.
         /// </summary>
-        ObservableCollection<TagType> skillTypes;
+        ObservableCollection<TagType> tagTypes;
 
         public TagTypePaneViewModel() {
             // Add needs no selection, so it is always enabled.
@@ -27,10 +27,10 @@ namespace WellaVo.Administration {
         }
 
         public ObservableCollection<TagType> TagTypes {
-            get { return skillTypes; }
+            get { return tagTypes; }
             set {
                 if (Equals(TagTypes, value)) return;
-                SetProperty(ref skillTypes, value);
+                SetProperty(ref tagTypes, value);
             }
         }
         public TagType SelectedTagType {
