@@ -409,10 +409,10 @@ namespace WellaVo.Booking
             }
         }
 
-        public void SetAppointmentWorkHours(IAppointment аppointment)
+        public void SetAppointmentWorkHours(IAppointment appointment)
         {
-            var startDate = аppointment.Start;
-            var endDate = аppointment.End;
+            var startDate = appointment.Start;
+            var endDate = appointment.End;
 
             int startHour = 8;
             int endHour = 17;
@@ -427,8 +427,8 @@ namespace WellaVo.Booking
                 }
             }
 
-            аppointment.Start = new DateTime(startDate.Year, startDate.Month, startDate.Day, startHour, 0, 0);
-            аppointment.End = new DateTime(startDate.Year, startDate.Month, startDate.Day, endHour, 0, 0);
+            appointment.Start = new DateTime(startDate.Year, startDate.Month, startDate.Day, startHour, 0, 0);
+            appointment.End = new DateTime(startDate.Year, startDate.Month, startDate.Day, endHour, 0, 0);
         }
 
         #region CommandCode
