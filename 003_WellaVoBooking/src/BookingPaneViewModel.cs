@@ -79,7 +79,7 @@ namespace WellaVo.Booking
 
                 this.SetProperty(ref activeViewDefinitionIndex, value);
 
-                ((DelegateCommandBase)this.SetWeekViewCommand).RaiseCanExecuteChanged();
+                this.SetWeekViewCommand.RaiseCanExecuteChanged();
                 this.OnPropertyChanged(() => this.ActiveViewDefinitionTitle);
             }
         }

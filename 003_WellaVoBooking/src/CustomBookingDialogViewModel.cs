@@ -2075,11 +2075,10 @@ namespace WellaVo.Booking
             };
             offerLineVM.MeasureUnit = measureUnit;
             offerLineVM.MeasureUnitId = measureUnit.Id;
-            OfferLineVM offerLine = (OfferLineVM)offerLineVM;
 
-            offerLine.Calculate();
+            offerLineVM.Calculate();
 
-            this.OfferLines.Add(offerLine);
+            this.OfferLines.Add(offerLineVM);
             // Offer totals are recomputed from all lines so that the added travel fee shows in the
             // offer sum.
             ObservableCollection<OfferLine> source = new ObservableCollection<OfferLine>(this.OfferLines);
@@ -3326,22 +3325,22 @@ namespace WellaVo.Booking
                 return;
             }
 
-            if (String.Compare(((FrameworkElement)sender).Name, "CompanyAddressesAutoComplete") == 0)
+            if (String.Compare(sender.Name, "CompanyAddressesAutoComplete") == 0)
             {
                 FiterContractors();
                 this.LoadCompanyAddresses();
             }
-            else if (String.Compare(((FrameworkElement)sender).Name, "ContractorCompaniesRadAutoCompleteBox") == 0)
+            else if (String.Compare(sender.Name, "ContractorCompaniesRadAutoCompleteBox") == 0)
             {
                 this.LoadCompanyAddresses();
                 LoadRooms();
                 RefreshServices();
             }
-            else if (String.Compare(((FrameworkElement)sender).Name, "EmployeesRadAutoCompleteBox") == 0)
+            else if (String.Compare(sender.Name, "EmployeesRadAutoCompleteBox") == 0)
             {
                 this.RefreshServices();
             }
-            else if (String.Compare(((FrameworkElement)sender).Name, "CustomersRadAutoCompleteBox") == 0)
+            else if (String.Compare(sender.Name, "CustomersRadAutoCompleteBox") == 0)
             {
                 // Outside a group booking only one customer may stay: the older first entry is
                 // dropped when a second is picked.
