@@ -1918,9 +1918,9 @@ namespace WellaVo.Booking
             CurrentBookingVM.MainCompanyName = CurrentCompany.Name;
 
             // Offers only skills that at least one SkillLink ties to an item.
-            var skillIds = Context.Database.SqlQuery<Skill>("select distinct s.* from Skill s inner join SkillLink sl on sl.SkillId = s.Id and sl.ItemId is not null");
+            var linkedSkills = Context.Database.SqlQuery<Skill>("select distinct s.* from Skill s inner join SkillLink sl on sl.SkillId = s.Id and sl.ItemId is not null");
 
-            Skills = new ObservableCollection<Skill>(skillIds);
+            Skills = new ObservableCollection<Skill>(linkedSkills);
 
             // The selected skills are matched against Skills, so Skills has to be filled first.
             this.SelectSkills(context);
@@ -2724,7 +2724,7 @@ namespace WellaVo.Booking
             List<Company> contractorCompanies = null;
             var latitudeParameter = new SqlParameter("@Latitude", CurrentBooking.Latitude);
             var longitudeParameter = new SqlParameter("@Longitude", CurrentBooking.Longitude);
-            var isMainCompanyParameter = new SqlParameter("@UseCompanyApproach", UseCompanyApproach);
+            var useCompanyApproachParameter = new SqlParameter("@UseCompanyApproach", UseCompanyApproach);
 
             SqlParameter coutryIsoCode2Parameter;
             if (Address != null)
@@ -2740,7 +2740,7 @@ namespace WellaVo.Booking
                 "@Ids, " +
                 "@Latitude, " +
                 "@Longitude, " +
-                "@CoutryIsoCode2, @UseCompanyApproach", isCompanyParameter, idsParameter, latitudeParameter, longitudeParameter, coutryIsoCode2Parameter, isMainCompanyParameter).ToList();
+                "@CoutryIsoCode2, @UseCompanyApproach", isCompanyParameter, idsParameter, latitudeParameter, longitudeParameter, coutryIsoCode2Parameter, useCompanyApproachParameter).ToList();
             //get company from booking
             if (CompanyAddress != null && CompanyAddress.Id > 0 && !contractorCompanies.Any(x => x.Id == CompanyAddress.CompanyId))
             {
@@ -3382,12 +3382,12 @@ namespace WellaVo.Booking
 
             services = ServiceForCompanies.GetServices(Context, companyIds, employeeIds, this.CurrentCompany.Name);
 
-            var ids2 = this.SelectedSkills.Select(x => x.Id).ToList();
+            var skillIds = this.SelectedSkills.Select(x => x.Id).ToList();
 
-            if (ids2 != null && ids2.Count > 0)
+            if (skillIds != null && skillIds.Count > 0)
             {
                 // Only services tied to one of the selected skills are offered.
-                services = services.Where(x => x.SkillId != null && ids2.Contains(x.SkillId.Value)).ToList();
+                services = services.Where(x => x.SkillId != null && skillIds.Contains(x.SkillId.Value)).ToList();
             }
             this.Services.AddRange(services);
         }
