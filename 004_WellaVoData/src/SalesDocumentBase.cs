@@ -29,10 +29,10 @@ namespace WellaVo.Data
         /// </summary>
         public decimal? GetDiscountForCompany(WellaVoDbContext context, int companyId)
         {
-            var cSub = context.CompanyFinance.FirstOrDefault(x => x.CompanyId == companyId && x.ThruDate == null);
-            if (cSub != null && cSub.Discount != null)
+            var companyFinance = context.CompanyFinance.FirstOrDefault(x => x.CompanyId == companyId && x.ThruDate == null);
+            if (companyFinance != null && companyFinance.Discount != null)
             {
-                return Convert.ToDecimal(cSub.Discount.Value);
+                return Convert.ToDecimal(companyFinance.Discount.Value);
             }
 
             return null;
