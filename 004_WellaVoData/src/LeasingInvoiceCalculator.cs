@@ -336,21 +336,21 @@ namespace WellaVo.Data
                 leasing.Quantity = 1;
                 return;
             }
-            var days = DateTime.DaysInMonth(from.Year, from.Month);
-            var days2 = DateTime.DaysInMonth(to.Value.Year, to.Value.Month);
+            var daysInFromMonth = DateTime.DaysInMonth(from.Year, from.Month);
+            var daysInToMonth = DateTime.DaysInMonth(to.Value.Year, to.Value.Month);
             // Within one month, e.g. 15 to 30 of a 30-day month gives 16/30.
             if (to.Value.Month == from.Month && to.Value.Year == from.Year)
             {
-                var days3 = to.Value.Day - from.Day + 1;
-                leasing.Quantity = days3 / (double)days;
+                var daysCovered = to.Value.Day - from.Day + 1;
+                leasing.Quantity = daysCovered / (double)daysInFromMonth;
             }
             else
             {
                 // Across two months each part is taken as a share of its own month, and the sum is
                 // capped at 1.
-                var days4 = days - from.Day + 1;
-                var days5 = to.Value.Day;
-                var number = days4 / (double)days + days5 / (double)days2;
+                var daysLeftInFromMonth = daysInFromMonth - from.Day + 1;
+                var daysIntoToMonth = to.Value.Day;
+                var number = daysLeftInFromMonth / (double)daysInFromMonth + daysIntoToMonth / (double)daysInToMonth;
                 leasing.Quantity = (number > 1) ? 1 : number;
             }
         }
@@ -387,13 +387,13 @@ namespace WellaVo.Data
                 sellerVatNo = $"{sellerSubscriptionFinance.VatRegNo1}{sellerSubscriptionFinance.VatRegNo2}";
             }
 
-            foreach (var add in periodicLeasings)
+            foreach (var periodicLeasing in periodicLeasings)
             {
                 // Stamped as the last invoice date, which later next-date calculations read.
-                add.InvoiceDate = DateTime.Today;
+                periodicLeasing.InvoiceDate = DateTime.Today;
                 var invoiceHeader = new Invoice
                 {
-                    No = SubscriptionInvoiceCalculator.GetinvoiceNo(add.PaymentMethodId, add.InvoiceStatusId == invoiceStatus.Id, context),
+                    No = SubscriptionInvoiceCalculator.GetinvoiceNo(periodicLeasing.PaymentMethodId, periodicLeasing.InvoiceStatusId == invoiceStatus.Id, context),
                     Buyer = buyer,
                     BuyerId = buyer.Id,
                     Seller = seller,
@@ -405,14 +405,14 @@ namespace WellaVo.Data
                     Date = DateTime.Today,
                     CurrencyDetail = leasingCurrency,
                     CurrencyId = leasingCurrency.Id,
-                    PaymentMethodId = add.PaymentMethodId,
-                    InvoiceStatusId = add.InvoiceStatusId,
+                    PaymentMethodId = periodicLeasing.PaymentMethodId,
+                    InvoiceStatusId = periodicLeasing.InvoiceStatusId,
                     InvoiceLines = new ObservableCollection<InvoiceLine>()
                 };
 
                 var lineItems = new ObservableCollection<InvoiceLine>();
                 int lineNo = 0;
-                foreach (var line in add.EmployeeLeasingLine)
+                foreach (var line in periodicLeasing.EmployeeLeasingLine)
                 {
                     //Dublicate invoicing
                     if (line.IsAdditionalCost && line.IsAlreadyInvoiced)
@@ -428,9 +428,9 @@ namespace WellaVo.Data
                     }
                     else if (!line.IsAdditionalCost)
                     {
-                        if (add.Quantity != null)
+                        if (periodicLeasing.Quantity != null)
                         {
-                            quantity = (decimal)add.Quantity.Value;
+                            quantity = (decimal)periodicLeasing.Quantity.Value;
                         }
                     }
 
@@ -448,7 +448,7 @@ namespace WellaVo.Data
                         Name = line.ItemName,
                         Quantity = quantity,
                         ItemId = line.ItemId,
-                        Notes = add.LineTextMessage,
+                        Notes = periodicLeasing.LineTextMessage,
                         IsLeasingAdditionalCost = line.IsAdditionalCost
                     };
 
@@ -470,8 +470,8 @@ namespace WellaVo.Data
                 {
                     Invoice = invoiceHeader,
                     InvoiceId = invoiceHeader.Id,
-                    EmployeeLeasing = add,
-                    EmployeeLeasingId = add.Id,
+                    EmployeeLeasing = periodicLeasing,
+                    EmployeeLeasingId = periodicLeasing.Id,
                     InvoiceDate = DateTime.Today
                 };
                 context.EmployeeLeasingInvoiceLink.Add(linkTable);
@@ -502,13 +502,13 @@ namespace WellaVo.Data
             };
             bool changeStatus = false;
             int no = 0;
-            foreach (var add in monthlyLeasings)
+            foreach (var monthlyLeasing in monthlyLeasings)
             {
-                add.InvoiceDate = DateTime.Today;
+                monthlyLeasing.InvoiceDate = DateTime.Today;
                 // Only the last leasing's comparison is kept, so the status switch depends on
                 // whether it differs from the first.
-                changeStatus = !(leasing.InvoiceStatusId == add.InvoiceStatusId);
-                foreach (var line in add.EmployeeLeasingLine)
+                changeStatus = !(leasing.InvoiceStatusId == monthlyLeasing.InvoiceStatusId);
+                foreach (var line in monthlyLeasing.EmployeeLeasingLine)
                 {
                     //Dublicate invoicing
                     if (line.IsAdditionalCost && line.IsAlreadyInvoiced)
@@ -523,9 +523,9 @@ namespace WellaVo.Data
                     }
                     else if (!line.IsAdditionalCost)
                     {
-                        if (add.Quantity != null)
+                        if (monthlyLeasing.Quantity != null)
                         {
-                            quantity = (decimal)add.Quantity.Value;
+                            quantity = (decimal)monthlyLeasing.Quantity.Value;
                         }
                     }
                     var invoiceLine = new InvoiceLine
@@ -541,7 +541,7 @@ namespace WellaVo.Data
                         Name = line.ItemName,
                         Quantity = quantity,
                         ItemId = line.ItemId,
-                        Notes = add.LineTextMessage,
+                        Notes = monthlyLeasing.LineTextMessage,
                         IsLeasingAdditionalCost=line.IsAdditionalCost
                     };
 
@@ -566,8 +566,8 @@ namespace WellaVo.Data
                 {
                     InvoiceId = monthlyInvoiceHeader.Id,
                     Invoice = monthlyInvoiceHeader,
-                    EmployeeLeasing = add,
-                    EmployeeLeasingId = add.Id,
+                    EmployeeLeasing = monthlyLeasing,
+                    EmployeeLeasingId = monthlyLeasing.Id,
                     InvoiceDate = DateTime.Today
                 };
                 context.EmployeeLeasingInvoiceLink.Add(linkTable);
