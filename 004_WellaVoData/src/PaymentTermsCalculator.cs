@@ -70,8 +70,7 @@ namespace WellaVo.Data
             var hasEom = HasEOM(termsCode);
             var net = GetNetDays(termsCode);
             var extraDays = GetExtraDiscountDays(termsCode);
-            DateTime payDate = CalculatePaymentDate(hasEom, invoiceDate, maxDiscountDays, extraDays, net);
-            return payDate;
+            return CalculatePaymentDate(hasEom, invoiceDate, maxDiscountDays, extraDays, net);
         }
 
         public int GetDiscount(DateTime date, DateTime invoiceDate, string termCode)
