@@ -84,11 +84,11 @@ namespace WellaVo.Data
             int extraDays = GetExtraDiscountDays(termCode);
             bool hasEom = HasEOM(termCode);
 
-            foreach (DiscountDays discountDays1 in discountDays)
+            foreach (DiscountDays discountDay in discountDays)
             {
-                if (discountDays1.Date >= date.Date)
+                if (discountDay.Date >= date.Date)
                 {
-                    return discountDays1.Discount;
+                    return discountDay.Discount;
                 }
             }
             return 0;
