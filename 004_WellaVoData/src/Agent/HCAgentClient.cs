@@ -114,7 +114,7 @@ namespace WellaVo.Data.Agent
         public string ExecuteCommand(string command, List<byte[]> blobs, params string[] parameters)
         {
             bool replaceWithServerValues = parameters != null && parameters.Length > 0;
-            var sb = command;
+            var commandText = command;
 
             if (replaceWithServerValues)
             {
@@ -125,22 +125,22 @@ namespace WellaVo.Data.Agent
                 }
                 // A template with fewer placeholders than parameters ignores the extras; one with
                 // more throws FormatException.
-                sb = string.Format(command, parameters);
+                commandText = string.Format(command, parameters);
             }
 
             if (blobs == null || blobs.Count == 0)
             {
-                return ExecuteCommand(sb);
+                return ExecuteCommand(commandText);
             }
 
             var blobParameter = HCAgentCommand.GetBlobParameter(blobs.Count);
 
             // The blob marker is appended only when the caller has not already put the same marker
             // in the command, so it is never sent twice.
-            if (sb.IndexOf(blobParameter) == -1)
-                sb = sb + " " + blobParameter;
+            if (commandText.IndexOf(blobParameter) == -1)
+                commandText = commandText + " " + blobParameter;
 
-            return ExecuteCommand(sb, blobs);
+            return ExecuteCommand(commandText, blobs);
         }
 
         /// <summary>
