@@ -157,9 +157,9 @@ namespace WellaVo.Data
             return HttpClientHelper<bool>.HttpPut(BuildApiUrl(string.Format(CancelBookingUrl, bookingId, Uri.EscapeDataString(message))), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
         }
 
-        public string MapUserToDatabases(List<UserObject> blobs)
+        public string MapUserToDatabases(List<UserObject> users)
         {
-            return HttpClientHelper<string>.HttpPost(BuildApiUrl(MapUserToDatabasesUrl), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password, blobs);
+            return HttpClientHelper<string>.HttpPost(BuildApiUrl(MapUserToDatabasesUrl), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password, users);
         }
 
         public bool CreateLogin(string loginName, string password, string initiatorLogin)
