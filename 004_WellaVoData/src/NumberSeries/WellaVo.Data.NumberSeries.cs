@@ -84,8 +84,8 @@ namespace WellaVo.Data.NumberSeries
 
             // Only an open line that has already started can give numbers, and the earliest one is
             // taken first.
-            var lines = databaseContext.NrSeriesLine.Local.Where(x => x.IsOpen && x.NrSeriesId == seriesNrId && x.StartDate <= DateTime.Today).OrderBy(x => x.StartDate).FirstOrDefault();
-            if (lines == null)
+            var line = databaseContext.NrSeriesLine.Local.Where(x => x.IsOpen && x.NrSeriesId == seriesNrId && x.StartDate <= DateTime.Today).OrderBy(x => x.StartDate).FirstOrDefault();
+            if (line == null)
             {
                 throw new WellaVo.NumberSeries.NoOpenNrSeriesException(string.Format("No open number series for {0}", entityName));
             }
@@ -94,26 +94,26 @@ namespace WellaVo.Data.NumberSeries
             {
                 // Reloading picks up LastNoUsed as it is now in the database, not as it was when
                 // Load ran, before it is incremented.
-                databaseContext.Entry(lines).Reload();
+                databaseContext.Entry(line).Reload();
             }
             NumberSeriesHelper nrHelper = new NumberSeriesHelper(serie.Pattern);
             // For dated patterns, a line whose EndNo date lies before today counts as closed, even
             // if IsOpen is set.
-            if (nrHelper.HasDate() && nrHelper.IsNumberPassToday(lines.EndNo, DateTime.Today))
+            if (nrHelper.HasDate() && nrHelper.IsNumberPassToday(line.EndNo, DateTime.Today))
             {
                 throw new WellaVo.NumberSeries.NoOpenNrSeriesException(string.Format("No open number series for {0}", entityName));
             }
 
             // An empty LastNoUsed means the line has never been used, so numbering starts at the
             // line's StartNo.
-            if (string.IsNullOrWhiteSpace(lines.LastNoUsed))
+            if (string.IsNullOrWhiteSpace(line.LastNoUsed))
             {
-                string tempNumber = nrHelper.StartSequence(lines.StartNo);
+                string tempNumber = nrHelper.StartSequence(line.StartNo);
 
                 if (save)
                 {
-                    lines.LastNoUsed = tempNumber;
-                    lines.LastDateUsed = DateTime.Now;
+                    line.LastNoUsed = tempNumber;
+                    line.LastDateUsed = DateTime.Now;
                 }
                 return tempNumber;
             }
@@ -121,28 +121,28 @@ namespace WellaVo.Data.NumberSeries
             {
                 // The main part would need more digits than the pattern allows, so the series is
                 // used up. This is checked before the number is built.
-                if (nrHelper.GetNextNumberLenght(lines.LastNoUsed, lines.IncrementBy, incrementMainDigit, DateTime.Today) > nrHelper.DecimalMainPartLength)
+                if (nrHelper.GetNextNumberLenght(line.LastNoUsed, line.IncrementBy, incrementMainDigit, DateTime.Today) > nrHelper.DecimalMainPartLength)
                 {
                     throw new Exception(string.Format("The {0} number series is exceeded", entityName));
                 }
 
-                newDocNumber = nrHelper.GetNextNumber(lines.LastNoUsed, lines.IncrementBy, incrementMainDigit);
+                newDocNumber = nrHelper.GetNextNumber(line.LastNoUsed, line.IncrementBy, incrementMainDigit);
 
                 string dbName = databaseContext.GetDatabaseName();
 
                 // The warning fires only on an exact, case-insensitive match with WarningNo and
                 // only when saving. A number that skips over WarningNo raises no warning.
-                if (string.Compare(newDocNumber, lines.WarningNo, true) == 0 && save)
+                if (string.Compare(newDocNumber, line.WarningNo, true) == 0 && save)
                 {
-                    WellaVo.Data.WebApiClient.Instance.SendNumberSeriesWarning(serie.Name, newDocNumber, lines.EndNo); 
+                    WellaVo.Data.WebApiClient.Instance.SendNumberSeriesWarning(serie.Name, newDocNumber, line.EndNo); 
                 }
 
                 // Only the tracked entity changes here. The caller has to save the context for the
                 // number to be reserved.
                 if (save)
                 {
-                    lines.LastNoUsed = newDocNumber;
-                    lines.LastDateUsed = DateTime.Now;
+                    line.LastNoUsed = newDocNumber;
+                    line.LastDateUsed = DateTime.Now;
                 }
 
                 return newDocNumber;
@@ -205,8 +205,8 @@ namespace WellaVo.Data.NumberSeries
                                           && (x.FromDate ?? new DateTime(1, 1, 1)) <= DateTime.Today
                                           && DateTime.Today <= (x.ThruDate ?? new DateTime(9999, 12, 31))).Select(x=>x.NrSeriesId).SingleOrDefault();
 
-                var lines = dbContext.NrSeriesLine.Local.Where(x => x.IsOpen && x.NrSeriesId == seriesNrId && x.StartDate <= DateTime.Today).OrderBy(x => x.StartDate).FirstOrDefault();
-            if (lines != null)
+                var line = dbContext.NrSeriesLine.Local.Where(x => x.IsOpen && x.NrSeriesId == seriesNrId && x.StartDate <= DateTime.Today).OrderBy(x => x.StartDate).FirstOrDefault();
+            if (line != null)
             {
                 return true;
             }
@@ -255,43 +255,43 @@ namespace WellaVo.Data.NumberSeries
             // Cancelled lines are never loaded, so they can't be chosen. Unlike GetNumberSeries,
             // IsOpen is not checked here, which lets back-dated documents use closed lines.
             databaseContext.NrSeriesLine.Where(x => x.Cancelled == false).Load();
-            Models.NrSeriesLine lines = null;
+            Models.NrSeriesLine line = null;
             var linesList = databaseContext.NrSeriesLine.Local.Where(x => x.NrSeriesId == seriesNrId && x.StartDate <= documentDate).OrderBy(x => x.StartDate).ToList();
 
             // With several lines starting on or before the document date, the one that started
             // last applies. Lines were ordered by StartDate just above.
             if(linesList.Count > 1)
             {
-                lines =  linesList.LastOrDefault();
+                line =  linesList.LastOrDefault();
             }
             else
             {
-                lines = linesList.FirstOrDefault();
+                line = linesList.FirstOrDefault();
             }
 
-            if (lines == null)
+            if (line == null)
             {
                 return new Tuple<string, string>("NoOpenNumberSeries", null);
             }
 
             if (reloadLine)
             {
-                databaseContext.Entry(lines).Reload();
+                databaseContext.Entry(line).Reload();
             }
             NumberSeriesHelper nrHelper = new NumberSeriesHelper(serie.Pattern);
-            if (nrHelper.HasDate() && nrHelper.IsNumberPassToday(lines.EndNo, documentDate))
+            if (nrHelper.HasDate() && nrHelper.IsNumberPassToday(line.EndNo, documentDate))
             {
                 return new Tuple<string, string>("NoOpenNumberSeries", null);
             }
 
-            if (string.IsNullOrWhiteSpace(lines.LastNoUsed))
+            if (string.IsNullOrWhiteSpace(line.LastNoUsed))
             {
-                string tempNumber = nrHelper.StartSequence(lines.StartNo, documentDate);
+                string tempNumber = nrHelper.StartSequence(line.StartNo, documentDate);
 
                 if (save)
                 {
-                    lines.LastNoUsed = tempNumber;
-                    lines.LastDateUsed = DateTime.Now;
+                    line.LastNoUsed = tempNumber;
+                    line.LastDateUsed = DateTime.Now;
                 }
                 return new Tuple<string, string>(null, tempNumber);
             }
@@ -300,7 +300,7 @@ namespace WellaVo.Data.NumberSeries
                 NumberSeriesHelper nrSeriesHelper = new NumberSeriesHelper(serie.Pattern);
                 string docNumber = null;
 
-                if (!string.IsNullOrWhiteSpace(lines.LastNoUsed))
+                if (!string.IsNullOrWhiteSpace(line.LastNoUsed))
                 {
                     System.Data.SqlClient.SqlParameter dateParameter = new System.Data.SqlClient.SqlParameter("@date", System.Data.SqlDbType.Date);
                     dateParameter.Value = documentDate;
@@ -318,7 +318,7 @@ namespace WellaVo.Data.NumberSeries
                     {
                         // With no earlier invoice, the line's StartNo is used, unless an invoice
                         // already carries it (compared case-insensitively).
-                        Models.Invoice invoiceWithSameKey = databaseContext.Invoice.Where(i => string.Compare(i.No, lines.StartNo, true) == 0).FirstOrDefault();
+                        Models.Invoice invoiceWithSameKey = databaseContext.Invoice.Where(i => string.Compare(i.No, line.StartNo, true) == 0).FirstOrDefault();
 
                         NumberSeriesCalculator nrSeriesCalc = new NumberSeriesCalculator(serie.Pattern);
 
@@ -326,11 +326,11 @@ namespace WellaVo.Data.NumberSeries
                         {
                             return new Tuple<string,string>("NoNumberSeriеsForThatDay", null);
                         }
-                        else if (invoiceWithSameKey == null && (documentDate == lines.StartDate || documentDate >= lines.StartDate))
+                        else if (invoiceWithSameKey == null && (documentDate == line.StartDate || documentDate >= line.StartDate))
                         {
-                            docNumber = lines.StartNo;
+                            docNumber = line.StartNo;
 
-                            NumberErrorInfo numberCompareResult = nrSeriesHelper.CompareNumbers(docNumber, lines.LastNoUsed);
+                            NumberErrorInfo numberCompareResult = nrSeriesHelper.CompareNumbers(docNumber, line.LastNoUsed);
 
                             if (numberCompareResult == NumberErrorInfo.RightNumberBiggerThenLeft ||
                                 numberCompareResult == NumberErrorInfo.RightNumberDateBiggerThenLeftDate)
@@ -348,7 +348,7 @@ namespace WellaVo.Data.NumberSeries
                         Models.Invoice inv = databaseContext.Invoice.Where(i => i.Id == invoiceId).FirstOrDefault();
 
                         NumberSeriesCalculator nrSeriesCalc = new NumberSeriesCalculator(serie.Pattern);
-                        NumberErrorInfo numberCompareResult = nrSeriesHelper.CompareNumbers(inv.No, lines.LastNoUsed);
+                        NumberErrorInfo numberCompareResult = nrSeriesHelper.CompareNumbers(inv.No, line.LastNoUsed);
 
                         if (numberCompareResult == NumberErrorInfo.RightNumberBiggerThenLeft ||
                             numberCompareResult == NumberErrorInfo.RightNumberDateBiggerThenLeftDate)
@@ -359,16 +359,16 @@ namespace WellaVo.Data.NumberSeries
                             save = false;
                         }
 
-                        if (nrSeriesHelper.GetNextNumberLenght(inv.No, lines.IncrementBy, incrementMainDigit, documentDate) > nrSeriesHelper.DecimalMainPartLength)
+                        if (nrSeriesHelper.GetNextNumberLenght(inv.No, line.IncrementBy, incrementMainDigit, documentDate) > nrSeriesHelper.DecimalMainPartLength)
                         {
                             throw new Exception(string.Format("The {0} number series is exceeded", entityName));
                         }
 
-                        string newDocNumber = nrSeriesCalc.GetNextNumberPastDate(inv.No, documentDate, lines.IncrementBy, true);
+                        string newDocNumber = nrSeriesCalc.GetNextNumberPastDate(inv.No, documentDate, line.IncrementBy, true);
 
                         // The next number must not pass the line's EndNo, by date or by decimal
                         // part. Otherwise no number exists for that day.
-                        numberCompareResult = nrSeriesHelper.CompareNumbers(newDocNumber, lines.EndNo);
+                        numberCompareResult = nrSeriesHelper.CompareNumbers(newDocNumber, line.EndNo);
 
                         Models.Invoice invoiceWithKey = null;
 
@@ -405,15 +405,15 @@ namespace WellaVo.Data.NumberSeries
 
                 string dbName = databaseContext.GetDatabaseName();
 
-                if (string.Compare(docNumber, lines.WarningNo, true) == 0 && save)
+                if (string.Compare(docNumber, line.WarningNo, true) == 0 && save)
                 {
-                    WellaVo.Data.WebApiClient.Instance.SendNumberSeriesWarning(serie.Name, docNumber, lines.EndNo);
+                    WellaVo.Data.WebApiClient.Instance.SendNumberSeriesWarning(serie.Name, docNumber, line.EndNo);
                 }
 
                 if (save)
                 {
-                    lines.LastNoUsed = docNumber;
-                    lines.LastDateUsed = DateTime.Now;
+                    line.LastNoUsed = docNumber;
+                    line.LastDateUsed = DateTime.Now;
                 }
                 return new Tuple<string, string>(null, docNumber);
             }
