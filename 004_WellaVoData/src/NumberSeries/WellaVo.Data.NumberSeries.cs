@@ -383,8 +383,7 @@ namespace WellaVo.Data.NumberSeries
                         // edits), so re-saving an invoice never gives it a new number.
                         if (invoice.Id == invoiceId)
                         {
-                            var prop = databaseContext.Entry(invoice);
-                            newDocNumber = prop.OriginalValues.GetValue<string>("No");
+                            newDocNumber = databaseContext.Entry(invoice).OriginalValues.GetValue<string>("No");
                         }
                         else
                         {
