@@ -172,11 +172,11 @@ namespace WellaVo.Data.Models
 
             // The cast yields null for any object that is not a MeasureUnit, so such objects never
             // compare equal.
-            var objAsFern = obj as MeasureUnit;
-            if (objAsFern == null)
+            var other = obj as MeasureUnit;
+            if (other == null)
                 return false;
 
-            if (Id == objAsFern.Id)
+            if (Id == other.Id)
                 return true;
             return false;
         }
