@@ -258,28 +258,28 @@ namespace WellaVo.Data.Models
             add
             {
                 var handler = _propertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler oldHandler;
                 // Lock-free subscribe. A failed CompareExchange returns the delegate another
                 // thread stored, and the loop retries, so no concurrent add or remove is lost.
                 do
                 {
-                    newHandler = handler;
-                    var handler3 = (PropertyChangedEventHandler)Delegate.Combine(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, handler3, newHandler);
+                    oldHandler = handler;
+                    var newHandler = (PropertyChangedEventHandler)Delegate.Combine(oldHandler, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newHandler, oldHandler);
                 }
-                while (handler != newHandler);
+                while (handler != oldHandler);
             }
             remove
             {
                 var handler = _propertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler oldHandler;
                 do
                 {
-                    newHandler = handler;
-                    var handler3 = (PropertyChangedEventHandler)Delegate.Remove(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, handler3, newHandler);
+                    oldHandler = handler;
+                    var newHandler = (PropertyChangedEventHandler)Delegate.Remove(oldHandler, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newHandler, oldHandler);
                 }
-                while (handler != newHandler);
+                while (handler != oldHandler);
             }
         }
         public virtual void OnPropertyChanged(string propertyName)

@@ -149,29 +149,29 @@ namespace WellaVo.Data.Models
             add
             {
                 PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler oldHandler;
                 // Lock-free subscribe. If another thread replaced the delegate between the read
                 // and the exchange, CompareExchange returns that newer value and the loop retries,
                 // so no concurrent add or remove is lost.
                 do
                 {
-                    newHandler = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, handler3, newHandler);
+                    oldHandler = handler;
+                    PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Combine(oldHandler, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newHandler, oldHandler);
                 }
-                while (handler != newHandler);
+                while (handler != oldHandler);
             }
             remove
             {
                 PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler oldHandler;
                 do
                 {
-                    newHandler = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, handler3, newHandler);
+                    oldHandler = handler;
+                    PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Remove(oldHandler, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newHandler, oldHandler);
                 }
-                while (handler != newHandler);
+                while (handler != oldHandler);
             }
         }
         public virtual void OnPropertyChanged(string propertyName)

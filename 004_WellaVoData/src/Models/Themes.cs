@@ -182,28 +182,28 @@ namespace WellaVo.Data.Models
             add
             {
                 PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler oldHandler;
                 // Lock-free subscribe. When CompareExchange finds the delegate was replaced since
                 // the read, it returns that value and the loop retries with it.
                 do
                 {
-                    newHandler = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, handler3, newHandler);
+                    oldHandler = handler;
+                    PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Combine(oldHandler, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newHandler, oldHandler);
                 }
-                while (handler != newHandler);
+                while (handler != oldHandler);
             }
             remove
             {
                 PropertyChangedEventHandler handler = _propertyChanged;
-                PropertyChangedEventHandler newHandler;
+                PropertyChangedEventHandler oldHandler;
                 do
                 {
-                    newHandler = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(newHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, handler3, newHandler);
+                    oldHandler = handler;
+                    PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Remove(oldHandler, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newHandler, oldHandler);
                 }
-                while (handler != newHandler);
+                while (handler != oldHandler);
             }
         }
         public virtual void OnPropertyChanged(string propertyName)
