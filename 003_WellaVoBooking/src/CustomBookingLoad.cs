@@ -123,19 +123,19 @@ namespace WellaVo.Booking
                     // Compares only RRULE and DTSTART lines: a differing count, or any old line
                     // missing from the new text, counts as a change.
                     MatchCollection rule = Regex.Matches(text, @"RRULE.*");
-                    MatchCollection rule2 = Regex.Matches(LastIcalText, @"RRULE.*");
+                    MatchCollection lastRule = Regex.Matches(LastIcalText, @"RRULE.*");
 
                     MatchCollection start = Regex.Matches(text, @"DTSTART.*");
-                    MatchCollection start2 = Regex.Matches(LastIcalText, @"DTSTART.*");
+                    MatchCollection lastStart = Regex.Matches(LastIcalText, @"DTSTART.*");
 
 
-                    if (rule.Count != rule2.Count || start.Count != start2.Count)
+                    if (rule.Count != lastRule.Count || start.Count != lastStart.Count)
                     {
                         change = true;
                     }
                     else
                     {
-                        foreach (Match m in rule2)
+                        foreach (Match m in lastRule)
                         {
                             if (!text.Contains(m.Value))
                             {
@@ -146,7 +146,7 @@ namespace WellaVo.Booking
                         }
                         if (!change)
                         {
-                            foreach (Match m in start2)
+                            foreach (Match m in lastStart)
                             {
                                 if (!text.Contains(m.Value))
                                 {
