@@ -660,7 +660,7 @@ namespace WellaVo.Data.Models
 
             decimal calculatedNetAmount = 0;
             decimal vatAmount = 0;
-            decimal totalDiscountAmount = 0;
+            decimal totalUnitPriceVatAmount = 0;
             decimal totalAmountWithoutDiscount = 0;
 
             // The nullable totals are reset to 0 before the loop. Lifted decimal addition with a
@@ -699,7 +699,7 @@ namespace WellaVo.Data.Models
                 // These two sums price each line at UnitPrice rather than Amount. The second adds
                 // the VAT share of the unit price: UnitPrice 100, rate 20, Quantity 2 adds 40.
                 totalAmountWithoutDiscount += Math.Round(invoiceLine.UnitPrice * invoiceLine.Quantity, 6, MidpointRounding.AwayFromZero);
-                totalDiscountAmount += (Math.Round(invoiceLine.UnitPrice * (lineVatRate / 100) * invoiceLine.Quantity, 6, MidpointRounding.AwayFromZero));
+                totalUnitPriceVatAmount += (Math.Round(invoiceLine.UnitPrice * (lineVatRate / 100) * invoiceLine.Quantity, 6, MidpointRounding.AwayFromZero));
             }
 
             NetAmount = calculatedNetAmount;
@@ -711,7 +711,7 @@ namespace WellaVo.Data.Models
                 VatAmount = TotalAmount - NetAmount;
             }
 
-            TotalAmountWithoutDiscount = totalAmountWithoutDiscount + totalDiscountAmount;
+            TotalAmountWithoutDiscount = totalAmountWithoutDiscount + totalUnitPriceVatAmount;
 
             // Under reverse charge or differential taxation, VAT is dropped from both totals. The
             // order matters: VatAmount must still hold its value when it is subtracted, and only
@@ -719,7 +719,7 @@ namespace WellaVo.Data.Models
             if (ReverseCharge || DifferentialTaxation)
             {
                 TotalAmount = TotalAmount - (VatAmount ?? 0);
-                TotalAmountWithoutDiscount = TotalAmountWithoutDiscount - totalDiscountAmount;
+                TotalAmountWithoutDiscount = TotalAmountWithoutDiscount - totalUnitPriceVatAmount;
                 Taxable = null;
                 VatAmount = null;
             }
