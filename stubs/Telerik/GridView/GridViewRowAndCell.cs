@@ -1,6 +1,6 @@
 // Stand-in for Telerik UI for WPF: GridViewRow, the grid's WPF DataGridRow (RadRowItem), and GridViewCell, the element
-// each grid column shows in its cells (its value, its column, the row that holds it, whether it is being edited, and the focus
-// of the DataGridCell around it).
+// each grid column shows in its cells (its value, its column, the row that holds it, whether it is being edited, and
+// the focus of the DataGridCell around it).
 using System.Windows;
 using System.Windows.Controls;
 
