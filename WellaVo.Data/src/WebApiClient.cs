@@ -164,7 +164,7 @@ namespace WellaVo.Data
 
         public bool CreateLogin(string loginName, string password, string initiatorLogin)
         {
-            return HttpClientHelper.HttpPost(BuildApiUrl(string.Format(CreateLoginUrl, loginName, password, initiatorLogin)), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
+            return HttpClientHelper.HttpPost(BuildApiUrl(string.Format(CreateLoginUrl, loginName, Uri.EscapeDataString(password), initiatorLogin)), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
         }
 
         public bool ChangeLoginPassword(string loginName, string newPassword, string oldPassword, string initiatorLogin)

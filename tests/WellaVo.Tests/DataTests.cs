@@ -8,9 +8,15 @@ namespace WellaVo.Tests
     using System.Data.Entity;
     using System.Data.Entity.Infrastructure;
     using System.Linq;
+    using System.Net;
+    using System.Net.Http;
+    using System.Reflection;
     using System.Text;
+    using System.Threading;
+    using System.Threading.Tasks;
     using System.Xml;
     using WellaVo.Data;
+    using WellaVo.Data.Helpers;
     using WellaVo.Data.Models;
     using WellaVo.Data.NumberSeries;
     using Xunit;
@@ -170,6 +176,47 @@ namespace WellaVo.Tests
             var line = new NrSeriesLine { StartNo = "OF2030001.1", EndNo = "OF2030100.1" };
             Assert.False(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "OF2030200.1", EndNo = "OF2030300.1" }));
             Assert.True(checker.AreNrSeriesLineIntersect(line, new NrSeriesLine { StartNo = "OF2030050.2", EndNo = "OF2030300.1" }));
+        }
+
+        [Fact]
+        public void ANewLoginsPasswordReachesTheWebApiWhole()
+        {
+            var path = SentPath(() => WebApiClient.Instance.CreateLogin("anna", "Sun/Rise#7?", "admin"));
+            Assert.Equal(new[] { "api", "agent", "logins", "createLogin", "anna", "Sun/Rise#7?", "admin" }, path);
+        }
+
+        /// <summary>
+        /// The path segments of the request that the call sends, unescaped as the web API reads
+        /// them. The request is answered here and never leaves the machine.
+        /// </summary>
+        private static string[] SentPath(Action call)
+        {
+            var field = typeof(HttpClientHelper).GetField("Client", BindingFlags.NonPublic | BindingFlags.Static);
+            var client = field.GetValue(null);
+            var handler = new AnsweringHandler();
+            field.SetValue(null, new HttpClient(handler));
+            try
+            {
+                WebApiClient.Instance.SetRequestHeaders("WellaVo", "admin", "secret");
+                call();
+            }
+            finally
+            {
+                field.SetValue(null, client);
+            }
+
+            return handler.Request.RequestUri.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
+        }
+
+        private class AnsweringHandler : HttpMessageHandler
+        {
+            public HttpRequestMessage Request { get; private set; }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                this.Request = request;
+                return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK));
+            }
         }
 
         private class FixedManifestTokenResolver : IManifestTokenResolver
