@@ -169,7 +169,7 @@ namespace WellaVo.Data
 
         public bool ChangeLoginPassword(string loginName, string newPassword, string oldPassword, string initiatorLogin)
         {
-            return HttpClientHelper.HttpPut(BuildApiUrl(string.Format(ChangeLoginPasswordUrl, loginName, newPassword, oldPassword, initiatorLogin)), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
+            return HttpClientHelper.HttpPut(BuildApiUrl(string.Format(ChangeLoginPasswordUrl, loginName, Uri.EscapeDataString(newPassword), Uri.EscapeDataString(oldPassword), initiatorLogin)), requestHeaders.DatabaseName, requestHeaders.Username, requestHeaders.Password);
         }
 
         public bool DoLoginExists(string loginName)

@@ -185,6 +185,13 @@ namespace WellaVo.Tests
             Assert.Equal(new[] { "api", "agent", "logins", "createLogin", "anna", "Sun/Rise#7?", "admin" }, path);
         }
 
+        [Fact]
+        public void AChangedLoginsPasswordsReachTheWebApiWhole()
+        {
+            var path = SentPath(() => WebApiClient.Instance.ChangeLoginPassword("anna", "Moon#8?", "Sun/Rise", "admin"));
+            Assert.Equal(new[] { "api", "agent", "logins", "changeLoginPassword", "anna", "Moon#8?", "Sun/Rise", "admin" }, path);
+        }
+
         /// <summary>
         /// The path segments of the request that the call sends, unescaped as the web API reads
         /// them. The request is answered here and never leaves the machine.
