@@ -135,8 +135,6 @@ namespace WellaVo.Administration
                 // Saving mapped users. AppUser.
                 List<AppUser> mappedUsers = (from u in this.usersList where u.IsMapped select u.User).ToList();
 
-                // Max is taken over a nullable int, so an empty DbRoleMapping table gives 0.
-                int maxNum = this.DbContext.DbRoleMapping.Max(r => (int?)r.UserId) ?? 0;
                 for (int i = 0; i < mappedUsers.Count(); i++)
                 {
                     // Mappings are only added to the context; nothing is saved to the database in
@@ -144,7 +142,7 @@ namespace WellaVo.Administration
                     this.DbContext.DbRoleMapping.Add(new DbRoleMapping
                     {
                         RoleId = this.Role.Uid,
-                        UserId = maxNum + i + 1,
+                        UserId = mappedUsers[i].Id,
                         RoleName = this.Role.Name,
                         UserName = mappedUsers[i].Name
                     });

@@ -2,6 +2,7 @@ namespace WellaVo.Tests
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Linq;
     using WellaVo.Administration;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
@@ -98,6 +99,25 @@ namespace WellaVo.Tests
             Assert.All(commands, x => Assert.False(x.CanExecute(null)));
         }
 
+        [Fact]
+        public void UsersTickedForARoleAreMappedUnderTheirOwnIds()
+        {
+            var context = new SettingsContext();
+            context.DbRoleMapping = new MemorySet<DbRoleMapping>();
+            context.AppUser = new MemorySet<AppUser>();
+            context.DbRoleMapping.Add(new DbRoleMapping { Id = 1, RoleId = 5, RoleName = "Office", UserId = 40, UserName = "anna" });
+            context.AppUser.Add(new AppUser { Id = 40, Name = "anna" });
+            context.AppUser.Add(new AppUser { Id = 12, Name = "ben" });
+            var form = new UserSelectFormViewModel { DbContext = context, DataAction = DataAction.Update, EditObject = new DbRole { Uid = 5, Name = "Office" } };
+            form.InitModel();
+
+            Assert.Single(form.UsersList).IsMapped = true;
+            form.SaveChanges();
+
+            var added = context.DbRoleMapping.Local.Single(x => x.UserName == "ben");
+            Assert.Equal(12, added.UserId);
+        }
+
         private class AdministratorEmailProbe : AdministratorEmailFormViewModel
         {
             public bool Valid => this.IsModelValid();
@@ -111,6 +131,15 @@ namespace WellaVo.Tests
         private class CheckSmtpProbe : CheckSmtpCredentialsFormViewModel
         {
             public bool Valid => this.IsModelValid();
+        }
+
+        /// <summary>The import tests' context; SaveChanges writes nothing.</summary>
+        private class SettingsContext : InfrastructureTests.ImportContext
+        {
+            public override int SaveChanges()
+            {
+                return 0;
+            }
         }
     }
 }
