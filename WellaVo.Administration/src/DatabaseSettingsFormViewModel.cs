@@ -50,13 +50,13 @@ namespace WellaVo.Administration {
 			EditObject = DataAction == DataAction.CREATE ? (new Setup()) : DbContext.Setup.Local.Single(x => x.Id == EditObjectId);
 
 			// Encrypted values are decrypted for display, then shown either as text or as the
-			// UTF-8 bytes of the plaintext. An encrypted entry saved without a blob is read like
-			// an unencrypted one.
+			// ISO-8859-1 bytes of the plaintext. An encrypted entry saved without a blob is read
+			// like an unencrypted one.
 			if(EditObject.IsEncrypted && EditObject.BlobValue != null) {
 				if(EditObject.IsText) {
 					TextValue = LoadBlob();
 				} else {
-					BlobByteValue = Encoding.UTF8.GetBytes(LoadBlob());
+					BlobByteValue = Encoding.GetEncoding("ISO-8859-1").GetBytes(LoadBlob());
 				}
 			} else {
 				if(EditObject.IsText) {
@@ -162,7 +162,9 @@ namespace WellaVo.Administration {
 		}
 
 		private void UpdateBlob(byte[] blob) {
-			string s = Encoding.UTF8.GetString(blob);
+			// Binary entries go through ISO-8859-1, which maps each byte to one character, so any
+			// bytes come back unchanged.
+			string s = EditObject.IsText ? Encoding.UTF8.GetString(blob) : Encoding.GetEncoding("ISO-8859-1").GetString(blob);
 			Crypto crypto = new Crypto();
 			EditObject.BlobValue = Encoding.UTF8.GetBytes(crypto.Encrypt(s));
 		}

@@ -100,6 +100,22 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AnEncryptedBinarySettingKeepsItsBytes()
+        {
+            var context = new SettingsContext();
+            context.Setup.Add(new Setup { Id = 1, Name = "Binary", IsBlob = true, IsEncrypted = true });
+            var bytes = new byte[] { 0x00, 0x80, 0xC3, 0xFF, 0x41 };
+            var form = new DatabaseSettingsFormViewModel { DbContext = context, DataAction = DataAction.EDIT, EditObjectId = 1 };
+            form.InitModel();
+            form.BlobByteValue = bytes;
+            form.SaveChanges();
+
+            var reopened = new DatabaseSettingsFormViewModel { DbContext = context, DataAction = DataAction.EDIT, EditObjectId = 1 };
+            reopened.InitModel();
+            Assert.Equal(bytes, reopened.BlobByteValue);
+        }
+
+        [Fact]
         public void UsersTickedForARoleAreMappedUnderTheirOwnIds()
         {
             var context = new SettingsContext();
