@@ -3666,7 +3666,8 @@ namespace WellaVo.Booking
                 var attendee = context.BookingAttendee.SingleOrDefault(x => x.CompanyContactId == contactId && x.BookingId == bookingId);
                 if (attendee != null)
                 {
-                    if (CurrentBooking.NotifyCompany == true)
+                    // A contact attendee carries no employee id, so there is no receiver to mail.
+                    if (CurrentBooking.NotifyCompany == true && attendee.EmployeeId != null)
                     {
                         deletedAttendes.Add(new MailDocumentAndReceiver { EmployeeReceiverId = attendee.EmployeeId.Value, EmailType = BookingMailType.CanceledBooking, IsFreelancer = true });
                     }
