@@ -258,42 +258,39 @@ namespace WellaVo.Infrastructure
                         case "d": return 1;
                     }
                     break;
-                // In this length block each factor is the ratio of output unit to input unit,
-                // which is the inverse of the time, mass and volume blocks. For example, "m" to
-                // "cm" gives 0.01 here, while "kg" to "g" gives 1000.
                 case "mm":
                     switch (outputMeasureUnit.ToLower())
                     {
                         case "mm": return 1;
-                        case "cm": return 10;
-                        case "m": return 1000;
-                        case "km": return 1000000;
+                        case "cm": return 0.1m;
+                        case "m": return 0.001m;
+                        case "km": return 0.000001m;
                     }
                     break;
                 case "cm":
                     switch (outputMeasureUnit.ToLower())
                     {
-                        case "mm": return 0.1m;
+                        case "mm": return 10;
                         case "cm": return 1;
-                        case "m": return 100;
-                        case "km": return 100000;
+                        case "m": return 0.01m;
+                        case "km": return 0.00001m;
                     }
                     break;
                 case "m":
                     switch (outputMeasureUnit.ToLower())
                     {
-                        case "mm": return 0.001m;
-                        case "cm": return 0.01m;
+                        case "mm": return 1000;
+                        case "cm": return 100;
                         case "m": return 1;
-                        case "km": return 1000;
+                        case "km": return 0.001m;
                     }
                     break;
                 case "km":
                     switch (outputMeasureUnit.ToLower())
                     {
-                        case "mm": return 0.000001m;
-                        case "cm": return 0.00001m;
-                        case "m": return 0.001m;
+                        case "mm": return 1000000;
+                        case "cm": return 100000;
+                        case "m": return 1000;
                         case "km": return 1;
                     }
                     break;
