@@ -111,7 +111,8 @@ namespace WellaVo.Infrastructure
                 dic.Add(mainRange, rangeList[0]);
             }
 
-            Range lastRange = rangeList[rangeList.Count - 1];
+            // The range reaching highest, which is not the last one when a longer range covers it.
+            Range lastRange = rangeList.OrderBy(x => x.UpperBound).Last();
 
 
             //do not inclusive mainRange.UpperBound into the check.(e.g. range is [255,255] and the mainRange is [0,255], so gap is [0,254]).
