@@ -369,9 +369,9 @@ namespace WellaVo.Infrastructure
         }
         #endregion
         /// <summary>
-        /// Strength is in dBm, so higher is better. Bands: above -50 full, -50 to -65 two quarters,
-        /// below -65 to -80 three quarters, below -80 one quarter. Example: -70 uses "signal3_4".
-        /// No reading shows the low icon.
+        /// Strength is in dBm, so higher is better. Bands: above -50 full, -50 to -65 three
+        /// quarters, below -65 to -80 two quarters, below -80 one quarter. Example: -70 uses
+        /// "signal2_4". No reading shows the low icon.
         /// </summary>
         public void SetRSSICarrierPath(double? gpsSingnalStrength)
         {
@@ -390,11 +390,11 @@ namespace WellaVo.Infrastructure
             }
             else if (gpsSingnalStrength <= -50 && gpsSingnalStrength >= -65)
             {
-                this.RSSICarrierPath = Application.Current.Resources["dr_icon_set_signal2_4"] as PathGeometry;
+                this.RSSICarrierPath = Application.Current.Resources["dr_icon_set_signal3_4"] as PathGeometry;
             }
             else if (gpsSingnalStrength < -65 && gpsSingnalStrength >= -80)
             {
-                this.RSSICarrierPath = Application.Current.Resources["dr_icon_set_signal3_4"] as PathGeometry;
+                this.RSSICarrierPath = Application.Current.Resources["dr_icon_set_signal2_4"] as PathGeometry;
             }
             else if (gpsSingnalStrength < -80)
             {
