@@ -36,9 +36,9 @@ namespace WellaVo.Infrastructure.Converters {
             if (!(bool)value) {
                 return DependencyProperty.UnsetValue;
             }
-            // Writes back the enum's numeric value, which is not the category id that Convert
-            // reads.
-            return (int)Enum.Parse(typeof(TransportTypeEnum), enumString, true);
+            // Writes back the id of the transport type category whose No is the enum's value,
+            // the id that Convert reads.
+            return CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.TransportType, (int)Enum.Parse(typeof(TransportTypeEnum), enumString, true));
         }
 
         #endregion IValueConverter Members
