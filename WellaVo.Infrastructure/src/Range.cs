@@ -129,19 +129,25 @@ namespace WellaVo.Infrastructure
                 dic.Add(lastRange, mainRange);
             }
 
-            // Only neighbours in sorted order are compared. A long range that covers later ones
-            // can still report a gap between those later ranges.
+            // Each range is measured from the range reaching highest before it, so a long range
+            // covers the later ranges that lie inside it.
+            Range reachRange = rangeList[0];
             for (int i = 0; i < rangeList.Count - 1; i++)
             {
-                var gapDouble = Math.Round(rangeList[i + 1].LowerBound - rangeList[i].UpperBound, 1);
+                if (rangeList[i].UpperBound > reachRange.UpperBound)
+                {
+                    reachRange = rangeList[i];
+                }
+
+                var gapDouble = Math.Round(rangeList[i + 1].LowerBound - reachRange.UpperBound, 1);
                 var isIntergerBetweenGap = Math.Abs(gapDouble - ((int)gapDouble)) > 0;
                 // Dictionary keys use Range.Equals, so a range with the same bounds as one already
                 // added is skipped.
                 if (((!isIntergerBetweenGap && gapDouble > PermissibleDifferenceIntegerValue) 
                     || (isIntergerBetweenGap && gapDouble > PermissibleDifferenceDoubleValue))
-                    && !dic.ContainsKey(rangeList[i]))
+                    && !dic.ContainsKey(reachRange))
                 {
-                    dic.Add(rangeList[i], rangeList[i + 1]);
+                    dic.Add(reachRange, rangeList[i + 1]);
                 }
             }
 
