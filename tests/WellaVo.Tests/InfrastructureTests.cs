@@ -64,6 +64,13 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void LengthsConvertLikeTheOtherUnits()
+        {
+            Assert.Equal(2.5m, MeasureUnitConverterHelper.ConvertTo("mm", "cm", 25m));
+            Assert.Equal(200m, MeasureUnitConverterHelper.ConvertTo("m", "cm", 2m));
+        }
+
+        [Fact]
         public void PaymentsImportTurnsRowsIntoIncomingAndOutgoingPaymentsOnce()
         {
             var csv = "Reference;Amount;Partner;Partner IBAN\nR-1;150.00;Acme;AT611904300234573201\nR-2;-20.50;Unknown shop;\nR-0;5;Old;\n";
