@@ -71,6 +71,20 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void ARangeCoveredByALongerOneLeavesNoGapAboveIt()
+        {
+            var ranges = new List<Range> { Range.Create(0, 255), Range.Create(10, 20) };
+            Assert.Null(Range.HasGap(ranges, Range.Create(0, 255)));
+        }
+
+        [Fact]
+        public void RangesInsideALongerOneLeaveNoGapBetweenThem()
+        {
+            var ranges = new List<Range> { Range.Create(0, 255), Range.Create(10, 20), Range.Create(30, 40) };
+            Assert.Null(Range.HasGap(ranges, Range.Create(0, 255)));
+        }
+
+        [Fact]
         public void PaymentsImportTurnsRowsIntoIncomingAndOutgoingPaymentsOnce()
         {
             var csv = "Reference;Amount;Partner;Partner IBAN\nR-1;150.00;Acme;AT611904300234573201\nR-2;-20.50;Unknown shop;\nR-0;5;Old;\n";
