@@ -398,7 +398,7 @@ namespace WellaVo.Payments
         /// <summary>
         /// Only for an accepted payment with money left over: that remainder becomes an internal
         /// payment back to the client, with creditor and debitor swapped, and is added to the
-        /// balance of the client's account.
+        /// balance of the client's account. The payment itself keeps no unused amount.
         /// </summary>
         private void StoreUnusedAmount()
         {
@@ -502,6 +502,7 @@ namespace WellaVo.Payments
             } while (hasError);
 
             DbContext.AccountEntry.Add(accountEntry);
+            EditObject.UnusedAmount = 0;
         }
 
         private void ReloadData(bool userChanged = false)

@@ -132,6 +132,25 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void SavingAnAcceptedPaymentAgainBooksItsLeftoverOnce()
+        {
+            var context = new AccountsContext { Account = new MemorySet<Account>(), AccountEntry = new MemorySet<AccountEntry>(), PaymentLink = new MemorySet<PaymentLink>() };
+            context.AddNumberSeries("PaymentNo", "\"PAY\"####");
+            context.AddNumberSeries("UserAccountNo", "\"ACC\"####");
+            context.AddNumberSeries("TransactionNo", "\"TRN\"####");
+            var account = context.Account.Add(new Account { Id = 4, OwnerId = 2, Balance = 10 });
+            var payment = new Payment { Id = 1, Amount = 100, UnusedAmount = 40, Accepted = true, DebitorId = 2 };
+            var paid = new PaymentLink { Id = 3, PaymentId = 1, Payment = payment, InvoiceId = 7, Amount = 60 };
+
+            new IncomingPaymentFormViewModel { DbContext = context, DataAction = DataAction.Edit, EditObject = payment, InvoicesPaidBy = new ObservableCollection<PaymentLink> { paid } }.SaveChanges();
+            new IncomingPaymentFormViewModel { DbContext = context, DataAction = DataAction.EditAccepted, EditObject = payment, InvoicesPaidBy = new ObservableCollection<PaymentLink> { paid } }.SaveChanges();
+
+            Assert.Equal(50, account.Balance);
+            Assert.Equal(0, payment.UnusedAmount);
+            Assert.Equal(40, context.Payment.Local.Single(x => x.Internal).Amount);
+        }
+
+        [Fact]
         public void SavingAnEditedAccountKeepsItsNumber()
         {
             var context = new AccountsContext();
