@@ -1588,11 +1588,11 @@ namespace WellaVo.MasterData
             {
                 return;
             }
-            // A tracked link that is unchanged and already stored means nothing was edited, so no
-            // new history row is written.
+            SelectedAdvisor.SetAdvisorId(advisor);
+            // A tracked link that is unchanged after the pick and already stored means nothing was
+            // edited, so no new history row is written.
             if (DbContext.Entry(advisor).State == System.Data.Entity.EntityState.Unchanged && advisor.Id != 0)
                 return;
-            SelectedAdvisor.SetAdvisorId(advisor);
             advisor.CustomerId = Company.Id;
             advisor.Customer = Company;
             // The old FromDate is remembered before it is overwritten. It is used to tell an
