@@ -279,9 +279,10 @@ namespace WellaVo.MasterData
 					// A reused address carries its stored Id. A newly created one still has its
 					// default Id until the context saves it.
 					EditObject.CompanyAddressId = EditObject.CompanyAddress?.Id;
-					// Add is also called for an address found by the query, which is already
-					// tracked.
-					DbContext.CompanyAddress.Add(EditObject.CompanyAddress);
+					// Only a newly created address is added; one found by the query is already
+					// stored and tracked.
+					if (addr.Id == 0)
+						DbContext.CompanyAddress.Add(EditObject.CompanyAddress);
 
 					return;
 				}

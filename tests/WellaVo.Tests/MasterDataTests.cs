@@ -52,6 +52,21 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AContactAtAStoredAddressOfItsCompanyTakesThatAddressWithoutAddingItAgain()
+        {
+            var context = new InfrastructureTests.ImportContext();
+            var stored = context.CompanyAddress.Add(new CompanyAddress { Id = 5, CompanyId = 2, Address = "Annenstrasse 1", Zipcode = "8020", City = "Graz", CountryId = 40 });
+            var contact = new CompanyContact { CompanyId = 2, FirstName = "Ann", LastName = "Berg", Address = "Annenstrasse 1", Zipcode = "8020", City = "Graz", CountryId = 40 };
+            var model = new CareRecipientContactFormViewModel { DbContext = context, DataAction = DataAction.New, EditObject = contact, Parameters = new object[] { null, null, false } };
+
+            model.SaveChanges();
+
+            Assert.Same(stored, contact.CompanyAddress);
+            Assert.Equal(5, contact.CompanyAddressId);
+            Assert.Same(stored, context.CompanyAddress.Local.Single());
+        }
+
+        [Fact]
         public void SwitchingToASkillWithoutLevelsDropsTheOldSkillsLevels()
         {
             var context = new InfrastructureTests.ImportContext { SkillLink = new MemorySet<SkillLink>() };
