@@ -202,10 +202,10 @@ namespace WellaVo.Sales
                 // stored GrossPrice must be assigned after it, at the end.
                 this.SelectedItem = this.DbContext.Item.FirstOrDefault(x => x.Id == this.EditObject.ItemId);
 
-                this.FixedAmount = this.EditObject.FixedAmount;
                 // Order matters: setting IsMainItem to true forces FixedAmount true and Amount to
                 // 1, so FixedAmount and Amount are restored afterwards to win.
                 this.IsMainItem = this.EditObject.IsMainItem;
+                this.FixedAmount = this.EditObject.FixedAmount;
                 this.Discount = this.EditObject.Discount;
                 this.MaxMainItemUnits = this.EditObject.MaxMainItemUnits;
                 // Amount is set after MaxMainItemUnits so both are in place when the validation

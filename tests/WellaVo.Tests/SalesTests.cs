@@ -80,6 +80,22 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void AStoredMainItemLineWithoutAFixedAmountOpensAsStored()
+        {
+            var context = new SalesContext();
+            context.Setup.Add(new Setup { Name = "CompanyId", Value = "1" });
+            context.Company.Add(new Company { Id = 1 });
+            var stored = new SubscriptionLineTemplate { IsMainItem = true, FixedAmount = false, Amount = 2, MaxMainItemUnits = 3 };
+            var model = new SubscriptionLineTemplateFormViewModel { DbContext = context, DataAction = DataAction.Update, EditObject = stored, Parameters = new object[] { 1 } };
+
+            model.InitModel();
+
+            Assert.True(model.IsMainItem);
+            Assert.False(model.FixedAmount);
+            Assert.Equal(2, model.Amount);
+        }
+
+        [Fact]
         public void InvoiceCancellationOffersACreditNoteOnlyForPaymentsThatAreNotCashOrCheque()
         {
             var model = new InvoiceCancellationFormViewModel { Parameters = new object[] { PaymentMethodEnum.Cash.ToString() } };
@@ -156,7 +172,7 @@ namespace WellaVo.Tests
             Assert.Equal(new decimal?[] { 18m, 30m, 21.6m, 36m }, new[] { line.BuyPrice, line.SellPrice, line.GrossBuyPrice, line.GrossSellPrice });
         }
 
-        /// <summary>The program's context with the price lists and VAT rates held in memory.</summary>
+        /// <summary>The program's context with the price lists, VAT rates, company and items held in memory.</summary>
         private class SalesContext : WellaVoDbContext
         {
             public SalesContext()
@@ -164,6 +180,10 @@ namespace WellaVo.Tests
             {
                 this.PriceList = new MemorySet<PriceList>();
                 this.VatRate = new MemorySet<VatRate>();
+                this.Setup = new MemorySet<Setup>();
+                this.Company = new MemorySet<Company>();
+                this.CompanyFinance = new MemorySet<CompanyFinance>();
+                this.Item = new MemorySet<Item>();
             }
         }
     }
