@@ -413,9 +413,8 @@ namespace WellaVo.Warehouse
                 bool reLoadNumser = false;
                 DbContext.StockTakeSheet.Add(EditObject);
                 // If saving fails, the number series is reloaded and a fresh number is taken, then
-                // the save is retried. The loop continues until a save succeeds, so a failure
-                // unrelated to numbering repeats indefinitely. The flag named success actually
-                // means "retry".
+                // the save is retried once; if that save fails as well, the exception is rethrown.
+                // The flag named success actually means "retry".
                 do
                 {
                     try
@@ -428,6 +427,10 @@ namespace WellaVo.Warehouse
                     }
                     catch
                     {
+                        if (reLoadNumser)
+                        {
+                            throw;
+                        }
                         reLoadNumser = success = true;
                     }
                 } while (success);

@@ -2,8 +2,10 @@ namespace WellaVo.Tests
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Data.Entity;
     using System.Linq;
     using System.Runtime.CompilerServices;
+    using System.Threading.Tasks;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
     using WellaVo.Transport;
@@ -103,6 +105,35 @@ namespace WellaVo.Tests
                 this.LoadingPoint = new MemorySet<LoadingPoint>();
                 this.ContractPosition = new MemorySet<ContractPosition>();
                 this.Parcel = new MemorySet<Parcel>();
+            }
+        }
+
+        [Fact]
+        public void ANewStockTakeSheetWhoseSaveKeepsFailingReportsTheFailure()
+        {
+            var form = new StockTakeSheetFormViewModel { DbContext = new UnsavableContext(), DataAction = DataAction.New, EditObject = new StockTakeSheet() };
+
+            Assert.True(Task.Run(() => Assert.ThrowsAny<Exception>(() => form.SaveChanges())).Wait(TimeSpan.FromSeconds(30)));
+        }
+
+        /// <summary>The import tests' context with stock-take sheets; every save fails, as on a lost connection.</summary>
+        private class UnsavableContext : InfrastructureTests.ImportContext
+        {
+            static UnsavableContext()
+            {
+                RuntimeHelpers.RunClassConstructor(typeof(InfrastructureTests).TypeHandle);
+                Database.SetInitializer<UnsavableContext>(null);
+            }
+
+            public UnsavableContext()
+            {
+                this.StockTakeSheet = new MemorySet<StockTakeSheet>();
+                this.AddNumberSeries("WarehouseStockTakeSheet", "\"PAY\"####");
+            }
+
+            public override int SaveChanges()
+            {
+                throw new InvalidOperationException("The connection to the database was lost.");
             }
         }
 
