@@ -365,8 +365,9 @@ namespace WellaVo.Transport
                     catch
                     {
                         // The save failed, so the next attempt asks the number series to advance
-                        // instead of reusing the same value. Any exception here retries, so a
-                        // failure that is not a number clash repeats without limit.
+                        // instead of reusing the same value. A second failure is rethrown.
+                        if (increaseNumber)
+                            throw;
                         increaseNumber = true;
                         unique = true;
                     }
