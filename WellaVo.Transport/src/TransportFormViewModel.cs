@@ -22,9 +22,10 @@ namespace WellaVo.Transport
         private string loadingPointsRequiredNotificationMessage = LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:LoadingPointsRequiredNotificationMessage");
         /// <summary>
         /// The category id is placed at the {1} placeholder, and only vehicles owned by the company
-        /// set up in the setup table are returned.
+        /// set up in the setup table are returned. The transport column is placed at {0}: a vehicle
+        /// on a transport that has not ended yet, or on the edited transport (@p0), is left out.
         /// </summary>
-        private const string IdleVehicleQuery = "select * from VehicleDetail where CategoryId = {1} AND OwnerId = (select value from setup where Name = 'CompanyId')";
+        private const string IdleVehicleQuery = "select * from VehicleDetail where CategoryId = {1} AND OwnerId = (select value from setup where Name = 'CompanyId') AND Id not in (select {0} from Transport where {0} is not null AND (EndDate > getdate() OR Id = @p0))";
         private DateTime? parcelMinLoadingDate;
         private DateTime? parcelMaxUnloadingDate;
 
@@ -209,10 +210,10 @@ namespace WellaVo.Transport
             Category trailerCategory = CategoryEnums.GetCategory(CategoryTypeEnum.VehicleType, (int)VehicleCategoryEnum.Trailer);
 
             string query = string.Format(IdleVehicleQuery, "TruckId", truckCategory.Id);
-            IdleTruck = new List<VehicleDetail>(DbContext.Database.SqlQuery<VehicleDetail>(query));
+            IdleTruck = new List<VehicleDetail>(DbContext.Database.SqlQuery<VehicleDetail>(query, EditObjectId));
             
             query = string.Format(IdleVehicleQuery, "TrailerId", trailerCategory.Id);
-            IdleTrailer = new List<VehicleDetail>(DbContext.Database.SqlQuery<VehicleDetail>(query));
+            IdleTrailer = new List<VehicleDetail>(DbContext.Database.SqlQuery<VehicleDetail>(query, EditObjectId));
 
             // A new transport gets a provisional number here so the header can show it. Saving
             // draws the number again, because another user may have taken this one in the
