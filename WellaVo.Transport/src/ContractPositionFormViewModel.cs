@@ -25,8 +25,8 @@ namespace WellaVo.Transport {
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class ContractPositionFormViewModel : FormViewModelBase<ContractPosition> {
         /// <summary>
-        /// Highest parcel number handed out so far. A new parcel gets this value + 1, and it only
-        /// advances when the add dialog is confirmed.
+        /// Highest parcel number handed out so far. A new parcel gets this value + 1; it advances
+        /// when the add dialog is confirmed, and follows generated and deleted parcels.
         /// </summary>
         private int lastNoUsed = 0;
         private ObservableCollection<Parcel> temp = null;
