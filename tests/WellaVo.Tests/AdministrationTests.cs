@@ -3,6 +3,7 @@ namespace WellaVo.Tests
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;
+    using System.Runtime.CompilerServices;
     using WellaVo.Administration;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
@@ -10,6 +11,13 @@ namespace WellaVo.Tests
 
     public class AdministrationTests
     {
+        static AdministrationTests()
+        {
+            // The settings tests run on InfrastructureTests' in-memory context, which its static
+            // constructor prepares.
+            RuntimeHelpers.RunClassConstructor(typeof(InfrastructureTests).TypeHandle);
+        }
+
         [Fact]
         public void DepExportNeedsBothDatesAndAnEmailAddress()
         {
