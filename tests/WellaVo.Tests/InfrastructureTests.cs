@@ -71,17 +71,10 @@ namespace WellaVo.Tests
         }
 
         [Fact]
-        public void ARangeCoveredByALongerOneLeavesNoGapAboveIt()
+        public void RangesInsideALongerOneLeaveNoGapAboveOrBetweenThem()
         {
-            var ranges = new List<Range> { Range.Create(0, 255), Range.Create(10, 20) };
-            Assert.Null(Range.HasGap(ranges, Range.Create(0, 255)));
-        }
-
-        [Fact]
-        public void RangesInsideALongerOneLeaveNoGapBetweenThem()
-        {
-            var ranges = new List<Range> { Range.Create(0, 255), Range.Create(10, 20), Range.Create(30, 40) };
-            Assert.Null(Range.HasGap(ranges, Range.Create(0, 255)));
+            Assert.Null(Range.HasGap(new List<Range> { Range.Create(0, 255), Range.Create(10, 20) }, Range.Create(0, 255)));
+            Assert.Null(Range.HasGap(new List<Range> { Range.Create(0, 255), Range.Create(10, 20), Range.Create(30, 40) }, Range.Create(0, 255)));
         }
 
         [Fact]
