@@ -1,6 +1,7 @@
 namespace WellaVo.Tests
 {
     using System;
+    using System.Runtime.CompilerServices;
     using WellaVo.Administration;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
@@ -8,6 +9,13 @@ namespace WellaVo.Tests
 
     public class AdministrationListsTests
     {
+        static AdministrationListsTests()
+        {
+            // The number series test runs on InfrastructureTests' in-memory context, which its
+            // static constructor prepares.
+            RuntimeHelpers.RunClassConstructor(typeof(InfrastructureTests).TypeHandle);
+        }
+
         [Fact]
         public void PaymentTermsCodeIsCheckedThenTestedWithAnInvoiceDate()
         {
