@@ -139,13 +139,20 @@ namespace WellaVo.Administration
                 CareRecipientDe = xmlList[4].Attributes["Text"].Value;
                 CareRecipientBg = xmlList[5].Attributes["Text"].Value;
             }
+            else
+            {
+                // A null or blank blob starts from a document with the six "Value" elements in
+                // that order, for SaveChanges to fill in.
+                xmlDoc.LoadXml("<Resources><Resource Name=\"CareGiver\"><Value Language=\"en\" Text=\"\" /><Value Language=\"de\" Text=\"\" /><Value Language=\"bg\" Text=\"\" /></Resource>"
+                    + "<Resource Name=\"CareRecipient\"><Value Language=\"en\" Text=\"\" /><Value Language=\"de\" Text=\"\" /><Value Language=\"bg\" Text=\"\" /></Resource></Resources>");
+                xmlList = xmlDoc.GetElementsByTagName("Value");
+            }
         }
 
         public override void SaveChanges()
         {
             // Writes back into the same nodes that were loaded in InitModel, so any other content
-            // of the stored XML survives. If the blob was empty or null, xmlList was never set and
-            // this throws.
+            // of the stored XML survives.
             xmlList[0].Attributes["Text"].Value = CareGiverEn;
             xmlList[1].Attributes["Text"].Value = CareGiverDe;
             xmlList[2].Attributes["Text"].Value = CareGiverBg;

@@ -142,6 +142,27 @@ namespace WellaVo.Tests
             Assert.Equal(12, added.UserId);
         }
 
+        [Fact]
+        public void CompanyModuleLabelsAreSavedWhenTheSettingHeldNoXmlYet()
+        {
+            var context = new SettingsContext();
+            context.Setup.Add(new Setup { Id = 1, Name = "UIResources.CompanyModule", IsBlob = true });
+            var form = new UiResourcesFormViewModel { DbContext = context, DataAction = DataAction.EDIT, EditObjectId = 1, Parameters = new object[] { "UIResources.CompanyModule" } };
+            form.InitModel();
+            form.CareGiverEn = "Carer";
+            form.CareGiverDe = "Betreuer";
+            form.CareGiverBg = "Gledachka";
+            form.CareRecipientEn = "Client";
+            form.CareRecipientDe = "Klient";
+            form.CareRecipientBg = "Klient BG";
+            form.SaveChanges();
+
+            var reopened = new UiResourcesFormViewModel { DbContext = context, DataAction = DataAction.EDIT, EditObjectId = 1, Parameters = new object[] { "UIResources.CompanyModule" } };
+            reopened.InitModel();
+            Assert.Equal("Betreuer", reopened.CareGiverDe);
+            Assert.Equal("Klient BG", reopened.CareRecipientBg);
+        }
+
         private class AdministratorEmailProbe : AdministratorEmailFormViewModel
         {
             public bool Valid => this.IsModelValid();
