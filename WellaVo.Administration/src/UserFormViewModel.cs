@@ -1093,11 +1093,11 @@ namespace WellaVo.Administration
                         // is the text "null" at this point, so the test is always true.
                         WellaVoDbContext.ConnectionString = WellaVoDbContext.ConnectionString.Replace(oldPass, pass);
                     }
-                    // A user changing their own password needs a fresh context, because the old
-                    // one was opened with the previous credentials.
+                    // A user changing their own password needs the new credentials on the form's
+                    // context, which keeps the tracked user and link edits for the save.
                     if (string.Compare(currentUserName, userName) == 0)
                     {
-                        this.DbContext = new WellaVoDbContext();
+                        this.DbContext.Database.Connection.ConnectionString = WellaVoDbContext.ConnectionString;
                     }
                 }
             }
