@@ -775,9 +775,10 @@ namespace WellaVo.Fleet
                 DbContext.Database.ExecuteSqlCommand("update Setup set value = @p0 where Name = 'LockId' and Value is null", lockId.ToString());
 
                 // Reading the value back tells whether this save holds the lock. If another save
-                // holds it, nothing is stored and the user is alerted.
+                // holds it, nothing is stored, the user is alerted and the form stays open.
                 if (DbContext.Database.SqlQuery<int>("select count(*) from Setup where name = 'LockId' and value = @p0", lockId.ToString()).FirstOrDefault() < 1)
                 {
+                    HasError = true;
                     RadWindow.Alert(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:RouteFailed"));
                     return;
                 }
@@ -1169,8 +1170,13 @@ namespace WellaVo.Fleet
 
             SaveChanges();
 
-            // The close request is published even when SaveChanges stopped because the lock was
-            // held.
+            // A save that stored nothing, because the lock was held or the database refused it,
+            // leaves the form open with the user's edits.
+            if (HasError)
+            {
+                return;
+            }
+
             ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<FormCloseRequestEvent<Route>>().Publish(this);
         }
 
