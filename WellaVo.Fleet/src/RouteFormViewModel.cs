@@ -370,7 +370,7 @@ namespace WellaVo.Fleet
                 // With exactly one line that already has a quantity, typing a total works the
                 // quantity backwards. For example, a total of 150 at a sell price of 2.50 gives
                 // 60.000, rounded to three places with midpoints away from zero.
-                if (EditObject.RouteServiceLink.Count == 1 && RouteServiceLinkList[0].Quantity > 0)
+                if (RouteServiceLinkList.Count == 1 && RouteServiceLinkList[0].Quantity > 0)
                 {
                     RouteServiceLinkList[0].Quantity = Math.Round(DispacherTotalPrice / RouteServiceLinkList[0].SellPrice, 3, MidpointRounding.AwayFromZero);
                 }
