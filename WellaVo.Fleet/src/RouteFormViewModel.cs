@@ -38,6 +38,7 @@ namespace WellaVo.Fleet
         private string destinationAddressText;
         private bool hasAddressChanged;
         private bool routeCalculated;
+        private bool lockHeldElsewhere;
         private bool canExecuteCalculateRoute;
         private bool isBusy;
         private decimal dispacherTotalPrice;
@@ -767,6 +768,7 @@ namespace WellaVo.Fleet
         public override void SaveChanges()
         {
             var lockId = Guid.NewGuid();
+            lockHeldElsewhere = false;
 
             try
             {
@@ -778,7 +780,7 @@ namespace WellaVo.Fleet
                 // holds it, nothing is stored, the user is alerted and the form stays open.
                 if (DbContext.Database.SqlQuery<int>("select count(*) from Setup where name = 'LockId' and value = @p0", lockId.ToString()).FirstOrDefault() < 1)
                 {
-                    HasError = true;
+                    lockHeldElsewhere = true;
                     RadWindow.Alert(LocExtension.GetLocalizedValue<string>("WellaVo.Resources:Strings:RouteFailed"));
                     return;
                 }
@@ -1170,9 +1172,9 @@ namespace WellaVo.Fleet
 
             SaveChanges();
 
-            // A save that stored nothing, because the lock was held or the database refused it,
-            // leaves the form open with the user's edits.
-            if (HasError)
+            // A save stopped by the lock stored and staged nothing, so the form stays open with the
+            // user's edits.
+            if (lockHeldElsewhere)
             {
                 return;
             }
