@@ -305,11 +305,12 @@ namespace WellaVo.Transport {
             this.DbContext.Parcel.RemoveRange(this.EditObject.Parcels);
             this.EditObject.Parcels.Clear();
 
-            // Splits the cargo evenly, and the last parcel absorbs the remainder. For example, 10
-            // into 3 parcels gives 3, 3 and 4. NumberParcels is at least 1 here, because the
-            // prompt loop only exits with valid input.
+            // Splits the cargo evenly, and the last parcel absorbs the remainder with any
+            // fraction. For example, 10 into 3 parcels gives 3, 3 and 4, and 10.5 into 2 gives 5
+            // and 5.5. NumberParcels is at least 1 here, because the prompt loop only exits with
+            // valid input.
             int cargoQty = (int)(this.EditObject.CargoQty / NumberParcels);
-            int extra = (int)(this.EditObject.CargoQty % NumberParcels);
+            decimal extra = this.EditObject.CargoQty % NumberParcels;
             int transportTypeId = WellaVo.Data.Models.CategoryEnums.GetCategoryTypeItemId(CategoryTypeEnum.Parcel, (int)ParcelEnum.Standard);
 
             for (int i = 0; i < NumberParcels; i++) {
