@@ -110,11 +110,10 @@ namespace WellaVo.Transport
             get
             {
                 // The current company is excluded, and only companies flagged as subhauliers are
-                // loaded. The result is the whole local Company set, so companies loaded elsewhere
-                // also appear.
+                // loaded and listed, though the local Company set holds every company.
                 var own = DbContext.GetCurrentCompany();
                 DbContext.Company.Where(x => x.Id != own.Id && x.IsSubhaulier).Load();
-                return DbContext.Company.Local;
+                return new ObservableCollection<Company>(DbContext.Company.Local.Where(x => x.Id != own.Id && x.IsSubhaulier));
             }
         }
 
