@@ -78,8 +78,8 @@ namespace WellaVo.Transport
                 if (Equals(client, value)) return;
                 SetProperty(ref client, value, "Client");
                 EditObject.Client = value;
-                // The client contact is replaced with the new client's main contact, if it has
-                // one. Otherwise the previous contact stays.
+                // The client contact is replaced with the new client's main contact, or cleared
+                // when it has none, so no contact of the previous client stays.
                 UpdateClientContactId();
                 OnPropertyChanged(() => ClientContact);
             }
@@ -731,9 +731,8 @@ namespace WellaVo.Transport
         private void UpdateClientContactId()
         {
             var contact = DbContext.CompanyContact.Local.SingleOrDefault(x => x.CompanyId == EditObject.Client.Id && x.IsMainContact == true);
-            if (contact == null) return;
             EditObject.ClientContact = contact;
-            EditObject.ClientContactId = contact.Id;
+            EditObject.ClientContactId = contact == null ? 0 : contact.Id;
         }
 
         private string GetClientContact()
