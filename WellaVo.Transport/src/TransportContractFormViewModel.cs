@@ -270,7 +270,8 @@ namespace WellaVo.Transport
             DeleteRowCommand = new DelegateCommand<RadGridView>(OnDeleteCargoCommand, CanDelete);
             MoveRowCommand = new DelegateCommand(OnMoveCargoCommand, () => canMoveRows);
             // The next new position number starts from the count of positions loaded when the
-            // form opens and is raised with each position added.
+            // form opens, is raised with each position added and follows the renumbering after a
+            // deletion.
             lastPositionNumberUsed = Positions.Count;
 
             DbContext.Employee.Load();
@@ -641,6 +642,7 @@ namespace WellaVo.Transport
                 var position = Positions[i];
                 position.No = i + 1;
             }
+            lastPositionNumberUsed = Positions.Count;
         }
 
         private void ReorderParcelsNumbers(ContractPosition position)
