@@ -609,12 +609,12 @@ namespace WellaVo.Warehouse
                 return;
             }
             // Switching back to the warehouse the saved sheet was loaded with restores its stored
-            // lines from the database. Lines queued for removal by an earlier switch are then
-            // forgotten.
+            // lines from the database, in LineNo order as after loading. Lines queued for removal
+            // by an earlier switch are then forgotten.
             if (originalWarehouseId > 0 && originalWarehouseId == WarehouseId)
             {
                 toRemove.Clear();
-                EditObject.StockTakeSheetLines = new ObservableCollection<StockTakeSheetLine>(DbContext.StockTakeSheetLine.Where(x => x.StockTakeSheetId == EditObject.Id).ToList());
+                EditObject.StockTakeSheetLines = new ObservableCollection<StockTakeSheetLine>(DbContext.StockTakeSheetLine.Where(x => x.StockTakeSheetId == EditObject.Id).OrderBy(x => x.LineNo).ToList());
                 OnPropertyChanged(() => EditObject);
                 return;
             }

@@ -116,7 +116,30 @@ namespace WellaVo.Tests
             Assert.True(Task.Run(() => Assert.ThrowsAny<Exception>(() => form.SaveChanges())).Wait(TimeSpan.FromSeconds(30)));
         }
 
-        /// <summary>The import tests' context with stock-take sheets; every save fails, as on a lost connection.</summary>
+        [Fact]
+        public void ASavedStockTakeSheetSwitchedToAnotherWarehouseAndBackListsItsLinesByLineNo()
+        {
+            var context = new UnsavableContext();
+            context.Setup.Add(new Setup { Name = "CompanyId", Value = "1" });
+            context.Company.Add(new Company { Id = 1 });
+            var sheet = new StockTakeSheet { Id = 5, WarehouseId = 1, StockTakeSheetLines = new ObservableCollection<StockTakeSheetLine>() };
+            context.StockTakeSheet.Add(sheet);
+            foreach (var no in new[] { 2, 1, 3 })
+            {
+                var line = new StockTakeSheetLine { LineNo = no, StockTakeSheetId = 5, StockSheet = sheet };
+                sheet.StockTakeSheetLines.Add(line);
+                context.StockTakeSheetLine.Add(line);
+            }
+
+            var form = new StockTakeSheetFormViewModel { DbContext = context, DataAction = DataAction.Update, EditObjectId = 5 };
+            form.InitModel();
+            form.WarehouseId = 2;
+            form.WarehouseId = 1;
+
+            Assert.Equal(new[] { 1, 2, 3 }, form.EditObject.StockTakeSheetLines.Select(x => x.LineNo));
+        }
+
+        /// <summary>The import tests' context with stock-take sheets and their lines; every save fails, as on a lost connection.</summary>
         private class UnsavableContext : InfrastructureTests.ImportContext
         {
             static UnsavableContext()
@@ -128,6 +151,8 @@ namespace WellaVo.Tests
             public UnsavableContext()
             {
                 this.StockTakeSheet = new MemorySet<StockTakeSheet>();
+                this.StockTakeSheetLine = new MemorySet<StockTakeSheetLine>();
+                this.StockTakeLineDetail = new MemorySet<StockTakeLineDetail>();
                 this.AddNumberSeries("WarehouseStockTakeSheet", "\"PAY\"####");
             }
 
