@@ -505,9 +505,8 @@ namespace WellaVo.Data
             foreach (var monthlyLeasing in monthlyLeasings)
             {
                 monthlyLeasing.InvoiceDate = DateTime.Today;
-                // Only the last leasing's comparison is kept, so the status switch depends on
-                // whether it differs from the first.
-                changeStatus = !(leasing.InvoiceStatusId == monthlyLeasing.InvoiceStatusId);
+                // Any leasing whose status differs from the first one's switches the status.
+                changeStatus |= !(leasing.InvoiceStatusId == monthlyLeasing.InvoiceStatusId);
                 foreach (var line in monthlyLeasing.EmployeeLeasingLine)
                 {
                     //Dublicate invoicing

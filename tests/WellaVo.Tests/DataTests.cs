@@ -83,6 +83,38 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void MonthlyLeasingsOfMixedStatusesShareADirectlyCollectedInvoice()
+        {
+            var context = new InfrastructureTests.ImportContext
+            {
+                Category = new MemorySet<Category>(),
+                Invoice = new MemorySet<Invoice>(),
+                InvoiceLine = new MemorySet<InvoiceLine>(),
+                EmployeeLeasingInvoiceLink = new MemorySet<EmployeeLeasingInvoiceLink>(),
+            };
+            context.Setup.Add(new Setup { Name = "CompanyId", Value = "1" });
+            context.Company.Add(new Company { Id = 1, Name = "Own" });
+            context.CompanyFinance.Add(new CompanyFinance { Id = 1, CompanyId = 1, Currency = new Currency { Id = 3, Code = "EUR" }, CurrencyId = 3 });
+            context.Category.Add(new Category { Id = 8, CategoryTypeId = (int)CategoryTypeEnum.PaymentMethod, Name = "Bank transfer" });
+            context.Category.Add(new Category { Id = 10, CategoryTypeId = (int)CategoryTypeEnum.InvoiceStatus, No = (int)InvoiceStatusEnum.Issued });
+            context.Category.Add(new Category { Id = 11, CategoryTypeId = (int)CategoryTypeEnum.InvoiceStatus, No = (int)InvoiceStatusEnum.DirectlyCollected });
+            context.AddNumberSeries("Invoice", "\"PAY\"####");
+            var buyer = new Company { Id = 2, Name = "Client" };
+            var leasings = new[] { 10, 11, 10 }.Select(status => new EmployeeLeasing
+            {
+                Company = buyer,
+                IsMonthlyInvoice = true,
+                PaymentMethodId = 8,
+                InvoiceStatusId = status,
+                EmployeeLeasingLine = new System.Collections.ObjectModel.ObservableCollection<EmployeeLeasingLine>(),
+            }).ToList();
+
+            var invoice = Assert.Single(LeasingInvoiceCalculator.CreateInvoiceForClient(leasings, context));
+
+            Assert.Equal(11, invoice.InvoiceStatusId);
+        }
+
+        [Fact]
         public void ASubscriptionBilledInArrearsIsFirstBilledTheDayAfterItsFirstPeriod()
         {
             var subscription = new Subscription
