@@ -352,8 +352,9 @@ namespace WellaVo.Infrastructure
 
                         var invoice = document as Invoice;
                         // The helper returns a pair: Item2 is the number, and Item1 is a resource
-                        // key explaining why no number was given when Item2 is empty.
-                        noSeries = NumberSeriesDatabaseHelper.GetNumberSeriesByDocDate(true, modifyDate, context, documentNrSeriesName, invoice.Date, invoice, invoice.PaymentMethodId, invoice.InvoiceStatusId, true);
+                        // key explaining why no number was given when Item2 is empty. A credit note
+                        // takes its number from the current series, as everywhere below.
+                        noSeries = IsCreditNote ? Tuple.Create<string, string>(null, NumberSeriesDatabaseHelper.GetNumberSeries(true, modifyDate, context, documentNrSeriesName, true)) : NumberSeriesDatabaseHelper.GetNumberSeriesByDocDate(true, modifyDate, context, documentNrSeriesName, invoice.Date, invoice, invoice.PaymentMethodId, invoice.InvoiceStatusId, true);
                         numberSeries = noSeries.Item2;
                         bool tryUpdateDocumentStatus = IsCreditNote ? document.CreditNoteStatusId == draftNoCategory.Id : document.InvoiceStatusId == draftNoCategory.Id;
 
@@ -370,9 +371,9 @@ namespace WellaVo.Infrastructure
                         {
                             documentNrSeriesName = IsCreditNote ? CreditNoteNumberSeries : InvoiceNumberSeries;
 
-                            DocumentNumberLink docNrLink = null;
+                            DocumentNumberLink docNrLink = IsCreditNote ? GetDocumentNumberLink(context, document, null) : null;
 
-                            // A link is built only when the date is before today.
+                            // An invoice's link is built only when its date is before today.
                             if (document.Date < DateTime.Today && invoice != null)
                             {
                                 docNrLink = GetDocumentNumberLinkPastDate(context, invoice);

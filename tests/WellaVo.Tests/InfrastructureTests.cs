@@ -78,6 +78,22 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void ABackDatedDraftCreditNoteGetsItsDraftNumber()
+        {
+            var categories = (System.Collections.Concurrent.ConcurrentDictionary<System.Tuple<string, int, int>, Category>)typeof(CategoryEnums)
+                .GetField("Cache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            foreach (var status in new[] { CreditNoteStatusEnum.Draft, CreditNoteStatusEnum.Sent, CreditNoteStatusEnum.Booked })
+            {
+                categories[System.Tuple.Create(WellaVoDbContext.ConnectionString, (int)CategoryTypeEnum.CreditNoteStatus, (int)status)] = new Category { Id = 70 + (int)status };
+            }
+            var context = new ImportContext();
+            context.AddNumberSeries("CreditNoteDraftNo", "\"PAY\"####");
+            var note = new CreditNote { Date = DateTime.Today.AddDays(-3), CreditNoteStatusId = 71 };
+
+            Assert.Equal("PAY0001", DocumentNumberLinks.GenerateNumberSeriesPastDate(note, context, 0, null, DataAction.Add));
+        }
+
+        [Fact]
         public void PaymentsImportTurnsRowsIntoIncomingAndOutgoingPaymentsOnce()
         {
             var csv = "Reference;Amount;Partner;Partner IBAN\nR-1;150.00;Acme;AT611904300234573201\nR-2;-20.50;Unknown shop;\nR-0;5;Old;\n";
