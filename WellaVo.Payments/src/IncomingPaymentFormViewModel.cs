@@ -423,8 +423,8 @@ namespace WellaVo.Payments
                 DocumentDate = DateTime.Now
             };
 
-            // If the number series call throws, it is retried with the repeat flag set, and this
-            // keeps going until a number is returned.
+            // If the number series call throws, it is retried once with the repeat flag set; a
+            // second failure is passed on.
             bool repeat = false;
             bool hasError;
             do
@@ -436,6 +436,8 @@ namespace WellaVo.Payments
                 }
                 catch
                 {
+                    if (repeat)
+                        throw;
                     repeat = hasError = true;
                 }
             } while (hasError);
@@ -471,6 +473,8 @@ namespace WellaVo.Payments
                 }
                 catch
                 {
+                    if (repeat)
+                        throw;
                     repeat = hasError = true;
                 }
             } while (hasError);
@@ -497,6 +501,8 @@ namespace WellaVo.Payments
                 }
                 catch
                 {
+                    if (repeat)
+                        throw;
                     repeat = hasError = true;
                 }
             } while (hasError);

@@ -6,6 +6,7 @@ namespace WellaVo.Tests
     using System.Data.Entity;
     using System.Linq;
     using System.Runtime.CompilerServices;
+    using System.Threading.Tasks;
     using WellaVo.Data.Models;
     using WellaVo.Infrastructure;
     using WellaVo.Payments;
@@ -148,6 +149,16 @@ namespace WellaVo.Tests
             Assert.Equal(50, account.Balance);
             Assert.Equal(0, payment.UnusedAmount);
             Assert.Equal(40, context.Payment.Local.Single(x => x.Internal).Amount);
+        }
+
+        [Fact]
+        public void SavingAnAcceptedPaymentWithALeftoverWhoseNumberSeriesKeepsFailingReportsTheFailure()
+        {
+            var context = new AccountsContext { PaymentLink = new MemorySet<PaymentLink>() };
+            var payment = new Payment { Id = 1, Amount = 100, UnusedAmount = 40, Accepted = true, DebitorId = 2 };
+            var form = new IncomingPaymentFormViewModel { DbContext = context, DataAction = DataAction.Edit, EditObject = payment, InvoicesPaidBy = new ObservableCollection<PaymentLink>() };
+
+            Assert.True(Task.Run(() => Assert.ThrowsAny<Exception>(() => form.SaveChanges())).Wait(TimeSpan.FromSeconds(30)));
         }
 
         [Fact]
