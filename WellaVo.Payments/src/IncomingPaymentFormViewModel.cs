@@ -528,7 +528,8 @@ namespace WellaVo.Payments
                 DbContext.PaymentLink.Where(x => x.PaymentId == EditObject.Id).Load();
                 InvoicesPaidBy =
                     new ObservableCollection<PaymentLink>(
-                        DbContext.PaymentLink.Local.Where(x => x.PaymentId == EditObject.Id));
+                        DbContext.PaymentLink.Local.Where(x => x.PaymentId == EditObject.Id && !removedFromPayment.Contains(x))
+                            .Union(InvoicesPaidBy.Where(x => x.Id == 0)));
             }
             else
             {

@@ -355,11 +355,13 @@ namespace WellaVo.Payments
             OutstandingInvoices = new ObservableCollection<Invoice>(DbContext.Invoice.Local
                 .Where(x => x.BuyerId == EditObject.DebitorId && x.TotalAmount > x.AmountPaid));
 	        // When the debtor was just changed by the user, the previous links are discarded and
-	        // acceptance is cleared. Otherwise the stored links are loaded.
+	        // acceptance is cleared. Otherwise the stored links are loaded, less those removed in
+	        // the form, and the unsaved ones stay.
 	        if(!userChanged)
 	        {
 				DbContext.PaymentLink.Where(x => x.PaymentId == EditObject.Id).Load();
-		        InvoicesPaidBy = new ObservableCollection<PaymentLink>(DbContext.PaymentLink.Local.Where(x => x.PaymentId == EditObject.Id));
+		        InvoicesPaidBy = new ObservableCollection<PaymentLink>(DbContext.PaymentLink.Local.Where(x => x.PaymentId == EditObject.Id && !removedFromPayment.Contains(x))
+			        .Union(InvoicesPaidBy.Where(x => x.Id == 0)));
 	        }
 	        else
 	        {

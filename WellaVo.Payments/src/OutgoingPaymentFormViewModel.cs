@@ -382,7 +382,8 @@ namespace WellaVo.Payments
             if (!userChanged)
             {
                 DbContext.PaymentLink.Where(x => x.PaymentId == EditObject.Id).Load();
-                CreditNotesPaidBy = new ObservableCollection<PaymentLink>(DbContext.PaymentLink.Local.Where(x => x.PaymentId == EditObject.Id));
+                CreditNotesPaidBy = new ObservableCollection<PaymentLink>(DbContext.PaymentLink.Local.Where(x => x.PaymentId == EditObject.Id && !removedFromPayment.Contains(x))
+                    .Union(CreditNotesPaidBy.Where(x => x.Id == 0)));
             }
             else
             {

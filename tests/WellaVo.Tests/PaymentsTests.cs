@@ -133,6 +133,29 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void SelectingTheSamePayerAgainKeepsThePaidRowsAsEdited()
+        {
+            var context = new PaymentsContext { Invoice = new MemorySet<Invoice>() };
+            var payer = new Company { Id = 2 };
+            var saved = context.Invoice.Add(new Invoice { Id = 7, BuyerId = 2, TotalAmount = 100, AmountDue = 60, AmountPaid = 40 });
+            var open = context.Invoice.Add(new Invoice { Id = 8, BuyerId = 2, TotalAmount = 50, AmountDue = 50 });
+            var link = Link(context, 1, saved, null, 40);
+            link.Payment.DebitorId = 2;
+            var model = new IncomingPaymentFormViewModel { DbContext = context, EditObject = link.Payment, InvoicesPaidBy = new ObservableCollection<PaymentLink> { link }, OutstandingInvoices = new ObservableCollection<Invoice> { open } };
+
+            model.SelectedPaidRow = link;
+            model.RemoveRowCommand.Execute();
+            model.SelectedInvoice = open;
+            model.PayExecuteCommand.Execute();
+            model.SelectedDebtor = payer;
+
+            var paid = Assert.Single(model.InvoicesPaidBy);
+            Assert.Equal(8, paid.InvoiceId);
+            Assert.Equal(40, paid.Amount);
+            Assert.Same(saved, Assert.Single(model.OutstandingInvoices));
+        }
+
+        [Fact]
         public void SavingAnAcceptedPaymentAgainBooksItsLeftoverOnce()
         {
             var context = new AccountsContext { Account = new MemorySet<Account>(), AccountEntry = new MemorySet<AccountEntry>(), PaymentLink = new MemorySet<PaymentLink>() };
