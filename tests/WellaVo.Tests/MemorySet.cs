@@ -10,7 +10,7 @@ namespace WellaVo.Tests
 
     /// <summary>
     /// A set over a list for the test contexts: queries, adds, removes and finds run in memory, and
-    /// AddRange records what it got.
+    /// AddRange records what it got. Removing an entity the set does not hold throws, as EF's does.
     /// </summary>
     internal class MemorySet<T> : DbSet<T>, IQueryable<T>
         where T : class
@@ -43,7 +43,10 @@ namespace WellaVo.Tests
 
         public override T Remove(T entity)
         {
-            this.local.Remove(entity);
+            if (!this.local.Remove(entity))
+            {
+                throw new InvalidOperationException("The object cannot be deleted because it was not found in the ObjectStateManager.");
+            }
             return entity;
         }
 
@@ -51,7 +54,7 @@ namespace WellaVo.Tests
         {
             foreach (var entity in entities.ToList())
             {
-                this.local.Remove(entity);
+                this.Remove(entity);
             }
             return entities;
         }

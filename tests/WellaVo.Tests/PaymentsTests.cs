@@ -133,6 +133,25 @@ namespace WellaVo.Tests
         }
 
         [Fact]
+        public void ChangingThePayerAfterPayingSavesThePaymentWithoutTheDroppedRow()
+        {
+            var context = new PaymentsContext { Invoice = new MemorySet<Invoice>() };
+            var invoice = context.Invoice.Add(new Invoice { Id = 7, BuyerId = 2, TotalAmount = 100, AmountDue = 100 });
+            var payment = context.Payment.Add(new Payment { Id = 1, Amount = 100, UnusedAmount = 100, DebitorId = 2 });
+            var model = new IncomingPaymentFormViewModel { DbContext = context, DataAction = DataAction.Edit, EditObject = payment, InvoicesPaidBy = new ObservableCollection<PaymentLink>(), OutstandingInvoices = new ObservableCollection<Invoice> { invoice } };
+
+            model.SelectedInvoice = invoice;
+            model.PayExecuteCommand.Execute();
+            model.SelectedDebtor = new Company { Id = 5 };
+            model.SaveChanges();
+
+            Assert.Equal(1, context.Saved);
+            Assert.Empty(context.PaymentLink.Local);
+            Assert.Equal(100, payment.UnusedAmount);
+            Assert.Equal(100, invoice.AmountDue);
+        }
+
+        [Fact]
         public void SelectingTheSamePayerAgainKeepsThePaidRowsAsEdited()
         {
             var context = new PaymentsContext { Invoice = new MemorySet<Invoice>() };
