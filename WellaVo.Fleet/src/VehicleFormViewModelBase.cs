@@ -2118,7 +2118,8 @@ namespace WellaVo.Fleet
     /// <summary>
     /// Runs the queued blob work under a progress dialog. Each upload stores the image with a
     /// generated thumbnail and copies the returned link onto the tracked media row whose BlobName
-    /// equals the key. A failure on one item is swallowed, so the others still go through. The
+    /// equals the key. A failed upload is shown to the user and its media row leaves the context,
+    /// so no row is saved without its blob; the others still go through. The
     /// calls block with Result and Wait so that everything is finished before SaveChanges
     /// continues.
     /// </summary>
@@ -2138,12 +2139,21 @@ namespace WellaVo.Fleet
             {
               byte[] thumbnail = VehicleReportImageHelper.ResizePictureAndConvertToJPG(blobImage.Value, "image/jpeg", 0.7m, 50);
               var downladLinkReturned = BlobClient.UploadImageWithThumbnail(blobImage.Value, thumbnail, blobImage.Key).Result;
-              // First throws when no tracked media has this blob name. The surrounding catch
-              // swallows it, and that entry keeps no DownloadLink.
+              // First throws when no tracked media has this blob name; the catch below shows it.
               DbContext.VehicleMedia.Local.First(x => string.Compare(x.BlobName, blobImage.Key) == 0).DownloadLink = downladLinkReturned;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+              Application.Current.Dispatcher.Invoke(() =>
+              {
+                VehicleMedia media = DbContext.VehicleMedia.Local.FirstOrDefault(x => string.Compare(x.BlobName, blobImage.Key) == 0);
+                if (media != null)
+                {
+                  VehicleMediaPositionHelper.OnDeleteVehicelMedia(media, DbContext, EditObject);
+                  DbContext.VehicleMedia.Local.Remove(media);
+                }
+                MessageService.ShowErrorBox(ex);
+              });
             }
           }
         }
