@@ -462,13 +462,14 @@ namespace WellaVo.Payments
                 DbContext.Account.Add(account);
             }
 
-            // A new account number is drawn from the series even when the account already exists.
+            // A number is drawn from the series only for a new account; an existing one keeps its own.
             repeat = hasError = false;
             do
             {
                 try
                 {
-                    account.No = NumberSeriesDatabaseHelper.GetNumberSeries(true, repeat, DbContext, "UserAccountNo", true);
+                    if (account.Id == 0)
+                        account.No = NumberSeriesDatabaseHelper.GetNumberSeries(true, repeat, DbContext, "UserAccountNo", true);
                     hasError = false;
                 }
                 catch

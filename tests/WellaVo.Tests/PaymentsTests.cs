@@ -181,7 +181,7 @@ namespace WellaVo.Tests
             context.AddNumberSeries("PaymentNo", "\"PAY\"####");
             context.AddNumberSeries("UserAccountNo", "\"ACC\"####");
             context.AddNumberSeries("TransactionNo", "\"TRN\"####");
-            var account = context.Account.Add(new Account { Id = 4, OwnerId = 2, Balance = 10 });
+            var account = context.Account.Add(new Account { Id = 4, No = "A-4", OwnerId = 2, Balance = 10 });
             var payment = new Payment { Id = 1, Amount = 100, UnusedAmount = 40, Accepted = true, DebitorId = 2 };
             var paid = new PaymentLink { Id = 3, PaymentId = 1, Payment = payment, InvoiceId = 7, Amount = 60 };
 
@@ -189,6 +189,7 @@ namespace WellaVo.Tests
             new IncomingPaymentFormViewModel { DbContext = context, DataAction = DataAction.EditAccepted, EditObject = payment, InvoicesPaidBy = new ObservableCollection<PaymentLink> { paid } }.SaveChanges();
 
             Assert.Equal(50, account.Balance);
+            Assert.Equal("A-4", account.No);
             Assert.Equal(0, payment.UnusedAmount);
             Assert.Equal(40, context.Payment.Local.Single(x => x.Internal).Amount);
         }
