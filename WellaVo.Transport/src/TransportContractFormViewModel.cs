@@ -79,7 +79,8 @@ namespace WellaVo.Transport
                 SetProperty(ref client, value, "Client");
                 EditObject.Client = value;
                 // The client contact is replaced with the new client's main contact, or cleared
-                // when it has none, so no contact of the previous client stays.
+                // when the selection is cleared or the client has none, so no contact of the
+                // previous client stays.
                 UpdateClientContactId();
                 OnPropertyChanged(() => ClientContact);
             }
@@ -732,7 +733,7 @@ namespace WellaVo.Transport
 
         private void UpdateClientContactId()
         {
-            var contact = DbContext.CompanyContact.Local.SingleOrDefault(x => x.CompanyId == EditObject.Client.Id && x.IsMainContact == true);
+            var contact = DbContext.CompanyContact.Local.SingleOrDefault(x => EditObject.Client != null && x.CompanyId == EditObject.Client.Id && x.IsMainContact == true);
             EditObject.ClientContact = contact;
             EditObject.ClientContactId = contact == null ? 0 : contact.Id;
         }
